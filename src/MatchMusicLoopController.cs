@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MatchMusicLoopController : MonoBehaviour
+{
+	/// <summary>
+	/// Clip arrays set in the inspector.
+	/// </summary>
+	public AudioClip[] ArenaMusic;
+	public AudioClip[] ArenaFanfare;
+
+}

@@ -1,0 +1,33 @@
+public static partial class StaticData {
+	private static System.Collections.Generic.Dictionary<int, string> dict; 
+	public static string GetImageData(int id) {
+		string ret = null;
+		// The table is filled lazily on first lookup; ids not in it give null.
+		if (dict == null) {
+			PopulateDictionary ();
+		}
+		if (dict.ContainsKey (id)) {
+			ret = dict [id];
+		} 
+		return ret;
+	}
+	public static UnityEngine.Sprite GetSprite(int id, int width, int height) {
+		UnityEngine.Texture2D tex = GetTexture (id, width, height);
+		PlayerCardImageController ram = UnityEngine.GameObject.Find ("MenuGlobals").GetComponent<PlayerCardImageController> ();
+		if (!ram.isPlayerCached (id)) {
+			ram.AddImageToPlayerAtlas (tex, id);
+		} 
+		UnityEngine.Sprite ret = ram.GetImageFromPlayerAtlas (id);
+		return ret;
+	}
+	/// <summary>
+	/// Decodes every call, even when the sprite is already in the atlas; the width and height are
+	/// only starting sizes, since LoadImage resizes the texture to the decoded image.
+	/// </summary>
+	public static UnityEngine.Texture2D GetTexture(int id, int width, int height) {
+		byte[] bytes = System.Convert.FromBase64String (GetImageData(id));
+		UnityEngine.Texture2D ret = new UnityEngine.Texture2D (width, height);
+		ret.LoadImage (bytes);
+		return ret;
+	}
+}
