@@ -140,9 +140,10 @@ public partial class Clan : MonoBehaviour {
 
 
 	/// <summary>
-	/// Used by every Cycle method: Decrement steps back, and Increment steps forward.
+	/// Used by every Cycle method: Decrement steps back, and Increment steps forward. The left and
+	/// right arrow buttons pass leftButton and rightButton, the same two values.
 	/// </summary>
-	public enum OptionButtons {Decrement,Increment};
+	public enum OptionButtons {Decrement,Increment,leftButton = Decrement,rightButton = Increment};
 
 	/// <summary>
 	/// Steps an index into clanTypes and wraps at both ends. With 3 types, Decrement from 0 gives 2

@@ -26,11 +26,6 @@ public partial class Clan : MonoBehaviour
 		DemoteMessage,
 		KickMessage
 	};
-	public enum OptionButtons
-	{
-		leftButton,
-		rightButton
-	};
 
 	public static Dictionary <string,string> facebookImageUrl = new Dictionary<string,string>();
 	public static Dictionary <string,Sprite> facebookImageSprites = new Dictionary<string,Sprite>();

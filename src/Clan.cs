@@ -7,16 +7,9 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using System.Text;
-using SM.Networks;
-using SM.UI;
 using BRITEVEX.Player.PlayerFunctions;
 using System;
-using AssemblyCSharp;
-using SM.Utils;
-using SM.Game;
-using SM.Tutorial;
 using UnityEngine.Analytics;
-using SM.UI.LeagueRanking;
 using SimpleJSON;
 
 

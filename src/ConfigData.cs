@@ -176,3 +176,45 @@ public class DataPackTextureInfo
 	public int w;
 	public int h;
 }
+
+/// <summary>
+/// The game's settings as the server sends them with the game data (InitialDataDownload.configData).
+/// </summary>
+[Serializable]
+public class ConfigData
+{
+	/// <summary>
+	/// Rows of configPackData. Each row holds one value per arena in arenaData, read at arena
+	/// level - 1. Rows 2 and 3 are the XP a request can ask for from a standard (good) and a
+	/// superb card, rows 4 and 5 the XP one donation to a request can give from a standard and
+	/// a higher card; row 6 is the XP a club member may donate in a day.
+	/// </summary>
+	public enum CONFIG_PACK
+	{
+		XP_DONATION_PER_REQUEST_NON_CHAMP = 4,
+		XP_DONATION_PER_REQUEST_CHAMP = 5,
+		CLAN_DONATION_PER_DAY_MAX = 6
+	}
+
+	/// <summary>
+	/// Ratings below entry 0 make a standard card, below entry 1 a superb card, the rest elite
+	/// (PlayerFunctions.GetPlayerCardType).
+	/// </summary>
+	public int[] configCardBoundaries;
+	/// <summary>
+	/// One entry per card tier (CardType): the cards, cash and XP of each level's upgrade.
+	/// </summary>
+	public ConfigPlayerUpgrades[] configPlayerUpgrades;
+	public ConfigPackData[] configPackData;
+	/// <summary>
+	/// Indexed by ability id.
+	/// </summary>
+	public ConfigPowerCardData[] configPowerCards;
+	public ConfigLeaguePackData configLeaguePackData;
+	/// <summary>
+	/// Arrays indexed by the manager (club) level.
+	/// </summary>
+	public ManagerLevelData configManagerLevel;
+	public ArenaLevelData[] arenaLevelData;
+	public ConfigDivisionsData[] configDivisionsData;
+}

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.Networking;
 using UnityEngine.Analytics;
 using System;
+using ArenaScene;
 
 public partial class GameManager : MonoBehaviour
 {

@@ -9,8 +9,6 @@ using SimpleJSON;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using UnityEngine.Analytics;
-using Messages;
-using ES2Types;
 using UnityEngine.SceneManagement;
 
 public partial class GameManager : MonoBehaviour

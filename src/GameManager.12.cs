@@ -1,12 +1,9 @@
 using Assets.SimpleAndroidNotifications;
 using Facebook.Unity;
 using GameAnalyticsSDK;
-using gu.localization;
 using Newtonsoft.Json;
 using SimpleJSON;
-using SM.Match;
 using BRITEVEX.Player.PlayerFunctions;
-using SM.PlayerUpgrades;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -11,6 +11,608 @@ using BRITEVEX.Player.PlayerFunctions;
 
 public partial class GameManager : MonoBehaviour {
 
+	// ---- Fields (the part that declared them was missing; types follow their uses) ----
+
+	/* Session data, filled from the backend sync reply */
+	public GameData gameData;
+	public ConfigData configData;
+	public SeFixtureInfo g_fixInfo;
+	public int serverTimeDifference;
+	public DateTime epochStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+	/* Sign-in */
+	public int authenticationAttempts = 0;
+	public int androidAuthRetries = 0;
+	public string googleServerAuthCode = null;
+	public string iosCode = null;
+	public string steamCode = null;
+	public string steamId = null;
+	public string facebookCode = null;
+	public string facebookId = null;
+	public string kongregateCode = null;
+	public string amazonCode = null;
+	public bool FacebookSkipToggle = false;
+	public string fbUserCurrency = "USD";
+	public float fbUsdExchangeInverse = 1f;
+
+	/* Match and scene state */
+	public bool inMatch = false;
+	public bool matchJustFinished = false;
+	public bool rejoiningMatchAfterDisconnection = false;
+	public bool arenaJustChangedLevel = false;
+	public bool isInWayOfArena = false;
+	public bool endOfMatchGoBackToWayOfTheArena = false;
+	public bool useLastArenaLevelWayOfAreana = false;
+	public bool endMatchScreenContinued = false;
+	public int goalsJustScored = 0;
+	public float MatchTrophiesExtra = 0;
+	public GameObject EventFirer;
+	public bool initialScreensDrawn = false;
+	public bool shopPricesDrawn = false;
+
+	/* Screen shape */
+	public bool isUltraThinDevice = false;
+	public bool is19by8ResolutionDevice = false;
+	public float thinRatio = 1f;
+
+	/* Scene references and prefabs (set in the editor) */
+	private GameObject _gameCanvas;
+	/// <summary>
+	/// The menu scene's GameCanvas. GameManager outlives the menu scene, so after the menu is
+	/// loaded anew the canvas is looked up again; outside the menu it is null.
+	/// </summary>
+	public GameObject gameCanvas {
+		get {
+			if (_gameCanvas == null) {
+				_gameCanvas = GameObject.Find("GameCanvas");
+			}
+			return _gameCanvas;
+		}
+		set { _gameCanvas = value; }
+	}
+	public GameObject PlayerCard;
+	public GameObject TacticPlayerCard;
+	public GameObject DonationCardOringal;
+	public GameObject packSlotOpen;
+	public GameObject packSlotCountDown;
+	public GameObject packSlotLocked;
+	public GameObject packSlotUnlock;
+	public GameObject endMatchScreen;
+	public GameObject endMatchStatsPanel;
+	public GameObject endTutorialStageScreen;
+	public GameObject helpScreenPrefab;
+	public GameObject loadingActionScreen;
+	public GameObject managerLevelUpScreen;
+	public GameObject kitBuySlot;
+	public GameObject kitPageIcon;
+	public GameObject kitPageIconOff;
+	public Transform formationWrapper;
+	public Sprite spriteNoPlayer;
+	public Sprite spriteNoPlayerAction;
+	public Sprite GreenButton;
+	public Sprite BlipColourCard;
+	public Sprite BlipColourMessage;
+	public Sprite activeTabBox;
+	public Sprite inactiveTabBox;
+	public Sprite TableCellClub;
+	public Sprite TableCellClubBlank;
+	public Sprite TableCellClubFirst;
+	public Sprite TableCellClubSecond;
+	public Sprite TableCellClubThird;
+	public Sprite TableCellSearchFirst;
+	public Sprite TableCellSearchSecond;
+	public Sprite TableCellSearchThird;
+	public Sprite[] nodeStarSprites;
+	public IAPManager iapManager;
+
+	/* Objects found or made while drawing the menu */
+	public Clan clan;
+	public PackOpening packOpening;
+	public GameObject ap;
+	public AudioSource asource;
+	public AudioSource asource2;
+	public MatchAudioController mac;
+	public GameObject ClickBlocker;
+	public bool clickBlockToggle = false;
+	public GameObject helpScreen;
+	public GameObject loadingScreen;
+	public GameObject levelUpScreen;
+	public GameObject endTutorialStageScreenObj;
+	public GameObject mainScreenFacebookBtn;
+	public GameObject clubNotificationImage;
+	public GameObject clanPageHostingFriendly;
+	public GameObject clanPageHeadingDefault;
+	public GameObject tournamentsPanel;
+	public const int TOURNAMENTS_TAB = 0;
+	public Transform swapList;
+	public Transform tacticsImage;
+	public Transform subsBench;
+	public Transform squadList;
+	public Transform squadHeading;
+	public Transform squadCollectionHeading;
+	public string[] creditBundleNames = { "credits_fistful", "credits_wallet", "credits_stack", "credits_briefcase", "credits_vault", "credits_mountain" };
+	public string[] cashBundleNames = { "Shop-CashSlot1", "Shop-CashSlot2", "Shop-CashSlot3" };
+
+	/* Squad screen */
+	public List<GameObject> spawnedPlayerCards = new List<GameObject>();
+	public List<GameObject> spawnedTacticsCards = new List<GameObject>();
+	public GameObject[] spawnedTransferCards;
+	public List<GameObject> playerCards = new List<GameObject>();
+	public float cardPosX;
+	public float cardPosY;
+	public int squadFilter = 0;
+	public int squadOrder = 0;
+	public bool squadViewStats = false;
+	public bool tournamentMode = false;
+	public int tournamentModeTypeID = 0;
+	public bool tutorialMode = false;
+	public bool tutorialHandPack = false;
+	public bool tutorialHandPlayer = false;
+	public bool tutorialHandPlayerPopup = false;
+	public bool tutorialHandSquad = false;
+	public int upgradePlayerId = 0;
+	public bool playerUpgradeRequestWaiting = false;
+
+	/* Shop, packs and offers */
+	public bool packReady = true;
+	public int packLevel;
+	public bool firstClickOnPack = false;
+	public bool specialOfferOpenPack = false;
+	public int specialOfferCashAmount;
+	public int specialOfferCreditAmount;
+	public bool showSpecialOfferNotification = true;
+	public bool thereisPromo = false;
+	public bool shopCardsShown = false;
+	public bool getTransferNewData = false;
+	public int infoNotificationCount = 0;
+	private PackDataArchive previousPack;
+
+	/* Pack timers: each *Timer holds the server-time second at which its state changes */
+	public enum PackState { PackAvailable, WaitForNextPack }
+	public enum GoalPackState { GoalPackAvailable, NeedMoreGoals, WaitForNextPack }
+	public enum LeaguePackState { CollectPack, ClaimPack, CountDownPack }
+
+	public bool timersRunning = false;
+	public bool freePackStart = false;
+	public bool goalPackStart = false;
+	public bool slotPackStart = false;
+	public bool transferTimerStart = false;
+	public bool requestPlayerStart = false;
+	public bool divisionStart = false;
+	public float freepackSecController = 0f;
+	public float goalpackSecController = 0f;
+	public float slotpackSecController = 0f;
+	public float transferSecController = 0f;
+
+	public PackState freePackState = PackState.WaitForNextPack;
+	public double freePackTimer1;
+	public double freePackTimer2;
+	public GameObject fpOpen;
+	public GameObject fpOpenButton;
+	public GameObject fpNextIn;
+	public GameObject FreePackTimerMinuteOutter;
+	public GameObject FreePackTimerSecondsOutter;
+
+	public GoalPackState goalPackState = GoalPackState.NeedMoreGoals;
+	public GoalPackState previousGoalPackState = GoalPackState.NeedMoreGoals;
+	public int previousGoalPackLevel = 0;
+	public double goalPackTimer1;
+	public bool pauseGoalPackCountdown = false;
+	public GameObject gpOpen;
+	public GameObject gpOpenButton;
+	public GameObject gpNextIn;
+	public GameObject gpNextInText;
+	public GameObject gpToOpenText;
+	public GameObject gpProgressBall;
+	public GameObject gpProgressBar;
+	public GameObject gpProgressInner;
+	public GameObject gpProgressGrid;
+	public GameObject goalPackTimerMinuteOutter;
+	public GameObject goalPackTimerSecondsOutter;
+	public float startAmountGoals;
+	public bool startTransistion = false;
+	public float e = 0f;
+
+	public bool pauseDrawPackSlots = false;
+	public bool slotPackPauseDisplay = false;
+	public bool packSlotReady = true;
+	public GameObject[] packSlotPacks = new GameObject[4];
+	public double slotPackTimer1;
+	public int slotPackLevel;
+	public GameObject slotPackCreditAmount;
+	public GameObject slotPackTimerMinuteOutter;
+	public GameObject slotPackTimerSecondsOutter;
+
+	public double TransferTimer;
+	public GameObject TransferTimerMinuteOutter;
+	public GameObject TransferTimerSecondsOutter;
+	public float delta;
+	public float days;
+	public float hours;
+	public float minutes;
+	public float seconds;
+
+	public PackState requestPlayerState = PackState.WaitForNextPack;
+	public double requestPlayerTimer;
+	public bool requestNotificationSet = false;
+	public GameObject RequestClock;
+	public GameObject RequestPanel;
+	public GameObject RequestTimerMinuteOutter;
+	public GameObject RequestTimerSecondsOutter;
+	public GameObject rpDisabledButton;
+	public GameObject rpRequestButton;
+	public bool clanMsgBlobRequestState = false;
+
+	public LeaguePackState leaguePackState = LeaguePackState.CountDownPack;
+	public double leaguePackTimer;
+	public bool leaguePackCollect = false;
+	public bool leaguePackStart = false;
+	public GameObject leaguePackPanelCollect;
+	public GameObject leaguePackPanelOpen;
+	public GameObject leaguePackPanelCountdown;
+	public GameObject leaguePackMinuteOutter;
+	public GameObject leaguePackSecondsOutter;
+	public GameObject leaguePackCountdownMinuteOutter;
+	public GameObject leaguePackCountdownSecondsOutter;
+
+	public double divisionTimer;
+	public GameObject divisionTimerText;
+
+	/* Loading bar (startProgressBarTransition / moveProgressBar) */
+	public bool loadingInProgress = false;
+	public bool loadingBarFinished = false;
+	public float t = 0f;
+	public float animateTime = 1f;
+	public int barStart;
+	public int barEnd;
+	public int barTotal;
+	public int barTextStart;
+	public int barTextEnd;
+	public string barTextAppend = "%";
+	public RectTransform barInner;
+	public Text barText;
+	public float progressChunkWidth;
+
+	/* Counting number animations (Util.updateIntTextAnimation / ...Coins) */
+	public bool updateAmountAnimation = false;
+	public GameObject amountComponent;
+	public float amountStartAnimation;
+	public float amountEndAnimation;
+	public float amountStartTime = 1f;
+	public float tAnimation = 0f;
+	public bool updateAmountAnimationCoins = false;
+	public GameObject amountComponentCoins;
+	public float amountStartAnimationCoins;
+	public float amountEndAnimationCoins;
+	public float amountStartTimeCoins = 1f;
+	public float tAnimationCoins = 0f;
+
+	/* Player images */
+	public Dictionary<string, Texture2D> dpTextureCombinedDict = new Dictionary<string, Texture2D>();
+	public Dictionary<string, Dictionary<string, DataPackTextureInfo>> dpTextureCombinedIndexDict = new Dictionary<string, Dictionary<string, DataPackTextureInfo>>();
+	public Dictionary<string, ImageCache> cachedPlayerImages = new Dictionary<string, ImageCache>();
+	public bool cacheNeedsSaving = false;
+	public int lastSavedCount = 0;
+
+	/* Direct friendly invites */
+	public int friendlyRequesterCid = 0;
+
+	/// <summary>True where the game's friends (Facebook) features are offered: the mobile builds.</summary>
+	public bool PlatformHasFriendsFunctionality {
+		get { return Platform.type.Equals(PlatformType.Android) || Platform.type.Equals(PlatformType.IOS); }
+	}
+
+	// ---- Methods (written from their callers) ----
+
+	/// <summary>The one GameManager of the session.</summary>
+	public static GameManager Instance() {
+		return instance;
+	}
+
+	void Awake() {
+		// One GameManager lives through every scene; a copy that comes with a reloaded menu scene
+		// removes itself, so GameObject.Find("GameManager") keeps meaning the session's one.
+		if (instance != null && instance != this) {
+			Destroy(gameObject);
+			return;
+		}
+		instance = this;
+		DontDestroyOnLoad(gameObject);
+		packOpening = GetComponent<PackOpening>();
+		if (iapManager == null) {
+			iapManager = GetComponent<IAPManager>();
+		}
+	}
+
+	void Start() {
+		if (instance != this) {
+			return;
+		}
+		if (clan == null && GameObject.Find("Clan") != null) {
+			clan = GameObject.Find("Clan").GetComponent<Clan>();
+		}
+		LoadCachedImagesFromDisk();
+		InitialiseGame();
+	}
+
+	void Update() {
+		if (instance != this) {
+			return;
+		}
+
+		// Loading bar: when it reaches its total after the menu was drawn, the splash goes.
+		if (loadingInProgress && barInner != null) {
+			moveProgressBar();
+			if (loadingBarFinished) {
+				loadingInProgress = false;
+				if (initialScreensDrawn) {
+					StartCoroutine(hideSplashScreen());
+				}
+			}
+		}
+
+		if (updateAmountAnimation) {
+			updateIntTextField();
+		}
+		if (updateAmountAnimationCoins) {
+			updateIntTextFieldCoins();
+		}
+		if (startTransistion) {
+			UpdateGoalPackProgress();
+		}
+		if (timersRunning) {
+			runTimersTick();
+		}
+		if (cacheNeedsSaving) {
+			cacheNeedsSaving = false;
+			SaveCachedImages();
+		}
+	}
+
+	/// <summary>
+	/// Starts the session: loading bar, sign-in (AuthenticateUser picks the platform path) and the
+	/// backend sync. On Kongregate the portal calls this once the user is known, and its token is
+	/// what the server checks.
+	/// </summary>
+	public void InitialiseGame() {
+		if (KongregateManager.IsReady && KongregateManager.UserId > 0) {
+			kongregateCode = KongregateManager.GameAuthToken;
+		}
+		setupLoadingBar("InitScreen");
+		startProgressBarTransition(0, 10, 100, 1f);
+		AuthenticateUser();
+	}
+
+	/// <summary>
+	/// Reply to StartBackendSync (getguest, getuser or authenticate): the session and customer are
+	/// stored as for a linked account, the game and config data are read, then the menu is drawn.
+	/// </summary>
+	public void StartBackendSyncCallback(UnityWebRequest response) {
+		SyncCallbackLinkedAccount(response);
+
+		InitialDataDownload initialData = JsonUtility.FromJson<InitialDataDownload>(response.downloadHandler.text);
+		gameData = initialData.gameData;
+		configData = initialData.configData;
+
+		// Pack and timer dates are server seconds, so the local clock is shifted onto the server's.
+		serverTimeDifference = gameData.serverTime - (int)(DateTime.UtcNow - epochStart).TotalSeconds;
+		// The deck in use becomes the working tactics, as after a match.
+		gameData.SetTacticsDataFromDeck(gameData.tacticsDataDecks[gameData.clubData.deckIDInUse - 1]);
+		fbUsdExchangeInverse = gameData.facebookUsdExchangeInverse;
+
+		StartCoroutine(drawMenuAfterSync());
+	}
+
+	IEnumerator drawMenuAfterSync() {
+		startProgressBarTransition(10, 50, 100, 1f);
+		yield return null;
+		drawInitialScreens();
+		SetManagerLevelPointsNotification();
+	}
+
+	/// <summary>Finds the loading bar of the named screen and empties it.</summary>
+	public void setupLoadingBar(string screenName) {
+		Transform loadingBar = GameObject.Find(screenName).transform.Find("LoadingBar");
+		barInner = loadingBar.Find("LoadingBarInner").GetComponent<RectTransform>();
+		barText = loadingBar.Find("LoadingBarText").GetComponent<Text>();
+		// Every caller counts to 100, so the full width is split into 100 chunks.
+		progressChunkWidth = loadingBar.GetComponent<RectTransform>().rect.width / 100f;
+		barInner.sizeDelta = new Vector2(0f, barInner.sizeDelta.y);
+		barText.text = "0" + barTextAppend;
+		t = 0;
+		loadingInProgress = false;
+		loadingBarFinished = false;
+	}
+
+	public void runAllTimers() {
+		timersRunning = true;
+	}
+
+	public void stopAllTimers() {
+		timersRunning = false;
+	}
+
+	/// <summary>Each countdown is redrawn once a second, in server time.</summary>
+	void runTimersTick() {
+		int dateNow = (int)(DateTime.UtcNow - epochStart).TotalSeconds + serverTimeDifference;
+
+		freepackSecController += Time.deltaTime;
+		goalpackSecController += Time.deltaTime;
+		slotpackSecController += Time.deltaTime;
+		transferSecController += Time.deltaTime;
+
+		if (freepackSecController >= 1f) {
+			freepackSecController = 0f;
+			if (freePackStart) {
+				updateFreePackCountDown(dateNow);
+			}
+			// The clan request and league pack clocks and the division clock tick with it.
+			if (requestPlayerStart) {
+				updateRequestPlayerCountDown(dateNow);
+			}
+			if (leaguePackStart) {
+				updateLeaguePackCountDown(dateNow);
+			}
+			if (divisionStart) {
+				updateDivisionCountDown(dateNow);
+			}
+		}
+		if (goalpackSecController >= 1f) {
+			goalpackSecController = 0f;
+			if (goalPackStart) {
+				updateGoalPackCountDown(dateNow);
+			}
+		}
+		if (slotpackSecController >= 1f) {
+			slotpackSecController = 0f;
+			if (slotPackStart) {
+				updateslotPackCountDown(dateNow);
+			}
+		}
+		if (transferSecController >= 1f) {
+			transferSecController = 0f;
+			if (transferTimerStart) {
+				updateTransferCountDown(dateNow);
+			}
+		}
+	}
+
+	/// <summary>Loads a scene after the current frame, so the caller's work finishes first.</summary>
+	public IEnumerator ChangeScene(string sceneName) {
+		yield return null;
+		SceneManager.LoadScene(sceneName);
+	}
+
+	/// <summary>Plays a menu sound on the first audio source, or on the second one.</summary>
+	public void PlayClip(AudioClip clip, bool secondSource = false) {
+		AudioSource source = secondSource ? asource2 : asource;
+		// The saved Sfx setting is 0 or 1, as in the match.
+		source.volume = PlayerPrefs.GetInt("Sfx") * .5f;
+		source.clip = clip;
+		source.Play();
+	}
+
+	/// <summary>Shows or hides the poor connection icon while a request is slow.</summary>
+	public void ToggleBadConnectionFeedback(bool show) {
+		GameObject generalCanvas = GameObject.Find("GeneralCanvas");
+		if (generalCanvas == null) {
+			return;
+		}
+		Transform icon = generalCanvas.transform.Find("BadConnectionIcon");
+		if (icon != null) {
+			icon.gameObject.SetActive(show);
+		}
+	}
+
+	/// <summary>The top bar's credits and cash lead to the shop screen.</summary>
+	public void SetUpShopLinks() {
+		Transform topBarLayer1 = GameObject.Find("OverlayCanvas/TopBar2(Clone)").transform.Find("TopBarLayer1");
+		string[] shopLinks = { "TopBarCoinImage", "TopBarCashImage" };
+		foreach (string link in shopLinks) {
+			Button button = topBarLayer1.Find(link).GetComponent<Button>();
+			button.onClick.RemoveAllListeners();
+			button.onClick.AddListener(delegate { GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(-2); });
+		}
+	}
+
+	/// <summary>Credit bundle amounts from the game data, and their prices where the store does not give them.</summary>
+	public void setupShopCreditAmounts() {
+		for (int i = 0; i < creditBundleNames.Length && i < gameData.shopCreditAmounts.Length; i++) {
+			GameObject.Find(creditBundleNames[i]).transform.Find("CreditsText").GetComponent<Text>().text = Util.NumberFormatter(gameData.shopCreditAmounts[i]);
+		}
+		DrawShopPricesNonMobile();
+		shopPricesDrawn = true;
+	}
+
+	/// <summary>Tool tips are made again for each draw of the menu, so an open one is put away.</summary>
+	public void setupToolTips() {
+		ToolTipController.Instance().Hide();
+	}
+
+	/// <summary>The tutorial panel asks a new club to play its first matches.</summary>
+	public void drawTutorialScreens() {
+		GameObject tutorialPanel = GameObject.Find("GameCanvas/ScreenScroller/MainScreen/TutorialPanel");
+		if (tutorialPanel != null) {
+			tutorialPanel.SetActive(true);
+		}
+	}
+
+	/// <summary>Badge on the achievements button: achievements made but not yet claimed.</summary>
+	public void checkUnClaimedAchievements() {
+		int unclaimed = 0;
+		if (gameData.achievementsData != null) {
+			for (int i = 0; i < gameData.achievementsData.Length; i++) {
+				if (gameData.achievementsData[i].achieved == 1 && gameData.achievementsData[i].claimed == 0) {
+					unclaimed++;
+				}
+			}
+		}
+		GameObject achievementsButton = GameObject.Find("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/AchievementsButton");
+		if (achievementsButton == null) {
+			return;
+		}
+		Transform notification = achievementsButton.transform.Find("AchievementsNotification");
+		if (notification != null) {
+			notification.gameObject.SetActive(unclaimed > 0);
+			notification.GetComponentInChildren<Text>().text = unclaimed.ToString();
+		}
+	}
+
+	/// <summary>Boost points not yet spent: (level - 1) * 2 + 1 in all, less those in the seven slots.</summary>
+	public int GetAvailableManagerLevelPoints() {
+		int points = (gameData.clubData.level - 1) * 2 + 1;
+		if (gameData.managerLevelUnlocksData != null) {
+			for (int i = 0; i < gameData.managerLevelUnlocksData.Length; i++) {
+				points -= gameData.managerLevelUnlocksData[i];
+			}
+		}
+		return points;
+	}
+
+	/// <summary>The boosts button shows how many boost points are left to spend.</summary>
+	public void SetManagerLevelPointsNotification() {
+		int available = GetAvailableManagerLevelPoints();
+		GameObject boostButton = GameObject.Find("BoostButton");
+		if (boostButton == null) {
+			return;
+		}
+		Transform notification = boostButton.transform.Find("BoostNotification");
+		if (notification != null) {
+			notification.gameObject.SetActive(available > 0);
+			notification.GetComponentInChildren<Text>().text = available.ToString();
+		}
+	}
+
+	/// <summary>Image address of a player in the chosen data pack, the action picture or the card one.</summary>
+	public string getPlayerUrl(int playerDataID, bool isAction = false) {
+		if (gameData.dataPackData != null) {
+			for (int i = 0; i < gameData.dataPackData.Length; i++) {
+				if (gameData.dataPackData[i].PlayerDataID == playerDataID) {
+					string url = isAction ? gameData.dataPackData[i].ImageURLAction : gameData.dataPackData[i].ImageURL;
+					return url == null ? string.Empty : url;
+				}
+			}
+		}
+		// No data pack entry gives the no-player picture in getPlayerImageFromURL.
+		return string.Empty;
+	}
+
+	public Texture2D getPlayerImage(int playerDataID, GameObject go = null, bool isAction = false, bool isBigImg = false) {
+		return getPlayerImageFromURL(getPlayerUrl(playerDataID, isAction), go, isAction, isBigImg);
+	}
+
+	/// <summary>Takes a chosen or edited data pack into the game data.</summary>
+	public void setPlayerDataPack(DataPackData[] pack, int dataPackID, string dataPackName, int dataPackVote, int dataPackRating, int dataPackChanged, int numPackEditSlots) {
+		gameData.dataPackData = pack;
+		gameData.dataPackID = dataPackID;
+		gameData.dataPackName = dataPackName;
+		gameData.dataPackVote = dataPackVote;
+		gameData.dataPackRating = dataPackRating;
+		gameData.dataPackChanged = dataPackChanged;
+		gameData.numPackEditSlots = numPackEditSlots;
+	}
+
+
 	private void updateIntTextFieldCoins() {
 		if (amountComponentCoins == null) {
 			updateAmountAnimationCoins = false;

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Assets.Scripts.EventManager;
-using Assets.Scripts.EventManager.EventTypes;
-using IAPExtensions;
 using UnityEngine.Networking;
 using UnityEngine.SocialPlatforms.GameCenter;
 

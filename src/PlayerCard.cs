@@ -287,9 +287,9 @@ public class PlayerCard : Player {
             else {
                 managerStatModifier = 1;
             }
-            // For goalkeepers, Strength reads index 2 and Passing reads index 1 of the grouped
-            // array; the positionNStat names do not follow the array order.
-            position2Stat = Mathf.RoundToInt((groupedAttributes[2]) * fitness * managerStatModifier);
+            // The grouped array is indexed by the skill enums; the positionNStat names do not
+            // follow the array order.
+            position2Stat = Mathf.RoundToInt((groupedAttributes[(int)GroupedGKAttributes.Strength]) * fitness * managerStatModifier);
             managerStatModifier = BRITEVEX.Player.PlayerAttributeFunctions.PlayerAttributeFunctions.GetManagerLevelAttributeBoost(GroupedGKAttributes.Passing, cardTypeModifier);
             if (managerStatModifier > 0) {
                 managerStatModifier = 1 + ((float)managerStatModifier / 100f);
@@ -297,7 +297,7 @@ public class PlayerCard : Player {
             else {
                 managerStatModifier = 1;
             }
-            position3Stat = Mathf.RoundToInt((groupedAttributes[1]) * fitness * managerStatModifier);
+            position3Stat = Mathf.RoundToInt((groupedAttributes[(int)GroupedGKAttributes.Passing]) * fitness * managerStatModifier);
             managerStatModifier = BRITEVEX.Player.PlayerAttributeFunctions.PlayerAttributeFunctions.GetManagerLevelAttributeBoost(GroupedGKAttributes.Pace, cardTypeModifier);
             if (managerStatModifier > 0) {
                 managerStatModifier = 1 + ((float)managerStatModifier / 100f);
@@ -307,7 +307,7 @@ public class PlayerCard : Player {
             }
             // The multiplier is recomputed before every stat because each attribute group can
             // carry its own boost from the same cardTypeModifier array.
-            position4Stat = Mathf.RoundToInt((groupedAttributes[3]) * fitness * managerStatModifier);          
+            position4Stat = Mathf.RoundToInt((groupedAttributes[(int)GroupedGKAttributes.Pace]) * fitness * managerStatModifier);          
             // The goalkeeper branch hides the outfield panel before filling the goalkeeper panel,
             // so only one back panel stays active. The outfield branch does the reverse.
             transform.Find("CardTemplateAttributesOutfieldSquadReverse").gameObject.SetActive(false);
@@ -332,10 +332,9 @@ public class PlayerCard : Player {
             else {
                 managerStatModifier = 1;
             }
-            // Outfield mapping: index 0 Tackling, 1 Shooting, 2 Passing, 3 Dribbling, 4 Strength,
-            // 5 Pace. Outfield cards read all six grouped values; goalkeeper cards read only
-            // indices 0 to 3.
-            position1Stat = Mathf.RoundToInt(groupedAttributes[0] * fitness * managerStatModifier);
+            // Outfield cards read all six outfield skills of the grouped array; goalkeeper cards
+            // read the four keeper skills.
+            position1Stat = Mathf.RoundToInt(groupedAttributes[(int)GroupedOutfieldAttributes.Tackling] * fitness * managerStatModifier);
             managerStatModifier = BRITEVEX.Player.PlayerAttributeFunctions.PlayerAttributeFunctions.GetManagerLevelAttributeBoost(GroupedOutfieldAttributes.Passing, cardTypeModifier);
             if (managerStatModifier > 0) {
                 managerStatModifier = 1 + ((float)managerStatModifier / 100f);
@@ -351,7 +350,7 @@ public class PlayerCard : Player {
             else {
                 managerStatModifier = 1;
             }
-            position5Stat = Mathf.RoundToInt((groupedAttributes[4]) * fitness * managerStatModifier);
+            position5Stat = Mathf.RoundToInt((groupedAttributes[(int)GroupedOutfieldAttributes.Strength]) * fitness * managerStatModifier);
             managerStatModifier = BRITEVEX.Player.PlayerAttributeFunctions.PlayerAttributeFunctions.GetManagerLevelAttributeBoost(GroupedOutfieldAttributes.Shooting, cardTypeModifier);
             if (managerStatModifier > 0) {
                 managerStatModifier = 1 + ((float)managerStatModifier / 100f);
@@ -359,7 +358,7 @@ public class PlayerCard : Player {
             else {
                 managerStatModifier = 1;
             }
-            position2Stat = Mathf.RoundToInt((groupedAttributes[1]) * fitness * managerStatModifier);
+            position2Stat = Mathf.RoundToInt((groupedAttributes[(int)GroupedOutfieldAttributes.Shooting]) * fitness * managerStatModifier);
             managerStatModifier = BRITEVEX.Player.PlayerAttributeFunctions.PlayerAttributeFunctions.GetManagerLevelAttributeBoost(GroupedOutfieldAttributes.Pace, cardTypeModifier);
             if (managerStatModifier > 0) {
                 managerStatModifier = 1 + ((float)managerStatModifier / 100f);
@@ -367,7 +366,7 @@ public class PlayerCard : Player {
             else {
                 managerStatModifier = 1;
             }
-            position6Stat = Mathf.RoundToInt((groupedAttributes[5]) * fitness * managerStatModifier);
+            position6Stat = Mathf.RoundToInt((groupedAttributes[(int)GroupedOutfieldAttributes.Pace]) * fitness * managerStatModifier);
             managerStatModifier = BRITEVEX.Player.PlayerAttributeFunctions.PlayerAttributeFunctions.GetManagerLevelAttributeBoost(GroupedOutfieldAttributes.Dribbling, cardTypeModifier);
             if (managerStatModifier > 0) {
                 managerStatModifier = 1 + ((float)managerStatModifier / 100f);

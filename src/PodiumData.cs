@@ -2,9 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
-using Shared;
-using ArenaScene;
-using ES2;
 using UnityEngine.EventSystems;
 using BRITEVEX.Player.PlayerFunctions;
 

@@ -1,14 +1,12 @@
 using System;
 using Facebook.Unity;
 using Newtonsoft.Json.Linq;
-using BRITEVEX.Player.Info;
 using BRITEVEX.Player.PlayerFunctions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Random = System.Random;
 using Debug = System.Diagnostics.Debug;
-using SM;
 
 
 public partial class SeController : MonoBehaviour

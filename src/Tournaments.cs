@@ -7,7 +7,6 @@ using UnityEngine.Analytics;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using SimpleJSON;
-using BRITEVEX.Gameplay.Cards;
 using BRITEVEX.Player.PlayerFunctions;
 
 public class Tournaments : MonoBehaviour
@@ -2130,21 +2129,4 @@ public class Tournaments : MonoBehaviour
             waitingForPlayersScreen = GameObject.Find("ScreenScroller").transform.Find("ChallengeScreen").Find("Tournaments").Find("WaitingForPlayersPanel").gameObject;
         }
     }
-}
-
-public class TournamentFixture
-{
-    public int homeCustomerID, awayCustomerID;
-    public int homeClubID, awayClubID;
-    public bool homeScoreChanged;
-    public bool awayScoreChanged;
-    public int fixtureID, tournamentFixtureID;
-    public string roomID;
-    public int round, homeScore, awayScore;
-    public int fixtureState;
-    public int homeClanBadgeID, awayClanBadgeID;
-    public int homePens, awayPens;
-    public int lastUpdatedTime;
-    public int estimatedTime;
-    public bool lastUpdatedTimeJustChanged;
 }

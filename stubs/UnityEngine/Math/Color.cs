@@ -1,0 +1,102 @@
+// Stand-in for Unity's UnityEngine.Color: an RGBA colour of floats in 0..1, computed for real.
+using System;
+
+namespace UnityEngine
+{
+	public struct Color : IEquatable<Color>
+	{
+		public float r;
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; this.a = 1f; }
+
+		public float this[int index]
+		{
+			get { switch (index) { case 0: return r; case 1: return g; case 2: return b; case 3: return a; default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!"); } }
+			set { switch (index) { case 0: r = value; break; case 1: g = value; break; case 2: b = value; break; case 3: a = value; break; default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!"); } }
+		}
+
+		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
+		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
+		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
+		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+		public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
+		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
+		public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
+		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
+		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
+		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
+
+		public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
+		public float maxColorComponent { get { return Math.Max(Math.Max(r, g), b); } }
+
+		public static Color Lerp(Color a, Color b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
+		internal static Color LerpUnclamped(Color a, Color b, float t)
+		{
+			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+		}
+
+		public static Color HSVToRGB(float H, float S, float V) { return HSVToRGB(H, S, V, true); }
+		public static Color HSVToRGB(float H, float S, float V, bool hdr)
+		{
+			Color c = white;
+			if (S == 0f) { c.r = c.g = c.b = V; return c; }
+			if (V == 0f) { c.r = c.g = c.b = 0f; return c; }
+			float h = H * 6f;
+			int sector = (int)Math.Floor(h);
+			float f = h - sector;
+			float p = V * (1f - S);
+			float q = V * (1f - S * f);
+			float t = V * (1f - S * (1f - f));
+			switch (((sector % 6) + 6) % 6)
+			{
+				case 0: c.r = V; c.g = t; c.b = p; break;
+				case 1: c.r = q; c.g = V; c.b = p; break;
+				case 2: c.r = p; c.g = V; c.b = t; break;
+				case 3: c.r = p; c.g = q; c.b = V; break;
+				case 4: c.r = t; c.g = p; c.b = V; break;
+				default: c.r = V; c.g = p; c.b = q; break;
+			}
+			if (!hdr) { c.r = Mathf.Clamp01(c.r); c.g = Mathf.Clamp01(c.g); c.b = Mathf.Clamp01(c.b); }
+			return c;
+		}
+		public static void RGBToHSV(Color rgbColor, out float H, out float S, out float V)
+		{
+			float max = Math.Max(rgbColor.r, Math.Max(rgbColor.g, rgbColor.b));
+			float min = Math.Min(rgbColor.r, Math.Min(rgbColor.g, rgbColor.b));
+			float d = max - min;
+			V = max;
+			S = max > 0f ? d / max : 0f;
+			if (d <= 0f) { H = 0f; return; }
+			float h;
+			if (max == rgbColor.r) h = (rgbColor.g - rgbColor.b) / d;
+			else if (max == rgbColor.g) h = 2f + (rgbColor.b - rgbColor.r) / d;
+			else h = 4f + (rgbColor.r - rgbColor.g) / d;
+			h /= 6f;
+			if (h < 0f) h += 1f;
+			H = h;
+		}
+
+		public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
+		public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
+		public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
+		public static Color operator *(Color a, float b) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
+		public static Color operator *(float b, Color a) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
+		public static Color operator /(Color a, float b) { return new Color(a.r / b, a.g / b, a.b / b, a.a / b); }
+		public static bool operator ==(Color lhs, Color rhs)
+		{
+			float dr = lhs.r - rhs.r, dg = lhs.g - rhs.g, db = lhs.b - rhs.b, da = lhs.a - rhs.a;
+			return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
+		}
+		public static bool operator !=(Color lhs, Color rhs) { return !(lhs == rhs); }
+
+		public bool Equals(Color other) { return r == other.r && g == other.g && b == other.b && a == other.a; }
+		public override bool Equals(object other) { return other is Color && Equals((Color)other); }
+		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
+		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
+	}
+}

@@ -1,0 +1,225 @@
+// Stand-in for Unity's UnityEngine.Quaternion: rotations, computed for real.
+// Euler angles follow Unity's order: a rotation of z degrees about z, then x about x, then y about y.
+using System;
+
+namespace UnityEngine
+{
+	public struct Quaternion : IEquatable<Quaternion>
+	{
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+
+		public Vector3 eulerAngles
+		{
+			get { return ToEuler(this); }
+			set { this = Euler(value); }
+		}
+		public Quaternion normalized { get { return Normalize(this); } }
+
+		public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
+		public void Normalize() { this = Normalize(this); }
+		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
+		public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
+		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
+		public void ToAngleAxis(out float angle, out Vector3 axis)
+		{
+			Quaternion q = Normalize(this);
+			if (q.w < 0f) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
+			angle = 2f * (float)Math.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
+			float s = (float)Math.Sqrt(Math.Max(0.0, 1.0 - q.w * q.w));
+			axis = s < 1E-06f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
+		}
+
+		public static Quaternion Normalize(Quaternion q)
+		{
+			float mag = (float)Math.Sqrt(Dot(q, q));
+			if (mag < Mathf.Epsilon) return identity;
+			return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
+		}
+		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+		public static float Angle(Quaternion a, Quaternion b)
+		{
+			float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
+			return dot > 0.999999f ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
+		}
+
+		public static Quaternion Euler(float x, float y, float z)
+		{
+			return AxisHalf(1, y) * AxisHalf(0, x) * AxisHalf(2, z);
+		}
+		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
+		static Quaternion AxisHalf(int axis, float degrees)
+		{
+			double half = degrees * Math.PI / 360.0;
+			float s = (float)Math.Sin(half), c = (float)Math.Cos(half);
+			switch (axis)
+			{
+				case 0: return new Quaternion(s, 0f, 0f, c);
+				case 1: return new Quaternion(0f, s, 0f, c);
+				default: return new Quaternion(0f, 0f, s, c);
+			}
+		}
+		static Vector3 ToEuler(Quaternion q)
+		{
+			q = Normalize(q);
+			float m12 = 2f * (q.y * q.z - q.w * q.x);
+			float m02 = 2f * (q.x * q.z + q.w * q.y);
+			float m22 = 1f - 2f * (q.x * q.x + q.y * q.y);
+			float m10 = 2f * (q.x * q.y + q.w * q.z);
+			float m11 = 1f - 2f * (q.x * q.x + q.z * q.z);
+			float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
+			float m20 = 2f * (q.x * q.z - q.w * q.y);
+			float sx = Mathf.Clamp(-m12, -1f, 1f);
+			double ex, ey, ez;
+			ex = Math.Asin(sx);
+			if (Math.Abs(sx) < 0.99999f)
+			{
+				ey = Math.Atan2(m02, m22);
+				ez = Math.Atan2(m10, m11);
+			}
+			else
+			{
+				ey = Math.Atan2(-m20, m00);
+				ez = 0.0;
+			}
+			return new Vector3(Wrap360(ex), Wrap360(ey), Wrap360(ez));
+		}
+		static float Wrap360(double radians)
+		{
+			float d = (float)(radians * 180.0 / Math.PI);
+			d %= 360f;
+			if (d < 0f) d += 360f;
+			if (d >= 360f) d -= 360f;
+			return d;
+		}
+
+		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		{
+			Vector3 n = axis.normalized;
+			if (n.sqrMagnitude == 0f) return identity;
+			double half = angle * Math.PI / 360.0;
+			float s = (float)Math.Sin(half);
+			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
+		}
+
+		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
+		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+		{
+			if (forward.sqrMagnitude < 1E-10f) return identity;
+			Vector3 f = forward.normalized;
+			Vector3 r = Vector3.Cross(upwards, f);
+			if (r.sqrMagnitude < 1E-10f) return FromToRotation(Vector3.forward, f);
+			r = r.normalized;
+			Vector3 u = Vector3.Cross(f, r);
+			return FromBasis(r, u, f);
+		}
+		// Quaternion of the rotation whose matrix has the columns r, u, f.
+		static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
+		{
+			float m00 = r.x, m01 = u.x, m02 = f.x;
+			float m10 = r.y, m11 = u.y, m12 = f.y;
+			float m20 = r.z, m21 = u.z, m22 = f.z;
+			float trace = m00 + m11 + m22;
+			Quaternion q;
+			if (trace > 0f)
+			{
+				float s = (float)Math.Sqrt(trace + 1f) * 2f;
+				q = new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
+			}
+			else if (m00 > m11 && m00 > m22)
+			{
+				float s = (float)Math.Sqrt(1f + m00 - m11 - m22) * 2f;
+				q = new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
+			}
+			else if (m11 > m22)
+			{
+				float s = (float)Math.Sqrt(1f + m11 - m00 - m22) * 2f;
+				q = new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
+			}
+			else
+			{
+				float s = (float)Math.Sqrt(1f + m22 - m00 - m11) * 2f;
+				q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
+			}
+			return Normalize(q);
+		}
+
+		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
+		{
+			Vector3 a = fromDirection.normalized, b = toDirection.normalized;
+			if (a.sqrMagnitude == 0f || b.sqrMagnitude == 0f) return identity;
+			float dot = Vector3.Dot(a, b);
+			if (dot >= 0.999999f) return identity;
+			if (dot <= -0.999999f)
+			{
+				Vector3 axis = Vector3.Cross(Vector3.right, a);
+				if (axis.sqrMagnitude < 1E-06f) axis = Vector3.Cross(Vector3.up, a);
+				return AngleAxis(180f, axis);
+			}
+			Vector3 c = Vector3.Cross(a, b);
+			return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
+		}
+
+		public static Quaternion Inverse(Quaternion rotation)
+		{
+			float n = Dot(rotation, rotation);
+			if (n < Mathf.Epsilon) return identity;
+			return new Quaternion(-rotation.x / n, -rotation.y / n, -rotation.z / n, rotation.w / n);
+		}
+
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
+		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
+		{
+			a = Normalize(a); b = Normalize(b);
+			float dot = Dot(a, b);
+			if (dot < 0f) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); dot = -dot; }
+			if (dot > 0.9995f) return LerpUnclamped(a, b, t);
+			double theta = Math.Acos(dot);
+			double sinTheta = Math.Sin(theta);
+			float wa = (float)(Math.Sin((1 - t) * theta) / sinTheta);
+			float wb = (float)(Math.Sin(t * theta) / sinTheta);
+			return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
+		}
+		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
+		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
+		{
+			if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
+		}
+		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
+		{
+			float angle = Angle(from, to);
+			if (angle == 0f) return to;
+			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
+		}
+
+		public static Quaternion operator *(Quaternion a, Quaternion b)
+		{
+			return new Quaternion(
+				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
+				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
+				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+		}
+		public static Vector3 operator *(Quaternion q, Vector3 v)
+		{
+			// v' = v + 2w(u x v) + 2u x (u x v), u = (x, y, z)
+			Vector3 u = new Vector3(q.x, q.y, q.z);
+			Vector3 t = 2f * Vector3.Cross(u, v);
+			return v + q.w * t + Vector3.Cross(u, t);
+		}
+		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
+		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
+
+		public bool Equals(Quaternion other) { return x == other.x && y == other.y && z == other.z && w == other.w; }
+		public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }
+		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
+		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w); }
+	}
+}
