@@ -157,7 +157,7 @@ public class AjaxRequest : MonoBehaviour
             JSONNode mmNode = json["MaintenanceMode"];
             if (mmNode != null) {
                 InfoBoxButton[] maintenanceMessageButtons = new InfoBoxButton[1];
-                maintenanceMessageButtons[0] = new InfoBoxButton(Translation.GetText("close"), (int)Canvas.sound.tap);
+                maintenanceMessageButtons[0] = new InfoBoxButton(Translation.GetText("close"), InfoBoxButton.ACTION_CLOSE);
                 InfoBox.Show(Translation.GetText("maintenance-title"), Translation.GetText("maintenance-message"), maintenanceMessageButtons, false, true);
             } else {
                 JSONNode reqVersionNode = json["RequiredVersion"];
@@ -166,11 +166,11 @@ public class AjaxRequest : MonoBehaviour
                     // runtime platform; on any other platform nothing is shown.
                     if (Platform.type.Equals(PlatformType.Android)) {
                         InfoBoxButton[] maintenanceMessageButtons = new InfoBoxButton[1];
-                        maintenanceMessageButtons[0] = new InfoBoxButton(Translation.GetText("update-button"), (int)Canvas.sound.positive);
+                        maintenanceMessageButtons[0] = new InfoBoxButton(Translation.GetText("update-button"), InfoBoxButton.ACTION_SHOW_APP_STORE);
                         InfoBox.Show(Translation.GetText("update-title"), Translation.GetText("update-message"), maintenanceMessageButtons, false, true);
                     } else if (Application.platform == RuntimePlatform.IPhonePlayer) {
                         InfoBoxButton[] maintenanceMessageButtons = new InfoBoxButton[1];
-                        maintenanceMessageButtons[0] = new InfoBoxButton(Translation.GetText("update-button"), (int)Canvas.sound.positive);
+                        maintenanceMessageButtons[0] = new InfoBoxButton(Translation.GetText("update-button"), InfoBoxButton.ACTION_SHOW_APP_STORE);
                         InfoBox.Show(Translation.GetText("update-title"), Translation.GetText("update-message"), maintenanceMessageButtons, false, true);
                     }
                 } else {

@@ -12,7 +12,7 @@ using UnityEngine.Purchasing.Extension;
 
 public partial class GameManager : MonoBehaviour
 {
-    public void drawPackSlots(int packSlotHide, bool forceOpen = false)
+    public void drawPackSlots(int packSlotHide = 0, bool forceOpen = false)
     {
         if (pauseDrawPackSlots)
         {

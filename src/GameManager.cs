@@ -172,6 +172,11 @@ public partial class GameManager : MonoBehaviour {
 	public enum GoalPackState { GoalPackAvailable, NeedMoreGoals, WaitForNextPack }
 	public enum LeaguePackState { CollectPack, ClaimPack, CountDownPack }
 
+	/// <summary>Reward video state: the name of the button that started the video, where the cash reward is shown.</summary>
+	public static class UnityRewardAdsState {
+		public static string activeButton = string.Empty;
+	}
+
 	public bool timersRunning = false;
 	public bool freePackStart = false;
 	public bool goalPackStart = false;

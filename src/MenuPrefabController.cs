@@ -13,7 +13,7 @@ public class MenuPrefabController : MonoBehaviour {
 
 	private Dictionary<string, GameObject> spawnedPrefabs = new Dictionary<string, GameObject>();
 
-	void Awake () {
+	void Start () {
 		if (topBar != null) {
 			GameObject overlayCanvas = GameObject.Find("OverlayCanvas");
 			spawnedPrefabs["topBar"] = Instantiate(topBar, overlayCanvas.transform, false);

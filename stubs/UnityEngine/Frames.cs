@@ -6,7 +6,8 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	// One Step() is one frame: Start for new scripts, FixedUpdate, Update, Invokes, coroutines, LateUpdate,
-	// completed async operations, end-of-frame coroutines, then the objects destroyed during the frame go.
+	// completed async operations, end-of-frame coroutines, then the objects destroyed during the frame go,
+	// then the scenes asked for during the frame load.
 	public static class Frames
 	{
 		static readonly List<GameObject> objects = new List<GameObject>();
@@ -62,6 +63,7 @@ namespace UnityEngine
 			endPasses++;
 			ResumeWaiting(s => s.wait is WaitForEndOfFrame && s.waitPass < endPasses);
 			DestroyPending();
+			SceneManagement.SceneManager.RunPendingLoads();
 		}
 
 		/// <summary>Runs as many frames as make the given number of (unscaled) seconds.</summary>
@@ -88,6 +90,7 @@ namespace UnityEngine
 			Time.unscaledTime = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
+			SceneManagement.SceneManager.ResetState();
 		}
 
 		// Scene change: destroys every root object not kept by DontDestroyOnLoad.

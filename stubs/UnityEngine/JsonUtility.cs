@@ -25,6 +25,20 @@ namespace UnityEngine
 				return members;
 			}
 
+			// A class without a parameterless constructor is made empty, without running a constructor.
+			protected override JsonObjectContract CreateObjectContract(Type objectType)
+			{
+				JsonObjectContract c = base.CreateObjectContract(objectType);
+				if (!objectType.IsValueType && objectType.GetConstructor(Type.EmptyTypes) == null)
+				{
+					c.OverrideCreator = null;
+					c.CreatorParameters.Clear();
+					c.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(objectType);
+					c.DefaultCreatorNonPublic = false;
+				}
+				return c;
+			}
+
 			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
 			{
 				JsonProperty p = base.CreateProperty(member, memberSerialization);

@@ -7,8 +7,6 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
-		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public static readonly float Epsilon = float.Epsilon;
 
@@ -19,11 +17,9 @@ namespace UnityEngine
 		public static float Exp(float p) { return (float)Math.Exp(p); }
 		public static float Log(float f) { return (float)Math.Log(f); }
 		public static float Log(float f, float p) { return (float)Math.Log(f, p); }
-		public static float Log10(float f) { return (float)Math.Log10(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Tan(float f) { return (float)Math.Tan(f); }
-		public static float Asin(float f) { return (float)Math.Asin(f); }
 		public static float Acos(float f) { return (float)Math.Acos(f); }
 		public static float Atan(float f) { return (float)Math.Atan(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
@@ -75,59 +71,12 @@ namespace UnityEngine
 		public static float Clamp01(float value) { return value < 0f ? 0f : (value > 1f ? 1f : value); }
 
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
-		public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
-		public static float LerpAngle(float a, float b, float t)
-		{
-			float delta = Repeat(b - a, 360f);
-			if (delta > 180f) delta -= 360f;
-			return a + delta * Clamp01(t);
-		}
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			if (Math.Abs(target - current) <= maxDelta) return target;
-			return current + Sign(target - current) * maxDelta;
-		}
-		public static float MoveTowardsAngle(float current, float target, float maxDelta)
-		{
-			float delta = DeltaAngle(current, target);
-			if (-maxDelta < delta && delta < maxDelta) return target;
-			return MoveTowards(current, current + delta, maxDelta);
-		}
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
-		}
 		internal static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2f);
-			return length - Abs(t - length);
-		}
 		internal static float DeltaAngle(float current, float target)
 		{
 			float delta = Repeat(target - current, 360f);
 			if (delta > 180f) delta -= 360f;
 			return delta;
-		}
-		public static bool Approximately(float a, float b)
-		{
-			return Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), float.Epsilon * 8f);
-		}
-		public static bool IsPowerOfTwo(int value) { return value > 0 && (value & (value - 1)) == 0; }
-		public static int NextPowerOfTwo(int value)
-		{
-			int p = 1;
-			while (p < value) p <<= 1;
-			return p;
-		}
-		public static int ClosestPowerOfTwo(int value)
-		{
-			int n = NextPowerOfTwo(value);
-			int lower = n >> 1;
-			return (lower > 0 && value - lower < n - value) ? lower : n;
 		}
 
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
@@ -172,41 +121,6 @@ namespace UnityEngine
 		{
 			target = current + DeltaAngle(current, target);
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, deltaTime);
-		}
-
-		// Smooth 2D gradient noise in [0,1] (a small Perlin implementation of our own).
-		public static float PerlinNoise(float x, float y)
-		{
-			int xi = FloorToInt(x), yi = FloorToInt(y);
-			float xf = x - xi, yf = y - yi;
-			float u = Fade(xf), v = Fade(yf);
-			float n00 = Grad(Hash(xi, yi), xf, yf);
-			float n10 = Grad(Hash(xi + 1, yi), xf - 1f, yf);
-			float n01 = Grad(Hash(xi, yi + 1), xf, yf - 1f);
-			float n11 = Grad(Hash(xi + 1, yi + 1), xf - 1f, yf - 1f);
-			float nx0 = LerpUnclamped(n00, n10, u);
-			float nx1 = LerpUnclamped(n01, n11, u);
-			return Clamp01((LerpUnclamped(nx0, nx1, v) + 1f) * 0.5f);
-		}
-		static float Fade(float t) { return t * t * t * (t * (t * 6f - 15f) + 10f); }
-		static int Hash(int x, int y)
-		{
-			unchecked
-			{
-				int h = x * 374761393 + y * 668265263;
-				h = (h ^ (h >> 13)) * 1274126177;
-				return h ^ (h >> 16);
-			}
-		}
-		static float Grad(int hash, float x, float y)
-		{
-			switch (hash & 3)
-			{
-				case 0: return x + y;
-				case 1: return -x + y;
-				case 2: return x - y;
-				default: return -x - y;
-			}
 		}
 	}
 }

@@ -44,14 +44,6 @@ namespace UnityEngine
 			float dot = Mathf.Clamp(Dot(from, to) / denom, -1f, 1f);
 			return (float)Math.Acos(dot) * Mathf.Rad2Deg;
 		}
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
-		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-		{
-			Vector2 d = target - current;
-			float dist = d.magnitude;
-			if (dist <= maxDistanceDelta || dist == 0f) return target;
-			return current + d / dist * maxDistanceDelta;
-		}
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
@@ -70,6 +62,5 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Vector2 && Equals((Vector2)other); }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
 		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y); }
-		public string ToString(string format) { return "(" + x.ToString(format, System.Globalization.CultureInfo.InvariantCulture) + ", " + y.ToString(format, System.Globalization.CultureInfo.InvariantCulture) + ")"; }
 	}
 }

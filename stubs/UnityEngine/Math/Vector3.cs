@@ -49,13 +49,6 @@ namespace UnityEngine
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float sqr = Dot(onNormal, onNormal);
-			return sqr < Mathf.Epsilon ? zero : onNormal * (Dot(vector, onNormal) / sqr);
-		}
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal) { return vector - Project(vector, planeNormal); }
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) { return -2f * Dot(inNormal, inDirection) * inNormal + inDirection; }
 		// Unsigned angle in degrees between the two directions.
 		public static float Angle(Vector3 from, Vector3 to)
 		{
@@ -64,20 +57,8 @@ namespace UnityEngine
 			float dot = Mathf.Clamp(Dot(from, to) / denom, -1f, 1f);
 			return (float)Math.Acos(dot) * Mathf.Rad2Deg;
 		}
-		public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-		{
-			float angle = Angle(from, to);
-			return Dot(axis, Cross(from, to)) < 0f ? -angle : angle;
-		}
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return LerpUnclamped(a, b, t); }
 		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t); }
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 d = target - current;
-			float dist = d.magnitude;
-			if (dist <= maxDistanceDelta || dist == 0f) return target;
-			return current + d / dist * maxDistanceDelta;
-		}
 		internal static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
 		{
 			return vector.sqrMagnitude > maxLength * maxLength ? vector.normalized * maxLength : vector;
@@ -128,10 +109,5 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Vector3 && Equals((Vector3)other); }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
-		public string ToString(string format)
-		{
-			var c = System.Globalization.CultureInfo.InvariantCulture;
-			return "(" + x.ToString(format, c) + ", " + y.ToString(format, c) + ", " + z.ToString(format, c) + ")";
-		}
 	}
 }

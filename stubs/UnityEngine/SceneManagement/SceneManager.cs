@@ -4,7 +4,8 @@
 // builder and makes that scene the active one; LoadScene(name, Additive) calls the builder and keeps
 // what is there. The root objects a builder creates belong to its scene; UnloadSceneAsync destroys
 // those that are still roots and not kept.
-// Timing: loads and unloads happen at once, inside the call (Unity loads at the end of the frame).
+// Timing: as in Unity, LoadScene takes effect at the end of the frame (after that frame's destroys,
+// in Frames.Step); unloads happen at once.
 // An unregistered name logs Unity's error and loads nothing.
 using System;
 using System.Collections.Generic;
@@ -56,6 +57,32 @@ namespace UnityEngine.SceneManagement
 				Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
 				return;
 			}
+			pending.Add(() => Load(sceneName, mode, build));
+		}
+
+		static readonly List<Action> pending = new List<Action>();
+
+		// Called by Frames.Step at the end of the frame.
+		internal static void RunPendingLoads()
+		{
+			while (pending.Count > 0)
+			{
+				Action load = pending[0];
+				pending.RemoveAt(0);
+				load();
+			}
+		}
+
+		// Called by Frames.Reset: no scene is loaded; the registered builders stay.
+		internal static void ResetState()
+		{
+			pending.Clear();
+			loaded.Clear();
+			activeName = "";
+		}
+
+		static void Load(string sceneName, LoadSceneMode mode, Action build)
+		{
 			if (mode == LoadSceneMode.Single)
 			{
 				Frames.UnloadScene();
