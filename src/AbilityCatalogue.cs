@@ -126,6 +126,17 @@ public static class AbilityCatalogue
 	public const int ACTION_THROUGH_BALL = 12;
 	public const int ACTION_MOVEMENT = 13;			// effects pace and pass speed
 
+	// The ability buttons name the trigger states by when they apply; each is one of the action
+	// codes above that GetAbilityTriggerState returns.
+	public const int TRIGGER_ATTACKING_SHOOT_PASSIVE = ACTION_SHOOTING;
+	public const int TRIGGER_ATTACKING_PLAYER_TO_PLAYER_ACTIVE = ACTION_PASSING;
+	public const int TRIGGER_ATTACKING_PLAYER_TO_PLAYER_PASSIVE = ACTION_PASSING_BOOST;
+	public const int TRIGGER_DEFENDING_PLAYER_ACTIVE = ACTION_TACKLING;
+	public const int TRIGGER_DEFENDING_PLAYER_PASSIVE = ACTION_CLOSING_DOWN;
+	public const int TRIGGER_DEFENDING_INTERCEPT_PASSIVE = ACTION_CHALLENGE;
+	public const int TRIGGER_KEEPING_TRYSAVE_ACTIVE = ACTION_GOALKEEPER;
+	public const int TRIGGER_KEEPING_TRYSAVE_PASSIVE = ACTION_GOALKEEPER_2;
+
 	// Action effects
 	public const int EFFECT_GOALKEEPING = 1;
 	/// <summary>

@@ -237,7 +237,7 @@ public partial class Clan : MonoBehaviour
         // Walks backwards so removing an entry does not shift the indices still to be visited.
         for (int i = gm.gameData.clanData.clanMessages.Count - 1; i >= 0; i--)
         {
-            if (gm.gameData.clanData.clanMessages[i].customerID == customerId && gm.gameData.clanData.clanMessages[i].type == (int)ClanMessages.MSGType.CALL_OUT)
+            if (gm.gameData.clanData.clanMessages[i].customerID == customerId && gm.gameData.clanData.clanMessages[i].type == (int)ClanMessageType.FriendlyRequestedMessage)
             {
                 messageID = gm.gameData.clanData.clanMessages[i].clanMessageID;
                 gm.gameData.clanData.clanMessages.Remove(gm.gameData.clanData.clanMessages[i]);

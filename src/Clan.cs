@@ -15,6 +15,283 @@ using SimpleJSON;
 
 public partial class Clan : MonoBehaviour
 {
+    public GameManager gm;
+    public SocketClient socket;
+    public ScreenController screenController;
+    public ModalController modalControl;
+
+    // Panels of the clubs screen, set on the component.
+    public GameObject socialPanel;
+    public GameObject searchPanel;
+    public GameObject nonMobileMessageBar;
+    public GameObject leaguePackRewardTooltip;
+    public GameObject clanPageFriendlyButton;
+    public Sprite clickedButton;
+    public Sprite nonClickedButton;
+    public Sprite[] rowBackgrounds;
+    public Color activeTabColour = Color.white;
+    public Color inactiveTabColour = Color.grey;
+
+    // Social (friends) screen parts, looked up when the social page is drawn.
+    public GameObject BottomPanel;
+    public Transform CurrentBottomPanel;
+    public GameObject ConnectContainer;
+    public GameObject UserConnectedContainer;
+    public Transform LoaderImage;
+    public Transform SearchingText;
+    public GameObject friendscrollView;
+    public GameObject searchscrollView;
+    public GameObject challengeScrollView;
+    public GameObject facebookConnectPanel;
+    public GameObject facebookConnectRewardPanel;
+    public GameObject facebookFriendsHeading;
+    public GameObject facebookInviteButton;
+    public GameObject facebookInviteText;
+    public bool facebookStarted = false;
+    public int numFacebookInvitesReceived = 0;
+    public string facebookImgDir;
+    public bool viewFriendlyPickerIntent = false;
+
+    // Choices for creating a clan, its settings and the clan search. clanTypes and clanTrophies
+    // are cycled through by index (CycleClanType, CycleClanTrophies); clanCountries holds the
+    // country keys ("cn-" + key is the name), index 0 international; clanHomeKits the shirt
+    // sprites by kit id.
+    public List<string> clanTypes = new List<string> { "open", "invite-only", "private" };
+    public List<string> clanTrophies = new List<string> { "0", "250", "500", "750", "1000", "1500", "2000", "2500", "3000", "4000", "5000" };
+    public List<string> clanCountries = new List<string> { "international" };
+    public Sprite[] clanHomeKits;
+    public int createClanType = 0;
+    public int createClanTrophies = 0;
+    public int createClanCountry = 999;
+    public int createClanBadge = 1;
+    public int createClanKit = 0;
+    public int settingsClanType = 0;
+    public int settingsClanTrophies = 0;
+    public int settingsClanCountryCode = 0;
+    public int settingsClanbadge = 0;
+    public int settingsClankit = 0;
+    public int searchClanTrophies = 0;
+    public int minClanTrophySearch = 0;
+    public int searchClanCountryCode = 0;
+
+    public int currentClanTab = 3;
+    public bool hostingFriendly = false;
+    public bool disableBounce = false;
+    public string message = string.Empty;
+    public TouchScreenKeyboard keyboard;
+    public bool keyboardOpen = false;
+    public float lastClubY = 0f;
+    public float timeSinceLastMessageUpdate = 0f;
+    public int onlineCount = 0;
+    public Dictionary<string, GameObject> sharedResultsDictionary;
+    public Dictionary<string, Dictionary<string, string>> donationBuffer;
+    public IEnumerator sendPlayerDonationCoroutine;
+    public DateTime epochStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+    void Awake()
+    {
+        instance = this;
+        facebookImgDir = System.IO.Path.Combine(Application.persistentDataPath, "facebookImages");
+        FindReferences();
+    }
+
+    void Start()
+    {
+        FindReferences();
+    }
+
+    /// <summary>
+    /// The game manager, the socket client and the modal controller; any that is not there yet at
+    /// Awake is looked up again at Start.
+    /// </summary>
+    void FindReferences()
+    {
+        GameObject found;
+        if (gm == null && (found = GameObject.Find("GameManager")) != null) gm = found.GetComponent<GameManager>();
+        if (socket == null && (found = GameObject.Find("SocketClient")) != null) socket = found.GetComponent<SocketClient>();
+        if (modalControl == null && (found = GameObject.Find("OverlayCanvas/ModalController(Clone)")) != null) modalControl = found.GetComponent<ModalController>();
+    }
+
+    /// <summary>
+    /// Changes the shown online count of the clan by change (a member came or went).
+    /// </summary>
+    public void ModifyOnlineCount(int change)
+    {
+        gm.gameData.clanData.onlineCount = Mathf.Max(0, gm.gameData.clanData.onlineCount + change);
+        GameObject onlineText = GameObject.Find("Club-OnlineText");
+        if (onlineText != null)
+        {
+            onlineText.GetComponent<Text>().text = gm.gameData.clanData.onlineCount.ToString() + "/" + gm.gameData.clanData.numClanMembers.ToString();
+        }
+    }
+
+    /// <summary>
+    /// Redraws the donation requests after XP moved: the request of message messageID gains the
+    /// XP donated to it (xpChange, negative when sent by this player), and every drawn request for
+    /// player pid shows the new XP held. pid 0 redraws every request.
+    /// </summary>
+    public void updateDonationMessageXP(int pid, int messageID, int xpChange)
+    {
+        for (int i = 0; i < gm.gameData.clanData.clanMessages.Count; i++)
+        {
+            ClanMessages clanMessage = gm.gameData.clanData.clanMessages[i];
+            if ((ClanMessageType)clanMessage.type != ClanMessageType.DonationMessage || clanMessage.requestedPlayer == null)
+            {
+                continue;
+            }
+            GameObject messageObject = GameObject.Find("Message" + clanMessage.clanMessageID);
+            if (messageObject == null)
+            {
+                continue;
+            }
+            if (messageID > 0 && clanMessage.clanMessageID == messageID)
+            {
+                clanMessage.requestedPlayer.donateProgress += Mathf.Abs(xpChange);
+            }
+            if (pid == 0 || clanMessage.requestedPlayer.playerDataID == pid || clanMessage.clanMessageID == messageID)
+            {
+                drawDonationCard(messageObject.transform.Find("DonateCardMessage").gameObject, clanMessage.customerID.ToString(), i.ToString(), clanMessage.clanMessageID);
+            }
+        }
+    }
+
+    public void JoinClan(int clanID)
+    {
+        Dictionary<string, string> postData = new Dictionary<string, string>();
+        postData.Add("postaction", "joinClan");
+        postData.Add("clanId", clanID.ToString());
+        postData.Add("clubName", gm.gameData.clubData.clubName);
+        socket.SendCommandToSocket(postData);
+        ModalController.Instance().closeAllModals();
+    }
+
+    /// <summary>
+    /// Leaves the clan: the server is told, and this club is shown as in no clan at once. The
+    /// leave time starts the donation cooldown (clubData.clanLeaveDate).
+    /// </summary>
+    public void LeaveClan()
+    {
+        Dictionary<string, string> postData = new Dictionary<string, string>();
+        postData.Add("postaction", "leaveClan");
+        postData.Add("clanId", gm.gameData.clanData.clanID.ToString());
+        postData.Add("clubName", gm.gameData.clubData.clubName);
+        socket.SendCommandToSocket(postData);
+
+        inAClan = false;
+        gm.gameData.clubData.clanLeaveDate = (int)(System.DateTime.UtcNow - epochStart).TotalSeconds + gm.serverTimeDifference;
+        gm.gameData.clanData.clanID = 0;
+        gm.gameData.clanData.clanName = Translation.GetText("no-club");
+        gm.gameData.clanData.clanMessages.Clear();
+        gm.gameData.clanData.badgeID = 0;
+        gm.gameData.clubData.clanName = Translation.GetText("no-club");
+        gm.gameData.clubData.clanRoleID = 0;
+        ModalController.Instance().closeAllModals();
+        gm.DrawClanPage();
+        GameObject.Find("ScreenScroller").GetComponent<ScreenController>().ResetScreenPositons();
+    }
+
+    /// <summary>
+    /// Saves the settings chosen in the clan settings modal (settingsClan* fields) with the new
+    /// description, both on the server and in the local clan data.
+    /// </summary>
+    public void ChangeClanSettings(string clanDescription)
+    {
+        Dictionary<string, string> postData = new Dictionary<string, string>();
+        postData.Add("postaction", "changeClanSettings");
+        postData.Add("clanId", gm.gameData.clanData.clanID.ToString());
+        postData.Add("clanType", settingsClanType.ToString());
+        postData.Add("clanTrophies", clanTrophies[settingsClanTrophies]);
+        postData.Add("clanCountryCode", settingsClanCountryCode.ToString());
+        postData.Add("clanBadgeID", settingsClanbadge.ToString());
+        postData.Add("clanHomeKitID", settingsClankit.ToString());
+        postData.Add("clanDescription", clanDescription);
+        socket.SendCommandToSocket(postData);
+
+        gm.gameData.clanData.clanType = settingsClanType;
+        gm.gameData.clanData.requiredTrophies = int.Parse(clanTrophies[settingsClanTrophies]);
+        gm.gameData.clanData.countryCode = settingsClanCountryCode;
+        gm.gameData.clanData.badgeID = settingsClanbadge;
+        gm.gameData.clanData.homeKitID = settingsClankit;
+        gm.gameData.clanData.description = clanDescription;
+        gm.DrawClanPage();
+    }
+
+    /// <summary>
+    /// Searches players by name; SearchForFriendsCallBack draws the results.
+    /// </summary>
+    public void SearchForFriends(string searchText)
+    {
+        AjaxRequest request = gameObject.AddComponent<AjaxRequest>();
+        Dictionary<string, string> postData = new Dictionary<string, string>();
+        postData.Add("postaction", "searchFriends");
+        postData.Add("searchText", searchText);
+        request.Post(postData, SearchForFriendsCallBack);
+    }
+
+    public void SearchForClan(string clanName)
+    {
+        AjaxRequest request = gameObject.AddComponent<AjaxRequest>();
+        Dictionary<string, string> postData = new Dictionary<string, string>();
+        postData.Add("postaction", "searchClan");
+        postData.Add("clanName", clanName);
+        request.Post(postData, SearchForClanCallback);
+    }
+
+    /// <summary>
+    /// The advanced search: name (may be empty), minimum clan trophies, member range and country.
+    /// </summary>
+    public void AdvancedSearchForClan(InputField nameInput, string minClanTrophies, string minMembers, string maxMembers, string countryCode)
+    {
+        AjaxRequest request = gameObject.AddComponent<AjaxRequest>();
+        Dictionary<string, string> postData = new Dictionary<string, string>();
+        postData.Add("postaction", "advancedSearchClan");
+        postData.Add("clanName", nameInput.text);
+        postData.Add("minClanTrophies", minClanTrophies);
+        postData.Add("minMembers", minMembers);
+        postData.Add("maxMembers", maxMembers);
+        postData.Add("clanCountryCode", countryCode);
+        request.Post(postData, SearchForClanCallback);
+    }
+
+    /// <summary>
+    /// Lists the clans found ("searchData": ClanID, ClanName, NumMembers, ClanPoints, ClanBadgeID,
+    /// ClanType) as copies of the SearchListRow template; a row opens that clan's leaderboard.
+    /// </summary>
+    private void SearchForClanCallback(UnityWebRequest response)
+    {
+        JSONNode results = JSON.Parse(response.downloadHandler.text)["searchData"];
+        Transform listPanel = searchPanel.transform.Find("SearchListContainer/SearchListScrollView/SearchListPanel");
+        GameObject template = listPanel.Find("SearchListRow").gameObject;
+        foreach (Transform child in listPanel)
+        {
+            if (child.gameObject != template)
+            {
+                Destroy(child.gameObject);
+            }
+        }
+        if (results == null || results.Count == 0)
+        {
+            gm.ShowToast(Translation.GetText("search-no-results"), false);
+            template.SetActive(false);
+            return;
+        }
+        for (int i = 0; i < results.Count; i++)
+        {
+            JSONNode result = results[i];
+            int clanId = result["ClanID"].AsInt;
+            GameObject row = Instantiate(template, listPanel, false);
+            row.name = "SearchListRow" + clanId;
+            row.transform.Find("NameText").GetComponent<Text>().text = result["ClanName"];
+            row.transform.Find("CapacityPanel/CapacityText").GetComponent<Text>().text = result["NumMembers"].AsInt + "/" + 50;
+            row.transform.Find("CapacityPanel/Padlock").gameObject.SetActive(result["ClanType"].AsInt == (int)ClanType.Private);
+            row.transform.Find("PointsPanel/PointsText").GetComponent<Text>().text = result["ClanPoints"];
+            LoadClanBadge(result["ClanBadgeID"].AsInt, row.transform.Find("Club-ClubBadge"));
+            row.GetComponent<Button>().onClick.AddListener(() => { ModalController.Instance().ShowClanLeaderboardModal(clanId); });
+            row.SetActive(true);
+        }
+        template.SetActive(false);
+    }
+
 
     #region Searching for a League Among Leagues
 

@@ -1,6 +1,4 @@
-using Assets.SimpleAndroidNotifications;
 using Facebook.Unity;
-using GameAnalyticsSDK;
 using Newtonsoft.Json;
 using SimpleJSON;
 using BRITEVEX.Player.PlayerFunctions;

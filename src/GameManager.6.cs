@@ -13,7 +13,6 @@ using BRITEVEX.Player.PlayerFunctions;
 using BRITEVEX.Player;
 using Newtonsoft.Json;
 using Facebook.Unity;
-using Facebook.MiniJSON;
 
 
 /**

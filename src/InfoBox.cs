@@ -140,7 +140,7 @@ public class InfoBox : MonoBehaviour {
 	/// One button fills the left slot, two fill left and right; with no buttons the left slot
 	/// becomes a translated close button unless hideButtons is set.
 	/// </summary>
-	void ShowMessage(string title, string message, InfoBoxButton[] buttons, bool closeableOnOutsideTouch, bool showCloseButton, bool hideButtons){
+	void ShowMessage(string title, string message, InfoBoxButton[] buttons, bool closeableOnOutsideTouch, bool showCloseButton, bool hideButtons = false){
 		var BOX = GameObject.Find ("GeneralCanvas").transform.Find ("InfoBox").gameObject;
 		var BOX_CONTAINER = BOX.transform.Find ("Container").gameObject;
 		var BOX_IMAGE = BOX.transform.Find ("Image").gameObject;

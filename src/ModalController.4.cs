@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using SimpleJSON;
 using System.Linq;
-using I2.Loc;
 using UnityEngine.UI;
 using UnityEngine.Events;
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
+using ArenaScene;
 using UnityEngine.EventSystems;
 using BRITEVEX.Player.PlayerFunctions;
 

@@ -782,7 +782,7 @@ public partial class SeController : MonoBehaviour
         }
     }
 
-    public void PlayCheerSound(bool useSource2)
+    public void PlayCheerSound(bool useSource2 = false)
     {
         AudioSource source = useSource2 ? asource2 : asource;
 

@@ -642,7 +642,7 @@ public partial class SeController : MonoBehaviour {
     /// The trigger is picked from where the ball will be at the next state time, taken from the
     /// match timing.
     /// </summary>
-    public void MakePlayerDive(cPlayer player, bool wrong) {
+    public void MakePlayerDive(cPlayer player, bool wrong = false) {
 
         Animator keeperAnimator = player.currentObject.transform.GetChild(0).GetComponent<Animator>();
 

@@ -11,6 +11,294 @@ using Debug = System.Diagnostics.Debug;
 
 public partial class SeController : MonoBehaviour
 {
+    // ---------------- Fields ----------------
+    // Constants
+    public const int NUM_PLAYERS = 12;                 // fixture slots 1..12; outfield slots are shirt - 2
+    public const int POWERSHOT = 1;                    // ShowEffectOnShootingArrow effect IDs
+    public const int ACCURATESHOT = 2;
+
+    // Game and engine
+    public GameManager gm;
+    public cSoccerEngine sm;
+    public cMatch match;
+    public int debugSeed;
+    public System.Random globalRand = new System.Random();
+    public double randomNum;
+    public int randomFrustration;
+
+    // Side of the local user
+    public bool isHome = true;
+    public bool IsHome { get { return isHome; } set { isHome = value; } }
+    public bool IsSpectator;
+    public bool replayFlip;
+    public bool pensOverrideFlip;
+    // The pitch is drawn turned round for the away side, for replays of the local side's play and
+    // for the shootout.
+    public bool PitchFlipped { get { return pensOverrideFlip || (!isHome != replayFlip); } }
+
+    // Time
+    public float time;
+    public float dt;
+    public float liveTime;
+    public float liveMatchTime;
+    public int timeInt;
+    public int timeIntPrev;
+    public float pauseTime = float.MaxValue;           // the engine runs while time is below this
+    public bool enginePaused;
+    public bool lastPausedState;
+    public float matchSpeed = 1f;
+    public float prevClock = 180f;
+    public float rejoinTime = 180f;
+    public int countdownPopupValue = 10;
+    public int updateFunctionCallCount;
+    public bool runOnce = true;
+    public float screenWidthScale;
+    public float screenHeightScale;
+
+    // Match state seen by the controller
+    public bool matchEnded;
+    public bool goalScored;
+    public bool isExtraTime;
+    public bool maxGoalWinDisplayed;
+    public bool penaltiesStarted;
+    public bool coinTossRequired;
+    public bool slowTackleState;
+    public bool tacticsPausable;
+    public bool tacticsPause;
+    public bool pauseMovementVisuals;
+    public bool transitioningPlayers;
+    public bool freeBallTransition;
+    public bool shotHappened;
+    public bool shotPaused;
+    public bool cameraEventFinished;
+    public bool instantCameraEvent;
+    public bool longCameraEvent;
+    public int justSubbed;
+    public float justSubbedCountdown = 2f;
+    public int[] subFitnessValues = new int[0];
+
+    // Pitch geometry (world units of the pitch quad against the engine's pitch in metres)
+    public float realPitchLength = cSoccerEngine.pitchLength;
+    public float realPitchWidth = cSoccerEngine.pitchWidth;
+    public float length = 10f;
+    public float width = 7.5f;
+    public float cameraCos = 1f;
+    public float zPos;
+    public float xScale = 1f;
+    public float yScale = 1f;
+    public float xOffset;
+    public float yOffset;
+    public float pitchScaleY = 1f;
+    public float pitchWidth;
+    public float pitchHeight;
+    public float playerOffsetY;
+    public float matchHeightScale = 1f;
+
+    // Formations
+    public int homeFormationIndex;
+    public int awayFormationIndex;
+    public int[][] homeFormation;
+    public int[][] awayFormation;
+
+    // Colours and materials
+    public Color homeColour;
+    public Color awayColour;
+    public Color[] fitnessColour;
+    public Material homeTeamHighlightMaterial;
+    public Material awayTeamHighlightMaterial;
+    public Material homeTeamHighlightMaterialCopy;
+    public Material awayTeamHighlightMaterialCopy;
+    public Material yellowTeamHighlightMaterial;
+    public Material ballYellowMat;
+    public Material arrowedLineMat;
+    public Material[] playerGhostLineMats = new Material[NUM_PLAYERS + 1];
+    public Material[] visionGhostLineMats = new Material[2];
+
+    // Prefabs
+    public GameObject newBallPrefab;
+    public GameObject pitchPrefab;
+    public GameObject playerDetailsPrefab;
+    public GameObject tackleResolutionBarPrefab;
+    public GameObject fingerTrailPrefab;
+    public GameObject tapPreview;
+    public GameObject playerPreview;
+    public GameObject pitchPoint;
+    public GameObject countDownPopup;
+    public GameObject goalPopup;
+    public GameObject savedPopup;
+    public GameObject missedPopup;
+    public GameObject hitPostPopup;
+    public GameObject timeoutPopup;
+    public GameObject popUpGameText;
+
+    // Ball
+    public cBall ball;
+    public v3d ballPos;
+    public Quaternion ballRot;
+    public GameObject ballObj;
+    public Transform ballVisual;
+    public Transform ballShadow;
+    public Transform ballParticles;
+    public Transform ballLookObj;
+    public Vector3 ballSmallPos;
+    public bool showBall = true;
+    public bool forceHideBall;
+    public bool rotateBall = true;
+    public bool throwingBall;
+    public Animator lastPlayerHoldingBall;
+    public bool lastBallInBox;
+    public bool lastBallInHalf;
+
+    // Players
+    public cTeam team;
+    public cTeam team1;
+    public cPlayer player;
+    public cPlayer player1;
+    public v3d pos;
+    public v3d lockedPos;
+    public bool lockedShooter;
+    public bool unlockingShooter;
+    public int lockedShooterShirtNum;
+    public string lockedShooterTeam;
+    public GameObject team1Keeper;
+    public GameObject team2Keeper;
+    public GameObject[] team1Players = new GameObject[NUM_PLAYERS];
+    public GameObject[] team2Players = new GameObject[NUM_PLAYERS];
+    public GameObject team1KeeperPlayerDetails;
+    public GameObject team2KeeperPlayerDetails;
+    public GameObject[] team1PlayerPlayerDetails = new GameObject[NUM_PLAYERS];
+    public GameObject[] team2PlayerPlayerDetails = new GameObject[NUM_PLAYERS];
+    public PlayerDetailsCircleController team1KeeperPlayerDetailsController;
+    public PlayerDetailsCircleController team2KeeperPlayerDetailsController;
+    public PlayerDetailsCircleController[] team1PlayerPlayerDetailsController = new PlayerDetailsCircleController[NUM_PLAYERS];
+    public PlayerDetailsCircleController[] team2PlayerPlayerDetailsController = new PlayerDetailsCircleController[NUM_PLAYERS];
+    public float[] team1PlayerSpeeds = new float[NUM_PLAYERS + 1];
+    public float[] team2PlayerSpeeds = new float[NUM_PLAYERS + 1];
+    public float[] team1PlayerRotations = new float[NUM_PLAYERS + 1];
+    public float[] team2PlayerRotations = new float[NUM_PLAYERS + 1];
+    public float keeper1LockAngle;
+    public float keeper2LockAngle;
+    public bool keeperDiving;
+    public bool keeperTakingPen;
+    public Animator keeperAnimator;
+    public KeeperAnimation queuedKeeperAnim;
+    public int abilityCounter;
+    public int[] closestYourPlayers;
+    public int[] closestOppPlayers;
+    public float fadeDeadzone = 2f;
+    public float fadeDistance = 4f;
+    public int playerCircleFadeModulus = 1;
+    public GameObject lastHighlightedPlayer;
+    public GameObject lastInPossession;
+    public int lastClosestPlayer;
+    public int lastPlayerInControl;
+    public int playerLastInPossession;
+    public int teamLastInPossession;
+    public bool homeTeamDoingShot;
+    public int playerDoingShot;
+    public int shootingPlayer;
+    public bool oppositionShooting;
+    public PlayerDetailsCircleController shootingOppPlayerCircle;
+
+    // Ghosts, target and trails
+    public GameObject[] playerGhosts = new GameObject[NUM_PLAYERS + 1];
+    public GameObject[] visionGhosts = new GameObject[2];
+    public bool ghostVisible;
+    public GameObject target;
+    public GameObject fingerTrail;
+    public GameObject passTargetZone;
+    public bool passTargetVisible;
+    public int shotDirection;
+    public bool shotDirectionSet;
+    public float shotDirectionTime = 1f;
+    public float timeSinceShotDirectionGiven;
+
+    // Cameras
+    public Camera mainCam;
+    public Camera shootingCam;
+    public Camera goalkeeperCam;
+    public Camera replayCam;
+    public Camera currentCam;
+    public CameraMode currentCameraMode = CameraMode.DEFAULT;
+    public CameraMode requestedCameraMode = CameraMode.DEFAULT;
+    public Vector3 smoothCamVelocity;
+    public float dampedCameraPosX;
+    public float dampedCameraPosY;
+    public float cameraLimitX = 0.1f;
+    public float cameraLimitY = 1f;
+    public float cameraYOffset;
+    public float halfwayLineOffset;
+    public float topLimitOffset;
+    public float bottomLimitOffset;
+    public float cameraMoveDistanceMultiplier = 10f;
+    public float cameraPosVerticalMultiplier = 16f;
+    public float cameraNegVerticalMultiplier = 12f;
+    public Vector3 replayCamVelocity;
+    public float replayCamRotationDelta;
+
+    // Replays
+    public bool inPlayback;
+    public bool playbackEnding;
+    public float playbackEndTime;
+    public float playbackGoalTime;
+    public float replayDuration = 3f;
+    public float replayRewind = 5f;
+    public bool replayOverlayShown;
+    public bool replayGoalHappened;
+    public bool replayShotPlayed;
+    public bool replayTrailStarted;
+    public bool replayTrailStopped;
+    public GameObject replayUI;
+
+    // Shooting and keeping UI
+    public GameObject shootUI3D;
+    public GameObject keeperUI3D;
+    public GameObject pensCoinFlip;
+    public bool shooting3D;
+    public bool shotMade;
+    public bool shotMessageShown;
+    public bool shootButtonVisible;
+    public bool passShootButtonsShown;
+    public bool tutorialShootHide;
+    public bool tutorialTackleButtonsHidden;
+    public bool showingAbilityOnButtons;
+    public bool barVisible;
+    public int barOverridingPlayerNum;
+    public bool gloFlag;
+    public GameObject pitchShootButton;
+    public Transform pitchShootButtonFill;
+    public ParticleSystem pitchShootButtonFlames;
+    public Transform pitchShootButtonTutPointer;
+    public Transform pitchShootSwipeTutPointer;
+    public Transform pitchGKSwipeTutPointer;
+    public SwingometerController shootingMeterController;
+    public PauseTimerController topPauseTimerController;
+    public PauseTimerController buttonPauseTimerController;
+    public CoinFlipController coinFlipController;
+    public GameObject tackleResolutionBar;
+    public TackleResolution tackleResolutionController;
+
+    // Scene controllers
+    public MatchCardCycler cardController;
+    public PlayerBottomBarController playerController;
+    public PlayerBottomBarController oppPlayerController;
+    public AbilityButtonController abilitiesButtons;
+    public MatchTacticsController tacticsController;
+    public PitchInputHandler pitchInput;
+    public GameObject countdownTimer;
+    public GameObject currentPopup;
+    public CrowdUVAnimator crowdAnim;
+    public ParticleSystem moscowSnow;
+
+    // Audio
+    public GameObject ap;
+    public AudioSource asource;
+    public AudioSource asource2;
+    public AudioSource backgroundAudioSource;
+    public MatchAudioController mac;
+    public float sfxVolume;
+    public float missSoundLastPlayed;
+
     void Start()
     {
 
@@ -779,7 +1067,7 @@ public partial class SeController : MonoBehaviour
         pitchGKSwipeTutPointer = keeperUI3D.transform.GetChild(2);
         // The pitch shoot button is pinned at x = 138.4 and keeps its y.
         pitchShootButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(138.4f, pitchShootButton.GetComponent<RectTransform>().anchoredPosition.y);
-        SpriteRenderer b = pitchShootButton.transform.Find("KeyboardButtonImage").GetComponent<SpriteRenderer>();
+        SpriteRenderer bKey = pitchShootButton.transform.Find("KeyboardButtonImage").GetComponent<SpriteRenderer>();
         SpriteRenderer c = GameObject.Find("MatchCanvas").transform.Find("ShotAimer/AimerShootButton/KeyboardButtonImage")
             .GetComponent<SpriteRenderer>();
 
@@ -796,12 +1084,12 @@ public partial class SeController : MonoBehaviour
                 shootingMeterController.GetComponentInChildren<SwingometerButton>().SwingometerButtonClicked();
             } else
             {
-                pitchInput.ShootButtonLogic(true);
+                pitchInput.ShootButtonLogic(true, 0f, 0);
             }
         });
         pitchShootButton.AddComponent<EventTrigger>().triggers.Add(eT);
         // The keyboard hint images are hidden and the shoot button starts inactive.
-        b.enabled = false;
+        bKey.enabled = false;
         c.enabled = false;
         pitchShootButton.SetActive(false);
         PhotonMultiplayer photonObj = GameObject.Find("Multiplayer").GetComponent<PhotonMultiplayer>();

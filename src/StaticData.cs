@@ -1,5 +1,9 @@
 public static partial class StaticData {
 	private static System.Collections.Generic.Dictionary<int, string> dict; 
+	// The table of embedded player images is art that the project does not hold: it starts empty.
+	private static void PopulateDictionary() {
+		dict = new System.Collections.Generic.Dictionary<int, string> ();
+	}
 	public static string GetImageData(int id) {
 		string ret = null;
 		// The table is filled lazily on first lookup; ids not in it give null.

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -21,10 +20,10 @@ public static class Util
 		Debug.Log(message);
 	}
 
-	/// <summary>True when the request reached the server and the server answered without an HTTP error.</summary>
-	public static bool WebRequestSuccessful(UnityWebRequest www)
+	/// <summary>True when the download reached the server and the server answered without an HTTP error.</summary>
+	public static bool WebRequestSuccessful(WWW www)
 	{
-		return !www.isNetworkError && !www.isHttpError;
+		return string.IsNullOrEmpty(www.error);
 	}
 
 	/// <summary>Loads the active scene again (after a language change), one frame after it is asked for.</summary>

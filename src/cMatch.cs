@@ -876,7 +876,7 @@ public class cMatch
         // called at start of game initilisation
     }
 
-    public cTeamTactics getTeamTactics(string homeAway, bool ignorePending)
+    public cTeamTactics getTeamTactics(string homeAway, bool ignorePending = false)
     {
         cSquad squad = teams[homeAway].squad;
         int numPlayers = 7;
@@ -2039,6 +2039,14 @@ public class cMatch
         teams["away"].formationToBallPos(ballPosition, teamInPlay, null);
 
         return result;
+    }
+
+    /// <summary>
+    /// Degrees to radians: 30 gives 0.5235988, the default launch angle of cPlayer.calcKick.
+    /// </summary>
+    public static float toRad(double degrees)
+    {
+        return (float)(degrees * System.Math.PI / 180.0);
     }
 
     public void setController(SeController c)

@@ -92,6 +92,15 @@ public class cPlayer
     /// Base attributes from initState; currentAttributes holds them after card scaling and is what
     /// play reads.
     /// </summary>
+    /// <summary>
+    /// Names for indexes of fAttributes read outside the engine. Shooting accuracy is the
+    /// finishing attribute (index 15); above 0.5 it widens the swingometer's inner sweet spot.
+    /// </summary>
+    public enum enumPlayerFlatAttributes
+    {
+        PLAYER_SHOOT_ACCURACY_50_PC_BONUS = 15
+    }
+
     public float[] fAttributes = new float[29];
     public float[] currentAttributes = new float[29];
 
@@ -1448,7 +1457,7 @@ public class cPlayer
     /// Fills oldState when given, so the same object is reused, including its run copy. Only the
     /// fields below are saved, current attributes included.
     /// </summary>
-    public cPlayerState saveState(cPlayerState oldState)
+    public cPlayerState saveState(cPlayerState oldState = null)
     {
         cPlayerState state = oldState;
 

@@ -365,7 +365,7 @@ public class cInterception
     public cPlayer player;
     public int index;
     public float space;
-    public cInterception(cPlayer player, int index, float space)
+    public cInterception(cPlayer player, int index, float space = 0f)
     {
         this.player = player;
         this.index = index;

@@ -150,8 +150,8 @@ namespace GameServer
 			try {
 				var form = ReadForm(ctx.Request);
 				if (!ctx.Request.Url.AbsolutePath.EndsWith("sma-ajax.php")) {
-					// Other addresses (the error log) are taken and not read.
-					body = "";
+					// Other addresses: the error log, images, the ghost login (Club.cs).
+					body = OtherAddress(ctx.Request.HttpMethod, ctx.Request.Url.AbsolutePath, ref status);
 				} else {
 					lock (sync) {
 						body = Handle(form).ToString(Formatting.None);
@@ -256,6 +256,7 @@ namespace GameServer
 			club["clubName"] = "Club " + a.CustomerID;
 			club["freePackDate"] = Now();
 			club["goalPackDate"] = Now();
+			FillNewClub(game);
 			return game;
 		}
 
@@ -272,6 +273,10 @@ namespace GameServer
 					["Registered"] = a.Registered.ToString(),
 					["FacebookID"] = "",
 				},
+				// The start's data (InitialDataDownload): the club and the game's settings.
+				["gameData"] = StartGameData(a),
+				["configData"] = Seed["configData"].DeepClone(),
+				["success"] = 1,
 			};
 		}
 

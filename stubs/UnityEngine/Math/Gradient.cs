@@ -17,31 +17,16 @@ namespace UnityEngine
 		public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
 	}
 
-	public enum GradientMode { Blend = 0, Fixed = 1 }
-
 	[Serializable]
 	public class Gradient
 	{
 		GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
 		GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
-		public GradientMode mode { get; set; }
-
-		public GradientColorKey[] colorKeys
-		{
-			get { return (GradientColorKey[])m_ColorKeys.Clone(); }
-			set { m_ColorKeys = Sorted(value, k => k.time); }
-		}
-		public GradientAlphaKey[] alphaKeys
-		{
-			get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
-			set { m_AlphaKeys = Sorted(value, k => k.time); }
-		}
-
 		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
 		{
-			this.colorKeys = colorKeys;
-			this.alphaKeys = alphaKeys;
+			m_ColorKeys = Sorted(colorKeys, k => k.time);
+			m_AlphaKeys = Sorted(alphaKeys, k => k.time);
 		}
 
 		public Color Evaluate(float time)
@@ -59,7 +44,6 @@ namespace UnityEngine
 			{
 				if (t <= k[i].time)
 				{
-					if (mode == GradientMode.Fixed) return k[i].color;
 					float span = k[i].time - k[i - 1].time;
 					float f = span > 0f ? (t - k[i - 1].time) / span : 1f;
 					return Color.LerpUnclamped(k[i - 1].color, k[i].color, f);
@@ -75,7 +59,6 @@ namespace UnityEngine
 			{
 				if (t <= k[i].time)
 				{
-					if (mode == GradientMode.Fixed) return k[i].alpha;
 					float span = k[i].time - k[i - 1].time;
 					float f = span > 0f ? (t - k[i - 1].time) / span : 1f;
 					return k[i - 1].alpha + (k[i].alpha - k[i - 1].alpha) * f;

@@ -6,7 +6,8 @@ namespace UnityEngine
 {
 	public class RuntimeAnimatorController : Object
 	{
-		public RuntimeAnimatorController() { }
+		// A blank controller (the placeholder for one that is not here).
+		internal RuntimeAnimatorController() { }
 	}
 
 	public class Animator : Behaviour
@@ -22,9 +23,7 @@ namespace UnityEngine
 		// The name of the state last given to Play (held, not animated).
 		internal string playedState;
 
-		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
-		public void Play(string stateName, int layer, float normalizedTime) { playedState = stateName; }
+		public void Play(string stateName) { playedState = stateName; }
 
 		// A trigger is a bool that stays set until it is reset.
 		public void SetTrigger(string name) { bools[name] = true; }
@@ -32,12 +31,8 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { bool b; return bools.TryGetValue(name, out b) && b; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0f; }
 		public void SetInteger(string name, int value) { ints[name] = value; }
-		public int GetInteger(string name) { int i; return ints.TryGetValue(name, out i) ? i : 0; }
 
 		public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
-		// Layer 0 always weighs 1; other layers 0 until set.
-		public float GetLayerWeight(int layerIndex) { float w; return layerWeights.TryGetValue(layerIndex, out w) ? w : (layerIndex == 0 ? 1f : 0f); }
 	}
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
 		internal float m_Length;
 
 		// A silent clip (the placeholder for audio that is not here).
-		public AudioClip() { }
+		internal AudioClip() { }
 
 		public float length { get { return m_Length; } }
 	}
@@ -17,13 +17,10 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { isPlaying = true; }
 	}
 }

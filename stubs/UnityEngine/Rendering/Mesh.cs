@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Mesh: a holder of vertices, uvs, normals and triangles; bounds are computed from the vertices.
+// Stand-in for Unity's UnityEngine.Mesh: a holder of vertices, uvs, normals and triangles.
 namespace UnityEngine
 {
 	public class Mesh : Object
@@ -14,17 +14,6 @@ namespace UnityEngine
 		public Vector2[] uv { get { return (Vector2[])m_Uv.Clone(); } set { m_Uv = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
 		public Vector3[] normals { get { return (Vector3[])m_Normals.Clone(); } set { m_Normals = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
 		public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = value == null ? new int[0] : (int[])value.Clone(); } }
-		public int vertexCount { get { return m_Vertices.Length; } }
-
-		public Bounds bounds
-		{
-			get
-			{
-				if (m_Vertices.Length == 0) return new Bounds(Vector3.zero, Vector3.zero);
-				var b = new Bounds(m_Vertices[0], Vector3.zero);
-				for (int i = 1; i < m_Vertices.Length; i++) b.Encapsulate(m_Vertices[i]);
-				return b;
-			}
-		}
 	}
 }
+

@@ -5,23 +5,16 @@ namespace UnityEngine
 	{
 		internal Color m_StartColor = Color.white;
 		internal float m_Duration = 5f;
-		internal bool m_EmissionEnabled = true;
+		internal float m_SimulationSpeed = 1f;
 		internal MinMaxCurve m_Rate = new MinMaxCurve(10f);
 
 		public bool isPlaying { get; private set; }
-		public bool isPaused { get; private set; }
 
-		public void Play() { Play(true); }
-		public void Play(bool withChildren) { isPlaying = true; isPaused = false; }
-		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren) { isPlaying = false; isPaused = false; }
-		public void Pause() { Pause(true); }
-		public void Pause(bool withChildren) { if (isPlaying) { isPlaying = false; isPaused = true; } }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
 		public void Clear() { }
-		public void Clear(bool withChildren) { }
 		// Alive while playing: no particle outlives its system here.
-		public bool IsAlive() { return IsAlive(true); }
-		public bool IsAlive(bool withChildren) { return isPlaying; }
+		public bool IsAlive() { return isPlaying; }
 
 		public int maxParticles { get; set; } = 1000;
 		// No particles are simulated, so there are none to read back or write.
@@ -48,6 +41,7 @@ namespace UnityEngine
 
 			public MinMaxGradient startColor { get { return new MinMaxGradient(ps.m_StartColor); } set { ps.m_StartColor = value.color; } }
 			public float duration { get { return ps.m_Duration; } set { ps.m_Duration = value; } }
+			public float simulationSpeed { get { return ps.m_SimulationSpeed; } set { ps.m_SimulationSpeed = value; } }
 		}
 
 		public struct EmissionModule
@@ -55,7 +49,6 @@ namespace UnityEngine
 			readonly ParticleSystem ps;
 			internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
 
-			public bool enabled { get { return ps.m_EmissionEnabled; } set { ps.m_EmissionEnabled = value; } }
 			public MinMaxCurve rateOverTime { get { return ps.m_Rate; } set { ps.m_Rate = value; } }
 			// The older name of rateOverTime.
 			public MinMaxCurve rate { get { return ps.m_Rate; } set { ps.m_Rate = value; } }
@@ -68,8 +61,6 @@ namespace UnityEngine
 
 			public MinMaxCurve(float constant) { m_ConstantMin = constant; m_ConstantMax = constant; }
 
-			public float constant { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-			public float constantMin { get { return m_ConstantMin; } set { m_ConstantMin = value; } }
 			public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
 
 			public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }

@@ -5,7 +5,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 	}
 
 	public class BoxCollider : Collider
@@ -17,16 +16,11 @@ namespace UnityEngine
 	public class CapsuleCollider : Collider
 	{
 		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
-		// 0, 1, 2: the capsule's axis is x, y or z.
-		public int direction { get; set; } = 1;
 	}
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger { get; set; }
-		public Vector2 offset { get; set; }
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -38,17 +32,12 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public struct RaycastHit2D
 	{
-		public Vector2 point { get; set; }
-		public Vector2 normal { get; set; }
-		public float distance { get; set; }
 		public Collider2D collider { get; set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}

@@ -5,7 +5,6 @@ using System;
 namespace UnityEngine
 {
 	public enum SpriteMaskInteraction { None = 0, VisibleInsideMask = 1, VisibleOutsideMask = 2 }
-	public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
 
 	public class Renderer : Component
 	{
@@ -61,9 +60,6 @@ namespace UnityEngine
 
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
-		public SpriteDrawMode drawMode { get; set; }
 		public SpriteMaskInteraction maskInteraction { get; set; }
 		// Until set, the size of the sprite in world units.
 		public Vector2 size
@@ -81,9 +77,6 @@ namespace UnityEngine
 	{
 		Vector3[] m_Positions = new Vector3[2];
 
-		public bool useWorldSpace { get; set; } = true;
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
 		public Color startColor { get; set; } = Color.white;
 		public Color endColor { get; set; } = Color.white;
 		public Gradient colorGradient { get; set; } = new Gradient();
@@ -108,16 +101,10 @@ namespace UnityEngine
 			if (index < 0 || index >= m_Positions.Length) return Vector3.zero;
 			return m_Positions[index];
 		}
-		public void SetPositions(Vector3[] positions)
-		{
-			if (positions == null) return;
-			Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length));
-		}
 	}
 
 	public class TextMesh : Component
 	{
 		public string text { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Texture, Texture2D, TextureFormat, FilterMode, TextureWrapMode and
+// Stand-in for Unity's UnityEngine.Texture, Texture2D, TextureFormat and
 // Graphics.CopyTexture: textures hold a real pixel array; LoadImage reads a PNG's size from its IHDR header.
 using System;
 using System.IO;
@@ -7,24 +7,22 @@ using System.IO.Compression;
 namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, BGRA32 = 14 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
 	public class Texture : Object
 	{
 		internal int m_Width;
 		internal int m_Height;
 
-		public virtual int width { get { return m_Width; } set { m_Width = value; } }
-		public virtual int height { get { return m_Height; } set { m_Height = value; } }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
+		public int width { get { return m_Width; } }
+		public int height { get { return m_Height; } }
 	}
 
 	public class Texture2D : Texture
 	{
 		Color[] m_Pixels;
 
+		// A blank 1x1 texture (the placeholder for art that is not here).
+		internal Texture2D() : this(1, 1) { }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
@@ -33,8 +31,6 @@ namespace UnityEngine
 		}
 
 		public TextureFormat format { get; private set; }
-		public override int width { get { return m_Width; } set { throw new Exception("Can't set width of a Texture2D; use Resize or LoadImage."); } }
-		public override int height { get { return m_Height; } set { throw new Exception("Can't set height of a Texture2D; use Resize or LoadImage."); } }
 
 		void Allocate(int w, int h)
 		{
@@ -43,35 +39,13 @@ namespace UnityEngine
 			m_Pixels = new Color[m_Width * m_Height];
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			if (m_Width == 0 || m_Height == 0) return Color.clear;
-			x = Math.Min(Math.Max(x, 0), m_Width - 1);
-			y = Math.Min(Math.Max(y, 0), m_Height - 1);
-			return m_Pixels[y * m_Width + x];
-		}
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
 			m_Pixels[y * m_Width + x] = color;
 		}
-		public Color[] GetPixels() { return (Color[])m_Pixels.Clone(); }
 		// Only mip level 0 is held.
 		public Color[] GetPixels(int miplevel) { return (Color[])m_Pixels.Clone(); }
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			if (x < 0 || y < 0 || x + blockWidth > m_Width || y + blockHeight > m_Height)
-				throw new ArgumentException("Texture rectangle is out of bounds");
-			var block = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-				Array.Copy(m_Pixels, (y + j) * m_Width + x, block, j * blockWidth, blockWidth);
-			return block;
-		}
-		public void SetPixels(Color[] colors)
-		{
-			if (colors == null || colors.Length != m_Pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-			Array.Copy(colors, m_Pixels, colors.Length);
-		}
 		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
 		{
 			if (colors == null || colors.Length < blockWidth * blockHeight) throw new ArgumentException("Array size must be at least width*height");
@@ -81,12 +55,9 @@ namespace UnityEngine
 				Array.Copy(colors, j * blockWidth, m_Pixels, (y + j) * m_Width + x, blockWidth);
 		}
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
 		// Reads the size from a PNG's IHDR chunk (or a JPEG's SOF marker); the pixels are left blank.
-		public bool LoadImage(byte[] data) { return LoadImage(data, false); }
-		public bool LoadImage(byte[] data, bool markNonReadable)
+		public bool LoadImage(byte[] data)
 		{
 			int w, h;
 			if (!ImageSize(data, out w, out h))
@@ -181,7 +152,10 @@ namespace UnityEngine
 		{
 			if (srcX < 0 || srcY < 0 || srcX + w > src.m_Width || srcY + h > src.m_Height
 				|| dstX < 0 || dstY < 0 || dstX + w > dst.m_Width || dstY + h > dst.m_Height)
-				throw new ArgumentException("Graphics.CopyTexture called with region out of bounds");
+			{
+				Debug.LogError("Graphics.CopyTexture called with region not fitting in the source or destination texture");
+				return;
+			}
 			for (int j = 0; j < h; j++)
 				Array.Copy(src.m_Pixels, (srcY + j) * src.m_Width + srcX, dst.m_Pixels, (dstY + j) * dst.m_Width + dstX, w);
 		}
