@@ -13,7 +13,7 @@ namespace GameServer
 	public partial class Server
 	{
 		// Client's Clan.ClanMessageType, in order.
-		const int MsgGeneral = 0, MsgJoin = 1, MsgLeave = 2, MsgDonation = 3, MsgFriendlyRequested = 5,
+		const int MsgGeneral = 0, MsgJoin = 1, MsgLeave = 2, MsgDonation = 3, MsgFriendlyRequested = 5, MsgSharedMatch = 6,
 			MsgPromote = 8, MsgDemote = 9, MsgKick = 10;
 		// Roles as the client shows them: 2 manager, 1 assistant manager, 0 coach.
 		const int RoleLeader = 2, RoleAssistant = 1, RoleMember = 0;
@@ -653,6 +653,99 @@ namespace GameServer
 				SyncClan(c);
 			}
 			return new JObject { ["success"] = 1, ["clanData"] = r.Account.Game["clanData"].DeepClone(), ["clubData"] = r.Account.Club.DeepClone() };
+		}
+
+		/// <summary>The settings modal (manager and assistant only) changes type, trophies, country, badge, kit, description.</summary>
+		[Action("changeClanSettings")]
+		JObject ChangeClanSettings(Request r)
+		{
+			ClanState c = PostersClan(r);
+			if (MemberOf(c, r.Account.CustomerID).Role < RoleAssistant) throw new BadRequest("only the manager and assistant change the settings");
+			c.Type = r.Int("clanType");
+			c.RequiredTrophies = r.Int("clanTrophies");
+			c.CountryCode = r.Int("clanCountryCode");
+			c.BadgeID = r.Int("clanBadgeID");
+			c.HomeKitID = r.Int("clanHomeKitID");
+			c.Description = r.Str("clanDescription");
+			SyncClan(c);
+			return new JObject { ["success"] = 1, ["clanData"] = ClanDataJson(c, false) };
+		}
+
+		static JObject ClanSearchRow(ClanState c, int points)
+		{
+			return new JObject {
+				["ClanID"] = c.ID, ["ClanName"] = c.Name, ["NumMembers"] = c.Members.Count,
+				["ClanPoints"] = points, ["ClanBadgeID"] = c.BadgeID, ["ClanType"] = c.Type,
+			};
+		}
+
+		JObject ClanSearchReply(Func<ClanState, int, bool> match)
+		{
+			var rows = clanTable.Values.Select(c => new { c, points = ClanScore(c) }).Where(x => match(x.c, x.points))
+				.OrderByDescending(x => x.points).ThenBy(x => x.c.ID).Take(ClanMaxMembers).Select(x => ClanSearchRow(x.c, x.points));
+			return new JObject { ["success"] = 1, ["searchData"] = new JArray(rows) };
+		}
+
+		static bool NameHas(string name, string text)
+		{
+			return name.IndexOf(text.Trim(), StringComparison.OrdinalIgnoreCase) >= 0;
+		}
+
+		[Action("searchClan")]
+		JObject SearchClan(Request r)
+		{
+			string text = r.Str("clanName");
+			return ClanSearchReply((c, points) => NameHas(c.Name, text) || string.Equals(c.Tag, text.Trim(), StringComparison.OrdinalIgnoreCase));
+		}
+
+		/// <summary>Name (may be empty), least clan trophies, member range and country (0: any).</summary>
+		[Action("advancedSearchClan")]
+		JObject AdvancedSearchClan(Request r)
+		{
+			string text = r.Str("clanName", "");
+			int minPoints = r.Int("minClanTrophies", 0), minMembers = r.Int("minMembers", 0), maxMembers = r.Int("maxMembers", ClanMaxMembers);
+			int country = r.Int("clanCountryCode", 0);
+			return ClanSearchReply((c, points) => NameHas(c.Name, text) && points >= minPoints
+				&& c.Members.Count >= minMembers && c.Members.Count <= maxMembers && (country == 0 || c.CountryCode == country));
+		}
+
+		/// <summary>Players found by club or user name, in the shape Clan.SearchForFriendsCallBack reads.</summary>
+		[Action("searchFriends")]
+		JObject SearchFriends(Request r)
+		{
+			string text = r.Str("searchText");
+			var found = accounts.Values.Where(a => a != r.Account && text.Trim() != ""
+					&& (NameHas(StrOf(a.Club, "clubName"), text) || NameHas(a.PlatformUserName ?? "", text)))
+				.OrderByDescending(a => IntOf(a.Club, "gamePoints")).ThenBy(a => a.CustomerID).Take(ClanMaxMembers);
+			return new JObject { ["success"] = 1, ["searchData"] = new JArray(found.Select(FriendJson)) };
+		}
+
+		/// <summary>A fixture of the club's own (gameData.fixtureData) shared as a clan message.</summary>
+		[Action("shareFixture")]
+		JObject ShareFixture(Request r)
+		{
+			ClanState c = PostersClan(r);
+			string id = r.Str("fixtureID");
+			var fixtures = r.Account.Game["fixtureData"] as JArray ?? new JArray();
+			JToken f = fixtures.FirstOrDefault(x => StrOf(x, "FixtureID") == id);
+			if (f == null) return new JObject { ["success"] = 0 };
+			JObject msg = AddClanMessage(c, r.Account, MsgSharedMatch, "");
+			msg["clubName"] = r.Str("clubName", StrOf(r.Account.Club, "clubName"));
+			msg["fixtureID"] = id;
+			msg["homeClubName"] = StrOf(f, "HomeManagerName");
+			msg["awayClubName"] = StrOf(f, "AwayManagerName");
+			msg["homeScore"] = StrOf(f, "HomeScore");
+			msg["awayScore"] = StrOf(f, "AwayScore");
+			msg["homeClanName"] = StrOf(f, "HomeClanName");
+			msg["awayClanName"] = StrOf(f, "AwayClanName");
+			msg["homeBadgeID"] = IntOf(f, "HomeBadgeID");
+			msg["awayBadgeID"] = IntOf(f, "AwayBadgeID");
+			msg["homeKitID"] = IntOf(f, "HomeKitID");
+			msg["awayKitID"] = IntOf(f, "AwayKitID");
+			msg["roomID"] = StrOf(f, "RoomID");
+			msg["fixtureDate"] = DateText(IntOf(f, "FixtureTime"));
+			SyncClan(c);
+			return ClanMessagesReply(c, msg);
 		}
 
 		[Action("rejectClanInvite")]
