@@ -1,20 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// In-app purchases of the shop's credit bundles and special offers. A product is bought through
-/// the platform's store; a paid purchase is handed to GameManager.buyCoins, which has the server
-/// verify it. This build has no store to pay with, so every purchase ends unpaid.
+/// In-app purchases of the shop's credit bundles and special offers. A product paid through the
+/// platform's store would be handed to GameManager.buyCoins, which has the server verify it; this
+/// build reaches no store, so every purchase ends unpaid and the player is told so.
 /// </summary>
 public class IAPManager : MonoBehaviour {
 
-	/// <summary>True once a store has been reached; nothing here sets it.</summary>
-	public bool storeAvailable = false;
-
 	public void OnPurchaseClicked (string productId) {
 		Util.DebugLog("###IAPManager.OnPurchaseClicked() productId: " + productId);
-		if (!storeAvailable) {
-			OnPurchaseFailed(productId);
-		}
+		OnPurchaseFailed(productId);
 	}
 
 	void OnPurchaseFailed (string productId) {

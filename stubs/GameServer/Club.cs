@@ -314,6 +314,29 @@ namespace GameServer
 			return new JObject { ["success"] = 1 };
 		}
 
+		/// <summary>When the news was last viewed (the client's server-clock time); its unread count starts from it.</summary>
+		[Action("setInfoViewedDate")]
+		JObject SetInfoViewedDate(Request r)
+		{
+			r.Account.Club["infoViewedDate"] = r.Int("infoViewedDate");
+			return new JObject { ["success"] = 1, ["infoViewedDate"] = r.Account.Club["infoViewedDate"] };
+		}
+
+		/// <summary>Another club's profile: its club, squad, line-up and manager level unlocks, as stored.</summary>
+		[Action("viewProfile")]
+		JObject ViewProfile(Request r)
+		{
+			Account other;
+			if (!accounts.TryGetValue(r.Int("customerId"), out other)) throw new BadRequest("unknown club " + r.Str("customerId"));
+			return new JObject {
+				["success"] = 1,
+				["viewedProfileClubData"] = other.Club.DeepClone(),
+				["viewedProfileplayerData"] = other.Game["playerData"].DeepClone(),
+				["viewedProfileTacticsData"] = other.Game["tacticsData"].DeepClone(),
+				["viewedManagerLevelUnlocksData"] = other.Game["managerLevelUnlocksData"].DeepClone(),
+			};
+		}
+
 		// ---- progress ---------------------------------------------------------------------------
 
 		[Action("matchEndData")]

@@ -256,6 +256,8 @@ namespace GameServer
 			club["clubName"] = "Club " + a.CustomerID;
 			club["freePackDate"] = Now();
 			club["goalPackDate"] = Now();
+			// The tournament types the client lists (gameData.tournamentList) are the server's own.
+			game["tournamentList"] = Seed["tournamentList"].DeepClone();
 			FillNewClub(game);
 			return game;
 		}
