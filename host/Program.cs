@@ -1,7 +1,7 @@
 // The start of the game without Unity: what the engine would do when the game is launched, and no more.
 // Starts the game-server stand-in (unless GAME_SERVER is set), loads the first scene (the splash) and runs
 // frames in real time, printing what the game logs, until the loading screen is gone or the time limit
-// (seconds, the first argument; 20 by default) is up. Exits 0 once a session was stored by the sign-in.
+// (seconds, the first argument; 10 by default) is up. Exits 0 once a session was stored by the sign-in.
 //   dotnet run --project host -- 30
 using System;
 using System.Diagnostics;
@@ -18,7 +18,7 @@ static class Program
 
 	static int Main(string[] args)
 	{
-		float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 20f;
+		float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 10f;
 
 		GameServer.Server server = null;
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER"))) {
@@ -55,7 +55,13 @@ static class Program
 		}
 
 		bool signedIn = PlayerPrefs.HasKey(SessionKey);
-		Console.WriteLine("host: " + Time.frameCount + " frames, " + (signedIn ? "signed in" : "not signed in") + (server != null ? ", server received: " + string.Join(" ", server.Received) : ""));
+		GameManager gm = GameManager.Instance();
+		Console.WriteLine("host: " + Time.frameCount + " frames, " + (signedIn ? "signed in" : "not signed in")
+			+ (server != null ? ", server received: " + string.Join(" ", server.Received) : ""));
+		if (gm != null && gm.gameData != null && gm.gameData.clubData != null) {
+			Console.WriteLine("host: game data: club \"" + gm.gameData.clubData.clubName + "\", " + gm.gameData.playerData.Length + " players, "
+				+ gm.gameData.clubData.credits + " credits, " + gm.gameData.clubData.cash + " cash");
+		}
 		if (server != null) {
 			server.Dispose();
 		}

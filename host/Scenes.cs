@@ -20,7 +20,8 @@ public static class Scenes
 	{
 		SceneManager.Register(Splash, BuildSplash);
 		SceneManager.Register("GeneratedMenu", BuildMenu);
-		SceneManager.Register("Match", BuildMatch);
+		// Not part of the start: they load, empty.
+		SceneManager.Register("Match", null);
 		SceneManager.Register(MenuSceneChanger.PackSceneName, null);
 		SceneManager.Register(MenuSceneChanger.UpgradeSceneName, null);
 		SceneManager.Register(MenuSceneChanger.WayOfArenaSceneName, null);
@@ -36,30 +37,32 @@ public static class Scenes
 			"SplashController", typeof(SplashController));
 	}
 
-	/// <summary>The menu scene: GameManager signs in and syncs, then draws the menu over the loading screen.</summary>
+	/// <summary>
+	/// The menu scene: GameManager signs in and syncs, then draws the menu over the loading screen. Its objects
+	/// the code finds by name; of the engine's components only the loading bar's Text and the camera, which
+	/// the start uses before and after the sign-in. The menu's own screens (MainScreen, shop, squad, ...) are
+	/// not here, so drawing the menu stops at the first of them.
+	/// </summary>
 	public static void BuildMenu()
 	{
 		Build("InitScreen/LoadingBar/LoadingBarInner",
 			"InitScreen/LoadingBar/LoadingBarText", typeof(Text),
 			"SceneManager", typeof(MenuPrefabController),
 			"SceneManager/CameraAnchor/MenuCamera", typeof(Camera),
-			"PersistantCanvas", typeof(Canvas),
 			"PersistantCanvas/PrefabController", typeof(MatchPrefabController),
 			"GeneralCanvas/InfoBox", typeof(InfoBox),
+			// Not PlayerCardImageController: its Start whitens a 26624 x 26624 atlas pixel by pixel, minutes of work.
 			"MenuGlobals", typeof(PlayerAbilityImageController), typeof(ClanImageController), typeof(KitImageController),
-				typeof(PlayerCardImageController), typeof(CountryFlagImageController), typeof(PlayerDropDownController),
-				typeof(PowerCardDropDownController), typeof(PowerCardImageController), typeof(ShareController),
+				typeof(CountryFlagImageController), typeof(PlayerDropDownController), typeof(PowerCardDropDownController),
+				typeof(PowerCardImageController), typeof(ShareController),
+			"OverlayCanvas",
 			"TouchInput", typeof(MobileInput),
-			"ScreenScroller", typeof(ScreenController),
+			"GameCanvas/ScreenScroller", typeof(ScreenController),
 			"Clan", typeof(Clan),
 			"Multiplayer", typeof(PhotonMultiplayer),
-			"GameManager", typeof(GameManager), typeof(PackOpening), typeof(Tactics), typeof(MenuSceneChanger));
+			"GameManager", typeof(GameManager), typeof(PackOpening), typeof(UpgradePlayer), typeof(IAPManager), typeof(Tactics),
+				typeof(MenuSceneChanger));
 		GameObject.Find("SceneManager/CameraAnchor/MenuCamera").tag = "MainCamera";
-	}
-
-	/// <summary>The match scene: not part of the start.</summary>
-	public static void BuildMatch()
-	{
 	}
 
 	/// <summary>The menu is drawn and the loading screen (InitScreen) is hidden.</summary>

@@ -841,6 +841,16 @@ public class cMatch
                 newSlaveStates = new List<byte[]>();
             }
         }
+        else if (GameManager.instance.gameData.mpData.isMaster)
+        {	// no match server (bot game): this client is the master and runs the engine on from the last state
+            if (!stateLoaded(prevState))
+            {
+                loadState(prevState);
+            }
+            prepareNextState();
+            runState();
+            stateCount++;
+        }
         else
         {
             slaveUpdated = false;
@@ -924,6 +934,7 @@ public class cMatch
             periods[0] = new float[] { 0f, RT, 0f, RT, 0f }; // RT - regulation time
             periods[1] = new float[] { RT, ET, RT, ET, 0f }; // ET - extra time
             periods[2] = new float[] { ET, ET + 3600, ET, ET + 3600, 0f }; // ET - extra time        
+            clock = RT;		// the countdown starts at regulation time; a match server's states set it from then on
         }
 
         currentPeriod = 0;

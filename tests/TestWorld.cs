@@ -1,6 +1,11 @@
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.Networking;
 
 // What the tests share: the session's GameManager as the game finds it, and a reply in the server's shape.
 static class TestWorld
@@ -11,6 +16,8 @@ static class TestWorld
 	{
 		Frames.Reset();
 		PlayerPrefs.DeleteAll();
+		// No translation file is part of the project: every text shows its key.
+		Translation.translationDictionary = new Dictionary<string, string>();
 		GameManager gm = new GameObject("GameManager").AddComponent<GameManager>();
 		gm.enabled = false;
 		return gm;
@@ -22,5 +29,35 @@ static class TestWorld
 		return new GameServer.Server().Handle(new Dictionary<string, string> {
 			{"postaction", "getguest"}, {"platformid", platformId}, {"lang", "English"}
 		});
+	}
+
+	public static int FreePort()
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
+	// A finished web request whose answer is body, from a one-shot listener on this machine.
+	public static UnityWebRequest Answered(string body)
+	{
+		string url = "http://127.0.0.1:" + FreePort() + "/";
+		using (var listener = new HttpListener()) {
+			listener.Prefixes.Add(url);
+			listener.Start();
+			var context = listener.GetContextAsync();
+			UnityWebRequest www = UnityWebRequest.Post(url + "sma-ajax.php", new WWWForm());
+			UnityWebRequestAsyncOperation operation = www.SendWebRequest();
+			byte[] bytes = Encoding.UTF8.GetBytes(body);
+			HttpListenerResponse response = context.Result.Response;
+			response.OutputStream.Write(bytes, 0, bytes.Length);
+			response.Close();
+			for (int i = 0; i < 2000 && !operation.isDone; i++) {
+				Thread.Sleep(5);
+			}
+			return www;
+		}
 	}
 }

@@ -166,11 +166,15 @@ namespace GameServer
 				Console.Error.WriteLine("GameServer: " + e);
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(body);
-			ctx.Response.StatusCode = status;
-			ctx.Response.ContentType = "application/json";
-			ctx.Response.ContentLength64 = bytes.Length;
-			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			ctx.Response.Close();
+			try {
+				ctx.Response.StatusCode = status;
+				ctx.Response.ContentType = "application/json";
+				ctx.Response.ContentLength64 = bytes.Length;
+				ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				ctx.Response.Close();
+			} catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) {
+				// Stopped (Dispose) while this post was being answered: the client gets no answer.
+			}
 		}
 
 		/// <summary>Answers one post, given as its form fields.</summary>
