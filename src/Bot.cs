@@ -39,7 +39,7 @@ public class Bot
                 for (int j = 0; j < 1; j++)
                 {
                     int abilityId = playerInfo.abilities[j];
-                    powers[j] = new PlayerAbility(abilityId, allPowerCards[abilityId], i, TEAM_ID, (GameObject.Find("PitchHolder")).GetComponent<SeController>().sm.match.teams["home"].players[i], 1, 1);
+                    powers[j] = new PlayerAbility(abilityId, allPowerCards[abilityId], i, TEAM_ID, (GameObject.Find("PitchHolder")).GetComponent<SeController>().sm.match.teams["away"].playerCache[i + 1], 1, 1);
                 }
 
                 // Add to Dictionary

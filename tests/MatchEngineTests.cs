@@ -3,11 +3,12 @@ using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 using Xunit.Abstractions;
 
-// A bot game run by the game's own engine: the client is the master (no match server), so cMatch
-// computes each state itself.
+// A training game against the bot, run by the game's own engine. A bot game has no match server:
+// the client is the master (mpData.isMaster) and cMatch computes every state itself.
 public class MatchEngineTests
 {
 	readonly ITestOutputHelper output;
@@ -20,6 +21,8 @@ public class MatchEngineTests
 	[Fact]
 	public void TrainingGameAgainstTheBotReachesFullTimeWithAScore()
 	{
+		// The club as the server stand-in makes a guest, with the seed's players and a data pack
+		// for their names.
 		GameManager gm = TestWorld.NewGameManager();
 		var server = new GameServer.Server();
 		JObject guest = server.Handle(new Dictionary<string, string> {
@@ -28,43 +31,76 @@ public class MatchEngineTests
 		InitialDataDownload initial = JsonUtility.FromJson<InitialDataDownload>(guest.ToString());
 		gm.gameData = initial.gameData;
 		gm.configData = initial.configData;
-		// No translation file is part of the project: every text shows its key.
-		Translation.translationDictionary = new System.Collections.Generic.Dictionary<string, string>();
 		gm.gameData.SetTacticsDataFromDeck(gm.gameData.tacticsDataDecks[gm.gameData.clubData.deckIDInUse - 1]);
-		// The players' names come from a data pack, as after choosing one.
 		JObject pack = server.Handle(new Dictionary<string, string> {
 			{"postaction", "getDataPack"}, {"sessionid", (string)guest["SessionID"]}, {"dataPackID", "1"}
 		});
 		gm.setPlayerDataPack(pack["pack"].ToObject<DataPackData[]>(), 1, (string)pack["Name"], -1, 0, 0, 0);
+		// No translation file is part of the project: every text shows its key.
+		Translation.translationDictionary = new Dictionary<string, string>();
 
+		// The Match scene, as far as the engine reaches into it: the objects cMatch looks up and the
+		// match controller (its Start and Update need the whole scene, so it stays disabled).
 		SceneManager.Register("Match", () => {
+			new GameObject("MatchCanvas");
 			new GameObject("MatchActions").AddComponent<PitchActionsHandler>();
 			new GameObject("EffectsController").AddComponent<PitchEffects>();
-			new GameObject("PitchHolder").AddComponent<SeController>().enabled = false;
+			SeController c = new GameObject("PitchHolder").AddComponent<SeController>();
+			c.enabled = false;
+			Scenes.Fill(c);
+			c.mac = new GameObject("AudioPlayer").AddComponent<MatchAudioController>();
+			Scenes.Fill(c.mac);
+			c.goalPopup.AddComponent<Animator>();
+			Child(c.goalPopup, "Text", typeof(Text), typeof(Outline));
+			c.popUpGameText.AddComponent<Animator>();
+			Child(c.popUpGameText, "Title", typeof(Text));
+			Child(c.popUpGameText, "Subtitle", typeof(Text));
+			c.ballObj = new GameObject("BallSprite");
+			Child(c.ballObj, "ParticlesBallTrail", typeof(ParticleSystem));
 		});
-		PhotonMultiplayer multiplayer = new GameObject("Multiplayer").AddComponent<PhotonMultiplayer>();
-		multiplayer.StartTrainingGame();
-		Frames.Step();
-		Assert.True(gm.gameData.mpData.isMaster);
 
-		// As SeController.Start sets the engine up.
+		GameObject multiplayer = new GameObject("Multiplayer");
+		multiplayer.AddComponent<PhotonMultiplayer>().StartTrainingGame();
+		Frames.Step();
+		Assert.Equal("Match", SceneManager.GetActiveScene().name);
+		Assert.True(gm.gameData.mpData.isBotMatch && gm.gameData.mpData.isMaster);
+
+		// As SeController.Start sets the engine up: the fixture from the game data, the engine, and
+		// a model for each player.
 		SeController se = GameObject.Find("PitchHolder").GetComponent<SeController>();
 		se.gm = gm;
 		gm.startMatch();
 		se.sm = new cSoccerEngine(7529, gm);
 		se.sm.match.setController(se);
 		cMatch match = se.sm.match;
+		foreach (cTeam team in match.teams.Values)
+		{
+			foreach (cPlayer p in team.playerCache.Values)
+			{
+				p.currentObject = new GameObject(team.homeAway + p.playerNum);
+				Child(p.currentObject, "Model", typeof(Animator), typeof(IKControl));
+			}
+		}
+		se.team1Keeper = match.teams["home"].playerCache[1].currentObject;
+		se.team2Keeper = match.teams["away"].playerCache[1].currentObject;
 
-		// As SeController.Update drives it, one frame at a time.
+		// As SeController.Update drives the engine, one frame at a time.
 		int frames = 0;
 		while (match.engineState != 210 && frames < 200000)
 		{
 			Frames.Step();
 			se.time = match.update(se.time, true, Time.deltaTime);
 			frames++;
-			if (frames % 500 == 0) output.WriteLine(frames + " t=" + se.time + " clock=" + match.clock + " state=" + match.engineState + " score " + match.matchStats.teams["home"].score + "-" + match.matchStats.teams["away"].score);
+			if (frames % 1000 == 0) output.WriteLine(frames + " t=" + se.time + " clock=" + match.clock + " state=" + match.engineState + " score " + match.matchStats.teams["home"].score + "-" + match.matchStats.teams["away"].score);
 		}
 		output.WriteLine(frames + " t=" + se.time + " clock=" + match.clock + " state=" + match.engineState + " score " + match.matchStats.teams["home"].score + "-" + match.matchStats.teams["away"].score);
 		Assert.Equal(210, match.engineState);
+	}
+
+	static GameObject Child(GameObject parent, string name, params Type[] components)
+	{
+		GameObject child = new GameObject(name, components);
+		child.transform.SetParent(parent.transform, false);
+		return child;
 	}
 }

@@ -172,7 +172,7 @@ namespace GameServer
 				ctx.Response.ContentLength64 = bytes.Length;
 				ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 				ctx.Response.Close();
-			} catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) {
+			} catch (Exception e) when (e is InvalidOperationException || e is HttpListenerException) {
 				// Stopped (Dispose) while this post was being answered: the client gets no answer.
 			}
 		}
