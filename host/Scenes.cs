@@ -39,30 +39,513 @@ public static class Scenes
 
 	/// <summary>
 	/// The menu scene: GameManager signs in and syncs, then draws the menu over the loading screen. Its objects
-	/// the code finds by name; of the engine's components only the loading bar's Text and the camera, which
-	/// the start uses before and after the sign-in. The menu's own screens (MainScreen, shop, squad, ...) are
-	/// not here, so drawing the menu stops at the first of them.
+	/// are those of MenuScene, the prefabs' contents those of MenuPrefabs.
 	/// </summary>
 	public static void BuildMenu()
 	{
-		Build("InitScreen/LoadingBar/LoadingBarInner",
-			"InitScreen/LoadingBar/LoadingBarText", typeof(Text),
-			"SceneManager", typeof(MenuPrefabController),
-			"SceneManager/CameraAnchor/MenuCamera", typeof(Camera),
-			"PersistantCanvas/PrefabController", typeof(MatchPrefabController),
-			"GeneralCanvas/InfoBox", typeof(InfoBox),
-			// Not PlayerCardImageController: its Start whitens a 26624 x 26624 atlas pixel by pixel, minutes of work.
-			"MenuGlobals", typeof(PlayerAbilityImageController), typeof(ClanImageController), typeof(KitImageController),
-				typeof(CountryFlagImageController), typeof(PlayerDropDownController), typeof(PowerCardDropDownController),
-				typeof(PowerCardImageController), typeof(ShareController),
-			"OverlayCanvas",
-			"TouchInput", typeof(MobileInput),
-			"GameCanvas/ScreenScroller", typeof(ScreenController),
-			"Clan", typeof(Clan),
-			"Multiplayer", typeof(PhotonMultiplayer),
-			"GameManager", typeof(GameManager), typeof(PackOpening), typeof(UpgradePlayer), typeof(IAPManager), typeof(Tactics),
-				typeof(MenuSceneChanger));
+		Build(Table(MenuScene));
 		GameObject.Find("SceneManager/CameraAnchor/MenuCamera").tag = "MainCamera";
+	}
+
+	// The objects the menu code finds by name or path (GameObject.Find, transform.Find) and the components it gets
+	// from each, read from the code of the start (drawInitialScreens and what it calls, hideSplashScreen, ...).
+	// A line is an object's name or a path ("A/B" makes B a child of A), then ": " and the component types;
+	// an indented line is a child of the line above it with less indentation.
+	const string MenuScene = @"
+InitScreen
+  LoadingBar
+    LoadingBarInner
+    LoadingBarText: Text
+SceneManager: MenuPrefabController
+  CameraAnchor/MenuCamera: Camera
+PersistantCanvas/PrefabController: MatchPrefabController
+GeneralCanvas/InfoBox: InfoBox
+MenuGlobals: PlayerAbilityImageController, ClanImageController, KitImageController, CountryFlagImageController, PlayerDropDownController, PowerCardDropDownController, PowerCardImageController, ShareController
+OverlayCanvas
+  ToolTip: ToolTipController
+    TextToolTip
+  NavigationBarSlide
+    NavImageLayer
+      SquadImage
+        NewPlayerNotificationImage: Text
+      ClubImage
+        MsgNotificationImageGreen: SpriteRenderer
+        MsgNotificationImage: SpriteRenderer
+      ShopImage
+        ShopNotificationBlob: Text
+  ClubOverlay
+    ClubHeading
+      ClubHeading-HostingFriendly
+        Club-HostingFriendly-Message1: Text
+        Club-HostingFriendly-Message2: Text
+      ClubHeading-Default
+    Club-MessageBar
+    TabsPanel
+    LeaguePackPanelCollect
+    LeaguePackPanelOpen
+    LeaguePackPanelCountdown
+  ClickBlock
+TouchInput: MobileInput
+GameCanvas/ScreenScroller: ScreenController
+  MainScreen
+    MainContents
+      UserInfo
+        SupportNotificationImage
+        Info
+          ClubName: Text
+          BadgeImage: Image
+          ProfileButton: Button
+          TrophyPanel/TrophyPoints: Text
+          Name: Text
+        Panel/SettingsButton (1): Button
+      MainPacks
+        FreePack: PackOnClick, SpriteRenderer, Button
+          FreePack-Title: Text
+          FreePack-Open: Text
+          FreePack-NextIn: Text
+          FreePack-Timer-Digital: Text
+          FreePack-Timer-Digital-seconds: Text
+        GoalPack: PackOnClick, SpriteRenderer, Button
+          GoalPack-Title: Text
+          GoalPack-Open: Text
+          GoalPack-NextInText: Text
+          GoalPack-ToOpenText: Text
+          GoalPackImage: SpriteRenderer
+          GoalPack-ProgressBar
+            GoalPack-ProgressInner: Image
+          GoalPack-NextIn: Text
+          GoalPack-Ball
+          GoalPack-ProgressGrid
+          GoalPack-Timer-Digital: Text
+          GoalPack-Timer-Digital-seconds: Text
+      OptionsPanel
+        AchievementsButton: Button
+          AchievementsNotification: Text
+        LeaderboardsButton: Button
+        UpdatesButton: Button
+          InfoNotification
+        TVScreenButton: Button
+    Panel
+      CareerButton: Text
+      ComingsoonButton: Text
+      TournamentsButton: Text, Button
+      FriendliesButton: Text
+      ArenaName: Text
+      ArenaLevel: Text
+      ArenaInfo
+        ArenaLevel: Text
+        ArenaImageTemplate: Button
+      BackgroundArenaImage: ArenaImageController, SpriteRenderer
+    CardSlots
+      PackSlot1: Text
+        Text
+      PackSlot2: Text
+        Text
+      PackSlot3: Text
+        Text
+      PackSlot4: Text
+        Text
+    Vid-FacebookButtons
+      FacebookButton
+      WatchButtonMainScreen
+        Connect Text: Text
+      MiniDivisionsButton
+      DivisionsButton: Button
+        DivisionsTimer: Text
+        DivisionsText: Text
+        DivisionsButtonText: Text
+        DivisionPosition: Text
+        Image: ArenaImageController, SpriteRenderer
+        ArrowUp
+    TutorialPanel
+  ShopScreenScroll/ScrollView/Viewport/Content
+    CoinsBuySection
+      credits_fistful: Button
+        CreditsText: Text
+        TitleText: Text
+        PriceText: Text
+      credits_wallet: Button
+        CreditsText: Text
+        TitleText: Text
+        PriceText: Text
+      credits_stack: Button
+        CreditsText: Text
+        TitleText: Text
+        PriceText: Text
+      credits_briefcase: Button
+        CreditsText: Text
+        TitleText: Text
+        PriceText: Text
+      credits_vault: Button
+        CreditsText: Text
+        TitleText: Text
+        PriceText: Text
+      credits_mountain: Button
+        CreditsText: Text
+        TitleText: Text
+        PriceText: Text
+    CashBuySection
+      WatchButtonShopBottom/Connect Text: Text
+      Shop-CashSlot1
+        CashSlotName: Text
+      Shop-CashSlot2
+        CashSlotName: Text
+      Shop-CashSlot3
+        CashSlotName: Text
+    CardPacksSection
+      Shop-PackSlot1
+        PackSlot1-Name: Text
+        PackSlot1-Amount: Text
+        PackSlot1-ArenaName: Text
+      Shop-PackSlot2
+        PackSlot2-Name: Text
+        PackSlot2-Amount: Text
+        PackSlot2-ArenaName: Text
+      Shop-PackSlot3
+        PackSlot3-Name: Text
+        PackSlot3-Amount: Text
+        PackSlot3-ArenaName: Text
+    KitBuySection
+      KitsPagination
+      KitsRow1
+      KitsRow2
+    ShopSpecialOffer
+  SquadScreen/ScrollView/Viewport/Content
+    SquadList
+    SwapList
+      SwapBoxText: Text
+    TacticsPitchTemplate
+      SubBenchImage
+      TacticsHeading/Panel
+        NewFeature-NewText: Text
+        NewFeatureTextHeading: Text
+      playerbox0
+      playerbox1
+      playerbox2
+      playerbox3
+      playerbox4
+      playerbox5
+      playerbox6
+      FormationPitch
+        Formation
+          box0
+          TacticsCircles
+            TacticsCirclePanel0
+            TacticsCirclePanel1
+            TacticsCirclePanel2
+            TacticsCirclePanel3
+            TacticsCirclePanel4
+          box1
+          box2
+          box3
+          box4
+      TacticsCards
+        TacticsCardPanel0
+        TacticsCardPanel1
+        TacticsCardPanel2
+        TacticsCardPanel3
+        TacticsCardPanel4
+    SquadHeading
+      SquadCollectionText: Text
+      SquadFilterNoPlayerText: Text
+  ClubsScreen
+    Club-Tabs
+      ClubsTabOn: SpriteRenderer
+      ClubsTab: SpriteRenderer, Text, Button, Image
+      FriendsClubTab: Text, Button, Image
+        FBNotificationImage
+    Club-InClubScreen
+    Club-NotInClubScreen
+    Club-SubTabs
+      ClanTabs
+        ClubsTab
+          Locked
+        CreateClubTab
+          Locked
+        SearchClubTab
+          Locked
+      SocialTabs
+        FriendsButton: Button
+          Text: Text
+        FriendsSearchTabButton: Button
+          Text: Text
+        FriendsChallengeButton: Button
+          Text: Text
+    Club-CantJoinScreen
+      ClubsLockedScreen
+        ClubUnlocksText: Text
+        ClubUnlocksText1: Text
+        Club-LowLevel-description: Text
+    SocialScreenPanel
+      SocialPanel
+        UserConnectedContainer
+          InviteButton: Text, Button
+          InviteText
+          FriendsHeading
+          Searching
+          LoaderImage
+        ConnectContainer
+          FacebookScreen
+            FreePackText: Text
+          FacebookConnectPanel
+            Button: Button, Text
+            Text: Text
+          SkipLoginButton: Button
+            Text: Text
+      SocialSearch
+      BottomPanel
+        FriendsScrollView
+        SearchListScrollView
+        ChallengeScrollView
+        LoadingPanel/Text: Text
+  ChallengeScreen
+    BottomPanel
+      ScrollView
+        NoChallengePanel
+    Tournaments
+      ScrollView
+        TournamentsPanel
+          WorldCupWins
+      TournamentTreePanel
+      WaitingForPlayersPanel
+Clan: Clan
+Multiplayer: PhotonMultiplayer
+SocketClient: SocketClient
+Tournaments: Tournaments
+GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuSceneChanger
+  kitPageIconOff: SpriteRenderer
+AudioPlayer: AudioSource, AudioSource, MatchAudioController
+ShopCashHeading: Text
+ShopHeadingPlayerCardPacks: Text
+ShopHeadingCardPacks: Text
+NewCardTimeTitle: Text
+Shop-PackOpeningInfo: Text
+ShopHeading-Credits: Text
+ShopHeading-Kits: Text
+CardCollectionHeadingText: Text
+TacticsHeadingText: Text
+SubsHeading: Text
+ChooseKitButton/KitImage: SpriteRenderer
+Subs-InfoButton: Button
+  NewToolTip/TTPanel: Text
+TrainingMatchButton
+  Text: Text
+  Trainingheading: Text
+BoostButton: Button
+  Text: Text
+  BoostNotification: Text
+DeckSelection
+FormationButtonLeft: Button
+FormationButtonRight: Button
+SquadCountText: Text
+ButtonCardFlip: Button
+  Text: Text
+FormationText: Text
+ButtonPosition: Button
+  Text: Text
+ButtonFilter: Button
+  Text: Text
+  Image: CardImageController, SpriteRenderer
+Tl-Timer-Digital: Text
+Tl-Timer-Digital-Seconds: Text
+FreePackImage1: SpriteRenderer
+FreePackImage2: SpriteRenderer
+DivisionModal/Currentleaguepanel
+  TimeRemaining: Text
+  Image
+ShopHeading1Text
+";
+	// Not on MenuGlobals: PlayerCardImageController, whose Start whitens a 26624 x 26624 atlas pixel by pixel, minutes of work.
+
+	// What the code finds inside the copies it makes of a prefab: "@Type.field Name" names the prefab field and the
+	// prefab's name (its copies are "Name(Clone)"), "@Resources/path Name" a prefab the code loads with
+	// Resources.Load; the lines below it are its contents, as in MenuScene.
+	const string MenuPrefabs = @"
+@Resources/TournamentRowPanel TournamentRowPanel
+  TitleText: Text
+  PanelBack: ArenaImageController, SpriteRenderer
+  PlayersNumberText: Text
+  PrizePanel
+    Prize: Text
+    Trophies/Amount: Text
+    CoinsCash
+      CoinAmount: Text
+      CashAmount: Text
+    Cards
+      Good/Amount: Text
+      Superb/Amount: Text
+      Elite/Amount: Text
+  EntryPanel
+    EntryText: Text
+    CreditsText: Text
+    LockedButton
+    GreenButton: Text, Button
+  Rules: Text
+  TournamentRules
+    Line1
+      Cards
+        Legend
+        Elite
+        Superb
+        Good
+      Nationality
+        Text
+      Position
+        Defence
+        Midfield
+        Attack
+      Arena
+        Text: Text
+    Line2
+      Cards
+        MaxUseText: Text
+        Legend
+        LegendText
+        Elite
+        EliteText
+        Superb
+        SuperbText
+        Good
+        GoodText
+    Line3
+      Cards
+        Level
+        ManagerPoints
+    Line4/Rules
+      Time/Text: Text
+      ExtraTime/Text: Text
+      Goals/Text: Text
+@MenuPrefabController.topBar TopBar2
+  TopBarLayer1
+    TopBarCoinImage: Button
+    TopBarCashImage: Button
+  TopBarLevelPanel: ManagerPointsController
+    TopBarLevelInner
+      LevelBarSprite: Image
+  TopBarLevelText: Text
+  TopBarPointsText: Text
+  TopBarLayer2
+    TopBarCashText: Text
+    TopBarCoinsText: Text
+@GameManager.TacticPlayerCard TacticPlayerCard: Animator, PlayerCard, Button
+  PlayerWarning
+  CardTemplate-Fitness
+    FitnessLevel1: SpriteRenderer
+    FitnessLevel2: SpriteRenderer
+    FitnessLevel3: SpriteRenderer
+    FitnessLevel4: SpriteRenderer
+    FitnessLevel5: SpriteRenderer
+  ImageHolder
+    CardTemplate-Image: SpriteRenderer
+  CardTemplate-Background: CardImageController, Image
+    Shadow: SpriteRenderer
+  Panel: Image
+  CardTemplate-Name: Text
+  CardTemplate-Position: Text
+  CardTemplate-Level: Text
+  Ability1: Image
+  Ability2
+  CardTemplate-Image: SpriteRenderer
+  CardTemplate-ProgressBar
+  CardTemplateAttributesOutfieldSquadReverse
+    PlayerModal-TacklingOutter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text
+    PlayerModal-PassingOutter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text
+    PlayerModal-StrengthOutter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text
+    PlayerModal-ShootingOutter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text
+    PlayerModal-PaceOutter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text
+    PlayerModal-DribblingOutter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text
+  CardTemplateAttributesGKSquadReverse
+    PlayerModal-GoalkeepingOutter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text
+    PlayerModal-PassingOutter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text
+    PlayerModal-StrengthOutter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text
+    PlayerModal-PaceOutter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text
+@Tactics.tacticsCirclePrefab tacticsCirclePrefab
+  Text: Text
+  Image: SpriteRenderer
+@GameManager.kitPageIcon kitPageIcon: Button, Text, SpriteRenderer
+@GameManager.kitBuySlot kitBuySlot: Button
+  KitImage: SpriteRenderer
+  Text: Text
+  Unlocked
+@PlayerCard.progressBarPrefab progressBarPrefab
+  CardTemplate-LevelOutterImage: ProgressBarController, SpriteRenderer
+    ProgressBarInner: SpriteRenderer
+    ProgressBarInnerContainer: SpriteRenderer
+  xp: Text
+  CardTemplate-LevelProgress: Text
+";
+
+	static Dictionary<string, object[]> prefabs;
+
+	/// <summary>The paths and component types of a table (see MenuScene) in the form Build takes.</summary>
+	static object[] Table(string table)
+	{
+		var items = new List<object>();
+		var stack = new List<KeyValuePair<int, string>>();
+		foreach (string raw in table.Split('\n')) {
+			string line = raw.TrimEnd();
+			if (line.Trim().Length == 0) {
+				continue;
+			}
+			int depth = line.Length - line.TrimStart().Length;
+			while (stack.Count > 0 && stack[stack.Count - 1].Key >= depth) {
+				stack.RemoveAt(stack.Count - 1);
+			}
+			string[] parts = line.Trim().Split(new[] { ": " }, 2, StringSplitOptions.None);
+			string path = stack.Count > 0 ? stack[stack.Count - 1].Value + "/" + parts[0] : parts[0];
+			stack.Add(new KeyValuePair<int, string>(depth, path));
+			items.Add(path);
+			if (parts.Length > 1) {
+				foreach (string name in parts[1].Split(',')) {
+					items.Add(TypeNamed(name.Trim()));
+				}
+			}
+		}
+		return items.ToArray();
+	}
+
+	static Type TypeNamed(string name)
+	{
+		Type found = typeof(GameManager).Assembly.GetType(name);
+		foreach (Type t in typeof(Object).Assembly.GetExportedTypes()) {
+			if (found == null && t.Name == name && typeof(Component).IsAssignableFrom(t)) {
+				found = t;
+			}
+		}
+		if (found == null) {
+			throw new ArgumentException("No component type " + name);
+		}
+		return found;
 	}
 
 	/// <summary>The menu is drawn and the loading screen (InitScreen) is hidden.</summary>
@@ -74,8 +557,9 @@ public static class Scenes
 
 	// ---- building ----
 
-	/// <summary>Blank objects per array field of a Unity-object type.</summary>
-	const int ArrayBlanks = 4;
+	/// <summary>Blank objects per array field of a Unity-object type; art (sprites, textures, clips, ...) is
+	/// indexed by ids (abilities, flags, kits), so those arrays get as many as the largest id the code uses.</summary>
+	const int ArrayBlanks = 4, ArtBlanks = 256;
 
 	/// <summary>
 	/// Makes the objects named by the path strings ("A/B/C" makes A, its child B and B's child C), each with the
@@ -84,12 +568,17 @@ public static class Scenes
 	/// </summary>
 	public static void Build(params object[] items)
 	{
+		BuildUnder(null, items);
+	}
+
+	static void BuildUnder(Transform root, object[] items)
+	{
 		var made = new Dictionary<string, GameObject>();
 		var parts = new List<KeyValuePair<GameObject, Type>>();
 		GameObject current = null;
 		foreach (object item in items) {
 			if (item is string path) {
-				current = Make(path, made);
+				current = Make(root, path, made);
 			} else {
 				parts.Add(new KeyValuePair<GameObject, Type>(current, (Type)item));
 			}
@@ -111,9 +600,9 @@ public static class Scenes
 		}
 	}
 
-	static GameObject Make(string path, Dictionary<string, GameObject> made)
+	static GameObject Make(Transform root, string path, Dictionary<string, GameObject> made)
 	{
-		GameObject parent = null;
+		GameObject parent = root == null ? null : root.gameObject;
 		string sofar = "";
 		foreach (string name in path.Split('/')) {
 			sofar = sofar.Length == 0 ? name : sofar + "/" + name;
@@ -142,18 +631,61 @@ public static class Scenes
 			Type type = field.FieldType;
 			if (type.IsArray && IsEngineObject(type.GetElementType())) {
 				if (field.GetValue(component) == null) {
-					Array blanks = Array.CreateInstance(type.GetElementType(), ArrayBlanks);
-					for (int i = 0; i < ArrayBlanks; i++) {
+					int count = IsArt(type.GetElementType()) ? ArtBlanks : ArrayBlanks;
+					Array blanks = Array.CreateInstance(type.GetElementType(), count);
+					for (int i = 0; i < count; i++) {
 						blanks.SetValue(Blank(type.GetElementType(), field.Name + i, component), i);
 					}
 					field.SetValue(component, blanks);
 				}
 			} else if (IsEngineObject(type)) {
-				if ((Object)field.GetValue(component) == null) {
+				if ((Object)field.GetValue(component) == null && PrefabOf(component.GetType().Name + "." + field.Name) is GameObject prefab) {
+					field.SetValue(component, type == typeof(GameObject) ? prefab : prefab.GetComponent(type));
+				} else if ((Object)field.GetValue(component) == null) {
 					field.SetValue(component, Blank(type, field.Name, component));
 				}
 			}
 		}
+	}
+
+	static GameObject shelf;
+
+	/// <summary>The blank prefab a Resources.Load of this path gets ("@Resources/path" in MenuPrefabs), or null.</summary>
+	public static Object ResourcePrefab(string path)
+	{
+		return PrefabOf("Resources/" + path);
+	}
+
+	/// <summary>
+	/// The blank prefab with the contents MenuPrefabs gives for this field ("Type.field"), or null. Prefabs are
+	/// kept on an inactive shelf, out of the scene, as assets are; their copies are made active.
+	/// </summary>
+	static GameObject PrefabOf(string field)
+	{
+		if (prefabs == null) {
+			prefabs = new Dictionary<string, object[]>();
+			foreach (string block in MenuPrefabs.Split('@')) {
+				if (block.Trim().Length > 0) {
+					int space = block.IndexOf(' ');
+					prefabs[block.Substring(0, space)] = Table(block.Substring(space + 1));
+				}
+			}
+		}
+		object[] items;
+		if (!prefabs.TryGetValue(field, out items)) {
+			return null;
+		}
+		if (shelf == null) {
+			shelf = new GameObject("Prefabs");
+			shelf.SetActive(false);
+		}
+		BuildUnder(shelf.transform, items);
+		return shelf.transform.GetChild(shelf.transform.childCount - 1).gameObject;
+	}
+
+	static bool IsArt(Type type)
+	{
+		return type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type);
 	}
 
 	static bool IsEngineObject(Type type)
@@ -167,7 +699,9 @@ public static class Scenes
 			if (type.IsAbstract) {
 				return null;
 			}
-			GameObject go = new GameObject(name, typeof(RectTransform));
+			// The table may have made it already (as the owner's child of that name), with the components it needs.
+			Transform made = owner.transform.Find(name);
+			GameObject go = made != null ? made.gameObject : new GameObject(name, typeof(RectTransform));
 			go.transform.SetParent(owner.transform, false);
 			if (type == typeof(GameObject)) {
 				return go;

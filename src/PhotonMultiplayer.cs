@@ -122,6 +122,10 @@ public class PhotonMultiplayer : MonoBehaviour
 				// The bot's abilities are kept by squad index, one below the shirt number.
 				bot.UseAbilityIfAvailable(Time.deltaTime, se.getTeamsPower(1), se.sm.match.playerOnBall - 1);
 			}
+			if (se.sm.match.finished == 1 && !GM().gameData.mpData.matchEnd)
+			{
+				EndBotMatch(se.sm.match.matchStats);
+			}
 		}
 	}
 
@@ -190,6 +194,28 @@ public class PhotonMultiplayer : MonoBehaviour
 		// Nothing to wait for: the bot's side is here.
 		data.initialDataReceived = true;
 		SceneManager.LoadScene("Match");
+	}
+
+	/// <summary>
+	/// The end of a bot game, which no server sends: when this client's engine has played the match
+	/// to its end, the result is its score, taken as ReceiveMatchEnd takes the server's. Rewards come
+	/// from the server's answer to matchEndData when the end screen is continued.
+	/// </summary>
+	private void EndBotMatch(cMatchStats stats)
+	{
+		MPData data = GM().gameData.mpData;
+		data.finalHomeScore = stats.teams["home"].score;
+		data.finalAwayScore = stats.teams["away"].score;
+		int userGoals = data.GetUserClubData().isHomeTeam == 1 ? data.finalHomeScore : data.finalAwayScore;
+		int botGoals = data.finalHomeScore + data.finalAwayScore - userGoals;
+		data.result = userGoals > botGoals ? MatchResult.Win : (userGoals < botGoals ? MatchResult.Loss : MatchResult.None);
+		data.matchStats.homePossession = stats.teams["home"].poss;
+		data.matchStats.awayPossession = stats.teams["away"].poss;
+		data.matchStats.homePasses = stats.teams["home"].pass;
+		data.matchStats.awayPasses = stats.teams["away"].pass;
+		data.matchStats.homeShotsOnTarget = stats.teams["home"].shot;
+		data.matchStats.awayShotsOnTarget = stats.teams["away"].shot;
+		data.matchEnd = true;
 	}
 
 	/// <summary>

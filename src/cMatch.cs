@@ -850,6 +850,7 @@ public class cMatch
             prepareNextState();
             runState();
             stateCount++;
+            firstStateReceived = true;
         }
         else
         {
@@ -1495,6 +1496,7 @@ public class cMatch
                     seController.doOtherActions("m-et", string.Empty);
                     clock += 60; 	// arena goes to 60 seconds on golden goal
                     currentPeriod = 1;
+                    this.engineStateInfo = engineStateInfo;	// play goes on in this state, which keeps its info
                 }
             }
             else if (currentPeriod == 1)

@@ -9,8 +9,7 @@ public class Job10TournamentTests
 	public void JoiningACupWaitsThenThePollBringsRoundOneWithTheClubsFixture()
 	{
 		using (var w = new JobWorldB()) {
-			Tournaments t = JobWorldB.Need("Tournaments", typeof(Tournaments)).GetComponent<Tournaments>();
-			JobWorldB.Need("Tournaments/PollRequestHolder");
+			Tournaments t = JobWorldB.TournamentScreens();
 			int customer = w.Gm.gameData.clubData.customerID;
 
 			t.JoinTournament(1);

@@ -11,6 +11,7 @@ using Xunit.Abstractions;
 // the client is the master (mpData.isMaster) and cMatch computes every state itself.
 public class MatchEngineTests
 {
+	const int Seed = 2;
 	readonly ITestOutputHelper output;
 
 	public MatchEngineTests(ITestOutputHelper output)
@@ -36,8 +37,6 @@ public class MatchEngineTests
 			{"postaction", "getDataPack"}, {"sessionid", (string)guest["SessionID"]}, {"dataPackID", "1"}
 		});
 		gm.setPlayerDataPack(pack["pack"].ToObject<DataPackData[]>(), 1, (string)pack["Name"], -1, 0, 0, 0);
-		// No translation file is part of the project: every text shows its key.
-		Translation.translationDictionary = new Dictionary<string, string>();
 
 		// The Match scene, as far as the engine reaches into it: the objects cMatch looks up and the
 		// match controller (its Start and Update need the whole scene, so it stays disabled).
@@ -81,20 +80,49 @@ public class MatchEngineTests
 				Child(p.currentObject, "Model", typeof(Animator), typeof(IKControl));
 			}
 		}
+		// The engine's seed is the time of day; from kick-off on, play follows the seed of the state.
+		match.currentState.nextSeed = Seed;
 		se.team1Keeper = match.teams["home"].playerCache[1].currentObject;
 		se.team2Keeper = match.teams["away"].playerCache[1].currentObject;
 
-		// As SeController.Update drives the engine, one frame at a time.
+		// As SeController.Update drives the engine, one frame at a time, until the engine's own
+		// rules end the match.
 		int frames = 0;
-		while (match.engineState != 210 && frames < 200000)
+		while (match.engineState != 210 && frames < 20000)
 		{
 			Frames.Step();
 			se.time = match.update(se.time, true, Time.deltaTime);
 			frames++;
-			if (frames % 1000 == 0) output.WriteLine(frames + " t=" + se.time + " clock=" + match.clock + " state=" + match.engineState + " score " + match.matchStats.teams["home"].score + "-" + match.matchStats.teams["away"].score);
 		}
-		output.WriteLine(frames + " t=" + se.time + " clock=" + match.clock + " state=" + match.engineState + " score " + match.matchStats.teams["home"].score + "-" + match.matchStats.teams["away"].score);
+		int home = match.matchStats.teams["home"].score;
+		int away = match.matchStats.teams["away"].score;
+		output.WriteLine("full time after " + frames + " frames, match time " + se.time + ": " + home + "-" + away + " period " + match.currentPeriod);
 		Assert.Equal(210, match.engineState);
+		Assert.Equal(1, match.finished);
+		Assert.True(match.teams["away"].isBot);
+		Assert.True(home + away > 0);		// this seed's match has a goal
+		// Either the clock ran out or a goal decided it (a golden goal, or the fifth goal); a draw
+		// only after the golden goal minute.
+		Assert.True(match.clock == 0f || home != away);
+		Assert.True(home != away || match.currentPeriod == 1);
+		// Every goal is one the engine scored and registered for a player.
+		int registered = 0;
+		foreach (cTeamStats team in match.matchStats.teams.Values)
+		{
+			foreach (List<cScorerInfo> goals in team.scorerInfo)
+			{
+				registered += goals == null ? 0 : goals.Count;
+			}
+		}
+		Assert.Equal(home + away, registered);
+
+		// The bot game's end, which no server sends, is taken from the engine's score.
+		Frames.Step();
+		MPData result = gm.gameData.mpData;
+		Assert.True(result.matchEnd);
+		Assert.Equal(home, result.finalHomeScore);
+		Assert.Equal(away, result.finalAwayScore);
+		Assert.Equal(home > away ? MatchResult.Win : home < away ? MatchResult.Loss : MatchResult.None, result.result);
 	}
 
 	static GameObject Child(GameObject parent, string name, params Type[] components)
