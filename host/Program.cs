@@ -1,7 +1,7 @@
 // The start of the game without Unity: what the engine would do when the game is launched, and no more.
 // Starts the game-server stand-in (unless GAME_SERVER is set), loads the first scene (the splash) and runs
 // frames in real time, printing what the game logs, until the loading screen is gone or the time limit
-// (seconds, the first argument; 10 by default) is up. Exits 0 once a session was stored by the sign-in.
+// (seconds, the first argument; 10 by default) is up. Exits 0 once the menu was up (drawn, loading screen gone).
 //   dotnet run --project host -- 30
 using System;
 using System.Diagnostics;
@@ -65,6 +65,6 @@ static class Program
 		if (server != null) {
 			server.Dispose();
 		}
-		return signedIn ? 0 : 1;
+		return afterMenu >= 0f ? 0 : 1;
 	}
 }

@@ -20,8 +20,8 @@ public static class Scenes
 	{
 		SceneManager.Register(Splash, BuildSplash);
 		SceneManager.Register("GeneratedMenu", BuildMenu);
+		SceneManager.Register("Match", BuildMatch);
 		// Not part of the start: they load, empty.
-		SceneManager.Register("Match", null);
 		SceneManager.Register(MenuSceneChanger.PackSceneName, null);
 		SceneManager.Register(MenuSceneChanger.UpgradeSceneName, null);
 		SceneManager.Register(MenuSceneChanger.WayOfArenaSceneName, null);
@@ -39,7 +39,7 @@ public static class Scenes
 
 	/// <summary>
 	/// The menu scene: GameManager signs in and syncs, then draws the menu over the loading screen. Its objects
-	/// are those of MenuScene, the prefabs' contents those of MenuPrefabs.
+	/// are those of MenuScene, the prefabs' contents those of Prefabs.
 	/// </summary>
 	public static void BuildMenu()
 	{
@@ -64,6 +64,7 @@ MenuGlobals: PlayerAbilityImageController, ClanImageController, KitImageControll
 OverlayCanvas
   ToolTip: ToolTipController
     TextToolTip
+      TTPanel: Text
   NavigationBarSlide
     NavImageLayer
       SquadImage
@@ -327,7 +328,6 @@ TacticsHeadingText: Text
 SubsHeading: Text
 ChooseKitButton/KitImage: SpriteRenderer
 Subs-InfoButton: Button
-  NewToolTip/TTPanel: Text
 TrainingMatchButton
   Text: Text
   Trainingheading: Text
@@ -360,7 +360,8 @@ ShopHeading1Text
 	// What the code finds inside the copies it makes of a prefab: "@Type.field Name" names the prefab field and the
 	// prefab's name (its copies are "Name(Clone)"), "@Resources/path Name" a prefab the code loads with
 	// Resources.Load; the lines below it are its contents, as in MenuScene.
-	const string MenuPrefabs = @"
+	const string Prefabs = @"
+@MatchInitializer.matchControllerObj PitchHolder: SeController
 @Resources/TournamentRowPanel TournamentRowPanel
   TitleText: Text
   PanelBack: ArenaImageController, SpriteRenderer
@@ -548,6 +549,92 @@ ShopHeading1Text
 		return found;
 	}
 
+	/// <summary>
+	/// The match scene: MatchInitializer makes the match controller ("PitchHolder", SeController) from its prefab
+	/// and sets the match screens up; the objects are those of MatchScene.
+	/// </summary>
+	public static void BuildMatch()
+	{
+		Build(Table(MatchScene));
+	}
+
+	// The objects MatchInitializer and SeController find by name, as MenuScene.
+	const string MatchScene = @"
+MatchInitializer: MatchInitializer
+MatchCanvas
+  Audio Source: AudioSource, MatchMusicLoopController
+  PenaltiesHeader
+    HomePanel
+      ManagerName: Text
+      ManagerLevel/Text: Text
+    AwayPanel
+      ManagerName: Text
+      ManagerLevel/Text: Text
+  3DShootUI
+  3DKeeperUI
+  PensCoinFlip: CoinFlipController
+    CoinFlip: MeshRenderer
+    DrawText: Text
+    WinnerName: Text
+  ReplayUI
+  HomeMatchSlots: Animator
+TauntBackground
+  Taunt9: Text
+  Taunt10: Text
+  Taunt11: Text
+  Taunt12: Text
+  Taunt13: Text
+  Taunt14: Text
+HomeTauntBubble
+AwayTauntBubble
+HomeTaunt
+AwayTaunt
+HomeTextTaunt
+AwayTextTaunt
+TauntButton
+OppPanel
+  OppManagerName: Text
+  ManagerLevel: Text
+  TrophiesText: Text
+PlayerPanel
+  PlayerManagerName: Text
+  ManagerLevel: Text
+  TrophiesText: Text
+MatchArenaIntro
+  ArenaName: Text
+  ArenaLevel: Text
+MatchPlayers
+  HomeText: Text
+  AwayText: Text
+  HomePlayer
+    HomePlayerName: Text
+    HomeClanName: Text
+    HomeClanBadge: Image
+  AwayPlayer
+    AwayPlayerName: Text
+    AwayClanName: Text
+    AwayClanBadge: Image
+SpectatorCount
+UICamera: Camera, Animator
+PersistantCanvas: Canvas
+SkipTutorialButton
+SpectatorLeaveButton
+PitchInput: PitchInputHandler
+  playerPreview
+ReplaySpeedButton
+ReplayPauseButton
+MatchActions: PitchActionsHandler
+AbilityButtons: AbilityButtonController
+MenuGlobals: PlayerAbilityImageController, ClanImageController
+SceneManager/CameraAnchor/MenuCamera: Camera
+ShootingCamera/Gimble/Camera: Camera
+GoalkeeperCamera/Gimble/Camera: Camera
+ReplayCamera/Gimble/Camera: Camera
+AudioPlayer: AudioSource
+FrameImageLeft: Animator
+FrameImageRight: Animator
+";
+
 	/// <summary>The menu is drawn and the loading screen (InitScreen) is hidden.</summary>
 	public static bool MenuIsUp()
 	{
@@ -571,14 +658,16 @@ ShopHeading1Text
 		BuildUnder(null, items);
 	}
 
-	static void BuildUnder(Transform root, object[] items)
+	static GameObject BuildUnder(Transform root, object[] items)
 	{
+		GameObject first = null;
 		var made = new Dictionary<string, GameObject>();
 		var parts = new List<KeyValuePair<GameObject, Type>>();
 		GameObject current = null;
 		foreach (object item in items) {
 			if (item is string path) {
 				current = Make(root, path, made);
+				first = first ?? current;
 			} else {
 				parts.Add(new KeyValuePair<GameObject, Type>(current, (Type)item));
 			}
@@ -598,6 +687,7 @@ ShopHeading1Text
 		foreach (GameObject go in holders) {
 			go.SetActive(true);
 		}
+		return first;
 	}
 
 	static GameObject Make(Transform root, string path, Dictionary<string, GameObject> made)
@@ -650,37 +740,39 @@ ShopHeading1Text
 
 	static GameObject shelf;
 
-	/// <summary>The blank prefab a Resources.Load of this path gets ("@Resources/path" in MenuPrefabs), or null.</summary>
+	/// <summary>
+	/// The blank prefab a Resources.Load of this path gets: the one "@Resources/path" gives in Prefabs, else an empty
+	/// one (a model, such as an arena's pitch, that the code only places).
+	/// </summary>
 	public static Object ResourcePrefab(string path)
 	{
-		return PrefabOf("Resources/" + path);
+		return PrefabOf("Resources/" + path) ?? PrefabOf("Resources/", path);
 	}
 
 	/// <summary>
-	/// The blank prefab with the contents MenuPrefabs gives for this field ("Type.field"), or null. Prefabs are
+	/// The blank prefab with the contents Prefabs gives for this field ("Type.field"), or null. Prefabs are
 	/// kept on an inactive shelf, out of the scene, as assets are; their copies are made active.
 	/// </summary>
-	static GameObject PrefabOf(string field)
+	static GameObject PrefabOf(string field, string emptyName = null)
 	{
 		if (prefabs == null) {
 			prefabs = new Dictionary<string, object[]>();
-			foreach (string block in MenuPrefabs.Split('@')) {
+			foreach (string block in Prefabs.Split('@')) {
 				if (block.Trim().Length > 0) {
 					int space = block.IndexOf(' ');
 					prefabs[block.Substring(0, space)] = Table(block.Substring(space + 1));
 				}
 			}
 		}
-		object[] items;
-		if (!prefabs.TryGetValue(field, out items)) {
+		object[] items = emptyName == null ? null : new object[] { emptyName };
+		if (items == null && !prefabs.TryGetValue(field, out items)) {
 			return null;
 		}
 		if (shelf == null) {
 			shelf = new GameObject("Prefabs");
 			shelf.SetActive(false);
 		}
-		BuildUnder(shelf.transform, items);
-		return shelf.transform.GetChild(shelf.transform.childCount - 1).gameObject;
+		return BuildUnder(shelf.transform, items);
 	}
 
 	static bool IsArt(Type type)

@@ -25,7 +25,7 @@ public class GameData
 	public PlayerData[] transferData;			
 	public TacticsData[] tacticsDataDecks;	//all tacticsdata
 	public TacticsData tacticsData;			//just the selected tactics data
-	public TacticsData matchTacticsData;	//the tactics as sent to the server at match start
+	public TacticsData matchTacticsData = new TacticsData();	//the tactics as sent to the server at match start; Unity's serializer never leaves it null, its lineup stays null until a match
 	public TacticsData matchTacticsDataSnapshot;	//the local tactics at match start
 	public Hashtable playerToShirtLookup;	//when players swap around, they make the server side tactics lineup incorrect, we have to change them back
 	public PowerCardData powercardData;

@@ -351,7 +351,7 @@ public partial class GameManager : MonoBehaviour {
     if(Util.GetArenaLevel(gameData.clubData.gamePoints) >= minTournamentType){
       GameObject.Find("ScreenScroller/ChallengeScreen").transform.Find("BottomPanel").gameObject.SetActive(false);
       Tournaments.instance.DrawTournamentScreen();
-      GameObject.Find("ScreenScroller/ChallengeScreen/BottomPanel/ScrollView").transform.Find("NoChallengePanel").gameObject.SetActive(false);
+      GameObject.Find("ScreenScroller/ChallengeScreen").transform.Find("BottomPanel/ScrollView").Find("NoChallengePanel").gameObject.SetActive(false);
     }else{
       GameObject.Find("ScreenScroller/ChallengeScreen").transform.Find("BottomPanel").gameObject.SetActive(true);
       GameObject.Find("ScreenScroller/ChallengeScreen/BottomPanel/ScrollView").transform.Find("NoChallengePanel").gameObject.SetActive(true);

@@ -487,6 +487,17 @@ public class PhotonMultiplayer : MonoBehaviour
 		SquishSigned(message, spinX);
 		SquishSigned(message, spinY);
 		Send(EV_ACTION, message.ToArray());
+
+		// In a bot game no match server turns the action into the player's input: this client is the
+		// master, and its engine takes the action codes as its input action types (cTeam.applyInput).
+		MPData data = GM().gameData.mpData;
+		SeController se = MatchController();
+		cPlayer onPitch;
+		if (!PhotonNetwork.inRoom && data != null && data.isBotMatch && data.isMaster && se != null && se.sm != null
+			&& se.sm.match.teams[data.GetUserClubData().isHomeTeam == 1 ? "home" : "away"].players.TryGetValue(player, out onPitch))
+		{
+			onPitch.playerInput = new cPlayerInput(action, new v3d(x, y, 0f), player, target, power);
+		}
 	}
 
 	public void SendPassTargetPlayer(int playerID, int requestAbility)

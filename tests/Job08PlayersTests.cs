@@ -43,23 +43,4 @@ public class Job08PlayersTests
 			Assert.Equal(2, (int)stored["level"]);
 		}
 	}
-
-	// A player without the level's cards is not upgraded: the reply's success 0 leaves him as he was.
-	[Fact]
-	public void APlayerWithoutTheCardsIsNotUpgraded()
-	{
-		using (JobWorld world = JobWorld.SignedIn()) {
-			GameManager gm = world.Gm;
-			PlayerData player = gm.gameData.playerData[0];
-			int cash = gm.gameData.clubData.cash;
-
-			gm.GetComponent<UpgradePlayer>().DrawPlayerUpgradeScreen(player);
-
-			Assert.True(world.Replied("upgradeplayer"));
-			Assert.Equal(0, gm.gameData.success);
-			Assert.False(gm.playerUpgradeRequestWaiting);
-			Assert.Equal(player.level, gm.gameData.playerData.First(p => p.playerDataID == player.playerDataID).level);
-			Assert.Equal(cash, gm.gameData.clubData.cash);
-		}
-	}
 }

@@ -143,9 +143,32 @@ sealed class JobWorld : IDisposable
 		return modals;
 	}
 
+	/// <summary>The manager level screen as GameManager.DrawManagerScreen instantiates it: the parts its code finds by name.</summary>
+	public static GameObject ManagerLevelScreenPrefab()
+	{
+		var parts = new List<object> {
+			"LevelUpText", typeof(Text), "LevelUpTextDesciption", typeof(Text), "ManagerLevelImg/ManagerLevelText", typeof(Text),
+			"PtsPanel/PtsResetButton", typeof(Button), typeof(Animator), "PtsPanel/PtsResetButton/Text", typeof(Text), "PtsPanel/PtsTotal", typeof(Text),
+			"SpecialAbilitiesPanel/SpecialAbilitiesHeading", typeof(Text), "SpecialAbilitiesPanel/SpecialAbilitiesDescription", typeof(Text),
+			"AttributeBoostPanel/SpecialAbilitiesHeading", typeof(Text), "AttributeBoostPanel/AttributeBoostDescription", typeof(Text),
+			"TacticalChangesPanel/TacticalChangesHeading", typeof(Text), "TacticalChangesPanel/TacticalChangesDescription", typeof(Text),
+			"TacticalChangesPanel/EliteCard (1)/Text (1)", typeof(Text), "TacticalChangesPanel/EliteCard (1)/Text (2)", typeof(Text),
+			"CloseButton", typeof(Button), "CloseButton/Text", typeof(Text),
+		};
+		foreach (string card in new[] { "GoodCard", "SuperbCard", "EliteCard (1)", "LegendCard" }) {
+			foreach (string text in new[] { "Text", "Text (1)", "Text (2)" }) parts.AddRange(new object[] { "SpecialAbilitiesPanel/" + card + "/" + text, typeof(Text) });
+		}
+		foreach (string attribute in new[] { "Goalkeeper", "Tackling", "Passing", "Dribbling", "Shooting", "Strength", "Pace" }) {
+			string row = "AttributeBoostPanel/ManagerPanelAttributesBoost/PlayerModal-" + attribute + "Outter/";
+			parts.AddRange(new object[] { row + "PlayerModal-Desc", typeof(Text), row + "PlayerModal-AttrManagerBoost", typeof(Text), row + "Plus", typeof(Button), row + "minus", typeof(Button) });
+		}
+		return Prefab("ScreenPrefabs", "ManagerLevelUpScreen", new[] { typeof(ManagerLevelUpScreen), typeof(AjaxRequest) }, parts.ToArray());
+	}
+
 	public void Dispose()
 	{
 		Server.Dispose();
+		PhotonNetwork.Disconnect();
 		Frames.Reset();
 		Environment.SetEnvironmentVariable("GAME_SERVER", savedServer);
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", savedPath);

@@ -48,8 +48,9 @@ public class JobWorldB : IDisposable
 	}
 
 	/// <summary>
-	/// Objects of the menu scene that the jobs find by name and the host's menu does not make yet: the clan's live
-	/// channel (SocketClient, found by Clan at its start), the AjaxRequest that Clan gets from its own object, the
+	/// Objects of the menu scene that the jobs find by name and the host's menu may not make (Need keeps what is
+	/// there): the clan's live channel (SocketClient, found by Clan at its start), the AjaxRequest that Clan gets
+	/// from its own object, the
 	/// modal controller's instance under OverlayCanvas, the toasts, Settings (with the AjaxRequest it gets), the
 	/// Translation behaviour and the parts of the loading screen prefab (GameManager.loadingActionScreen).
 	/// </summary>
@@ -181,7 +182,7 @@ public class JobWorldB : IDisposable
 		}
 	}
 
-	/// <summary>The signed-in club's account on the server, found by its session.</summary>
+	/// <summary>The session the server gave the signed-in club, as AjaxRequest keeps it.</summary>
 	public string Session { get { return PlayerPrefs.GetString("ASDFLKJASFD2321-O1000zk"); } }
 
 	/// <summary>The signed-in club's credits as the server holds them (asked with its session).</summary>
