@@ -21,6 +21,7 @@ public static class Scenes
 		SceneManager.Register(Splash, BuildSplash);
 		SceneManager.Register("GeneratedMenu", BuildMenu);
 		SceneManager.Register("Match", BuildMatch);
+		Resources.Prefabs = ResourcePrefab;
 		// Not part of the start: they load, empty.
 		SceneManager.Register(MenuSceneChanger.PackSceneName, null);
 		SceneManager.Register(MenuSceneChanger.UpgradeSceneName, null);
@@ -50,7 +51,7 @@ public static class Scenes
 	// The objects the menu code finds by name or path (GameObject.Find, transform.Find) and the components it gets
 	// from each, read from the code of the start (drawInitialScreens and what it calls, hideSplashScreen, ...).
 	// A line is an object's name or a path ("A/B" makes B a child of A), then ": " and the component types;
-	// an indented line is a child of the line above it with less indentation.
+	// an indented line is a child of the line above it with less indentation; "Slot{1,2}" stands for Slot1 and Slot2.
 	const string MenuScene = @"
 InitScreen
   LoadingBar
@@ -77,14 +78,9 @@ OverlayCanvas
   ClubOverlay
     ClubHeading
       ClubHeading-HostingFriendly
-        Club-HostingFriendly-Message1: Text
-        Club-HostingFriendly-Message2: Text
+        Club-HostingFriendly-Message{1,2}: Text
       ClubHeading-Default
-    Club-MessageBar
-    TabsPanel
-    LeaguePackPanelCollect
-    LeaguePackPanelOpen
-    LeaguePackPanelCountdown
+    {Club-MessageBar,TabsPanel,LeaguePackPanelCollect,LeaguePackPanelOpen,LeaguePackPanelCountdown}
   ClickBlock
 TouchInput: MobileInput
 GameCanvas/ScreenScroller: ScreenController
@@ -101,22 +97,14 @@ GameCanvas/ScreenScroller: ScreenController
         Panel/SettingsButton (1): Button
       MainPacks
         FreePack: PackOnClick, SpriteRenderer, Button
-          FreePack-Title: Text
-          FreePack-Open: Text
-          FreePack-NextIn: Text
-          FreePack-Timer-Digital: Text
-          FreePack-Timer-Digital-seconds: Text
+          FreePack-{Title,Open,NextIn,Timer-Digital,Timer-Digital-seconds}: Text
         GoalPack: PackOnClick, SpriteRenderer, Button
-          GoalPack-Title: Text
-          GoalPack-Open: Text
-          GoalPack-NextInText: Text
-          GoalPack-ToOpenText: Text
+          GoalPack-{Title,Open,NextInText,ToOpenText}: Text
           GoalPackImage: SpriteRenderer
           GoalPack-ProgressBar
             GoalPack-ProgressInner: Image
           GoalPack-NextIn: Text
-          GoalPack-Ball
-          GoalPack-ProgressGrid
+          GoalPack-{Ball,ProgressGrid}
           GoalPack-Timer-Digital: Text
           GoalPack-Timer-Digital-seconds: Text
       OptionsPanel
@@ -130,21 +118,13 @@ GameCanvas/ScreenScroller: ScreenController
       CareerButton: Text
       ComingsoonButton: Text
       TournamentsButton: Text, Button
-      FriendliesButton: Text
-      ArenaName: Text
-      ArenaLevel: Text
+      {FriendliesButton,ArenaName,ArenaLevel}: Text
       ArenaInfo
         ArenaLevel: Text
         ArenaImageTemplate: Button
       BackgroundArenaImage: ArenaImageController, SpriteRenderer
     CardSlots
-      PackSlot1: Text
-        Text
-      PackSlot2: Text
-        Text
-      PackSlot3: Text
-        Text
-      PackSlot4: Text
+      PackSlot{1,2,3,4}: Text
         Text
     Vid-FacebookButtons
       FacebookButton
@@ -162,54 +142,30 @@ GameCanvas/ScreenScroller: ScreenController
   ShopScreenScroll/ScrollView/Viewport/Content
     CoinsBuySection
       credits_fistful: Button
-        CreditsText: Text
-        TitleText: Text
-        PriceText: Text
+        {Credits,Title,Price}Text: Text
       credits_wallet: Button
-        CreditsText: Text
-        TitleText: Text
-        PriceText: Text
+        {Credits,Title,Price}Text: Text
       credits_stack: Button
-        CreditsText: Text
-        TitleText: Text
-        PriceText: Text
+        {Credits,Title,Price}Text: Text
       credits_briefcase: Button
-        CreditsText: Text
-        TitleText: Text
-        PriceText: Text
+        {Credits,Title,Price}Text: Text
       credits_vault: Button
-        CreditsText: Text
-        TitleText: Text
-        PriceText: Text
+        {Credits,Title,Price}Text: Text
       credits_mountain: Button
-        CreditsText: Text
-        TitleText: Text
-        PriceText: Text
+        {Credits,Title,Price}Text: Text
     CashBuySection
       WatchButtonShopBottom/Connect Text: Text
-      Shop-CashSlot1
-        CashSlotName: Text
-      Shop-CashSlot2
-        CashSlotName: Text
-      Shop-CashSlot3
+      Shop-CashSlot{1,2,3}
         CashSlotName: Text
     CardPacksSection
       Shop-PackSlot1
-        PackSlot1-Name: Text
-        PackSlot1-Amount: Text
-        PackSlot1-ArenaName: Text
+        PackSlot1-{Name,Amount,ArenaName}: Text
       Shop-PackSlot2
-        PackSlot2-Name: Text
-        PackSlot2-Amount: Text
-        PackSlot2-ArenaName: Text
+        PackSlot2-{Name,Amount,ArenaName}: Text
       Shop-PackSlot3
-        PackSlot3-Name: Text
-        PackSlot3-Amount: Text
-        PackSlot3-ArenaName: Text
+        PackSlot3-{Name,Amount,ArenaName}: Text
     KitBuySection
-      KitsPagination
-      KitsRow1
-      KitsRow2
+      Kits{Pagination,Row1,Row2}
     ShopSpecialOffer
   SquadScreen/ScrollView/Viewport/Content
     SquadList
@@ -218,37 +174,18 @@ GameCanvas/ScreenScroller: ScreenController
     TacticsPitchTemplate
       SubBenchImage
       TacticsHeading/Panel
-        NewFeature-NewText: Text
-        NewFeatureTextHeading: Text
-      playerbox0
-      playerbox1
-      playerbox2
-      playerbox3
-      playerbox4
-      playerbox5
-      playerbox6
+        NewFeature{-NewText,TextHeading}: Text
+      playerbox{0,1,2,3,4,5,6}
       FormationPitch
         Formation
           box0
           TacticsCircles
-            TacticsCirclePanel0
-            TacticsCirclePanel1
-            TacticsCirclePanel2
-            TacticsCirclePanel3
-            TacticsCirclePanel4
-          box1
-          box2
-          box3
-          box4
+            TacticsCirclePanel{0,1,2,3,4}
+          box{1,2,3,4}
       TacticsCards
-        TacticsCardPanel0
-        TacticsCardPanel1
-        TacticsCardPanel2
-        TacticsCardPanel3
-        TacticsCardPanel4
+        TacticsCardPanel{0,1,2,3,4}
     SquadHeading
-      SquadCollectionText: Text
-      SquadFilterNoPlayerText: Text
+      Squad{Collection,FilterNoPlayer}Text: Text
   ClubsScreen
     Club-Tabs
       ClubsTabOn: SpriteRenderer
@@ -259,32 +196,21 @@ GameCanvas/ScreenScroller: ScreenController
     Club-NotInClubScreen
     Club-SubTabs
       ClanTabs
-        ClubsTab
-          Locked
-        CreateClubTab
-          Locked
-        SearchClubTab
+        {Clubs,CreateClub,SearchClub}Tab
           Locked
       SocialTabs
         FriendsButton: Button
           Text: Text
-        FriendsSearchTabButton: Button
-          Text: Text
-        FriendsChallengeButton: Button
+        Friends{SearchTab,Challenge}Button: Button
           Text: Text
     Club-CantJoinScreen
       ClubsLockedScreen
-        ClubUnlocksText: Text
-        ClubUnlocksText1: Text
-        Club-LowLevel-description: Text
+        Club{UnlocksText,UnlocksText1,-LowLevel-description}: Text
     SocialScreenPanel
       SocialPanel
         UserConnectedContainer
           InviteButton: Text, Button
-          InviteText
-          FriendsHeading
-          Searching
-          LoaderImage
+          {InviteText,FriendsHeading,Searching,LoaderImage}
         ConnectContainer
           FacebookScreen
             FreePackText: Text
@@ -295,9 +221,7 @@ GameCanvas/ScreenScroller: ScreenController
             Text: Text
       SocialSearch
       BottomPanel
-        FriendsScrollView
-        SearchListScrollView
-        ChallengeScrollView
+        {Friends,SearchList,Challenge}ScrollView
         LoadingPanel/Text: Text
   ChallengeScreen
     BottomPanel
@@ -307,33 +231,22 @@ GameCanvas/ScreenScroller: ScreenController
       ScrollView
         TournamentsPanel
           WorldCupWins
-      TournamentTreePanel
-      WaitingForPlayersPanel
+      {TournamentTree,WaitingForPlayers}Panel
 Clan: Clan
 Multiplayer: PhotonMultiplayer
 SocketClient: SocketClient
 Tournaments: Tournaments
-GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuSceneChanger
+GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuSceneChanger, PushNotifications
   kitPageIconOff: SpriteRenderer
 AudioPlayer: AudioSource, AudioSource, MatchAudioController
-ShopCashHeading: Text
-ShopHeadingPlayerCardPacks: Text
-ShopHeadingCardPacks: Text
-NewCardTimeTitle: Text
-Shop-PackOpeningInfo: Text
-ShopHeading-Credits: Text
-ShopHeading-Kits: Text
-CardCollectionHeadingText: Text
-TacticsHeadingText: Text
-SubsHeading: Text
+{ShopCashHeading,ShopHeadingPlayerCardPacks,ShopHeadingCardPacks,NewCardTimeTitle,Shop-PackOpeningInfo,ShopHeading-Credits,ShopHeading-Kits,CardCollectionHeadingText,TacticsHeadingText,SubsHeading}: Text
 ChooseKitButton/KitImage: SpriteRenderer
 Subs-InfoButton: Button
 TrainingMatchButton
   Text: Text
   Trainingheading: Text
 BoostButton: Button
-  Text: Text
-  BoostNotification: Text
+  {Text,BoostNotification}: Text
 DeckSelection
 FormationButtonLeft: Button
 FormationButtonRight: Button
@@ -348,8 +261,7 @@ ButtonFilter: Button
   Image: CardImageController, SpriteRenderer
 Tl-Timer-Digital: Text
 Tl-Timer-Digital-Seconds: Text
-FreePackImage1: SpriteRenderer
-FreePackImage2: SpriteRenderer
+FreePackImage{1,2}: SpriteRenderer
 DivisionModal/Currentleaguepanel
   TimeRemaining: Text
   Image
@@ -357,11 +269,43 @@ ShopHeading1Text
 ";
 	// Not on MenuGlobals: PlayerCardImageController, whose Start whitens a 26624 x 26624 atlas pixel by pixel, minutes of work.
 
-	// What the code finds inside the copies it makes of a prefab: "@Type.field Name" names the prefab field and the
-	// prefab's name (its copies are "Name(Clone)"), "@Resources/path Name" a prefab the code loads with
-	// Resources.Load; the lines below it are its contents, as in MenuScene.
+	// What the code finds inside the copies it makes of a prefab: "@Type.field Name" names the prefab field (or
+	// fields, "@Type.a,Type.b Name") and the prefab's name (its copies are "Name(Clone)"), "@Resources/path Name"
+	// a prefab the code loads with Resources.Load; the lines below it are its contents, as in MenuScene. The code
+	// also reaches children by index (GetChild): their order is kept, and names the code never uses are made up.
 	const string Prefabs = @"
+@SeController.playerPreview PlayerPreview
+  Model: Animator
+  Line: LineRenderer
+@SeController.playerDetailsPrefab PlayerDetails
+  ClickHitbox: SubPitchButton, PlayerPitchButton, BoxCollider2D
+    NameText: Text
+  Circle: PlayerDetailsCircleController, CanvasGroup
+    FeetCircle: SpriteRenderer
+    LevelPanel: SpriteRenderer
+      PanelShadow: SpriteRenderer
+      LevelText: Text
+    Highlight: SpriteRenderer, Animator
+    FitnessPanel: SpriteRenderer
+      FitnessLevel{0,1,2,3,4}: SpriteRenderer
+    RechargeFill1: SpriteRenderer, Animator, Image
+    RechargeFill2: SpriteRenderer
+    OppPlayerSwingometer: OppositionSwingometer
+    RechargeFireflies: ParticleSystem
+  Highlight
+    Fill: SpriteRenderer
+    InnerBorder: MeshRenderer
+    Glow
+    OuterBorder: MeshRenderer
+  SelectedAction: SpriteRenderer
+@PlayerModelGenerator.tallPrefab,PlayerModelGenerator.mediumPrefab,PlayerModelGenerator.shortPrefab,PlayerModelGenerator.mediumShortPrefab,PlayerModelGenerator.mediumTallPrefab Player
+  Model: Animator
+    {Kit,Skin,Hair}: SkinnedMeshRenderer
+    Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Neck/Bip01 R Clavicle
 @MatchInitializer.matchControllerObj PitchHolder: SeController
+@SeController.newBallPrefab BallSprite
+  {BallVisual,BallShadow,ParticlesBallTrail,BallEyeTarget}
+@SeController.tackleResolutionBarPrefab TackleResolutionBar: TackleResolution
 @Resources/TournamentRowPanel TournamentRowPanel
   TitleText: Text
   PanelBack: ArenaImageController, SpriteRenderer
@@ -377,41 +321,27 @@ ShopHeading1Text
       Superb/Amount: Text
       Elite/Amount: Text
   EntryPanel
-    EntryText: Text
-    CreditsText: Text
+    {Entry,Credits}Text: Text
     LockedButton
     GreenButton: Text, Button
   Rules: Text
   TournamentRules
     Line1
       Cards
-        Legend
-        Elite
-        Superb
-        Good
+        {Legend,Elite,Superb,Good}
       Nationality
         Text
       Position
-        Defence
-        Midfield
-        Attack
+        {Defence,Midfield,Attack}
       Arena
         Text: Text
     Line2
       Cards
         MaxUseText: Text
-        Legend
-        LegendText
-        Elite
-        EliteText
-        Superb
-        SuperbText
-        Good
-        GoodText
+        {Legend,LegendText,Elite,EliteText,Superb,SuperbText,Good,GoodText}
     Line3
       Cards
-        Level
-        ManagerPoints
+        {Level,ManagerPoints}
     Line4/Rules
       Time/Text: Text
       ExtraTime/Text: Text
@@ -423,70 +353,31 @@ ShopHeading1Text
   TopBarLevelPanel: ManagerPointsController
     TopBarLevelInner
       LevelBarSprite: Image
-  TopBarLevelText: Text
-  TopBarPointsText: Text
+  TopBar{Level,Points}Text: Text
   TopBarLayer2
     TopBarCashText: Text
     TopBarCoinsText: Text
 @GameManager.TacticPlayerCard TacticPlayerCard: Animator, PlayerCard, Button
   PlayerWarning
   CardTemplate-Fitness
-    FitnessLevel1: SpriteRenderer
-    FitnessLevel2: SpriteRenderer
-    FitnessLevel3: SpriteRenderer
-    FitnessLevel4: SpriteRenderer
-    FitnessLevel5: SpriteRenderer
+    FitnessLevel{1,2,3,4,5}: SpriteRenderer
   ImageHolder
     CardTemplate-Image: SpriteRenderer
   CardTemplate-Background: CardImageController, Image
     Shadow: SpriteRenderer
   Panel: Image
-  CardTemplate-Name: Text
-  CardTemplate-Position: Text
-  CardTemplate-Level: Text
+  CardTemplate-{Name,Position,Level}: Text
   Ability1: Image
   Ability2
   CardTemplate-Image: SpriteRenderer
   CardTemplate-ProgressBar
   CardTemplateAttributesOutfieldSquadReverse
-    PlayerModal-TacklingOutter
-      PlayerModal-Desc: Text
-      PlayerModal-Attr: SpriteRenderer
-        PlayerModal-AttrValue: Text
-    PlayerModal-PassingOutter
-      PlayerModal-Desc: Text
-      PlayerModal-Attr: SpriteRenderer
-        PlayerModal-AttrValue: Text
-    PlayerModal-StrengthOutter
-      PlayerModal-Desc: Text
-      PlayerModal-Attr: SpriteRenderer
-        PlayerModal-AttrValue: Text
-    PlayerModal-ShootingOutter
-      PlayerModal-Desc: Text
-      PlayerModal-Attr: SpriteRenderer
-        PlayerModal-AttrValue: Text
-    PlayerModal-PaceOutter
-      PlayerModal-Desc: Text
-      PlayerModal-Attr: SpriteRenderer
-        PlayerModal-AttrValue: Text
-    PlayerModal-DribblingOutter
+    PlayerModal-{Tackling,Passing,Strength,Shooting,Pace,Dribbling}Outter
       PlayerModal-Desc: Text
       PlayerModal-Attr: SpriteRenderer
         PlayerModal-AttrValue: Text
   CardTemplateAttributesGKSquadReverse
-    PlayerModal-GoalkeepingOutter
-      PlayerModal-Desc: Text
-      PlayerModal-Attr: SpriteRenderer
-        PlayerModal-AttrValue: Text
-    PlayerModal-PassingOutter
-      PlayerModal-Desc: Text
-      PlayerModal-Attr: SpriteRenderer
-        PlayerModal-AttrValue: Text
-    PlayerModal-StrengthOutter
-      PlayerModal-Desc: Text
-      PlayerModal-Attr: SpriteRenderer
-        PlayerModal-AttrValue: Text
-    PlayerModal-PaceOutter
+    PlayerModal-{Goalkeeping,Passing,Strength,Pace}Outter
       PlayerModal-Desc: Text
       PlayerModal-Attr: SpriteRenderer
         PlayerModal-AttrValue: Text
@@ -504,6 +395,15 @@ ShopHeading1Text
     ProgressBarInnerContainer: SpriteRenderer
   xp: Text
   CardTemplate-LevelProgress: Text
+@MatchCardCycler.powerCardPrefab powerCardPrefab: CanvasGroup, AbilityObjectTimer
+  BackgroundPanel: Image
+    NamePanel
+      NameText: Text
+    LevelPanel
+      LevelText: Text
+    AbilityIcon: Image
+  CooldownGreyLayer1: Image, CanvasGroup
+  CooldownGreyTimer1: Image, CanvasGroup
 ";
 
 	static Dictionary<string, object[]> prefabs;
@@ -512,7 +412,7 @@ ShopHeading1Text
 	static object[] Table(string table)
 	{
 		var items = new List<object>();
-		var stack = new List<KeyValuePair<int, string>>();
+		var stack = new List<KeyValuePair<int, string[]>>();
 		foreach (string raw in table.Split('\n')) {
 			string line = raw.TrimEnd();
 			if (line.Trim().Length == 0) {
@@ -523,16 +423,37 @@ ShopHeading1Text
 				stack.RemoveAt(stack.Count - 1);
 			}
 			string[] parts = line.Trim().Split(new[] { ": " }, 2, StringSplitOptions.None);
-			string path = stack.Count > 0 ? stack[stack.Count - 1].Value + "/" + parts[0] : parts[0];
-			stack.Add(new KeyValuePair<int, string>(depth, path));
-			items.Add(path);
-			if (parts.Length > 1) {
-				foreach (string name in parts[1].Split(',')) {
-					items.Add(TypeNamed(name.Trim()));
+			var paths = new List<string>();
+			foreach (string parent in stack.Count > 0 ? stack[stack.Count - 1].Value : new[] { "" }) {
+				foreach (string name in Expand(parts[0])) {
+					paths.Add(parent.Length > 0 ? parent + "/" + name : name);
+				}
+			}
+			stack.Add(new KeyValuePair<int, string[]>(depth, paths.ToArray()));
+			foreach (string path in paths) {
+				items.Add(path);
+				if (parts.Length > 1) {
+					foreach (string name in parts[1].Split(',')) {
+						items.Add(TypeNamed(name.Trim()));
+					}
 				}
 			}
 		}
 		return items.ToArray();
+	}
+
+	/// <summary>"Slot{1,2,3}" stands for Slot1, Slot2 and Slot3 (one such group a name).</summary>
+	static IEnumerable<string> Expand(string name)
+	{
+		int open = name.IndexOf('{'), close = name.IndexOf('}');
+		if (open < 0) {
+			return new[] { name };
+		}
+		var names = new List<string>();
+		foreach (string part in name.Substring(open + 1, close - open - 1).Split(',')) {
+			names.Add(name.Substring(0, open) + part + name.Substring(close + 1));
+		}
+		return names;
 	}
 
 	static Type TypeNamed(string name)
@@ -563,56 +484,58 @@ ShopHeading1Text
 MatchInitializer: MatchInitializer
 MatchCanvas
   Audio Source: AudioSource, MatchMusicLoopController
-  PenaltiesHeader
-    HomePanel
+  PenaltiesHeader: MatchPenaltiesBars
+    {Home,Away}Panel: SpriteRenderer
       ManagerName: Text
       ManagerLevel/Text: Text
-    AwayPanel
-      ManagerName: Text
-      ManagerLevel/Text: Text
-  3DShootUI
-  3DKeeperUI
+    {Home,Away}PensScore
+      Pen{1,2,3,4,5}: Image
+  3D{Shoot,Keeper}UI
   PensCoinFlip: CoinFlipController
     CoinFlip: MeshRenderer
-    DrawText: Text
-    WinnerName: Text
+    {DrawText,WinnerName}: Text
   ReplayUI
   HomeMatchSlots: Animator
+    PlayerCardBar
+      LeftPlayerCard
+        PlayerCardHolder: PlayerBottomBarController, Text
+      RightPlayerCard
+        PlayerCardHolder: PlayerBottomBarController
+    AbilityButtons
+  MatchPlayers
+    HomePlayer: SpriteRenderer
+      Home{Player,Clan}Name: Text
+      HomeClanBadge: Image
+    AwayPlayer: SpriteRenderer
+      Away{Player,Clan}Name: Text
+      AwayClanBadge: Image
+    {Home,Away}Text: Text
+  ShotAimer: SwingometerController
+    AimerShootButton
+      ShotButtonTimer: PauseTimerController
+        TimerText: Text
+        TimerFill: Image
+    PointerArrow
+  TauntCanvas
+  PauseTimer: PauseTimerController
+    TimerText: Text
+    TimerFill: Image
 TauntBackground
-  Taunt9: Text
-  Taunt10: Text
-  Taunt11: Text
-  Taunt12: Text
-  Taunt13: Text
-  Taunt14: Text
-HomeTauntBubble
-AwayTauntBubble
-HomeTaunt
-AwayTaunt
-HomeTextTaunt
-AwayTextTaunt
-TauntButton
+  Taunt{9,10,11,12,13,14}: Text
+{HomeTauntBubble,AwayTauntBubble,HomeTaunt,AwayTaunt,HomeTextTaunt,AwayTextTaunt,TauntButton}
 OppPanel
-  OppManagerName: Text
-  ManagerLevel: Text
-  TrophiesText: Text
+  {OppManagerName,ManagerLevel,TrophiesText}: Text
 PlayerPanel
-  PlayerManagerName: Text
-  ManagerLevel: Text
-  TrophiesText: Text
+  {PlayerManagerName,ManagerLevel,TrophiesText}: Text
 MatchArenaIntro
-  ArenaName: Text
-  ArenaLevel: Text
+  Arena{Name,Level}: Text
 MatchPlayers
-  HomeText: Text
-  AwayText: Text
+  {Home,Away}Text: Text
   HomePlayer
-    HomePlayerName: Text
-    HomeClanName: Text
+    Home{Player,Clan}Name: Text
     HomeClanBadge: Image
   AwayPlayer
-    AwayPlayerName: Text
-    AwayClanName: Text
+    Away{Player,Clan}Name: Text
     AwayClanBadge: Image
 SpectatorCount
 UICamera: Camera, Animator
@@ -620,19 +543,36 @@ PersistantCanvas: Canvas
 SkipTutorialButton
 SpectatorLeaveButton
 PitchInput: PitchInputHandler
-  playerPreview
-ReplaySpeedButton
-ReplayPauseButton
+Replay{Speed,Pause}Button
 MatchActions: PitchActionsHandler
 AbilityButtons: AbilityButtonController
+  Background
+  Button: BoxCollider2D, Animator
+    AbilityIcon: SpriteRenderer, Image
+    AbilityText: Text
+    SelectedHighlight
+    3DCollider: BoxCollider
+    KeyboardButtonImage: SpriteRenderer
+    AbilityUses: Text
 MenuGlobals: PlayerAbilityImageController, ClanImageController
 SceneManager/CameraAnchor/MenuCamera: Camera
 ShootingCamera/Gimble/Camera: Camera
 GoalkeeperCamera/Gimble/Camera: Camera
 ReplayCamera/Gimble/Camera: Camera
-AudioPlayer: AudioSource
+AudioPlayer: AudioSource, AudioSource, AudioSource, MatchAudioController
 FrameImageLeft: Animator
 FrameImageRight: Animator
+EffectsController: PitchEffects
+HomeScoreImage: SpriteRenderer
+AwayScoreImage: SpriteRenderer
+{Home,Away}Underline: SpriteRenderer
+MatchHeader: Animator
+PlayerGenerator: PlayerModelGenerator
+LeftPlayerAbilitySlot: MatchCardCycler
+Time: Text
+MoscowPitch(Clone)
+  Snow: ParticleSystem
+{Home,Away}Score: Text
 ";
 
 	/// <summary>The menu is drawn and the loading screen (InitScreen) is hidden.</summary>
@@ -760,7 +700,9 @@ FrameImageRight: Animator
 			foreach (string block in Prefabs.Split('@')) {
 				if (block.Trim().Length > 0) {
 					int space = block.IndexOf(' ');
-					prefabs[block.Substring(0, space)] = Table(block.Substring(space + 1));
+					foreach (string key in block.Substring(0, space).Split(',')) {
+						prefabs[key] = Table(block.Substring(space + 1));
+					}
 				}
 			}
 		}

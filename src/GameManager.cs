@@ -337,6 +337,8 @@ public partial class GameManager : MonoBehaviour {
 			clan = GameObject.Find("Clan").GetComponent<Clan>();
 		}
 		LoadCachedImagesFromDisk();
+		// Push registration: the id is sent to the server once a session is stored.
+		GetComponent<PushNotifications>().Startup();
 		InitialiseGame();
 	}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -51,5 +52,36 @@ public class FrameLoopTests
 		// Destroyed at the end of the frame that faded it out: it now reads as null.
 		Assert.True(copy == null);
 		Assert.Equal(1, canvas.transform.childCount);
+	}
+
+	[Fact]
+	public void LoaderStartsTheGameControlOnceAndItOutlivesTheScene()
+	{
+		Frames.Reset();
+		GameControl.instance = null;
+		// A prefab is kept out of the scene, under an inactive holder, as an asset is.
+		var assets = new GameObject("Assets");
+		assets.SetActive(false);
+		var prefab = new GameObject("GameControl");
+		prefab.transform.SetParent(assets.transform);
+		prefab.AddComponent<GameControl>();
+		var loader = new GameObject("Loader").AddComponent<Loader>();
+		loader.gameControl = prefab;
+
+		// Start has not run before the first frame.
+		Assert.Null(GameControl.instance);
+		Frames.Step();
+		GameControl first = GameControl.instance;
+		Assert.NotNull(first);
+		Assert.NotSame(prefab, first.gameObject);
+		Frames.Step();
+		Assert.Same(first, GameControl.instance);
+
+		// Loading another scene destroys the loader; the kept GameControl stays.
+		SceneManager.Register("Next", null);
+		SceneManager.LoadScene("Next");
+		Frames.Step();
+		Assert.True(loader == null);
+		Assert.False(first == null);
 	}
 }

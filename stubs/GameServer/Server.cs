@@ -262,6 +262,13 @@ namespace GameServer
 			club["goalPackDate"] = Now();
 			// The tournament types the client lists (gameData.tournamentList) are the server's own.
 			game["tournamentList"] = Seed["tournamentList"].DeepClone();
+			// A new club plays with the seed's first data pack, which names every player card.
+			DataPackState names = DataPacks().Values.FirstOrDefault();
+			if (names != null) {
+				game["dataPackData"] = names.Pack.DeepClone();
+				game["dataPackID"] = names.ID;
+				game["dataPackName"] = names.Name;
+			}
 			FillNewClub(game);
 			return game;
 		}

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Resources and TextAsset: data files are read from the output's Resources/ folder;
-// art that is not there comes back as a blank placeholder of the requested type; prefabs are not there (null).
+// art that is not there comes back as a blank placeholder of the requested type; a prefab (a GameObject or an
+// untyped load with no file) is what the host's Prefabs function gives for the path, else null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +11,9 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+		/// <summary>Set by the host: the prefab for a path (there are no prefab files). Not cached.</summary>
+		public static Func<string, Object> Prefabs;
 
 		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
@@ -53,6 +57,7 @@ namespace UnityEngine
 					o.name = Path.GetFileName(path);
 				}
 				if (o != null) loaded[key] = o;
+				else if (file == null && (type == typeof(Object) || type == typeof(GameObject)) && Prefabs != null) return Prefabs(path);
 				return o;
 			}
 		}
