@@ -57,9 +57,10 @@ InitScreen
   LoadingBar
     LoadingBarInner
     LoadingBarText: Text
-SceneManager: MenuPrefabController
+SceneManager: MenuPrefabController, RedrawGeneratedMenu
   CameraAnchor/MenuCamera: Camera
-PersistantCanvas/PrefabController: MatchPrefabController
+PersistantCanvas: Canvas
+  PrefabController: MatchPrefabController
 GeneralCanvas/InfoBox: InfoBox
 MenuGlobals: PlayerAbilityImageController, ClanImageController, KitImageController, CountryFlagImageController, PlayerDropDownController, PowerCardDropDownController, PowerCardImageController, ShareController
 OverlayCanvas
@@ -232,9 +233,12 @@ GameCanvas/ScreenScroller: ScreenController
         TournamentsPanel
           WorldCupWins
       {TournamentTree,WaitingForPlayers}Panel
+SocketClient: SocketClient
 Clan: Clan
 Multiplayer: PhotonMultiplayer
-SocketClient: SocketClient
+  TempInitScreen/LoadingBar
+    LoadingBarInner
+    LoadingBarText: Text
 Tournaments: Tournaments
 GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuSceneChanger, PushNotifications
   kitPageIconOff: SpriteRenderer
@@ -280,6 +284,13 @@ ShopHeading1Text
 @SeController.playerDetailsPrefab PlayerDetails
   ClickHitbox: SubPitchButton, PlayerPitchButton, BoxCollider2D
     NameText: Text
+    FeetCircle: SpriteRenderer
+  SelectableRing
+  Highlight
+    Fill: SpriteRenderer
+    InnerBorder: MeshRenderer
+    Glow
+    OuterBorder: MeshRenderer
   Circle: PlayerDetailsCircleController, CanvasGroup
     FeetCircle: SpriteRenderer
     LevelPanel: SpriteRenderer
@@ -292,20 +303,72 @@ ShopHeading1Text
     RechargeFill2: SpriteRenderer
     OppPlayerSwingometer: OppositionSwingometer
     RechargeFireflies: ParticleSystem
-  Highlight
-    Fill: SpriteRenderer
-    InnerBorder: MeshRenderer
-    Glow
-    OuterBorder: MeshRenderer
   SelectedAction: SpriteRenderer
+  TargetEffectDashed: SpriteRenderer
 @PlayerModelGenerator.tallPrefab,PlayerModelGenerator.mediumPrefab,PlayerModelGenerator.shortPrefab,PlayerModelGenerator.mediumShortPrefab,PlayerModelGenerator.mediumTallPrefab Player
   Model: Animator
     {Kit,Skin,Hair}: SkinnedMeshRenderer
-    Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Neck/Bip01 R Clavicle
+    Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Neck
+      Bip01 R Clavicle/Bip01 R UpperArm/Bip01 R Forearm/Bip01 R Hand/Bip01 R Finger0
+      Bip01 L Clavicle/Bip01 L UpperArm/Bip01 L Forearm/Bip01 L Hand
 @MatchInitializer.matchControllerObj PitchHolder: SeController
 @SeController.newBallPrefab BallSprite
-  {BallVisual,BallShadow,ParticlesBallTrail,BallEyeTarget}
+  {BallVisual,BallShadow,BallEyeTarget}
+  ParticlesBallTrail: ParticleSystem
+@SeController.goalPopup,SeController.savedPopup,SeController.missedPopup,SeController.hitPostPopup,SeController.timeoutPopup,SeController.countDownPopup Popup: Animator
+  Text: Text, Outline
+@SeController.popUpGameText popUpGameText: Animator
+  Title: Text, Outline
+  Subtitle: Text
+@Tactics.matchCirclePrefab matchCirclePrefab
+  Text: Text
+  Image: SpriteRenderer
+  Levelbox: SpriteRenderer
+    LevelText: Text
+  FitnessPanel/FitnessLevel{0,1,2,3,4}: SpriteRenderer
+  Position: Text
+@GameManager.endMatchScreen EndMatchScreen
+  ChallengePanel
+    {Challenge,ChallengeText}: Text
+  BottomPanel/ContinueButton: PanelSlideAnimator, Button, SpriteRenderer
+    Text: Text
+    CountDownObject
+  TrophiesPanel
+    {Trophies,TrophiesText}: Text
+  RewardPanel: PanelSlideAnimator
+    CashWonPanel
+      {RewardText,LimitText,CashWonText}: Text
+      LimitOverlay
+    GoalsScoredPanel
+      {LeagueGoalsText,GoalsScoredText}: Text
+    PackWon
+      PackImage: PackImageController, Image
+      NoPackOverlay
+      PackText: Text
+  CreditsWonPanel
+    {CreditsWonText,WinText,LoseText}: Text
+  HomePanel: SpriteRenderer
+    HomeWinner: Text
+      Fireworks: ParticleSystem
+    {HomeScore,HomeName}: Text
+  AwayPanel: SpriteRenderer
+    AwayWinner: Text
+      Fireworks: ParticleSystem
+    {AwayScore,AwayName}: Text
+  {DrawText,PenaltiesScore}: Text
+  MatchStats{1,2,3,4}
+@GameManager.endMatchStatsPanel EndMatchStatsPanel: Animator
+  FireWorksHomeController/Fireworks Home: ParticleSystem
+  FireWorksAwayController/Fireworks Away: ParticleSystem
+  {HomeStat,AwayStat,Name}: Text
+  {HomeProportion,AwayProportion}: Image
 @SeController.tackleResolutionBarPrefab TackleResolutionBar: TackleResolution
+  Bars/BarHolder
+    {BarLeft,BarRight}: SpriteRenderer
+    LeftBox/AttrLeftBox: SpriteRenderer
+      Value: Text
+    RightBox/AttrRightBox: SpriteRenderer
+      Value: Text
 @Resources/TournamentRowPanel TournamentRowPanel
   TitleText: Text
   PanelBack: ArenaImageController, SpriteRenderer
@@ -484,13 +547,29 @@ ShopHeading1Text
 MatchInitializer: MatchInitializer
 MatchCanvas
   Audio Source: AudioSource, MatchMusicLoopController
-  PenaltiesHeader: MatchPenaltiesBars
+  PenaltiesHeader: MatchPenaltiesBars, Animator
     {Home,Away}Panel: SpriteRenderer
       ManagerName: Text
       ManagerLevel/Text: Text
     {Home,Away}PensScore
       Pen{1,2,3,4,5}: Image
-  3D{Shoot,Keeper}UI
+  3DShootUI
+    ShotPowerBar: ShotPowerBar, CanvasGroup
+      {BarFill,BarFillLocked}: Image
+      ShootingAttrBox: SpriteRenderer
+        {ShootingAttrVal,ShootingTopText}: Text
+    ShotAttrBox
+      {ShootingAttrVal,ShootingTopText}: Text
+      Background: SpriteRenderer
+    SwipeArrow
+    SwipeTutPointer
+  3DKeeperUI
+    KeeperPowerBar: ShotPowerBar, CanvasGroup
+      {BarFill,BarFillLeft,BarFillRight,BarFillLeftReflex,BarFillRightReflex,BarFillLocked}: Image
+      KeeperAttrBox: SpriteRenderer
+        {KeeperAttrVal,KeeperTopText}: Text
+    KeeperUI
+    SwipeTutPointer
   PensCoinFlip: CoinFlipController
     CoinFlip: MeshRenderer
     {DrawText,WinnerName}: Text
@@ -501,7 +580,52 @@ MatchCanvas
         PlayerCardHolder: PlayerBottomBarController, Text
       RightPlayerCard
         PlayerCardHolder: PlayerBottomBarController
-    AbilityButtons
+      TackleBar
+        {Left,Right}TackleBar
+          ProgressBar: SpriteRenderer
+          AbilityParticles: ParticleSystem
+      TackleAttributeInfo
+        {AttrTopLeftText,AttrTopRightText}: Text
+        AttrLeftBox: SpriteRenderer, Animator
+          AttrLeftVal: Text
+        AttrRightBox: SpriteRenderer, Animator
+          AttrRightVal: Text
+      ChangeTacticsButton: Button, MatchTacticsController
+        RemainingPanel/RemainingText: Text
+    AbilityButtons: AbilityButtonController
+      Background
+      Button: BoxCollider2D, Animator
+        AbilityIcon: SpriteRenderer, Image
+        AbilityText: Text
+        SelectedHighlight
+        3DCollider: BoxCollider
+        KeyboardButtonImage: SpriteRenderer
+        AbilityUses: Text
+    PitchShootButton
+      KeyboardButtonImage: SpriteRenderer
+      ShootButtonFill
+      ShootFlames: ParticleSystem
+      ShootButtonImage
+      TutPointer
+  TacticsCanvas
+    TacticsBackground/Modal
+      BottomPanel
+        PauseTimer: PauseTimerController
+          TimerText: Text
+          TimerFill: Image
+        FormationPitch/Formation
+          box{0,1,2,3,4}
+          TacticsCircles/TacticsCirclePanel{0,1,2,3,4}
+        FormationButtons/Formation{0,1,2,3,4,5}: SpriteRenderer, Button
+          FormationText: Text
+      TopPanel/ModalTopPanel/CloseButton: Button
+      {ChangeTacticsButton,UndoTacticsButton}: Button
+  OppTacticsBox: Animator
+    PauseTimer: PauseTimerController
+      TimerText: Text
+      TimerFill: Image
+  MatchHeader: Animator
+    Background: SpriteRenderer
   MatchPlayers
     HomePlayer: SpriteRenderer
       Home{Player,Clan}Name: Text
@@ -511,11 +635,30 @@ MatchCanvas
       AwayClanBadge: Image
     {Home,Away}Text: Text
   ShotAimer: SwingometerController
-    AimerShootButton
+    AimerShootButton: SwingometerButton
       ShotButtonTimer: PauseTimerController
         TimerText: Text
         TimerFill: Image
+      KeyboardButtonImage: SpriteRenderer
+      GoalKeeperImage: SpriteRenderer
+        KeeperAttrBox: SpriteRenderer
+          {KeeperAttrVal,KeeperTopText}: Text
+      ShootingAttrBox: SpriteRenderer
+        {ShootingAttrVal,ShootingTopText}: Text
+      Image: Image, SpriteRenderer
+      ShootText: Text
     PointerArrow
+      PotentialArrow: SpriteRenderer
+      PowerArrow: SpriteRenderer
+      PowerShotFlames: ParticleSystem
+      AccurateShotTrail: ParticleSystem
+      ArrowImage: SpriteRenderer
+    Sweetspots
+      {InGoalRight,InGoalLeft}/Zone/ZoneSprite: SpriteRenderer
+      {SweetSpotRight,SweetSpotLeft}
+        Zone/ZoneSprite: SpriteRenderer
+        {LeftParticles,RightParticles}: ParticleSystem
+      {SweetSpotLeftGlow,SweetSpotRightGlow}: Animator
   TauntCanvas
   PauseTimer: PauseTimerController
     TimerText: Text
@@ -545,17 +688,16 @@ SpectatorLeaveButton
 PitchInput: PitchInputHandler
 Replay{Speed,Pause}Button
 MatchActions: PitchActionsHandler
-AbilityButtons: AbilityButtonController
-  Background
-  Button: BoxCollider2D, Animator
-    AbilityIcon: SpriteRenderer, Image
-    AbilityText: Text
-    SelectedHighlight
-    3DCollider: BoxCollider
-    KeyboardButtonImage: SpriteRenderer
-    AbilityUses: Text
+PitchSwipe: LineRenderer, MatchBallSwipe
+ShotCircleCalculator
+  AttrBoxPos
+  TargetZone: MeshRenderer
+PassCircle: CanvasGroup
+  Colours: CanvasGroup
+    Colour{0,1,2,3}: Image
+  Progress: CanvasGroup
 MenuGlobals: PlayerAbilityImageController, ClanImageController
-SceneManager/CameraAnchor/MenuCamera: Camera
+SceneManager/CameraAnchor/MenuCamera: Camera, Animator
 ShootingCamera/Gimble/Camera: Camera
 GoalkeeperCamera/Gimble/Camera: Camera
 ReplayCamera/Gimble/Camera: Camera
@@ -566,10 +708,9 @@ EffectsController: PitchEffects
 HomeScoreImage: SpriteRenderer
 AwayScoreImage: SpriteRenderer
 {Home,Away}Underline: SpriteRenderer
-MatchHeader: Animator
 PlayerGenerator: PlayerModelGenerator
 LeftPlayerAbilitySlot: MatchCardCycler
-Time: Text
+Time: Text, Animator
 MoscowPitch(Clone)
   Snow: ParticleSystem
 {Home,Away}Score: Text
@@ -659,6 +800,9 @@ MoscowPitch(Clone)
 	{
 		foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
 			Type type = field.FieldType;
+			if (Unset.Contains(" " + component.GetType().Name + "." + field.Name + " ")) {
+				continue;
+			}
 			if (type.IsArray && IsEngineObject(type.GetElementType())) {
 				if (field.GetValue(component) == null) {
 					int count = IsArt(type.GetElementType()) ? ArtBlanks : ArrayBlanks;
@@ -678,6 +822,9 @@ MoscowPitch(Clone)
 		}
 	}
 
+	// Public fields in which the code keeps its own state, set and tested for null by it: a scene leaves them empty.
+	const string Unset = " SeController.lastInPossession SeController.lastHighlightedPlayer SeController.lastPlayerHoldingBall SeController.currentPopup SeController.shootingOppPlayerCircle ";
+
 	static GameObject shelf;
 
 	/// <summary>
@@ -691,7 +838,7 @@ MoscowPitch(Clone)
 
 	/// <summary>
 	/// The blank prefab with the contents Prefabs gives for this field ("Type.field"), or null. Prefabs are
-	/// kept on an inactive shelf, out of the scene, as assets are; their copies are made active.
+	/// kept on an inactive shelf, out of the scene and kept through scene loads, as assets are; their copies are made active.
 	/// </summary>
 	static GameObject PrefabOf(string field, string emptyName = null)
 	{
@@ -713,6 +860,7 @@ MoscowPitch(Clone)
 		if (shelf == null) {
 			shelf = new GameObject("Prefabs");
 			shelf.SetActive(false);
+			Object.DontDestroyOnLoad(shelf);
 		}
 		return BuildUnder(shelf.transform, items);
 	}

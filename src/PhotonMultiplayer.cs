@@ -185,6 +185,7 @@ public class PhotonMultiplayer : MonoBehaviour
 		GameManager manager = GM();
 		manager.gameData.mpData = data;
 		manager.gameData.matchTacticsData = CopyTactics(manager.gameData.tacticsData);
+		manager.gameData.ConvertTacticsLineupToShirtNums();
 
 		tacticsUses = new int[] { TACTICS_CHANGES, TACTICS_CHANGES };
 		homeSubFitness = SubFitness(data.GetHomeClubData());
@@ -662,6 +663,7 @@ public class PhotonMultiplayer : MonoBehaviour
 			GameManager manager = GM();
 			manager.gameData.mpData = data;
 			manager.gameData.matchTacticsData = CopyTactics(manager.gameData.tacticsData);
+			manager.gameData.ConvertTacticsLineupToShirtNums();
 			tacticsUses = new int[0];
 			tacticsSet = false;
 			SceneManager.LoadScene("Match");
