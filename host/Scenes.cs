@@ -683,11 +683,11 @@ MatchPlayers
 SpectatorCount
 UICamera: Camera, Animator
 PersistantCanvas: Canvas
-SkipTutorialButton
+SkipTutorialButton: Button
 SpectatorLeaveButton
 PitchInput: PitchInputHandler
 Replay{Speed,Pause}Button
-MatchActions: PitchActionsHandler
+MatchActions: PitchActionsHandler, TutorialUI
 PitchSwipe: LineRenderer, MatchBallSwipe
 ShotCircleCalculator
   AttrBoxPos

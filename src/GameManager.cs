@@ -364,7 +364,9 @@ public partial class GameManager : MonoBehaviour {
 		if (updateAmountAnimationCoins) {
 			updateIntTextFieldCoins();
 		}
-		if (startTransistion) {
+		// The goal pack bar's fill moves while the bar is shown; UpdateGoalPackProgress looks the
+		// inner bar up by its path, which finds nothing while the bar is hidden.
+		if (startTransistion && gpProgressBar != null && gpProgressBar.activeInHierarchy) {
 			UpdateGoalPackProgress();
 		}
 		if (timersRunning) {

@@ -32,7 +32,9 @@ public class TutorialUI : MonoBehaviour
 
     public void HideMatchControlButtons()
     {
-        GetSeController().SetAbilityButtonVisibility(false);
+        // MatchInitializer calls this before it makes the match controller, so the ability
+        // buttons are told directly, as SeController.SetAbilityButtonVisibility(false) does.
+        GameObject.Find("AbilityButtons").GetComponent<AbilityButtonController>().disabledInTutorial = true;
         GameObject.Find("MatchCanvas").transform.Find("HomeMatchSlots/PitchShootButton").gameObject.SetActive(false);
     }
 

@@ -86,6 +86,38 @@ public class Job02TrainingMatchTests
 				&& GameObject.Find("MainScreen/MainContents/UserInfo/Info/Name") != null
 				&& GameObject.Find("MainScreen/MainContents/UserInfo/Info/Name").GetComponent<Text>().text == gm.gameData.clubData.clubName));
 			Assert.False(gm.inMatch);
+			// The loading screen goes once the menu is drawn again.
+			Assert.True(JobWorld.StepUntil(Scenes.MenuIsUp));
+		}
+	}
+
+	// A new club's tutorial game, started as the Play button and the starting pack start it, is
+	// skipped with the match's skip button: TutorialUI.SkipTutorial posts skipTutorial and the
+	// club comes back with its tutorial complete.
+	[Fact]
+	public void ANewClubsTutorialGameIsSkippedAndTheServerStoresTheTutorialComplete()
+	{
+		using (JobWorld world = new JobWorld())
+		{
+			Assert.True(world.Start());
+			Assert.True(JobWorld.StepUntil(Scenes.MenuIsUp));
+			GameManager gm = world.Gm;
+			Assert.Equal(0, gm.gameData.clubData.tutorialComplete);
+			GameObject.Find("Multiplayer").GetComponent<PhotonMultiplayer>().StartTutorialGame(gm.gameData.clubData.tutorialWins, 0);
+
+			// The match hides the skip button as it sets up, and shows it five seconds later in a
+			// first tutorial game.
+			Assert.True(JobWorld.StepUntil(() => GameObject.Find("MatchInitializer") != null && GameObject.Find("SkipTutorialButton") == null));
+			GameObject skip = null;
+			Assert.True(JobWorld.StepUntil(() => (skip = GameObject.Find("SkipTutorialButton")) != null));
+			Assert.Equal("Match", SceneManager.GetActiveScene().name);
+			Assert.True(gm.gameData.mpData.isInteractiveTutorial);
+			skip.GetComponent<Button>().onClick.Invoke();
+
+			Assert.True(world.Replied("skipTutorial"));
+			Assert.Equal(0, world.Count("matchEndData"));
+			Assert.Equal(1, gm.gameData.clubData.tutorialComplete);
+			Assert.Equal(1, (int)world.Stored()["clubData"]["tutorialComplete"]);
 		}
 	}
 }

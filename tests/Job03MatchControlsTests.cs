@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 using Xunit.Abstractions;
 
@@ -11,7 +8,6 @@ using Xunit.Abstractions;
 // the user's pitch actions have to reach the engine's players as their input.
 public class Job03MatchControlsTests
 {
-	const int Seed = 2;
 	readonly ITestOutputHelper output;
 
 	public Job03MatchControlsTests(ITestOutputHelper output)
@@ -114,69 +110,11 @@ public class Job03MatchControlsTests
 		PlayUntil(se, () => se.sm.match.currentState.time != stateTime);
 	}
 
-	// A training game as MatchEngineTests sets it up: the server stand-in's guest club, the Match
-	// scene as far as the engine reaches into it, and the engine as SeController.Start makes it.
-	SeController StartTrainingMatch()
+	// The training game of MatchEngineTests, with the user's side at home.
+	static SeController StartTrainingMatch()
 	{
-		GameManager gm = TestWorld.NewGameManager();
-		var server = new GameServer.Server();
-		JObject guest = server.Handle(new Dictionary<string, string> {
-			{"postaction", "getguest"}, {"platformid", "Guest C"}, {"lang", "English"}
-		});
-		InitialDataDownload initial = JsonUtility.FromJson<InitialDataDownload>(guest.ToString());
-		gm.gameData = initial.gameData;
-		gm.configData = initial.configData;
-		gm.gameData.SetTacticsDataFromDeck(gm.gameData.tacticsDataDecks[gm.gameData.clubData.deckIDInUse - 1]);
-		JObject pack = server.Handle(new Dictionary<string, string> {
-			{"postaction", "getDataPack"}, {"sessionid", (string)guest["SessionID"]}, {"dataPackID", "1"}
-		});
-		gm.setPlayerDataPack(pack["pack"].ToObject<DataPackData[]>(), 1, (string)pack["Name"], -1, 0, 0, 0);
-
-		SceneManager.Register("Match", () => {
-			new GameObject("MatchCanvas");
-			new GameObject("MatchActions").AddComponent<PitchActionsHandler>();
-			new GameObject("EffectsController").AddComponent<PitchEffects>();
-			SeController c = new GameObject("PitchHolder").AddComponent<SeController>();
-			c.enabled = false;
-			Scenes.Fill(c);
-			c.mac = new GameObject("AudioPlayer").AddComponent<MatchAudioController>();
-			Scenes.Fill(c.mac);
-			c.goalPopup.AddComponent<Animator>();
-			Child(c.goalPopup, "Text", typeof(Text), typeof(Outline));
-			c.popUpGameText.AddComponent<Animator>();
-			Child(c.popUpGameText, "Title", typeof(Text));
-			Child(c.popUpGameText, "Subtitle", typeof(Text));
-			c.ballObj = new GameObject("BallSprite");
-			Child(c.ballObj, "ParticlesBallTrail", typeof(ParticleSystem));
-		});
-		new GameObject("Multiplayer").AddComponent<PhotonMultiplayer>().StartTrainingGame();
-		Frames.Step();
-
-		SeController se = GameObject.Find("PitchHolder").GetComponent<SeController>();
-		se.gm = gm;
+		SeController se = MatchEngineTests.StartTrainingMatch("Guest C");
 		se.IsHome = true;
-		gm.startMatch();
-		se.sm = new cSoccerEngine(7529, gm);
-		se.sm.match.setController(se);
-		cMatch match = se.sm.match;
-		foreach (cTeam team in match.teams.Values)
-		{
-			foreach (cPlayer p in team.playerCache.Values)
-			{
-				p.currentObject = new GameObject(team.homeAway + p.playerNum);
-				Child(p.currentObject, "Model", typeof(Animator), typeof(IKControl));
-			}
-		}
-		match.currentState.nextSeed = Seed;
-		se.team1Keeper = match.teams["home"].playerCache[1].currentObject;
-		se.team2Keeper = match.teams["away"].playerCache[1].currentObject;
 		return se;
-	}
-
-	static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject child = new GameObject(name, components);
-		child.transform.SetParent(parent.transform, false);
-		return child;
 	}
 }

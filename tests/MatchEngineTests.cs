@@ -22,68 +22,11 @@ public class MatchEngineTests
 	[Fact]
 	public void TrainingGameAgainstTheBotReachesFullTimeWithAScore()
 	{
-		// The club as the server stand-in makes a guest, with the seed's players and a data pack
-		// for their names.
-		GameManager gm = TestWorld.NewGameManager();
-		var server = new GameServer.Server();
-		JObject guest = server.Handle(new Dictionary<string, string> {
-			{"postaction", "getguest"}, {"platformid", "Guest M"}, {"lang", "English"}
-		});
-		InitialDataDownload initial = JsonUtility.FromJson<InitialDataDownload>(guest.ToString());
-		gm.gameData = initial.gameData;
-		gm.configData = initial.configData;
-		gm.gameData.SetTacticsDataFromDeck(gm.gameData.tacticsDataDecks[gm.gameData.clubData.deckIDInUse - 1]);
-		JObject pack = server.Handle(new Dictionary<string, string> {
-			{"postaction", "getDataPack"}, {"sessionid", (string)guest["SessionID"]}, {"dataPackID", "1"}
-		});
-		gm.setPlayerDataPack(pack["pack"].ToObject<DataPackData[]>(), 1, (string)pack["Name"], -1, 0, 0, 0);
-
-		// The Match scene, as far as the engine reaches into it: the objects cMatch looks up and the
-		// match controller (its Start and Update need the whole scene, so it stays disabled).
-		SceneManager.Register("Match", () => {
-			new GameObject("MatchCanvas");
-			new GameObject("MatchActions").AddComponent<PitchActionsHandler>();
-			new GameObject("EffectsController").AddComponent<PitchEffects>();
-			SeController c = new GameObject("PitchHolder").AddComponent<SeController>();
-			c.enabled = false;
-			Scenes.Fill(c);
-			c.mac = new GameObject("AudioPlayer").AddComponent<MatchAudioController>();
-			Scenes.Fill(c.mac);
-			c.goalPopup.AddComponent<Animator>();
-			Child(c.goalPopup, "Text", typeof(Text), typeof(Outline));
-			c.popUpGameText.AddComponent<Animator>();
-			Child(c.popUpGameText, "Title", typeof(Text));
-			Child(c.popUpGameText, "Subtitle", typeof(Text));
-			c.ballObj = new GameObject("BallSprite");
-			Child(c.ballObj, "ParticlesBallTrail", typeof(ParticleSystem));
-		});
-
-		GameObject multiplayer = new GameObject("Multiplayer");
-		multiplayer.AddComponent<PhotonMultiplayer>().StartTrainingGame();
-		Frames.Step();
+		SeController se = StartTrainingMatch("Guest M");
+		GameManager gm = se.gm;
 		Assert.Equal("Match", SceneManager.GetActiveScene().name);
 		Assert.True(gm.gameData.mpData.isBotMatch && gm.gameData.mpData.isMaster);
-
-		// As SeController.Start sets the engine up: the fixture from the game data, the engine, and
-		// a model for each player.
-		SeController se = GameObject.Find("PitchHolder").GetComponent<SeController>();
-		se.gm = gm;
-		gm.startMatch();
-		se.sm = new cSoccerEngine(7529, gm);
-		se.sm.match.setController(se);
 		cMatch match = se.sm.match;
-		foreach (cTeam team in match.teams.Values)
-		{
-			foreach (cPlayer p in team.playerCache.Values)
-			{
-				p.currentObject = new GameObject(team.homeAway + p.playerNum);
-				Child(p.currentObject, "Model", typeof(Animator), typeof(IKControl));
-			}
-		}
-		// The engine's seed is the time of day; from kick-off on, play follows the seed of the state.
-		match.currentState.nextSeed = Seed;
-		se.team1Keeper = match.teams["home"].playerCache[1].currentObject;
-		se.team2Keeper = match.teams["away"].playerCache[1].currentObject;
 
 		// As SeController.Update drives the engine, one frame at a time, until the engine's own
 		// rules end the match.
@@ -123,6 +66,75 @@ public class MatchEngineTests
 		Assert.Equal(home, result.finalHomeScore);
 		Assert.Equal(away, result.finalAwayScore);
 		Assert.Equal(home > away ? MatchResult.Win : home < away ? MatchResult.Loss : MatchResult.None, result.result);
+	}
+
+	// A training game against the bot, set up as the game does up to the engine: the server
+	// stand-in's guest club (platformId names it) with the seed's players and a data pack for their
+	// names, the Match scene as far as the engine reaches into it, and the engine as
+	// SeController.Start makes it. Job03MatchControlsTests plays its matches from here too.
+	internal static SeController StartTrainingMatch(string platformId)
+	{
+		// The club as the server stand-in makes a guest, with the seed's players and a data pack
+		// for their names.
+		GameManager gm = TestWorld.NewGameManager();
+		var server = new GameServer.Server();
+		JObject guest = server.Handle(new Dictionary<string, string> {
+			{"postaction", "getguest"}, {"platformid", platformId}, {"lang", "English"}
+		});
+		InitialDataDownload initial = JsonUtility.FromJson<InitialDataDownload>(guest.ToString());
+		gm.gameData = initial.gameData;
+		gm.configData = initial.configData;
+		gm.gameData.SetTacticsDataFromDeck(gm.gameData.tacticsDataDecks[gm.gameData.clubData.deckIDInUse - 1]);
+		JObject pack = server.Handle(new Dictionary<string, string> {
+			{"postaction", "getDataPack"}, {"sessionid", (string)guest["SessionID"]}, {"dataPackID", "1"}
+		});
+		gm.setPlayerDataPack(pack["pack"].ToObject<DataPackData[]>(), 1, (string)pack["Name"], -1, 0, 0, 0);
+
+		// The Match scene, as far as the engine reaches into it: the objects cMatch looks up and the
+		// match controller (its Start and Update need the whole scene, so it stays disabled).
+		SceneManager.Register("Match", () => {
+			new GameObject("MatchCanvas");
+			new GameObject("MatchActions").AddComponent<PitchActionsHandler>();
+			new GameObject("EffectsController").AddComponent<PitchEffects>();
+			SeController c = new GameObject("PitchHolder").AddComponent<SeController>();
+			c.enabled = false;
+			Scenes.Fill(c);
+			c.mac = new GameObject("AudioPlayer").AddComponent<MatchAudioController>();
+			Scenes.Fill(c.mac);
+			c.goalPopup.AddComponent<Animator>();
+			Child(c.goalPopup, "Text", typeof(Text), typeof(Outline));
+			c.popUpGameText.AddComponent<Animator>();
+			Child(c.popUpGameText, "Title", typeof(Text));
+			Child(c.popUpGameText, "Subtitle", typeof(Text));
+			c.ballObj = new GameObject("BallSprite");
+			Child(c.ballObj, "ParticlesBallTrail", typeof(ParticleSystem));
+		});
+
+		GameObject multiplayer = new GameObject("Multiplayer");
+		multiplayer.AddComponent<PhotonMultiplayer>().StartTrainingGame();
+		Frames.Step();
+
+		// As SeController.Start sets the engine up: the fixture from the game data, the engine, and
+		// a model for each player.
+		SeController se = GameObject.Find("PitchHolder").GetComponent<SeController>();
+		se.gm = gm;
+		gm.startMatch();
+		se.sm = new cSoccerEngine(7529, gm);
+		se.sm.match.setController(se);
+		cMatch match = se.sm.match;
+		foreach (cTeam team in match.teams.Values)
+		{
+			foreach (cPlayer p in team.playerCache.Values)
+			{
+				p.currentObject = new GameObject(team.homeAway + p.playerNum);
+				Child(p.currentObject, "Model", typeof(Animator), typeof(IKControl));
+			}
+		}
+		// The engine's seed is the time of day; from kick-off on, play follows the seed of the state.
+		match.currentState.nextSeed = Seed;
+		se.team1Keeper = match.teams["home"].playerCache[1].currentObject;
+		se.team2Keeper = match.teams["away"].playerCache[1].currentObject;
+		return se;
 	}
 
 	static GameObject Child(GameObject parent, string name, params Type[] components)
