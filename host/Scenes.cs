@@ -22,9 +22,9 @@ public static class Scenes
 		SceneManager.Register("GeneratedMenu", BuildMenu);
 		SceneManager.Register("Match", BuildMatch);
 		Resources.Prefabs = ResourcePrefab;
-		// Not part of the start: they load, empty.
-		SceneManager.Register(MenuSceneChanger.PackSceneName, null);
-		SceneManager.Register(MenuSceneChanger.UpgradeSceneName, null);
+		// Opened over the menu; the Way of the Arena scene is not part of it: it loads, empty.
+		SceneManager.Register(MenuSceneChanger.PackSceneName, BuildPack);
+		SceneManager.Register(MenuSceneChanger.UpgradeSceneName, BuildUpgrade);
 		SceneManager.Register(MenuSceneChanger.WayOfArenaSceneName, null);
 	}
 
@@ -274,7 +274,7 @@ ShopHeading1Text
 	// Not on MenuGlobals: PlayerCardImageController, whose Start whitens a 26624 x 26624 atlas pixel by pixel, minutes of work.
 
 	// What the code finds inside the copies it makes of a prefab: "@Type.field Name" names the prefab field (or
-	// fields, "@Type.a,Type.b Name") and the prefab's name (its copies are "Name(Clone)"), "@Resources/path Name"
+	// fields, "@Type.a,Type.b Name"; "@Prefab>Type.field" only in the prefab named Prefab) and the prefab's name (its copies are "Name(Clone)"), "@Resources/path Name"
 	// a prefab the code loads with Resources.Load; the lines below it are its contents, as in MenuScene. The code
 	// also reaches children by index (GetChild): their order is kept, and names the code never uses are made up.
 	const string Prefabs = @"
@@ -413,6 +413,7 @@ ShopHeading1Text
   TopBarLayer1
     TopBarCoinImage: Button
     TopBarCashImage: Button
+    TopBarLevelButtonImage
   TopBarLevelPanel: ManagerPointsController
     TopBarLevelInner
       LevelBarSprite: Image
@@ -444,6 +445,45 @@ ShopHeading1Text
       PlayerModal-Desc: Text
       PlayerModal-Attr: SpriteRenderer
         PlayerModal-AttrValue: Text
+  MPTextToast: Text, Toast
+@PackOpening.playerCardObjectPrefab,UpgradePlayer.playerCardObjectPrefab,GameManager.PlayerCard PlayerCard: Animator, PlayerCard, Button
+  PlayerWarning
+  CardTemplate-Fitness
+    FitnessLevel{1,2,3,4,5}: SpriteRenderer
+  ImageHolder
+    CardTemplate-Image: SpriteRenderer
+  CardTemplate-Background: CardImageController, Image
+    Shadow: SpriteRenderer
+    Shadows/{CardBackImage,Shadow1,Shadow2,Shadow3,Shadow4}: SpriteRenderer, CardImageController
+  Panel: Image
+  CardTemplate-{Name,Position}: Text
+  CardTemplate-Level: Text, Animator
+  MPTextToast: Text, Toast
+  Ability1: Image
+  Ability2
+  CardTemplate-Image: SpriteRenderer
+  CardTemplate-ProgressBar
+  NewCard
+    NewCardText: Text
+  CardTemplateAttributesOutfieldSquadReverse
+    PlayerModal-{Tackling,Passing,Strength,Shooting,Pace,Dribbling}Outter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text
+  CardTemplateAttributesGKSquadReverse
+    PlayerModal-{Goalkeeping,Passing,Strength,Pace}Outter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text
+@PackOpening.cashCardObjectPrefab,PackOpening.creditsCardObjectPrefab MoneyCard
+  CardTemplate-Background/Shadows/{CardBackImage,Shadow1,Shadow2,Shadow3,Shadow4}: SpriteRenderer
+@PackOpening.cardProgressBarPrefab CardProgressBar
+  CardTemplate-LevelOutterImage: ProgressBarController, SpriteRenderer
+    ProgressBarInner: SpriteRenderer
+    ProgressBarInnerContainer: SpriteRenderer
+  {xp,CardTemplate-LevelProgress,CashCreditText,XPText}: Text
+  {CashImage,CreditsImage}
+@Resources/ManagerLevelBillboard ManagerLevelBillboard: ParticleSystem
 @Tactics.tacticsCirclePrefab tacticsCirclePrefab
   Text: Text
   Image: SpriteRenderer
@@ -452,12 +492,22 @@ ShopHeading1Text
   KitImage: SpriteRenderer
   Text: Text
   Unlocked
-@PlayerCard.progressBarPrefab progressBarPrefab
+@PlayerCard.progressBarPrefab CardTemplateProgressBarSmall
   CardTemplate-LevelOutterImage: ProgressBarController, SpriteRenderer
     ProgressBarInner: SpriteRenderer
     ProgressBarInnerContainer: SpriteRenderer
   xp: Text
   CardTemplate-LevelProgress: Text
+  Image: SpriteRenderer
+  Shimmer
+@PlayerCard>PlayerCard.progressBarPrefab CardTemplateProgressBar
+  CardTemplate-LevelOutterImage: ProgressBarController, SpriteRenderer
+    ProgressBarInner: SpriteRenderer
+    ProgressBarInnerContainer: SpriteRenderer
+  xp: Text
+  CardTemplate-LevelProgress: Text
+  Image: SpriteRenderer
+  Shimmer
 @MatchCardCycler.powerCardPrefab powerCardPrefab: CanvasGroup, AbilityObjectTimer
   BackgroundPanel: Image
     NamePanel
@@ -716,6 +766,112 @@ MoscowPitch(Clone)
 {Home,Away}Score: Text
 ";
 
+	/// <summary>
+	/// The pack opening scene, opened over the menu: PackSceneManager hands it to the GameManager's PackOpening,
+	/// which links the objects of PackScene. The materials a scene gives its renderers are set before it wakes.
+	/// </summary>
+	public static void BuildPack()
+	{
+		Build(Table(PackScene));
+		GameObject.Find("Podium/PodiumBase").GetComponent<MeshRenderer>().materials = new[] { Mat("PodiumWhite"), Mat("PodiumGlow"), Mat("PodiumBase") };
+		GameObject.Find("AnimatedPieces/CardCountBox").GetComponent<MeshRenderer>().materials = new[] { Mat("CardCounter") };
+		GameObject.Find("PackAnchor/Pack/PackModel").GetComponent<SkinnedMeshRenderer>().sharedMaterial = Mat("Pack");
+		Build("PackSceneManager", typeof(PackSceneManager), "PackSceneManager/PackCamera", typeof(Camera));
+	}
+
+	static Material Mat(string name)
+	{
+		return (Material)Blank(typeof(Material), name, null);
+	}
+
+	// The objects PackOpening.SetupObjectLinks finds by name or index (GetChild), as MenuScene.
+	const string PackScene = @"
+AnimatedPieces: Animator
+  CardCountBox: MeshRenderer
+    CountPanel
+      CountText: Text
+      Spinner
+  NewCardStar
+  SummaryCanvas: CanvasScaler
+    Summary: CanvasGroup
+      Text: Text
+      PackImage: PackImageController, Image
+      Contents
+        SummaryRow{0,1,2,3}
+          PackSummaryElement{0,1,2,3,4}
+            SummaryCard: Animator
+            Text: Text
+    SummaryBackground
+    DatapackText: Text
+    NewPackText: Text
+  {CashAnchor,CoinAnchor,ArrowAnchor}: Animator
+Podium
+  {PlayerAnchor,PrevPlayerAnchor}
+  PodiumBase: MeshRenderer
+NextCardAnchor/Anchor
+CurrentCardAnchor
+  Anchor
+  NewCardBurst: ParticleSystem
+PreviousCardAnchor/Anchor
+PackAnchor/Pack: Animator
+  PackModel: PackAppearance, SkinnedMeshRenderer
+CardDataBox/CardData
+  ProgressBarAnchor
+  AddedAmount: Text
+PlayerGenerator: PlayerModelGenerator
+Ground
+  {Confetti,Fireworks}: ParticleSystem
+  Fireworks/FireworkBursts: ParticleSystem
+";
+
+	/// <summary>
+	/// The player upgrade scene, opened over the menu: UpgradeSceneManager hands it to the GameManager's
+	/// UpgradePlayer, which links the objects of UpgradeScene; the podium's materials are set before it wakes.
+	/// </summary>
+	public static void BuildUpgrade()
+	{
+		Build(Table(UpgradeScene));
+		GameObject.Find("Podium/PodiumBase").GetComponent<MeshRenderer>().materials = new[] { Mat("PodiumWhite"), Mat("PodiumGlow"), Mat("PodiumBase") };
+		Build("UpgradeSceneManager", typeof(UpgradeSceneManager), "UpgradeSceneManager/UpgradeCamera", typeof(Camera));
+	}
+
+	// The objects UpgradePlayer finds by name or index, as MenuScene.
+	const string UpgradeScene = @"
+AnimatedPieces: Animator
+  SummaryCanvas
+Podium
+  PlayerAnchor
+  PodiumBase: MeshRenderer
+  ChargeEffect: ParticleSystem
+    ChargeSparks: ParticleSystem
+  BurstEffect: ParticleSystem
+  {UpgradeGlow,UpgradeSunburst}: SpriteRenderer
+CurrentCardAnchor
+  Anchor
+  {NewCardBurst,LevelTextSparkles}: ParticleSystem
+  CardGlowOverlay: CardImageController, SpriteRenderer
+CardDataBox/CardData/ProgressBarAnchor/CardProgressBar
+  CardTemplate-LevelOutterImage: ProgressBarController, SpriteRenderer
+    {ProgressBarInner,ProgressBarInnerContainer}: SpriteRenderer
+  CardTemplate-LevelProgress: Text
+PlayerGenerator: PlayerModelGenerator
+FaderCanvas: CanvasScaler
+Databoxes: CanvasScaler
+  LoadingSpinner
+  Attributes/Contents/AttributeRow{0,1,2,3,4,5}: UpgradeAttributeRow
+    PlayerModal-Desc: Text
+    PlayerModal-Attr: SpriteRenderer
+      PlayerModal-AttrValue: Text
+    PlayerModal-AttrChange/Text: Text
+    ProgressBackground/ProgressCurrent: SpriteRenderer
+  Abilities/AbilityBox{0,1}
+    AbilityIcon: Image
+    AbilityName: Text
+    AbilityInfo/AbilityAttr{0,1,2}: UpgradeAbilityBox
+      AttrImage: SpriteRenderer
+      {AttrName,AttrCurr,AttrIncrease}: Text
+";
+
 	/// <summary>The menu is drawn and the loading screen (InitScreen) is hidden.</summary>
 	public static bool MenuIsUp()
 	{
@@ -813,13 +969,24 @@ MoscowPitch(Clone)
 					field.SetValue(component, blanks);
 				}
 			} else if (IsEngineObject(type)) {
-				if ((Object)field.GetValue(component) == null && PrefabOf(component.GetType().Name + "." + field.Name) is GameObject prefab) {
+				string key = component.GetType().Name + "." + field.Name;
+				if ((Object)field.GetValue(component) == null && (PrefabOf(PrefabName(component) + ">" + key) ?? PrefabOf(key)) is GameObject prefab) {
 					field.SetValue(component, type == typeof(GameObject) ? prefab : prefab.GetComponent(type));
 				} else if ((Object)field.GetValue(component) == null) {
 					field.SetValue(component, Blank(type, field.Name, component));
 				}
 			}
 		}
+	}
+
+	/// <summary>The name of the prefab a component of a prefab is in ("Name>Type.field" in Prefabs is for that prefab only).</summary>
+	static string PrefabName(Component component)
+	{
+		Transform t = component.transform;
+		while (t.parent != null && t.parent.gameObject != shelf) {
+			t = t.parent;
+		}
+		return t.parent == null ? "" : t.name;
 	}
 
 	// Public fields in which the code keeps its own state, set and tested for null by it: a scene leaves them empty.

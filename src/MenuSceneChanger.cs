@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -27,6 +28,16 @@ public class MenuSceneChanger : MonoBehaviour {
 			default:
 				return PackSceneName;
 		}
+	}
+
+	/// <summary>
+	/// The pack scene is loaded once with the menu and closed again: PackOpening.PackSceneLoaded answers
+	/// this first load with nothing, so that every pack bought later opens in a scene already loaded once.
+	/// </summary>
+	IEnumerator Start () {
+		SceneManager.LoadScene(PackSceneName, LoadSceneMode.Additive);
+		yield return null;
+		SceneManager.UnloadSceneAsync(PackSceneName);
 	}
 
 	/// <summary>Taps stop reaching the menu while another scene is on top of it.</summary>

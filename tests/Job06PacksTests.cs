@@ -34,6 +34,33 @@ public class Job06PacksTests
 			Assert.Equal(data.clubData.credits, (int)stored["clubData"]["credits"]);
 			Assert.Equal(data.clubData.cash, (int)stored["clubData"]["cash"]);
 			Assert.Equal(stored["playerDataIDs"].Values<int>(), data.playerDataIDs);
+
+			// The reveal in the pack scene: taps (PerformPackOpeningStep) and the animations' events (PackSceneManager).
+			int rewards = data.packData.rewardCount;
+			Assert.Equal(added.Length + data.packData.levelProgressPlayers.Length + (data.packData.CashBonus > 0 ? 1 : 0) + (data.packData.CreditBonus > 0 ? 1 : 0), rewards);
+			PackOpening opening = world.Gm.GetComponent<PackOpening>();
+			PackSceneManager scene = GameObject.Find("PackSceneManager").GetComponent<PackSceneManager>();
+			Frames.Step();
+			Assert.False(GameObject.Find("SceneManager/CameraAnchor/MenuCamera").GetComponent<Camera>().enabled);
+			opening.PerformPackOpeningStep();
+			scene.DoneOpeningPack();
+			Frames.Step();
+			for (int i = 0; i < rewards; i++) {
+				scene.DoneShowingCard();
+				opening.PerformPackOpeningStep();
+			}
+			scene.DrawPackSummaryScreen();
+			Transform contents = GameObject.Find("AnimatedPieces/SummaryCanvas/Summary/Contents").transform;
+			int shown = contents.GetComponentsInChildren<Transform>().Count(t => t.name == "SummaryCard" && t.childCount == 1);
+			Assert.Equal(System.Math.Min(rewards, 20), shown);
+			Assert.Equal("0", GameObject.Find("AnimatedPieces/CardCountBox").transform.GetChild(0).GetChild(0).GetComponent<Text>().text);
+			scene.DoneShowingSummary();
+			opening.PerformPackOpeningStep();
+			Frames.Step();
+			Assert.Null(GameObject.Find("PackSceneManager"));
+			Assert.True(GameObject.Find("SceneManager/CameraAnchor/MenuCamera").GetComponent<Camera>().enabled);
+			Assert.Equal(0, world.Gm.gameData.packData.rewardCount);
+			Assert.True(JobWorld.StepUntil(Scenes.MenuIsUp));
 		}
 	}
 

@@ -41,6 +41,31 @@ public class Job08PlayersTests
 			Assert.Equal((int)upgrades["xpGained"][1], gm.gameData.clubData.managerPoints);
 			JToken stored = world.Stored()["playerData"].First(p => (int)p["playerDataID"] == id);
 			Assert.Equal(2, (int)stored["level"]);
+
+			// The upgrade screen in its scene: taps (PerformUpgradeStep) and the animations' events (UpgradeSceneManager).
+			UpgradePlayer upgrade = gm.GetComponent<UpgradePlayer>();
+			UpgradeSceneManager scene = GameObject.Find("UpgradeSceneManager").GetComponent<UpgradeSceneManager>();
+			Camera menuCamera = GameObject.Find("SceneManager/CameraAnchor/MenuCamera").GetComponent<Camera>();
+			Assert.False(menuCamera.enabled);
+			upgrade.PerformUpgradeStep();
+			Frames.Step();
+			scene.StartProgressBarDecreasing();
+			scene.MakePlayerCharge();
+			scene.MakePlayerBurst();
+			scene.PlayParticleBursts();
+			scene.DoneAnimatingPlayer();
+			Transform card = GameObject.Find("CurrentCardAnchor/Anchor").transform.GetChild(0);
+			Assert.Equal(Translation.GetText("card-level-num").Replace("{1}", "2"), card.Find("CardTemplate-Level").GetComponent<Text>().text);
+			upgrade.PerformUpgradeStep();
+			upgrade.PerformUpgradeStep();
+			scene.DoneAnimatingAbilities();
+			upgrade.PerformUpgradeStep();
+			upgrade.PerformUpgradeStep();
+			Frames.Step();
+			Assert.Null(GameObject.Find("UpgradeSceneManager"));
+			Assert.True(menuCamera.enabled);
+			// The player's card in the menu shows the manager points the upgrade gave.
+			Assert.Equal("+" + (int)upgrades["xpGained"][1], GameObject.Find("tactics" + id).transform.Find("MPTextToast").GetComponent<Text>().text);
 		}
 	}
 }
