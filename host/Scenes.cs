@@ -22,10 +22,10 @@ public static class Scenes
 		SceneManager.Register("GeneratedMenu", BuildMenu);
 		SceneManager.Register("Match", BuildMatch);
 		Resources.Prefabs = ResourcePrefab;
-		// Opened over the menu; the Way of the Arena scene is not part of it: it loads, empty.
+		// Opened over the menu.
 		SceneManager.Register(MenuSceneChanger.PackSceneName, BuildPack);
 		SceneManager.Register(MenuSceneChanger.UpgradeSceneName, BuildUpgrade);
-		SceneManager.Register(MenuSceneChanger.WayOfArenaSceneName, null);
+		SceneManager.Register(MenuSceneChanger.WayOfArenaSceneName, BuildWayOfArena);
 	}
 
 	/// <summary>The first scene: the publisher logos and the SplashController, which loads "GeneratedMenu".</summary>
@@ -484,6 +484,7 @@ ShopHeading1Text
   {xp,CardTemplate-LevelProgress,CashCreditText,XPText}: Text
   {CashImage,CreditsImage}
 @Resources/ManagerLevelBillboard ManagerLevelBillboard: ParticleSystem
+@Resources/CashFlyingBillboard CashFlyingBillboard: ParticleSystem
 @Tactics.tacticsCirclePrefab tacticsCirclePrefab
   Text: Text
   Image: SpriteRenderer
@@ -870,6 +871,56 @@ Databoxes: CanvasScaler
     AbilityInfo/AbilityAttr{0,1,2}: UpgradeAbilityBox
       AttrImage: SpriteRenderer
       {AttrName,AttrCurr,AttrIncrease}: Text
+";
+
+	/// <summary>
+	/// The Way of the Arena scene, opened over the menu (gotoWayOfArena): the objects of WayOfArenaScene and, on
+	/// the scroller, one node of ArenaNode per arena node of the config (the scene's nodes, which PodiumData
+	/// matches to the config by dataID and draws at its start; ClaimArenaNodeCallback finds them by name).
+	/// </summary>
+	public static void BuildWayOfArena()
+	{
+		Build(Table(WayOfArenaScene));
+		var ids = new List<string>();
+		foreach (ArenaLevelData node in GameManager.Instance().configData.arenaLevelData) {
+			ids.Add(node.ArenaLevelID.ToString());
+		}
+		BuildUnder(GameObject.Find("ArenaScroller").transform, Table(ArenaNode.Replace("{ids}", "{" + string.Join(",", ids) + "}")));
+		foreach (string id in ids) {
+			// As a scene sets them: the node's id, and the serialized list empty.
+			PodiumData podium = GameObject.Find("ArenaNode" + id).GetComponent<PodiumData>();
+			podium.dataID = int.Parse(id);
+			podium.currentFriendIds = new List<int>();
+		}
+	}
+
+	// The objects the arena code finds by name (GameManager.10/11, ArenaSceneController), as MenuScene.
+	const string WayOfArenaScene = @"
+ArenaSceneController: ArenaScene.ArenaSceneController
+  SceneChangerBlocker
+ArenaScroller: ArenaScreenScroller
+Directional-Light-WOTA: Light
+ArenaOverlayCanvas/UiOverlay(Clone)/TrophiesBox/Trophy-Amount: Text
+";
+
+	// The parts of a node that PodiumData.setData finds by path.
+	const string ArenaNode = @"
+ArenaNode{ids}: PodiumData, BoxCollider
+  Info
+    PlayerCard: BoxCollider, Animator
+      DonationCardOringal
+        CardTemplate-Background: CardImageController, SpriteRenderer
+          Shadow: CardImageController, SpriteRenderer
+        CardTemplate-Image: SpriteRenderer
+    Coins: BoxCollider, Animator
+      CoinAmount: Text
+    Cash: BoxCollider, Animator
+      CashAmount: Text
+    FriendsHolder
+    Trophies/Amount: Text
+    Lock
+    NodeNumber: Text, Animator
+    TutorialHand-PlayMatch-Node: Animator
 ";
 
 	/// <summary>The menu is drawn and the loading screen (InitScreen) is hidden.</summary>
