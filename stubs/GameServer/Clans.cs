@@ -274,8 +274,7 @@ namespace GameServer
 
 		void RemoveClanInvites(Account a, int clanID)
 		{
-			JArray invites = ArrayIn(a.Game, "clanInviteData");
-			foreach (JToken i in invites.Where(i => IntOf(i, "ClanID") == clanID).ToList()) i.Remove();
+			RemoveInvites(a, "clanInviteData", "ClanID", clanID);
 		}
 
 		static string ClanTagFor(int clanID)
@@ -600,17 +599,12 @@ namespace GameServer
 			ClanState c = PostersClan(r);
 			Account invited = AccountByCustomer(r.Int("invitedCustomerID"));
 			if (invited == null || ClanOf(invited) == c) return new JObject { ["success"] = 0 };
-			RemoveClanInvites(invited, c.ID);
-			var invite = new JObject {
+			return DeliverInvite(invited, "clanInviteData", "ClanID", new JObject {
 				["ClanID"] = c.ID,
 				["SenderClubName"] = r.Str("senderClubName", StrOf(r.Account.Club, "clubName")),
 				["ClanName"] = c.Name,
 				["Date"] = Now(),
-			};
-			ArrayIn(invited.Game, "clanInviteData").Add(invite);
-			JObject reply = (JObject)invite.DeepClone();
-			reply["success"] = 1;
-			return reply;
+			});
 		}
 
 		[Action("acceptClanInvite")]

@@ -68,8 +68,26 @@ namespace GameServer
 
 		static void RemoveFriendInvites(Account a, int senderID)
 		{
-			JArray invites = ArrayIn(a.Game, "friendInviteData");
-			foreach (JToken i in invites.Where(i => IntOf(i, "SenderCustomerID") == senderID).ToList()) i.Remove();
+			RemoveInvites(a, "friendInviteData", "SenderCustomerID", senderID);
+		}
+
+		static void RemoveInvites(Account a, string list, string key, int value)
+		{
+			JArray invites = ArrayIn(a.Game, list);
+			foreach (JToken i in invites.Where(i => IntOf(i, key) == value).ToList()) i.Remove();
+		}
+
+		/// <summary>
+		/// Stores an invite (clan or friend) on the invited account in place of an earlier one with
+		/// the same key; the reply is the invite with success 1.
+		/// </summary>
+		static JObject DeliverInvite(Account invited, string list, string key, JObject invite)
+		{
+			RemoveInvites(invited, list, key, (int)invite[key]);
+			ArrayIn(invited.Game, list).Add(invite);
+			JObject reply = (JObject)invite.DeepClone();
+			reply["success"] = 1;
+			return reply;
 		}
 
 		Account PostedCustomer(Request r, string field)
@@ -86,17 +104,12 @@ namespace GameServer
 		{
 			Account invited = PostedCustomer(r, "invitedCustomerID");
 			if (FriendsOf(r.Account).Contains(invited.CustomerID)) return new JObject { ["success"] = 0 };
-			RemoveFriendInvites(invited, r.Account.CustomerID);
-			var invite = new JObject {
+			return DeliverInvite(invited, "friendInviteData", "SenderCustomerID", new JObject {
 				["ReceiverCustomerID"] = invited.CustomerID,
 				["SenderCustomerID"] = r.Account.CustomerID,
 				["SenderClubName"] = StrOf(r.Account.Club, "clubName"),
 				["Date"] = Now(),
-			};
-			ArrayIn(invited.Game, "friendInviteData").Add(invite);
-			JObject reply = (JObject)invite.DeepClone();
-			reply["success"] = 1;
-			return reply;
+			});
 		}
 
 		[Action("acceptFriendRequest")]
