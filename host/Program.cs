@@ -1,13 +1,15 @@
 // The start of the game without Unity: what the engine would do when the game is launched, and no more.
 // Starts the game-server stand-in (unless GAME_SERVER is set), loads the first scene (the splash) and runs
 // frames in real time, printing what the game logs, until the loading screen is gone or the time limit
-// (seconds, the first argument; 10 by default) is up. Exits 0 once the menu was up (drawn, loading screen gone).
-//   dotnet run --project host -- 30
+// (seconds, the first argument; 10 by default) is up. Then the user's actions, from the file that the second
+// argument names, are carried out in order (Actions.Do). Exits 0 once the menu was up (drawn, loading screen
+// gone) and every action found its object.
+//   dotnet run --project host -- 30 actions.txt
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -35,22 +37,19 @@ static class Program
 		Scenes.RegisterAll();
 		SceneManager.LoadScene(Scenes.Splash);
 
-		// One frame per frame step of real time, as on a device, so that the server's replies arrive in step.
+		// Frames in real time until the menu is up (and the loading screen gone), within the time limit.
 		Stopwatch clock = Stopwatch.StartNew();
-		float afterMenu = -1f;
-		while (clock.Elapsed.TotalSeconds < seconds) {
-			Frames.Step();
-			if (afterMenu < 0f && Scenes.MenuIsUp()) {
-				afterMenu = Time.time;
-				Console.WriteLine("host: the menu is up after " + clock.Elapsed.TotalSeconds.ToString("0.0", CultureInfo.InvariantCulture) + " s");
-			}
-			// A second more for what the menu does once shown.
-			if (afterMenu >= 0f && Time.time - afterMenu > 1f) {
-				break;
-			}
-			int wait = (int)(Time.unscaledTime * 1000 - clock.ElapsedMilliseconds);
-			if (wait > 0) {
-				Thread.Sleep(wait);
+		bool menuUp = Actions.Until(Scenes.MenuIsUp, seconds);
+		bool done = menuUp;
+		if (menuUp) {
+			Console.WriteLine("host: the menu is up after " + clock.Elapsed.TotalSeconds.ToString("0.0", CultureInfo.InvariantCulture) + " s");
+			// A second more for what the menu does once shown, then the user's actions, in order.
+			Actions.Wait(1f);
+			foreach (string action in args.Length > 1 ? Actions.Read(File.ReadAllLines(args[1])) : new List<string>()) {
+				if (!Actions.Do(action)) {
+					done = false;
+					break;
+				}
 			}
 		}
 
@@ -65,6 +64,6 @@ static class Program
 		if (server != null) {
 			server.Dispose();
 		}
-		return afterMenu >= 0f ? 0 : 1;
+		return done ? 0 : 1;
 	}
 }

@@ -4,13 +4,15 @@
 // scene would set in the editor, get blank objects of their type (Fill). The tests use these too.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
-public static class Scenes
+public static partial class Scenes
 {
 	/// <summary>Name under which the first scene (the splash) is registered.</summary>
 	public const string Splash = "Splash";
@@ -44,14 +46,16 @@ public static class Scenes
 	/// </summary>
 	public static void BuildMenu()
 	{
-		Build(Table(MenuScene));
+		Build(Table(All("MenuScene")));
 		GameObject.Find("SceneManager/CameraAnchor/MenuCamera").tag = "MainCamera";
 	}
 
 	// The objects the menu code finds by name or path (GameObject.Find, transform.Find) and the components it gets
 	// from each, read from the code of the start (drawInitialScreens and what it calls, hideSplashScreen, ...).
 	// A line is an object's name or a path ("A/B" makes B a child of A), then ": " and the component types;
-	// an indented line is a child of the line above it with less indentation; "Slot{1,2}" stands for Slot1 and Slot2.
+	// an indented line is a child of the line above it with less indentation; "Slot{1,2}" stands for Slot1 and Slot2;
+	// a line that ends "-> Type.Method(ARG)" wires its Button's onClick to that method, as the editor does (EditorCall).
+	// A scene's table is the constant of its name and every constant whose name begins with it (All), one a job's part.
 	const string MenuScene = @"
 InitScreen
   LoadingBar
@@ -61,20 +65,28 @@ SceneManager: MenuPrefabController, RedrawGeneratedMenu
   CameraAnchor/MenuCamera: Camera
 PersistantCanvas: Canvas
   PrefabController: MatchPrefabController
-GeneralCanvas/InfoBox: InfoBox
+GeneralCanvas
+  InfoBox: InfoBox
+  ToastText: Text, Toast
+ModalGeneralCanvas/ToastText: Text, Toast
+Settings: Settings, AjaxRequest
+Translation: Translation
 MenuGlobals: PlayerAbilityImageController, ClanImageController, KitImageController, CountryFlagImageController, PlayerDropDownController, PowerCardDropDownController, PowerCardImageController, ShareController
 OverlayCanvas
+  ModalController(Clone): ModalController
   ToolTip: ToolTipController
     TextToolTip
       TTPanel: Text
-  NavigationBarSlide
+  NavigationBarSlide: CanvasGroup
     NavImageLayer
       SquadImage
         NewPlayerNotificationImage: Text
       ClubImage
+        JoinNotificationImage
         MsgNotificationImageGreen: SpriteRenderer
         MsgNotificationImage: SpriteRenderer
       ShopImage
+        ShopNotificationImage
         ShopNotificationBlob: Text
   ClubOverlay
     ClubHeading
@@ -234,7 +246,7 @@ GameCanvas/ScreenScroller: ScreenController
           WorldCupWins
       {TournamentTree,WaitingForPlayers}Panel
 SocketClient: SocketClient
-Clan: Clan
+Clan: Clan, AjaxRequest
 Multiplayer: PhotonMultiplayer
   TempInitScreen/LoadingBar
     LoadingBarInner
@@ -242,6 +254,7 @@ Multiplayer: PhotonMultiplayer
 Tournaments: Tournaments
 GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuSceneChanger, PushNotifications
   kitPageIconOff: SpriteRenderer
+  loadingActionScreen/Panel/LoadingPanel/LoadingText: Text
 AudioPlayer: AudioSource, AudioSource, MatchAudioController
 {ShopCashHeading,ShopHeadingPlayerCardPacks,ShopHeadingCardPacks,NewCardTimeTitle,Shop-PackOpeningInfo,ShopHeading-Credits,ShopHeading-Kits,CardCollectionHeadingText,TacticsHeadingText,SubsHeading}: Text
 ChooseKitButton/KitImage: SpriteRenderer
@@ -278,6 +291,20 @@ ShopHeading1Text
 	// a prefab the code loads with Resources.Load; the lines below it are its contents, as in MenuScene. The code
 	// also reaches children by index (GetChild): their order is kept, and names the code never uses are made up.
 	const string Prefabs = @"
+@ModalController.modalPanel ModalPanel: Button
+@ModalController.noCreditsModal NoCreditsModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  BottomPanel
+    MessageText: Text
+    ShopButton: Button
+      Text: Text
+@ModalController.genericModal GenericModal
+  BottomPanel
+    MessageText: Text
+    {YesButton,NoButton}: Button
+      Text: Text
 @SeController.playerPreview PlayerPreview
   Model: Animator
   Line: LineRenderer
@@ -523,6 +550,48 @@ ShopHeading1Text
 	static Dictionary<string, object[]> prefabs;
 
 	/// <summary>The paths and component types of a table (see MenuScene) in the form Build takes.</summary>
+	/// <summary>The table of a scene or of the prefabs: the constant of that name and those whose names begin with it, joined.</summary>
+	static string All(string name)
+	{
+		string all = "";
+		foreach (FieldInfo field in typeof(Scenes).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) {
+			if (field.IsLiteral && field.Name.StartsWith(name)) {
+				all += "\n" + (string)field.GetValue(null);
+			}
+		}
+		return all;
+	}
+
+	/// <summary>
+	/// A button's onClick entry as the editor makes it ("Type.Method(ARG)"): the method of the Type component on the
+	/// button's object or a parent, else of the scene's one, called with ARG (converted to the parameter's type).
+	/// </summary>
+	public class EditorCall : MonoBehaviour
+	{
+		public string call;
+
+		void Awake()
+		{
+			GetComponent<Button>().onClick.AddListener(Run);
+		}
+
+		void Run()
+		{
+			int dot = call.IndexOf('.'), open = call.IndexOf('(');
+			Type type = TypeNamed(call.Substring(0, dot));
+			string arg = call.Substring(open + 1, call.Length - open - 2);
+			MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+				.First(m => m.Name == call.Substring(dot + 1, open - dot - 1) && m.GetParameters().Length == (arg.Length > 0 ? 1 : 0));
+			Component target = null;
+			for (Transform t = transform; t != null && target == null; t = t.parent) {
+				target = t.GetComponent(type);
+			}
+			Type parameter = arg.Length > 0 ? method.GetParameters()[0].ParameterType : null;
+			object[] args = parameter == null ? null : new[] { parameter.IsEnum ? Enum.Parse(parameter, arg) : Convert.ChangeType(arg, parameter, CultureInfo.InvariantCulture) };
+			method.Invoke(method.IsStatic ? null : target ?? Object.FindObjectOfType(type), args);
+		}
+	}
+
 	static object[] Table(string table)
 	{
 		var items = new List<object>();
@@ -536,7 +605,8 @@ ShopHeading1Text
 			while (stack.Count > 0 && stack[stack.Count - 1].Key >= depth) {
 				stack.RemoveAt(stack.Count - 1);
 			}
-			string[] parts = line.Trim().Split(new[] { ": " }, 2, StringSplitOptions.None);
+			string[] wired = line.Trim().Split(new[] { " -> " }, 2, StringSplitOptions.None);
+			string[] parts = wired[0].Split(new[] { ": " }, 2, StringSplitOptions.None);
 			var paths = new List<string>();
 			foreach (string parent in stack.Count > 0 ? stack[stack.Count - 1].Value : new[] { "" }) {
 				foreach (string name in Expand(parts[0])) {
@@ -550,6 +620,9 @@ ShopHeading1Text
 					foreach (string name in parts[1].Split(',')) {
 						items.Add(TypeNamed(name.Trim()));
 					}
+				}
+				if (wired.Length > 1) {
+					items.Add(new EditorCall { call = wired[1] });
 				}
 			}
 		}
@@ -590,7 +663,7 @@ ShopHeading1Text
 	/// </summary>
 	public static void BuildMatch()
 	{
-		Build(Table(MatchScene));
+		Build(Table(All("MatchScene")));
 	}
 
 	// The objects MatchInitializer and SeController find by name, as MenuScene.
@@ -951,18 +1024,21 @@ ArenaNode{ids}: PodiumData, BoxCollider
 		GameObject first = null;
 		var made = new Dictionary<string, GameObject>();
 		var parts = new List<KeyValuePair<GameObject, Type>>();
+		var calls = new List<KeyValuePair<GameObject, string>>();
 		GameObject current = null;
 		foreach (object item in items) {
 			if (item is string path) {
 				current = Make(root, path, made);
 				first = first ?? current;
+			} else if (item is EditorCall wiring) {
+				calls.Add(new KeyValuePair<GameObject, string>(current, wiring.call));
 			} else {
 				parts.Add(new KeyValuePair<GameObject, Type>(current, (Type)item));
 			}
 		}
 		// Inactive while its components are added and filled, so that Awake comes after the fields are set.
 		var holders = new List<GameObject>();
-		foreach (var part in parts) {
+		foreach (var part in parts.Concat(calls.Select(c => new KeyValuePair<GameObject, Type>(c.Key, typeof(EditorCall))))) {
 			if (!holders.Contains(part.Key)) {
 				holders.Add(part.Key);
 				part.Key.SetActive(false);
@@ -971,6 +1047,9 @@ ArenaNode{ids}: PodiumData, BoxCollider
 		foreach (var part in parts) {
 			Component c = part.Key.AddComponent(part.Value);
 			Fill(c);
+		}
+		foreach (var call in calls) {
+			call.Key.AddComponent<EditorCall>().call = call.Value;
 		}
 		foreach (GameObject go in holders) {
 			go.SetActive(true);
@@ -1062,7 +1141,7 @@ ArenaNode{ids}: PodiumData, BoxCollider
 	{
 		if (prefabs == null) {
 			prefabs = new Dictionary<string, object[]>();
-			foreach (string block in Prefabs.Split('@')) {
+			foreach (string block in All("Prefabs").Split('@')) {
 				if (block.Trim().Length > 0) {
 					int space = block.IndexOf(' ');
 					foreach (string key in block.Substring(0, space).Split(',')) {

@@ -1,12 +1,25 @@
-// Stand-in for Unity's Input and TouchScreenKeyboard: there is no keyboard, mouse or touch here, so nothing is ever pressed.
+// Stand-in for Unity's Input and TouchScreenKeyboard: there is no keyboard or mouse here. The one touch is the
+// host's: it sets the button's state for each frame (Touch), as a device reports it; no key is ever pressed.
 namespace UnityEngine
 {
 	public static class Input
 	{
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		static bool down, held, up;
+		static Vector3 position;
+
+		/// <summary>The touch for the frames to come: pressed this frame (down), still pressed (held), released this frame (up).</summary>
+		public static void Touch(bool down, bool held, bool up, Vector3 position)
+		{
+			Input.down = down;
+			Input.held = held;
+			Input.up = up;
+			Input.position = position;
+		}
+
+		public static Vector3 mousePosition { get { return position; } }
+		public static bool GetMouseButton(int button) { return button == 0 && held; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 		public static bool GetKeyDown(string name) { return false; }
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.UI selectables: Selectable, Button, Toggle and InputField.
 // Holders of their values; their events fire their listeners: Button.onClick when a host or test
-// invokes it, Toggle.onValueChanged when isOn changes, InputField.onValueChanged when text changes.
+// invokes it, Toggle.onValueChanged when isOn changes, InputField.onValueChanged when text changes
+// (onEndEdit when the typing ends).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -50,6 +51,9 @@ namespace UnityEngine.UI
 		OnChangeEvent changed = new OnChangeEvent();
 
 		public OnChangeEvent onValueChanged { get { return changed; } set { changed = value; } }
+
+		/// <summary>Raised by whoever ends the typing (the host's type action), with the text.</summary>
+		public OnChangeEvent onEndEdit = new OnChangeEvent();
 
 		/// <summary>Setting a different text raises onValueChanged with it, as Unity does.</summary>
 		public string text
