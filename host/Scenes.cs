@@ -47,6 +47,7 @@ public static partial class Scenes
 	public static void BuildMenu()
 	{
 		Build(Table(All("MenuScene")));
+		SetFields(All("FieldsMenuScene"));
 		GameObject.Find("SceneManager/CameraAnchor/MenuCamera").tag = "MainCamera";
 	}
 
@@ -171,11 +172,11 @@ GameCanvas/ScreenScroller: ScreenController
       Shop-CashSlot{1,2,3}
         CashSlotName: Text
     CardPacksSection
-      Shop-PackSlot1
+      Shop-PackSlot1: Button, ShopBuyPack
         PackSlot1-{Name,Amount,ArenaName}: Text
-      Shop-PackSlot2
+      Shop-PackSlot2: Button, ShopBuyPack
         PackSlot2-{Name,Amount,ArenaName}: Text
-      Shop-PackSlot3
+      Shop-PackSlot3: Button, ShopBuyPack
         PackSlot3-{Name,Amount,ArenaName}: Text
     KitBuySection
       Kits{Pagination,Row1,Row2}
@@ -264,7 +265,6 @@ TrainingMatchButton
   Trainingheading: Text
 BoostButton: Button
   {Text,BoostNotification}: Text
-DeckSelection
 FormationButtonLeft: Button
 FormationButtonRight: Button
 SquadCountText: Text
@@ -846,7 +846,8 @@ MoscowPitch(Clone)
 	/// </summary>
 	public static void BuildPack()
 	{
-		Build(Table(PackScene));
+		Build(Table(All("PackScene")));
+		AddClips(All("ClipsPackScene"));
 		GameObject.Find("Podium/PodiumBase").GetComponent<MeshRenderer>().materials = new[] { Mat("PodiumWhite"), Mat("PodiumGlow"), Mat("PodiumBase") };
 		GameObject.Find("AnimatedPieces/CardCountBox").GetComponent<MeshRenderer>().materials = new[] { Mat("CardCounter") };
 		GameObject.Find("PackAnchor/Pack/PackModel").GetComponent<SkinnedMeshRenderer>().sharedMaterial = Mat("Pack");

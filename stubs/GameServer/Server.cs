@@ -258,7 +258,8 @@ namespace GameServer
 			club["customerID"] = a.CustomerID;
 			club["clubID"] = a.CustomerID;
 			club["clubName"] = "Club " + a.CustomerID;
-			club["freePackDate"] = Now();
+			// A new club's first free pack is ready.
+			club["freePackDate"] = Now() - (int)Rules["freePackSeconds"];
 			club["goalPackDate"] = Now();
 			// The tournament types the client lists (gameData.tournamentList) are the server's own.
 			game["tournamentList"] = Seed["tournamentList"].DeepClone();

@@ -40,7 +40,8 @@ namespace UnityEngine
 
 			foreach (MonoBehaviour b in behaviours.ToArray())
 			{
-				if (b.started || !b.awoken || !b.isActiveAndEnabled) continue;
+				// As in Unity, a behaviour whose object was destroyed before its first frame (Destroy in Awake) gets no Start.
+				if (b.started || !b.awoken || !b.isActiveAndEnabled || pendingDestroys.Exists(p => p.Key == b.gameObject && p.Value <= Time.time + 1e-5f)) continue;
 				b.started = true;
 				IEnumerator r = Messages.Send(b, "Start") as IEnumerator;
 				if (r != null && Object.Alive(b)) StartRoutine(b, r, null);
