@@ -11,13 +11,14 @@ using Object = UnityEngine.Object;
 public static partial class Scenes
 {
 	// The squad screen's deck buttons (drawSquadScreen, Tactics.setDeckButtonActive, tacticsSwapPlayer), the
-	// buttons drawSquadScreen wires once the tutorial is done, and the shop's transfer list that a finished pack
-	// redraws (drawTransferList).
+	// buttons drawSquadScreen wires once the tutorial is done, and the shop's parts that the menu draws once the
+	// tutorial is done (drawInitialScreens; drawTransferList, which a finished pack redraws).
 	const string MenuSceneJ05 = @"
 GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate/DeckSelection
   DeckButton{1,2,3}: Button
   DeckButton{1,2,3}Dud: Button
 TrainingMatchButton: Button
+GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/NoShopSection
 GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/PlayerCardsSection
   Shop-PlayerCard1: Animator
     Shop-PlayerCard1-text: Text
@@ -26,9 +27,30 @@ GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/PlayerCar
   Shop-PlayerCard3: Animator
     Shop-PlayerCard3-text: Text
 ChooseKitButton: Button
+GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/SwapList: Button
+  SwapBox: SwappableCard
+MovingCard
 ";
 
+	// The options under a tapped squad or lineup card (PlayerDropDownController): info or upgrade, and Use, which
+	// starts a swap; one look for each kind, so a tapped card's options are at Tactic-Opt-Box/SquadDropDown(Clone).
 	const string PrefabsJ05 = @"
+@PlayerDropDownController.dropDownSquadInfoPrefab,PlayerDropDownController.dropDownSquadUpgradePrefab SquadDropDown
+  CardTemplateInfoButton: Button
+    Text: Text
+    Text (1): Text
+  CardTemplateUseButton: Button
+    Text: Text
+@PlayerDropDownController.dropDownTacticsInfoPrefab,PlayerDropDownController.dropDownTacticsUpgradePrefab TacticsDropDown
+  CardTemplateInfoButton: Button
+    Text: Text
+    Text (1): Text
+@PlayerDropDownController.dropDownPlayerRequestInfoPrefab RequestDropDown
+  CardTemplateInfoButton: Button
+    Text: Text
+  CardTemplateRequestButton: Button
+    Text: Text
+@PlayerDropDownController.overlay DropDownOverlay: Button
 ";
 
 	const string PackSceneJ05 = @"

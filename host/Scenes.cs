@@ -450,6 +450,7 @@ ShopHeading1Text
     TopBarCoinsText: Text
 @GameManager.TacticPlayerCard TacticPlayerCard: Animator, PlayerCard, Button
   PlayerWarning
+  Tactic-Opt-Box
   CardTemplate-Fitness
     FitnessLevel{1,2,3,4,5}: SpriteRenderer
   ImageHolder
@@ -475,6 +476,7 @@ ShopHeading1Text
   MPTextToast: Text, Toast
 @PackOpening.playerCardObjectPrefab,UpgradePlayer.playerCardObjectPrefab,GameManager.PlayerCard PlayerCard: Animator, PlayerCard, Button
   PlayerWarning
+  Tactic-Opt-Box
   CardTemplate-Fitness
     FitnessLevel{1,2,3,4,5}: SpriteRenderer
   ImageHolder
