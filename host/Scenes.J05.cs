@@ -34,6 +34,7 @@ MovingCard
 
 	// The options under a tapped squad or lineup card (PlayerDropDownController): info or upgrade, and Use, which
 	// starts a swap; one look for each kind, so a tapped card's options are at Tactic-Opt-Box/SquadDropDown(Clone).
+	// The pack slots' packs (drawPackSlots): not started, counting down, ready; and the pack modal a slot opens.
 	const string PrefabsJ05 = @"
 @PlayerDropDownController.dropDownSquadInfoPrefab,PlayerDropDownController.dropDownSquadUpgradePrefab SquadDropDown
   CardTemplateInfoButton: Button
@@ -51,6 +52,29 @@ MovingCard
   CardTemplateRequestButton: Button
     Text: Text
 @PlayerDropDownController.overlay DropDownOverlay: Button
+@GameManager.packSlotUnlock,GameManager.packSlotLocked PackSlotLocked: Button, PackModalController
+  ArenaText: Text
+  StartUnlockImage/Text: Text
+  Text (1): Text
+  PackLocked-{Hour,Hour-letter,Sec,Sec-letter}: Text
+  PackImage: PackImageController, Image
+@GameManager.packSlotCountDown PackSlotCountDown: Button, PackModalController
+  {OpenNowText,CreditText,Pack-Timer-Digital,Pack-Timer-Digital-Seconds}: Text
+  {Panel,Clockface,CreditImage,BackPanelImage}
+  PackImage: PackImageController, Image
+@GameManager.packSlotOpen PackSlotOpen: Button, ShopBuyPack
+  Text: Text
+  PackImage: PackImageController, Image
+@ModalController.packModal PackModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  BottomPanel
+    CardAmount: Text
+    OpenButton: Button
+      AmountText: Text
+    UnlockButton: Button
+      Text: Text
 ";
 
 	const string PackSceneJ05 = @"

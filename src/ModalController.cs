@@ -698,7 +698,7 @@ public partial class ModalController : MonoBehaviour {
 		Transform openButton = bottomPanel.Find("OpenButton");
 		Transform unlockButton = bottomPanel.Find("UnlockButton");
 		openButton.gameObject.SetActive(packSlot > 0);
-		unlockButton.gameObject.SetActive(packSlot > 0 && creditAmount > 0);
+		unlockButton.gameObject.SetActive(packSlot > 0 && creditAmount == 0);
 		if (packSlot > 0) {
 			openButton.Find("AmountText").GetComponent<Text>().text = creditAmount.ToString();
 			openButton.GetComponent<Button>().onClick.AddListener(() => {

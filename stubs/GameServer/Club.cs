@@ -355,6 +355,12 @@ namespace GameServer
 			club["forceTutorial"] = 0;
 			// Two tutorial wins is where the client counts the tutorial as done.
 			club["tutorialWins"] = Math.Max(2, (int)club["tutorialWins"]);
+			// The tutorial's reward, a level 1 pack, waits in slot 1 (as after a first tutorial win,
+			// GameManager.drawInitialScreens), unless the slot holds one.
+			if ((int)club["slot1PackLevel"] == 0) {
+				club["slot1PackLevel"] = 1;
+				club["slot1PackArena"] = 1;
+			}
 			return GameReply(r.Account, 1);
 		}
 
