@@ -1,41 +1,52 @@
+using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// J5: the lineup changed on the squad screen, saved (GameManager.SaveTactics -> saveLineup), and the deck
-// in use changed (SaveDeckInUse -> saveDeck), as the server stores them. Tactics' own swap first moves the
-// cards drawn in the squad screen's player boxes, which the menu built by the host does not draw, so the
-// test makes the change Tactics makes to the lineup (through Tactics.GetTacticsData) and calls its save.
+// J5, by taps on the squad screen: a player who is not in the lineup (from a shop pack) is put in it through
+// his card's Use option and the lineup card he replaces (Tactics.tacticsSwapPlayer, tacticsDoSwapPlayer ->
+// saveLineup), the formation is stepped on (FormationButtonRight -> saveLineup) and the second deck taken into
+// use (DeckButton2Dud -> Tactics.changeDeck -> saveDeck); the server's club holds each. Drags need raycasts;
+// the card options are the tap path the code offers.
 public class Job05SquadTests
 {
+	const string Squad = Job05NewClub.Squad;
+
 	[Fact]
-	public void ASwappedLineupAndTheDeckInUseAreStored()
+	public void ASwapTheFormationAndTheDeckAreTappedAndStored()
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
-			GameManager gm = world.Gm;
-			TacticsData tactics = Tactics.GetTacticsData(gm);
-			int[] swapped = tactics.lineup.ToArray();
-			swapped[1] = tactics.lineup[2];
-			swapped[2] = tactics.lineup[1];
-			tactics.lineup = swapped.ToArray();
-			tactics.formationID = 3;
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
+			GameData data = world.Gm.gameData;
+			Assert.True(Actions.Do("click " + Job05NewClub.ShopPacks + "/Shop-PackSlot1"));
+			Job05NewClub.RevealPack();
+			int[] lineup = data.tacticsData.lineup.ToArray();
+			PlayerData newcomer = data.playerData.First(p => Array.IndexOf(lineup, p.playerDataID) < 0);
+			int box = newcomer.positionID == 1 ? 0 : 4;
+			string card = Squad + "/SquadList/squad" + newcomer.playerDataID;
 
-			gm.SaveTactics();
+			Assert.True(Actions.Do("click " + card));
+			Assert.True(Actions.Do("click " + card + "/Tactic-Opt-Box/SquadDropDown(Clone)/CardTemplateUseButton"));
+			Assert.True(Actions.Do("click " + Squad + "/TacticsPitchTemplate/playerbox" + box + "/tactics" + lineup[box]));
 
-			Assert.True(world.Replied("saveLineup"));
-			Assert.Equal(swapped, gm.gameData.tacticsDataDecks[0].lineup);
+			Assert.Equal(1, world.Count("saveLineup"));
+			lineup[box] = newcomer.playerDataID;
+			Assert.Equal(lineup, data.tacticsData.lineup);
+			Assert.NotNull(GameObject.Find(Squad + "/TacticsPitchTemplate/playerbox" + box + "/tactics" + newcomer.playerDataID));
+			Assert.Equal(lineup, world.Stored()["tacticsDataDecks"][0]["lineup"].Values<int>());
+
+			Assert.True(Actions.Do("click FormationButtonRight"));
+			Assert.Equal(2, world.Count("saveLineup"));
+			Assert.Equal(Util.getFormationName(2), GameObject.Find("FormationText").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal(2, (int)world.Stored()["tacticsDataDecks"][0]["formationID"]);
+
+			Assert.True(Actions.Do("click " + Squad + "/TacticsPitchTemplate/DeckSelection/DeckButton2Dud"));
+			Assert.True(Actions.Until(() => world.Count("saveDeck") == 1, 5));
 			JObject stored = world.Stored();
-			Assert.Equal(swapped, stored["tacticsDataDecks"][0]["lineup"].Values<int>());
-			Assert.Equal(3, (int)stored["tacticsDataDecks"][0]["formationID"]);
-
-			gm.gameData.clubData.deckIDInUse = 2;
-			gm.SaveDeckInUse();
-
-			Assert.True(world.Replied("saveDeck"));
-			stored = world.Stored();
 			Assert.Equal(2, (int)stored["clubData"]["deckIDInUse"]);
 			Assert.True(JToken.DeepEquals(stored["tacticsDataDecks"][1], stored["tacticsData"]));
+			Assert.Equal(stored["tacticsData"]["lineup"].Values<int>(), data.tacticsData.lineup);
+			Assert.Equal(lineup, stored["tacticsDataDecks"][0]["lineup"].Values<int>());
 		}
 	}
 }

@@ -33,6 +33,9 @@ namespace UnityEngine
 		/// <summary>Runs one frame.</summary>
 		public static void Step()
 		{
+			// What was destroyed between frames (by the host's taps, which Unity handles within a frame) is gone
+			// before the next frame, as at the end of the frame that handled the tap.
+			DestroyPending();
 			float dt = Time.fixedStep * Time.timeScale;
 			Time.frameCount++;
 			Time.time += dt;
