@@ -450,6 +450,8 @@ ShopHeading1Text
     TopBarCoinsText: Text
 @GameManager.TacticPlayerCard TacticPlayerCard: Animator, PlayerCard, Button
   PlayerWarning
+  Tactic-Opt-Box
+  NewCard: Inactive
   CardTemplate-Fitness
     FitnessLevel{1,2,3,4,5}: SpriteRenderer
   ImageHolder
@@ -475,6 +477,7 @@ ShopHeading1Text
   MPTextToast: Text, Toast
 @PackOpening.playerCardObjectPrefab,UpgradePlayer.playerCardObjectPrefab,GameManager.PlayerCard PlayerCard: Animator, PlayerCard, Button
   PlayerWarning
+  Tactic-Opt-Box
   CardTemplate-Fitness
     FitnessLevel{1,2,3,4,5}: SpriteRenderer
   ImageHolder
@@ -645,7 +648,7 @@ ShopHeading1Text
 
 	static Type TypeNamed(string name)
 	{
-		Type found = typeof(GameManager).Assembly.GetType(name);
+		Type found = typeof(GameManager).Assembly.GetType(name) ?? typeof(Scenes).GetNestedType(name);
 		foreach (Type t in typeof(Object).Assembly.GetExportedTypes()) {
 			if (found == null && t.Name == name && typeof(Component).IsAssignableFrom(t)) {
 				found = t;
@@ -904,7 +907,7 @@ Ground
 	/// </summary>
 	public static void BuildUpgrade()
 	{
-		Build(Table(UpgradeScene));
+		Build(Table(All("UpgradeScene")));
 		GameObject.Find("Podium/PodiumBase").GetComponent<MeshRenderer>().materials = new[] { Mat("PodiumWhite"), Mat("PodiumGlow"), Mat("PodiumBase") };
 		Build("UpgradeSceneManager", typeof(UpgradeSceneManager), "UpgradeSceneManager/UpgradeCamera", typeof(Camera));
 	}
