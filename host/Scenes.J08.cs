@@ -16,18 +16,32 @@ public static partial class Scenes
 AnimatedPieces: AnimationEvents
 ";
 
-	// The events of the upgrade scene's clips: "Object Trigger: Type.Method, ..." (AnimationEvents).
+	// The pack scene's animator as well: a new club's first pack is opened before anything else.
+	const string PackSceneJ08 = @"
+AnimatedPieces: AnimationEvents
+";
+
+	// The events of the upgrade and pack scenes' clips: "Object Trigger: Type.Method, ..." (AnimationEvents).
 	const string AnimationEventsJ08 = @"
+AnimatedPieces Reposition: PackSceneManager.DoneOpeningPack
+AnimatedPieces PullCard: PackSceneManager.DoneShowingCard
+AnimatedPieces Summary: PackSceneManager.DrawPackSummaryScreen, PackSceneManager.DoneShowingSummary
 AnimatedPieces AnimateUpgrade: UpgradeSceneManager.StartProgressBarDecreasing, UpgradeSceneManager.MakePlayerCharge, UpgradeSceneManager.MakePlayerBurst, UpgradeSceneManager.PlayParticleBursts, UpgradeSceneManager.DoneAnimatingPlayer
 AnimatedPieces ShowAbilities: UpgradeSceneManager.DoneAnimatingAbilities
 ";
 
-	// The menu's music source, which the settings' music toggle sets (Settings.MusicEnabled).
+	// The menu's music source, which the settings' music toggle sets (Settings.MusicEnabled); the shop's
+	// transfer list slots, which drawTransferList fills once the tutorial is done.
 	const string MenuSceneJ08 = @"
 GameCanvas/ScreenScroller/MainScreen/Audio Source: AudioSource
+GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/PlayerCardsSection
+  Shop-PlayerCard{1,2,3}: Animator
+  Shop-PlayerCard{1,2,3}-text: Text
 ";
 
-	// The settings modal (ModalController.ShowSettingsModal) and the modals it opens, and the help screen
+	// The squad cards' option panels (PlayerDropDownController), the player modal and the transfer list's
+	// player modal with its buy buttons (ModalController.showPlayerModal, showShopPlayerModal) and their parts
+	// (PlayerModal); the settings modal (ModalController.ShowSettingsModal) and the modals it opens, and the help screen
 	// (GameManager.helpScreenPrefab) that HelpController draws the FAQ in; the coins that fly to the top bar when
 	// credits change (MatchPrefabController.CoinsFlying).
 	const string PrefabsJ08 = @"
@@ -77,6 +91,37 @@ GameCanvas/ScreenScroller/MainScreen/Audio Source: AudioSource
       AttackStatBox
   CardTemplate-Attributes
   CardTemplate-Footer
+@ModalController.shopPlayerModal PlayerCardShopModal: PlayerModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  CardTemplate-Background: CardImageController, SpriteRenderer
+  CardTemplate-Header
+    {CardTemplate-Name,CardTemplate-Type}: Text
+    CardTemplate-Country: SpriteRenderer
+  CardTemplate-Image: SpriteRenderer
+  CardTemplate-InfoBar
+    CardTemplate-PositionOutter/CardTemplate-PlayStyle: Text
+    CardTemplate-PosDesc: Text
+    CardTemplate-LevelOutter/CardTemplate-Level: Text
+  CardTemplate-ProgressBar
+  CardTemplate-Abilities
+    Cost
+      Text: Text
+      Attack
+      CardTemplate-Fitness/FitnessLevel{1,2,3,4,5}: SpriteRenderer
+      {EnergyTitle,EnergyRecovery,EnergyDeduction}: Text
+      {Energy-InfoButton,Club-InfoButton}: Button
+      AttackStatBox
+  CardTemplate-Attributes
+  CardTemplate-Footer
+  {BuyPlayer,BuyPlayerMulti}/Image: Button
+  ParticlesFireflies-BuyPlayer: ParticleSystem
+@PlayerCardShopModal>PlayerModal.progressBarPrefab CardTemplateProgressBar
+  CardTemplate-LevelOutterImage: ProgressBarController, SpriteRenderer
+    {ProgressBarInner,ProgressBarInnerContainer}: SpriteRenderer
+  {xp,CardTemplate-LevelProgress}: Text
+  Image: SpriteRenderer
 @PlayerModal.progressBarPrefab CardTemplateProgressBarLarge
   CardTemplate-LevelOutterImage: ProgressBarController, SpriteRenderer
     {ProgressBarInner,ProgressBarInnerContainer}: SpriteRenderer

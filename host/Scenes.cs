@@ -257,14 +257,17 @@ GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuS
   loadingActionScreen/Panel/LoadingPanel/LoadingText: Text
 AudioPlayer: AudioSource, AudioSource, MatchAudioController
 {ShopCashHeading,ShopHeadingPlayerCardPacks,ShopHeadingCardPacks,NewCardTimeTitle,Shop-PackOpeningInfo,ShopHeading-Credits,ShopHeading-Kits,CardCollectionHeadingText,TacticsHeadingText,SubsHeading}: Text
-ChooseKitButton/KitImage: SpriteRenderer
+ChooseKitButton: Button
+  KitImage: SpriteRenderer
 Subs-InfoButton: Button
-TrainingMatchButton
+TrainingMatchButton: Button
   Text: Text
   Trainingheading: Text
 BoostButton: Button
   {Text,BoostNotification}: Text
 DeckSelection
+  DeckButton{1,2,3}: Button
+  DeckButton{1,2,3}Dud: Button
 FormationButtonLeft: Button
 FormationButtonRight: Button
 SquadCountText: Text
@@ -849,7 +852,7 @@ MoscowPitch(Clone)
 	/// </summary>
 	public static void BuildPack()
 	{
-		Build(Table(PackScene));
+		Build(Table(All("PackScene")));
 		GameObject.Find("Podium/PodiumBase").GetComponent<MeshRenderer>().materials = new[] { Mat("PodiumWhite"), Mat("PodiumGlow"), Mat("PodiumBase") };
 		GameObject.Find("AnimatedPieces/CardCountBox").GetComponent<MeshRenderer>().materials = new[] { Mat("CardCounter") };
 		GameObject.Find("PackAnchor/Pack/PackModel").GetComponent<SkinnedMeshRenderer>().sharedMaterial = Mat("Pack");

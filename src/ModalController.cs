@@ -36,6 +36,7 @@ public partial class ModalController : MonoBehaviour {
 	public GameObject friendlyModal;
 	public GameObject playerProfileModal;
 	public GameObject playerModal;
+	public GameObject shopPlayerModal;
 	public GameObject packModal;
 	public GameObject cashModal;
 	public GameObject divisionModal;
@@ -679,9 +680,19 @@ public partial class ModalController : MonoBehaviour {
 		card.FillPlayerModal(type);
 	}
 
+	/// <summary>
+	/// A transfer list player's card with its buy buttons; BuyPlayer and its callback find the modal and the
+	/// buttons by these names.
+	/// </summary>
 	public void showShopPlayerModal(PlayerData playerData, PlayerModalType type)
 	{
-		showPlayerModal(playerData, type);
+		GameObject modal = displayModal(GetModalPrefab(shopPlayerModal), string.Empty, 2, true, false);
+		modal.name = "PlayerCardShopModal";
+		PlayerModal card = modal.GetComponentInChildren<PlayerModal>();
+		card.PlayerData = playerData;
+		card.FillPlayerModal(type);
+		modal.transform.Find("BuyPlayer/Image").GetComponent<Button>().onClick.AddListener(() => BRITEVEX.Player.PlayerFunctions.PlayerFunctions.BuyPlayer(playerData, false));
+		modal.transform.Find("BuyPlayerMulti/Image").GetComponent<Button>().onClick.AddListener(() => BRITEVEX.Player.PlayerFunctions.PlayerFunctions.BuyPlayer(playerData, true));
 	}
 
 	/// <summary>

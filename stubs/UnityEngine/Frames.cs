@@ -64,6 +64,8 @@ namespace UnityEngine
 			ResumeWaiting(s => s.wait is WaitForEndOfFrame && s.waitPass < endPasses);
 			DestroyPending();
 			SceneManagement.SceneManager.RunPendingLoads();
+			// What a loaded scene's Awake destroyed (a second copy of a kept object) is gone before any Start, as in Unity.
+			DestroyPending();
 		}
 
 		/// <summary>Runs as many frames as make the given number of (unscaled) seconds.</summary>
