@@ -1,71 +1,89 @@
 using System;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J8: cards of a squad player bought from the transfer list (BuyPlayer -> buyplayer), then the player
-// upgraded (UpgradePlayer.DrawPlayerUpgradeScreen -> MakePlayerUpgradeRequest -> upgradeplayer).
+// J8, players, by taps from the host's start: a squad card's option panel opens the player modal; the
+// transfer list's player modal buys his cards (buyplayer), and the squad card's upgrade runs in the upgrade
+// scene (upgradeplayer), the level and cash shown changing. A new club's first pack and tutorial game come
+// first: the transfer list is the shop's once the tutorial is done.
 public class Job08PlayersTests
 {
+	const string Footer = "PlayerCardModal(Clone)/CardTemplate-Footer/UpgradePlayerFooter(Clone)/ButtonPanel/";
+
 	[Fact]
-	public void CardsBoughtOnTheTransferListUpgradeTheirPlayerALevel()
+	public void CardsBoughtOnTheTransferListLetTheSquadCardUpgradeInTheUpgradeScene()
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
+		using (var world = new JobWorld()) {
+			Assert.True(world.Start());
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 20));
 			GameManager gm = world.Gm;
-			PlayerData offer = gm.gameData.transferData.First(p => gm.gameData.playerDataIDs.Contains(p.playerDataID));
-			int id = offer.playerDataID;
-			int cash = gm.gameData.clubData.cash;
-			JobWorld.Make("BuyPlayer/Image", typeof(Button), "BuyPlayerMulti/Image", typeof(Button));
 
-			// One card each: the level's two cards.
-			gm.BuyPlayer(id, false);
-			Assert.True(world.Replied("buyplayer"));
-			gm.BuyPlayer(id, false);
-			Assert.True(world.Replied("buyplayer", 2));
-			PlayerData bought = gm.gameData.playerData.First(p => p.playerDataID == id);
-			Assert.Equal(2, bought.levelProgress);
-			Assert.Equal(cash - 2 * offer.coinValue, gm.gameData.clubData.cash);
+			// The first pack is opened by taps, then the tutorial game it starts is skipped.
+			Assert.True(TapUntil(() => SceneManager.GetActiveScene().name == "Match", 20), "the first pack opened");
+			Assert.True(Actions.Until(() => GameObject.Find("SkipTutorialButton") != null, 15));
+			Assert.True(Actions.Click("SkipTutorialButton"));
+			Assert.True(Actions.Until(() => GameObject.Find("Shop-PlayerCard1/PlayerCard") != null, 15), "the menu back with the transfer list");
 
-			cash = gm.gameData.clubData.cash;
-			JObject upgrades = (JObject)world.Server.Seed["configData"]["configPlayerUpgrades"][0];
-			gm.GetComponent<UpgradePlayer>().DrawPlayerUpgradeScreen(bought);
+			// Two cards of the first player on the list, one of the club's own.
+			PlayerData offer = gm.gameData.transferData[0];
+			int id = offer.playerDataID, cash = gm.gameData.clubData.cash;
+			Assert.Contains(id, gm.gameData.playerDataIDs);
+			Assert.True(Actions.Click("Shop-PlayerCard1/PlayerCard"));
+			for (int n = 1; n <= 2; n++) {
+				Assert.True(Actions.Click("PlayerCardShopModal/BuyPlayer/Image"));
+				Assert.True(Actions.Until(() => world.Count("buyplayer") == n && GameObject.Find("PlayerCardShopModal/BuyPlayer/Image").GetComponent<Button>().interactable, 10));
+				// The card's bar counts up to the cards he has in a second; a tap before then is not drawn.
+				Actions.Wait(1.5f);
+			}
+			Assert.Contains("ToastText(Clone): " + Translation.GetText("buyplayer-increased-XP"), Actions.Shown("GeneralCanvas"));
+			Assert.Contains("CardTemplate-LevelProgress: 2 / 2", Actions.Shown("PlayerCardShopModal/CardTemplate-ProgressBar"));
+			cash -= 2 * offer.coinValue;
+			Assert.Contains("TopBarCashText: " + cash, Actions.Shown("TopBar2(Clone)/TopBarLayer2"));
+			Assert.True(Actions.Click("PlayerCardShopModal/TopPanel/ModalTopPanel/CloseButton"));
 
-			Assert.True(world.Replied("upgradeplayer"));
-			Assert.Equal(1, gm.gameData.success);
-			PlayerData upgraded = gm.gameData.playerData.First(p => p.playerDataID == id);
-			Assert.Equal(2, upgraded.level);
-			Assert.Equal(0, upgraded.levelProgress);
-			Assert.Equal(cash - (int)upgrades["requriedGold"][1], gm.gameData.clubData.cash);
-			Assert.Equal((int)upgrades["xpGained"][1], gm.gameData.clubData.managerPoints);
-			JToken stored = world.Stored()["playerData"].First(p => (int)p["playerDataID"] == id);
-			Assert.Equal(2, (int)stored["level"]);
+			// His squad card now offers the upgrade; the modal's upgrade button opens the upgrade scene.
+			Assert.True(Actions.Click("tactics" + id));
+			Assert.True(Actions.Click("tactics" + id + "/Tactic-Opt-Box/DropDownTacticsUpgrade(Clone)/CardTemplateInfoButton"));
+			Assert.True(Actions.Click(Footer + "PlayerModal-UpgradeBtn"));
+			Assert.True(Actions.Until(() => GameObject.Find("UpgradeSceneManager") != null && world.Count("upgradeplayer") == 1, 10));
+			Assert.True(TapUntil(() => GameObject.Find("UpgradeSceneManager") == null, 15), "the upgrade scene closed");
 
-			// The upgrade screen in its scene: taps (PerformUpgradeStep) and the animations' events (UpgradeSceneManager).
-			UpgradePlayer upgrade = gm.GetComponent<UpgradePlayer>();
-			UpgradeSceneManager scene = GameObject.Find("UpgradeSceneManager").GetComponent<UpgradeSceneManager>();
-			Camera menuCamera = GameObject.Find("SceneManager/CameraAnchor/MenuCamera").GetComponent<Camera>();
-			Assert.False(menuCamera.enabled);
-			upgrade.PerformUpgradeStep();
-			Frames.Step();
-			scene.StartProgressBarDecreasing();
-			scene.MakePlayerCharge();
-			scene.MakePlayerBurst();
-			scene.PlayParticleBursts();
-			scene.DoneAnimatingPlayer();
-			Transform card = GameObject.Find("CurrentCardAnchor/Anchor").transform.GetChild(0);
-			Assert.Equal(Translation.GetText("card-level-num").Replace("{1}", "2"), card.Find("CardTemplate-Level").GetComponent<Text>().text);
-			upgrade.PerformUpgradeStep();
-			upgrade.PerformUpgradeStep();
-			scene.DoneAnimatingAbilities();
-			upgrade.PerformUpgradeStep();
-			upgrade.PerformUpgradeStep();
-			Frames.Step();
-			Assert.Null(GameObject.Find("UpgradeSceneManager"));
-			Assert.True(menuCamera.enabled);
-			// The player's card in the menu shows the manager points the upgrade gave.
-			Assert.Equal("+" + (int)upgrades["xpGained"][1], GameObject.Find("tactics" + id).transform.Find("MPTextToast").GetComponent<Text>().text);
+			Assert.Equal(2, gm.gameData.playerData.First(p => p.playerDataID == id).level);
+			Assert.Contains("CardTemplate-Level: " + Translation.GetText("level-short") + " 2", Actions.Shown("tactics" + id));
+			int cost = (int)world.Server.Seed["configData"]["configPlayerUpgrades"][0]["requriedGold"][1];
+			Assert.Contains("TopBarCashText: " + (cash - cost), Actions.Shown("TopBar2(Clone)/TopBarLayer2"));
 		}
+	}
+
+	// Without the cards for the next level the modal's upgrade button is the disabled one: it says how many it takes.
+	[Fact]
+	public void AnUpgradeWithoutEnoughCardsIsRefusedWithTheCodesMessage()
+	{
+		using (var world = new JobWorld()) {
+			Assert.True(world.Start());
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 20));
+
+			Assert.True(Actions.Click("tactics105"));
+			Assert.True(Actions.Click("tactics105/Tactic-Opt-Box/DropDownTacticsInfo(Clone)/CardTemplateInfoButton"));
+			Assert.Contains("CardTemplate-LevelProgress: 0 / 2", Actions.Shown("PlayerCardModal(Clone)/CardTemplate-ProgressBar"));
+			Assert.Null(GameObject.Find(Footer + "PlayerModal-UpgradeBtn"));
+			Assert.True(Actions.Click(Footer + "PlayerModal-DisabledUpgradeBtn"));
+
+			Assert.Contains("ToastText(Clone): " + Translation.GetText("upgrade-lowxp").Replace("{1}", "2"), Actions.Shown("GeneralCanvas"));
+			Assert.Equal(0, world.Count("upgradeplayer"));
+		}
+	}
+
+	/// <summary>Screen touches, a third of a second apart, until done holds (false after the seconds).</summary>
+	static bool TapUntil(Func<bool> done, float seconds)
+	{
+		return Actions.Until(() => {
+			Actions.Tap();
+			Actions.Wait(0.3f);
+			return done();
+		}, seconds);
 	}
 }

@@ -1,56 +1,71 @@
-using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// J16: settings, through the game's Settings and Translation against the server stand-in.
+// J16, settings, by taps from the host's start: the settings button opens the settings modal; the club
+// name is changed free once, then for credits (changeClubName); music and sound are switched; the help
+// button shows the FAQ (getFAQ); a language is chosen (updatelang) and the game reloads in it.
 public class Job16SettingsTests
 {
-	// The first change of the club name is free, the next costs the price the change-name modal shows.
+	const string Panel = "SettingsModal(Clone)/BottomPanel/ScrollView/SettingsPanel/";
+	const string SettingsButton = "GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Panel/SettingsButton (1)";
+
 	[Fact]
-	public void TheClubNameIsChangedFreeOnceThenForCredits()
+	public void TheClubNameSoundFaqAndLanguageAreSetFromTheSettingsModal()
 	{
-		using (var w = new JobWorldB()) {
-			GameManager gm = w.Gm;
-			Settings settings = GameObject.Find("Settings").GetComponent<Settings>();
-			JobWorldB.Need("Name", typeof(Text)).GetComponent<Text>().text = gm.gameData.clubData.clubName;
+		using (var world = new JobWorld()) {
+			Assert.True(world.Start());
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 20));
+			GameManager gm = world.Gm;
 			int credits = gm.gameData.clubData.credits;
+			Assert.True(Actions.Click(SettingsButton));
 
-			settings.ChangeNameRequest("Harbour Town", 0);
-			Assert.True(JobWorldB.StepUntil(() => gm.gameData.clubData.clubName == "Harbour Town"), "renamed");
-			Assert.Equal((1, credits), (gm.gameData.clubData.changeNameCounter, gm.gameData.clubData.credits));
+			// The first change is free, the second costs the price the save button shows.
+			foreach (string name in new[] { "Harbour Town", "Harbour United" }) {
+				Assert.True(Actions.Click(Panel + "ChangeNameButton"));
+				Assert.True(Actions.Type("ChangeNameModal(Clone)/BottomPanel/NameInput", name));
+				Assert.Contains("AmountText: " + (name == "Harbour Town" ? 0 : 100), Actions.Shown("ChangeNameModal(Clone)/BottomPanel/SaveButton"));
+				Assert.True(Actions.Click("ChangeNameModal(Clone)/BottomPanel/SaveButton"));
+				Assert.True(Actions.Until(() => GameObject.Find("ChangeNameModal(Clone)") == null, 10), "renamed " + name);
+				Assert.Contains("Name: " + name, Actions.Shown("GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Info"));
+			}
+			Assert.Equal(credits - 100, gm.gameData.clubData.credits);
+			Assert.True(Actions.Until(() => Actions.Shown("TopBar2(Clone)/TopBarLayer2").Contains("TopBarCoinsText: " + (credits - 100)), 5));
 
-			settings.ChangeNameRequest("Harbour United", 100);
-			Assert.True(JobWorldB.StepUntil(() => gm.gameData.clubData.clubName == "Harbour United"), "renamed again");
-			Assert.Equal((2, credits - 100), (gm.gameData.clubData.changeNameCounter, gm.gameData.clubData.credits));
-			Assert.Equal(credits - 100, w.ServerCredits());
+			Assert.True(Actions.Click(Panel + "MusicButton"));
+			Assert.True(Actions.Click(Panel + "SfxButton"));
+			Assert.Contains("MusicEnabledText: " + Translation.GetText("settings-on"), Actions.Shown(Panel + "MusicButton"));
+			Assert.Contains("SfxEnabledText: " + Translation.GetText("settings-on"), Actions.Shown(Panel + "SfxButton"));
+			Assert.Equal(0.5f, GameObject.Find("MainScreen/Audio Source").GetComponent<AudioSource>().volume);
+
+			Assert.True(Actions.Click(Panel + "HelpButton"));
+			Assert.True(Actions.Until(() => Actions.Shown("HelpScreen(Clone)/BottomPanel").Contains("TitleText: How often is there a free pack?"), 10), "the FAQ shown");
+
+			Assert.True(Actions.Click(SettingsButton));
+			Assert.True(Actions.Click(Panel + "LanguageButton"));
+			Assert.True(Actions.Click("LanguagesModal(Clone)/BottomPanel/ScrollView/LanguagesPanel/Deutsch"));
+			Assert.True(Actions.Until(() => GameManager.Instance() != gm && Scenes.MenuIsUp(), 20), "reloaded");
+			Assert.Equal(1, world.Count("updatelang"));
+			Assert.True(Actions.Click(SettingsButton));
+			Assert.Contains("LanguageSetText: Deutsch", Actions.Shown(Panel + "LanguageButton"));
 		}
 	}
 
-	// The language chosen is saved, sent, and the game reloads signed in with it.
-	[Fact]
-	public void TheLanguageChosenIsSavedAndTheGameReloadsInIt()
-	{
-		using (var w = new JobWorldB()) {
-			Translation translation = Object.FindObjectOfType<Translation>();
-
-			translation.UpdateLanguage("Deutsch", "Deutsch");
-
-			Assert.True(w.StepUntilServed("updatelang"));
-			Assert.True(JobWorldB.StepUntil(() => GameManager.Instance() != w.Gm && JobWorldB.SignedIn()), "reloaded");
-			Assert.Equal("Deutsch", PlayerPrefs.GetString("ASDFLKJASFD2321-O3000zk"));
-			Assert.Equal("Deutsch", PlayerPrefs.GetString("ASDFLKJASFD2321-S05zk"));
-		}
-	}
-
-	// A code the server does not know shows the wrong-code toast; nothing is opened.
+	// A code the server does not know: the code's wrong-code toast, and no pack.
 	[Fact]
 	public void AnUnknownRedeemCodeShowsTheWrongCodeToast()
 	{
-		using (var w = new JobWorldB()) {
-			GameObject.Find("Settings").GetComponent<Settings>().ClaimRedeemCode("NOSUCHCODE");
+		using (var world = new JobWorld()) {
+			Assert.True(world.Start());
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 20));
 
-			Assert.True(JobWorldB.StepUntil(() => GameObject.Find("GeneralCanvas").GetComponentsInChildren<Text>().Any(t => t.text == Translation.GetText("link-wrong-code"))), "toast shown");
+			Assert.True(Actions.Click(SettingsButton));
+			Assert.True(Actions.Click(Panel + "CdkeyButton"));
+			Assert.True(Actions.Type("CDKeyModal(Clone)/BottomPanel/CodeInput", "NOSUCHCODE"));
+			Assert.True(Actions.Click("CDKeyModal(Clone)/BottomPanel/SubmitButton"));
+
+			Assert.True(Actions.Until(() => Actions.Shown("GeneralCanvas").Contains("ToastText(Clone): " + Translation.GetText("link-wrong-code")), 10), "toast shown");
+			Assert.Equal(1, world.Count("claimRedeemCode"));
+			Assert.NotNull(GameObject.Find("CDKeyModal(Clone)"));
 		}
 	}
 }
