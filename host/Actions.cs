@@ -51,7 +51,12 @@ public static class Actions
 		Button button = go.GetComponent<Button>();
 		if (button != null) {
 			if (button.interactable && button.enabled) {
-				button.onClick.Invoke();
+				// As Unity's event system runs a click: an exception in a handler is logged, and the game goes on.
+				try {
+					button.onClick.Invoke();
+				} catch (Exception e) {
+					UnityEngine.Debug.LogException(e);
+				}
 			}
 			return true;
 		}

@@ -54,7 +54,8 @@ public static partial class Scenes
 	// from each, read from the code of the start (drawInitialScreens and what it calls, hideSplashScreen, ...).
 	// A line is an object's name or a path ("A/B" makes B a child of A), then ": " and the component types;
 	// an indented line is a child of the line above it with less indentation; "Slot{1,2}" stands for Slot1 and Slot2;
-	// a line that ends "-> Type.Method(ARG)" wires its Button's onClick to that method, as the editor does (EditorCall).
+	// a line that ends "-> Type.Method(ARG)" wires its Button's onClick to that method, as the editor does (EditorCall);
+	// "Type(field=VALUE)" sets a field of that component to the value the editor gave it, before it wakes.
 	// A scene's table is the constant of its name and every constant whose name begins with it (All), one a job's part.
 	const string MenuScene = @"
 InitScreen
@@ -168,7 +169,11 @@ GameCanvas/ScreenScroller: ScreenController
         {Credits,Title,Price}Text: Text
     CashBuySection
       WatchButtonShopBottom/Connect Text: Text
-      Shop-CashSlot{1,2,3}
+      Shop-CashSlot1: Button, ShopCashActions(cashLevel=1)
+        CashSlotName: Text
+      Shop-CashSlot2: Button, ShopCashActions(cashLevel=2)
+        CashSlotName: Text
+      Shop-CashSlot3: Button, ShopCashActions(cashLevel=3)
         CashSlotName: Text
     CardPacksSection
       Shop-PackSlot1
@@ -287,7 +292,8 @@ ShopHeading1Text
 	// Not on MenuGlobals: PlayerCardImageController, whose Start whitens a 26624 x 26624 atlas pixel by pixel, minutes of work.
 
 	// What the code finds inside the copies it makes of a prefab: "@Type.field Name" names the prefab field (or
-	// fields, "@Type.a,Type.b Name"; "@Prefab>Type.field" only in the prefab named Prefab) and the prefab's name (its copies are "Name(Clone)"), "@Resources/path Name"
+	// fields, "@Type.a,Type.b Name"; "@Prefab>Type.field" only in the prefab named Prefab; "@Type.field[i]" element i of an
+	// array field) and the prefab's name (its copies are "Name(Clone)"), "@Resources/path Name"
 	// a prefab the code loads with Resources.Load; the lines below it are its contents, as in MenuScene. The code
 	// also reaches children by index (GetChild): their order is kept, and names the code never uses are made up.
 	const string Prefabs = @"
@@ -440,7 +446,7 @@ ShopHeading1Text
   TopBarLayer1
     TopBarCoinImage: Button
     TopBarCashImage: Button
-    TopBarLevelButtonImage
+    TopBarLevelButtonImage: Button -> GameManager.DrawManagerScreen(1)
   TopBarLevelPanel: ManagerPointsController
     TopBarLevelInner
       LevelBarSprite: Image
@@ -519,7 +525,7 @@ ShopHeading1Text
 @GameManager.kitBuySlot kitBuySlot: Button
   KitImage: SpriteRenderer
   Text: Text
-  Unlocked
+  {Unlocked,LockedImage,CoinImage}
 @PlayerCard.progressBarPrefab CardTemplateProgressBarSmall
   CardTemplate-LevelOutterImage: ProgressBarController, SpriteRenderer
     ProgressBarInner: SpriteRenderer
@@ -618,7 +624,12 @@ ShopHeading1Text
 				items.Add(path);
 				if (parts.Length > 1) {
 					foreach (string name in parts[1].Split(',')) {
-						items.Add(TypeNamed(name.Trim()));
+						// "Type(field=VALUE)": a value the editor set on that component's field.
+						string[] typeAndValue = name.Trim().TrimEnd(')').Split('(');
+						items.Add(TypeNamed(typeAndValue[0]));
+						if (typeAndValue.Length > 1) {
+							items.Add(new FieldValue { text = typeAndValue[1] });
+						}
 					}
 				}
 				if (wired.Length > 1) {
@@ -627,6 +638,12 @@ ShopHeading1Text
 			}
 		}
 		return items.ToArray();
+	}
+
+	/// <summary>A value set in the editor on a field of the component before it ("Type(field=VALUE)" in a table).</summary>
+	class FieldValue
+	{
+		public string text;
 	}
 
 	/// <summary>"Slot{1,2,3}" stands for Slot1, Slot2 and Slot3 (one such group a name).</summary>
@@ -1025,6 +1042,7 @@ ArenaNode{ids}: PodiumData, BoxCollider
 		var made = new Dictionary<string, GameObject>();
 		var parts = new List<KeyValuePair<GameObject, Type>>();
 		var calls = new List<KeyValuePair<GameObject, string>>();
+		var values = new Dictionary<int, List<string>>();
 		GameObject current = null;
 		foreach (object item in items) {
 			if (item is string path) {
@@ -1032,6 +1050,11 @@ ArenaNode{ids}: PodiumData, BoxCollider
 				first = first ?? current;
 			} else if (item is EditorCall wiring) {
 				calls.Add(new KeyValuePair<GameObject, string>(current, wiring.call));
+			} else if (item is FieldValue value) {
+				if (!values.ContainsKey(parts.Count - 1)) {
+					values[parts.Count - 1] = new List<string>();
+				}
+				values[parts.Count - 1].Add(value.text);
 			} else {
 				parts.Add(new KeyValuePair<GameObject, Type>(current, (Type)item));
 			}
@@ -1044,9 +1067,13 @@ ArenaNode{ids}: PodiumData, BoxCollider
 				part.Key.SetActive(false);
 			}
 		}
-		foreach (var part in parts) {
-			Component c = part.Key.AddComponent(part.Value);
+		for (int i = 0; i < parts.Count; i++) {
+			Component c = parts[i].Key.AddComponent(parts[i].Value);
 			Fill(c);
+			foreach (string value in values.ContainsKey(i) ? values[i] : new List<string>()) {
+				FieldInfo field = c.GetType().GetField(value.Substring(0, value.IndexOf('=')));
+				field.SetValue(c, Convert.ChangeType(value.Substring(value.IndexOf('=') + 1), field.FieldType, CultureInfo.InvariantCulture));
+			}
 		}
 		foreach (var call in calls) {
 			call.Key.AddComponent<EditorCall>().call = call.Value;
@@ -1091,10 +1118,17 @@ ArenaNode{ids}: PodiumData, BoxCollider
 			}
 			if (type.IsArray && IsEngineObject(type.GetElementType())) {
 				if (field.GetValue(component) == null) {
+					// An element that Prefabs gives ("@Type.field[i]") is that prefab; the others are blanks.
+					string key = component.GetType().Name + "." + field.Name + "[";
 					int count = IsArt(type.GetElementType()) ? ArtBlanks : ArrayBlanks;
+					LoadPrefabs();
+					foreach (string indexed in prefabs.Keys.Where(k => k.StartsWith(key))) {
+						count = Math.Max(count, int.Parse(indexed.Substring(key.Length).TrimEnd(']')) + 1);
+					}
 					Array blanks = Array.CreateInstance(type.GetElementType(), count);
 					for (int i = 0; i < count; i++) {
-						blanks.SetValue(Blank(type.GetElementType(), field.Name + i, component), i);
+						GameObject prefab = prefabs.ContainsKey(key + i + "]") ? PrefabOf(key + i + "]") : null;
+						blanks.SetValue(prefab == null ? Blank(type.GetElementType(), field.Name + i, component) : type.GetElementType() == typeof(GameObject) ? prefab : (Object)prefab.GetComponent(type.GetElementType()), i);
 					}
 					field.SetValue(component, blanks);
 				}
@@ -1139,6 +1173,22 @@ ArenaNode{ids}: PodiumData, BoxCollider
 	/// </summary>
 	static GameObject PrefabOf(string field, string emptyName = null)
 	{
+		LoadPrefabs();
+		object[] items = emptyName == null ? null : new object[] { emptyName };
+		if (items == null && !prefabs.TryGetValue(field, out items)) {
+			return null;
+		}
+		if (shelf == null) {
+			shelf = new GameObject("Prefabs");
+			shelf.SetActive(false);
+			Object.DontDestroyOnLoad(shelf);
+		}
+		return BuildUnder(shelf.transform, items);
+	}
+
+	/// <summary>The blocks of Prefabs by their keys, read once.</summary>
+	static void LoadPrefabs()
+	{
 		if (prefabs == null) {
 			prefabs = new Dictionary<string, object[]>();
 			foreach (string block in All("Prefabs").Split('@')) {
@@ -1150,16 +1200,6 @@ ArenaNode{ids}: PodiumData, BoxCollider
 				}
 			}
 		}
-		object[] items = emptyName == null ? null : new object[] { emptyName };
-		if (items == null && !prefabs.TryGetValue(field, out items)) {
-			return null;
-		}
-		if (shelf == null) {
-			shelf = new GameObject("Prefabs");
-			shelf.SetActive(false);
-			Object.DontDestroyOnLoad(shelf);
-		}
-		return BuildUnder(shelf.transform, items);
 	}
 
 	static bool IsArt(Type type)
