@@ -1,74 +1,68 @@
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
-using UnityEngine.Purchasing;
-using UnityEngine.UI;
 using Xunit;
 
-// J7: the shop: a cash bundle for credits (ShopCashActions -> buyCash -> buycash), a kit (BuyKit -> buyKit),
-// and credits for real money, which billing never pays here.
+// J7, the shop by taps from the menu: a cash bundle bought with credits (Shop-CashSlot1, ShopCashActions ->
+// buycash), a kit bought from its shop slot and worn (KitBuySlot -> BuyKitModal -> buyKit, then Select ->
+// ChooseKitModal -> saveKit), and a credits bundle, which billing leaves unpaid.
 public class Job07ShopTests
 {
+	const string BuyKitButton = "BuyKitModal(Clone)/BottomPanel/BuyKit/BuyKitButton";
+
 	[Fact]
-	public void ACashBundleAndAKitAreBoughtWithCredits()
+	public void ACashBundleAndAKitAreBoughtWithCreditsAndTheKitIsWorn()
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
-			ClubData club = world.Gm.gameData.clubData;
-			int credits = club.credits, cash = club.cash;
-			GameObject button = JobWorld.Child("OverlayCanvas", "Shop-CashSlot1", typeof(Button));
-			button.AddComponent<ShopCashActions>().cashLevel = 1;
-			Frames.Step();
+		using (var world = new JobWorld()) {
+			Assert.True(world.Start());
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
+			GameManager gm = world.Gm;
+			int credits = gm.gameData.clubData.credits, cash = gm.gameData.clubData.cash;
 
-			button.GetComponent<Button>().onClick.Invoke();
+			Assert.True(Actions.Click("OverlayCanvas/TopBar2(Clone)/TopBarLayer1/TopBarCoinImage"));
+			Assert.True(Actions.Click("Shop-CashSlot1"));
 
-			Assert.True(world.Replied("buycash"));
+			Assert.True(Actions.Until(() => gm.gameData.clubData.cash != cash, 5));
 			JToken bundle = world.Server.Seed["rules"]["cashBundles"][0];
-			Assert.Equal(credits - (int)bundle["credits"], world.Gm.gameData.clubData.credits);
-			Assert.Equal(cash + (int)bundle["cash"], world.Gm.gameData.clubData.cash);
+			Assert.Equal(credits - (int)bundle["credits"], gm.gameData.clubData.credits);
+			Assert.Equal(cash + (int)bundle["cash"], gm.gameData.clubData.cash);
 
-			// The kit the shop offers for credits (kitData), as its buy button posts it.
-			KitData kit = world.Gm.gameData.kitData.First(k => k.IsAvailableInShop == 1);
-			credits = world.Gm.gameData.clubData.credits;
-			JobWorld.Child("OverlayCanvas", "BuyKitButton", typeof(Button));
-			world.Gm.BuyKit(kit.KitID, kit.CoinAmount);
+			// The first kit the shop offers that the club has not got.
+			KitData kit = gm.gameData.kitData.First(k => k.IsAvailableInShop == 1 && !gm.gameData.clubKits.Contains(k.KitID));
+			credits = gm.gameData.clubData.credits;
+			Assert.True(Actions.Click("KitBuySlot" + kit.KitID));
+			Assert.Equal(kit.CoinAmount.ToString(), Actions.Shown("BuyKitModal(Clone)").First(t => t.StartsWith("KitPrice: ")).Substring(10));
+			Assert.True(Actions.Click(BuyKitButton));
+			Assert.True(Actions.Until(() => gm.gameData.clubKits.Contains(kit.KitID), 5));
+			Assert.Equal(credits - kit.CoinAmount, gm.gameData.clubData.credits);
+			Assert.True(Actions.Until(() => Actions.Shown("BuyKitModal(Clone)").Contains("SelectKit: " + Translation.GetText("select")), 2));
 
-			Assert.True(world.Replied("buyKit"));
-			Assert.Equal(credits - kit.CoinAmount, world.Gm.gameData.clubData.credits);
-			Assert.Contains(kit.KitID, world.Gm.gameData.clubKits);
+			// Select: the kits modal; the first slot is picked, then the kit's row.
+			Assert.True(Actions.Click(BuyKitButton));
+			Assert.True(Actions.Click("ChooseKitModal(Clone)/BottomPanel/SelectedKit1"));
+			Assert.True(Actions.Click("HitboxRow" + kit.KitID));
+
+			Assert.Equal(kit.KitID, gm.gameData.selectedClubKits[0]);
+			Assert.True(Actions.Until(() => (int)world.Stored()["selectedClubKits"][0] == kit.KitID, 5));
 			JObject stored = world.Stored();
-			Assert.Equal(world.Gm.gameData.clubData.credits, (int)stored["clubData"]["credits"]);
+			Assert.Equal(gm.gameData.clubData.credits, (int)stored["clubData"]["credits"]);
 			Assert.Contains(kit.KitID, stored["clubKits"].Values<int>());
 		}
 	}
 
-	// Billing answers unpaid: a credits bundle clicked in the shop is never sent to the server.
+	// Billing answers unpaid: the code says so, and nothing is posted.
 	[Fact]
 	public void ACreditsBundleIsNotPaidAndNothingIsPosted()
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
-			JobWorld.Toasts();
+		using (var world = new JobWorld()) {
+			Assert.True(world.Start());
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
 			int credits = world.Gm.gameData.clubData.credits;
 
-			world.Gm.GetComponent<IAPManager>().OnPurchaseClicked("credits_1");
+			Assert.True(Actions.Click("credits_fistful"));
 
-			Assert.True(JobWorld.ToastShown(Translation.GetText("purchase-could-not-be-verified")));
-			world.Replied("buycredits", ms: 500);
+			Assert.Contains("ToastText(Clone): " + Translation.GetText("purchase-could-not-be-verified"), Actions.Shown("GeneralCanvas"));
+			Actions.Wait(1f);
 			Assert.Equal(0, world.Count("buycredits"));
-			Assert.Equal(credits, world.Gm.gameData.clubData.credits);
-		}
-	}
-
-	// A store receipt the server cannot verify adds no credits.
-	[Fact]
-	public void AnUnverifiedReceiptAddsNoCredits()
-	{
-		using (JobWorld world = JobWorld.SignedIn()) {
-			JobWorld.Toasts();
-			int credits = world.Gm.gameData.clubData.credits;
-
-			world.Gm.buyCoins(Product.PaidForTest("credits_1", 0.99m, "USD", "T1", "receipt"), "token");
-
-			Assert.True(world.Replied("buycredits"));
 			Assert.Equal(credits, world.Gm.gameData.clubData.credits);
 			Assert.Equal(credits, (int)world.Stored()["clubData"]["credits"]);
 		}

@@ -1,55 +1,48 @@
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// J9: a manager level point spent on the manager screen (GameManager.DrawManagerScreen, the screen's
-// plus button -> setManagerLevelUnlocks), as the server stores it.
+// J9, by taps from the menu: the top bar's level opens the manager level screen (GameManager.DrawManagerScreen),
+// whose plus button spends a point on an attribute (setManagerLevelUnlocks), as the server stores it.
 public class Job09ManagerLevelTests
 {
-	const string Passing = "OverlayCanvas/ManagerLevelUpScreen/AttributeBoostPanel/ManagerPanelAttributesBoost/PlayerModal-PassingOutter/Plus";
+	const string TopBarLevel = "OverlayCanvas/TopBar2(Clone)/TopBarLayer1/TopBarLevelButtonImage";
+	const string Attributes = "OverlayCanvas/ManagerLevelUpScreen/AttributeBoostPanel/ManagerPanelAttributesBoost/";
+	const string Points = "OverlayCanvas/ManagerLevelUpScreen/PtsPanel";
 
-	static void Click(string path)
+	static JobWorld OnTheManagerScreen()
 	{
-		GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
+		var world = new JobWorld();
+		Assert.True(world.Start());
+		Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
+		Assert.True(Actions.Click(TopBarLevel));
+		Assert.Contains("PtsTotal: 1 / 1", Actions.Shown(Points));
+		Assert.True(Actions.Click(Attributes + "PlayerModal-PassingOutter/Plus"));
+		Assert.True(Actions.Until(() => Actions.Shown(Points).Contains("PtsTotal: 0 / 1"), 5));
+		return world;
 	}
 
 	[Fact]
 	public void APointSpentOnPassingIsStored()
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
-			GameManager gm = world.Gm;
-			gm.managerLevelUpScreen = JobWorld.ManagerLevelScreenPrefab();
-			gm.DrawManagerScreen(gm.gameData.clubData.level);
-			Assert.Equal(1, gm.GetAvailableManagerLevelPoints());
-
-			Click(Passing);
-
-			Assert.True(world.Replied("setManagerLevelUnlocks"));
+		using (JobWorld world = OnTheManagerScreen()) {
 			int[] unlocks = { 0, 0, 1, 0, 0, 0, 0 };
-			Assert.Equal(unlocks, gm.gameData.managerLevelUnlocksData);
+			Assert.Equal(1, world.Count("setManagerLevelUnlocks"));
+			Assert.Equal(unlocks, world.Gm.gameData.managerLevelUnlocksData);
 			Assert.Equal(unlocks, world.Stored()["managerLevelUnlocksData"].Values<int>());
-			Assert.Equal("0 / 1", GameObject.Find("OverlayCanvas/ManagerLevelUpScreen/PtsPanel/PtsTotal").GetComponent<Text>().text);
+			Assert.Contains("PlayerModal-AttrManagerBoost: +1", Actions.Shown(Attributes + "PlayerModal-PassingOutter"));
 		}
 	}
 
-	// With no point left, the plus button sends nothing and says so.
+	// With no point left, the plus button sends nothing and the code says so.
 	[Fact]
 	public void WithNoPointLeftNothingIsSent()
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
-			JobWorld.Toasts();
-			GameManager gm = world.Gm;
-			gm.managerLevelUpScreen = JobWorld.ManagerLevelScreenPrefab();
-			gm.DrawManagerScreen(gm.gameData.clubData.level);
-			Click(Passing);
-			Assert.True(world.Replied("setManagerLevelUnlocks"));
+		using (JobWorld world = OnTheManagerScreen()) {
+			Assert.True(Actions.Click(Attributes + "PlayerModal-ShootingOutter/Plus"));
 
-			Click(Passing);
-
-			Assert.True(JobWorld.ToastShown(Translation.GetText("all-attribute-boost")));
-			world.Replied("setManagerLevelUnlocks", 2, 500);
+			Assert.Contains("ToastText(Clone): " + Translation.GetText("all-attribute-boost"), Actions.Shown("GeneralCanvas"));
+			Actions.Wait(1f);
 			Assert.Equal(1, world.Count("setManagerLevelUnlocks"));
 			Assert.Equal(new[] { 0, 0, 1, 0, 0, 0, 0 }, world.Stored()["managerLevelUnlocksData"].Values<int>());
 		}
