@@ -249,7 +249,8 @@ GameCanvas/ScreenScroller: ScreenController
       ScrollView
         TournamentsPanel
           WorldCupWins
-      {TournamentTree,WaitingForPlayers}Panel
+      TournamentTreePanel: ArenaImageController, SpriteRenderer, Animator
+      WaitingForPlayersPanel
 SocketClient: SocketClient
 Clan: Clan, AjaxRequest
 Multiplayer: PhotonMultiplayer
@@ -262,12 +263,12 @@ GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuS
   loadingActionScreen/Panel/LoadingPanel/LoadingText: Text
 AudioPlayer: AudioSource, AudioSource, MatchAudioController
 {ShopCashHeading,ShopHeadingPlayerCardPacks,ShopHeadingCardPacks,NewCardTimeTitle,Shop-PackOpeningInfo,ShopHeading-Credits,ShopHeading-Kits,CardCollectionHeadingText,TacticsHeadingText,SubsHeading}: Text
-ChooseKitButton/KitImage: SpriteRenderer
+GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate/ChooseKitButton/KitImage: SpriteRenderer
 Subs-InfoButton: Button
-TrainingMatchButton
+GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate/TrainingMatchButton
   Text: Text
   Trainingheading: Text
-BoostButton: Button
+GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate/BoostButton: Button
   {Text,BoostNotification}: Text
 DeckSelection
 FormationButtonLeft: Button

@@ -1081,7 +1081,7 @@ public class Tournaments : MonoBehaviour
         yield return new WaitForSeconds(5f);
         trophyEndLocation.SetActive(false);
 
-        GameObject.Find("GameCanvas/ScreenScroller/ChallengeScreen/Tournaments/TournamentTreePanel/Trophy (1)").SetActive(true);
+        treeScreen.transform.Find("Trophy (1)").gameObject.SetActive(true);
         coinAnimationTrigger = false;
     }
 
@@ -1281,11 +1281,13 @@ public class Tournaments : MonoBehaviour
                             textSet.text = string.Empty;
                         }
                         // This is set when joining, so the entry fee coin animation plays on the
-                        // first panel that gets built, and the coroutine then clears the flag.
+                        // first panel that gets built, and the flag is cleared as it starts, so
+                        // the other panels of the draw do not look for the hidden trophy again.
                         if (coinAnimationTrigger == true)
                         {
                             GameObject.Find("GameCanvas/ScreenScroller/ChallengeScreen/Tournaments/TournamentTreePanel/Trophy (1)").SetActive(false);
                             StartCoroutine(coinPayAnimationDelay(fixturePanel));
+                            coinAnimationTrigger = false;
                         }
                     }
 
@@ -1319,6 +1321,7 @@ public class Tournaments : MonoBehaviour
                         {
                             GameObject.Find("GameCanvas/ScreenScroller/ChallengeScreen/Tournaments/TournamentTreePanel/Trophy (1)").SetActive(false);
                             StartCoroutine(coinPayAnimationDelay(fixturePanelInside));
+                            coinAnimationTrigger = false;
                         }
 
                         penaltiesPanel = fixturePanelInside.transform.Find("Penalties");
@@ -1638,9 +1641,9 @@ public class Tournaments : MonoBehaviour
                         // match starts about 11 seconds after the fixture is found.
                         for (int i = 10; i >= 0; i--)
                         {
-                            GameObject.Find("GameCanvas/ScreenScroller/ChallengeScreen/Tournaments/TournamentTreePanel/TopPanel/CountDownObject/TournamentCountdownText").gameObject.GetComponent<Text>().text = i.ToString();
-                            GameObject.Find("GameCanvas/ScreenScroller/ChallengeScreen/Tournaments/TournamentTreePanel/TopPanel/CountDownObject/TournamentCountdownText").gameObject.SetActive(true);
-                            GameObject.Find("GameCanvas/ScreenScroller/ChallengeScreen/Tournaments/TournamentTreePanel/TopPanel/CountDownObject/CountDown").gameObject.SetActive(true);
+                            treeScreen.transform.Find("TopPanel/CountDownObject/TournamentCountdownText").gameObject.GetComponent<Text>().text = i.ToString();
+                            treeScreen.transform.Find("TopPanel/CountDownObject/TournamentCountdownText").gameObject.SetActive(true);
+                            treeScreen.transform.Find("TopPanel/CountDownObject/CountDown").gameObject.SetActive(true);
                             yield return new WaitForSeconds(1f);
                         }
                     }
@@ -1930,10 +1933,10 @@ public class Tournaments : MonoBehaviour
         GameManager gm = GameObject.Find("GameManager").GetComponent<GameManager>();
 
 
-        //Close any new notifications
-        GameObject tNot = GameObject.Find("OverlayCanvas/NavigationBarSlide/NavImageLayer/ShopImage/ShopNotificationImage");
+        //Close any new notifications (found under the bar, as a second call finds them already closed)
+        GameObject tNot = GameObject.Find("OverlayCanvas/NavigationBarSlide/NavImageLayer").transform.Find("ShopImage/ShopNotificationImage").gameObject;
         tNot.SetActive(false);
-        GameObject tNot2 = GameObject.Find("OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage/JoinNotificationImage");
+        GameObject tNot2 = GameObject.Find("OverlayCanvas/NavigationBarSlide/NavImageLayer").transform.Find("ClubImage/JoinNotificationImage").gameObject;
         tNot2.SetActive(false);
 
         gm.ToggleNavBarSlideEnabled(enable);

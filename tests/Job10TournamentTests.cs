@@ -1,43 +1,80 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// J10: tournaments, through the game's Tournaments against the server stand-in.
+// J10: tournaments, by taps from the host's start: the tournaments tab's rows (DrawTournamentScreen), a row's
+// Join (joinTournament), the waiting screen and its Cancel (leaveOpenTournament), the poll (getTournamentData)
+// that brings the tree, and the tree's button that leaves (leaveTournament) and claims the won cup's pack
+// (claimTournamentPack). The other clubs of the cup are guests that post to the server stand-in themselves.
 public class Job10TournamentTests
 {
+	const string Tab = "GameCanvas/ScreenScroller/ChallengeScreen/Tournaments/";
+	const string CupOfFour = Tab + "ScrollView/TournamentsPanel/Tournament 0/EntryPanel/GreenButton";
+
 	[Fact]
-	public void JoiningACupWaitsThenThePollBringsRoundOneWithTheClubsFixture()
+	public void JoinedLeftAndJoinedAgainTheCupIsWonAndItsPackClaimed()
 	{
-		using (var w = new JobWorldB()) {
-			Tournaments t = JobWorldB.TournamentScreens();
-			int customer = w.Gm.gameData.clubData.customerID;
+		using (JobWorld w = JobWorld.SignedIn()) {
+			ClubData club = w.Gm.gameData.clubData;
+			Assert.True(Actions.Click("GameCanvas/ScreenScroller/MainScreen/Panel/TournamentsButton"));
+			Assert.Contains("TitleText: Cup of Four", Actions.Shown(Tab + "ScrollView/TournamentsPanel/Tournament 0"));
 
-			t.JoinTournament(1);
+			Assert.True(Actions.Click(CupOfFour));
+			Assert.True(Actions.Until(() => Actions.Shown(Tab + "WaitingForPlayersPanel").Any(t => t.EndsWith("(1 / 4)")), 5), "waiting for players");
+			Assert.True(Actions.Click(Tab + "WaitingForPlayersPanel/CancelButton"));
+			Assert.True(Actions.Until(() => GameObject.Find(CupOfFour) != null, 5), "back on the list");
+			Assert.Equal(0, club.tournamentID);
 
-			Assert.True(JobWorldB.StepUntil(() => t.tournamentFixtures.Count > 0, 15000), "fixtures came");
-			Assert.True(w.Gm.gameData.clubData.tournamentID > 0);
-			Assert.Equal(1, w.Gm.gameData.clubData.tournamentTypeID);
-			Assert.Equal(4, t.tournamentMembers.Count);
-			Assert.Equal(2, t.tournamentFixtures.Count(f => f.round == 1));
-			Assert.Single(t.tournamentFixtures, f => f.homeCustomerID == customer && f.fixtureState == 0);
+			Assert.True(Actions.Click(CupOfFour));
+			Assert.True(Actions.Until(() => club.tournamentID > 0, 5), "joined");
+			// Three guests fill the cup and leave it before the poll: the club goes through both rounds.
+			var guests = new[] { "Guest B", "Guest C", "Guest D" }.Select(id => Post(w, null, "postaction", "getguest", "platformid", id, "lang", "English")).ToList();
+			foreach (JObject guest in guests) Post(w, guest, "postaction", "joinTournament", "tournamentTypeId", "1", "photonAddress", "");
+			foreach (JObject guest in guests) Post(w, guest, "postaction", "leaveTournament", "tournamentId", club.tournamentID.ToString());
+
+			Assert.True(Actions.Until(() => GameObject.Find(Tab + "TournamentTreePanel/TournamentFinishedButton") != null, 8), "the tree with the prize button");
+			List<string> tree = Actions.Shown(Tab + "TournamentTreePanel");
+			Assert.Contains("HomeClubName: " + club.clubName, tree);
+			Assert.Contains("Text: " + Translation.GetText("match-reward"), tree);
+			int credits = (int)Post(w, null, "postaction", "getCredits", "sessionid", PlayerPrefs.GetString(JobWorld.Session))["credits"];
+			int leaves = w.Count("leaveTournament");
+
+			Assert.True(Actions.Click(Tab + "TournamentTreePanel/TournamentFinishedButton"));
+			Assert.True(Actions.Until(() => w.Count("claimTournamentPack") == 1 && w.Count("leaveTournament") == leaves + 1, 5), "left, pack claimed");
+			Actions.Wait(0.5f);
+			Assert.NotNull(GameObject.Find(CupOfFour));
+			Assert.Equal(0, (int)w.Stored()["clubData"]["tournamentID"]);
+			Assert.Equal(credits + 100, (int)Post(w, null, "postaction", "getCredits", "sessionid", PlayerPrefs.GetString(JobWorld.Session))["credits"]);
 		}
 	}
 
-	// The server refuses a club already in a cup: the reply is an error toast and the club keeps its cup.
+	// Join tapped twice before the server answers: the server refuses the second, and the code's toast says so.
 	[Fact]
-	public void ASecondJoinIsRefusedWithAToastAndTheFirstCupKept()
+	public void ASecondJoinIsRefusedWithTheCodesToast()
 	{
-		using (var w = new JobWorldB()) {
-			Tournaments t = JobWorldB.TournamentScreens();
-			t.JoinTournament(1);
-			Assert.True(JobWorldB.StepUntil(() => w.Gm.gameData.clubData.tournamentID > 0), "joined");
-			int cup = w.Gm.gameData.clubData.tournamentID;
+		using (JobWorld w = JobWorld.SignedIn()) {
+			Assert.True(Actions.Click("GameCanvas/ScreenScroller/MainScreen/Panel/TournamentsButton"));
+			Assert.True(Actions.Click(CupOfFour));
+			Assert.True(Actions.Click(CupOfFour));
 
-			t.JoinTournament(2);
+			Assert.True(Actions.Until(() => Actions.Shown("GeneralCanvas").Contains("ToastText(Clone): " + Translation.GetText("error-leaderboard")), 5), "error toast");
+			Assert.Equal(2, w.Count("joinTournament"));
+			Assert.Equal(1, w.Gm.gameData.clubData.tournamentTypeID);
+		}
+	}
 
-			Assert.True(JobWorldB.StepUntil(() => GameObject.Find("GeneralCanvas").GetComponentsInChildren<Text>().Any(x => x.text == Translation.GetText("error-leaderboard"))), "error toast");
-			Assert.Equal((cup, 1), (w.Gm.gameData.clubData.tournamentID, w.Gm.gameData.clubData.tournamentTypeID));
+	// A post by another guest (or a look at the server's copy) over HTTP, as the game's own posts go.
+	static JObject Post(JobWorld w, JObject guest, params string[] fields)
+	{
+		var form = new List<KeyValuePair<string, string>>();
+		for (int i = 0; i + 1 < fields.Length; i += 2) form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
+		if (guest != null) form.Add(new KeyValuePair<string, string>("sessionid", (string)guest["SessionID"]));
+		using (var http = new HttpClient()) {
+			HttpResponseMessage reply = http.PostAsync(w.Server.Url + "/sma-ajax.php", new FormUrlEncodedContent(form)).Result;
+			return JObject.Parse(reply.Content.ReadAsStringAsync().Result);
 		}
 	}
 }

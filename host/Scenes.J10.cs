@@ -1,0 +1,62 @@
+// J10 (tournaments) and J13 (leaderboards): what their scenes and prefabs hold beyond Scenes.cs, as its tables.
+public static partial class Scenes
+{
+	// The tournament tab's waiting and tree screens (Tournaments.GetScreens and what it draws on them), the poll's
+	// request holder on Tournaments, and the squad screen's tournament buttons (Tournaments.cancelTournamentMode).
+	const string MenuSceneJ10 = @"
+GameCanvas/ScreenScroller/ChallengeScreen/Tournaments
+  WaitingForPlayersPanel
+    FindingPlayersText: Text, Animator
+    CancelButton: Button
+      Text: Text
+  TournamentTreePanel
+    TournamentFinishedButton: Button
+      Text: Text
+      PackImage
+    TopPanel
+      TournamentName: Text
+      CountDownObject
+        TournamentCountdownText: Text
+        CountDown
+    Trophy (1)
+      TrophyAmount: Text
+    TournamentTrophy
+    {TournamentTopLevel1,TournamentBottomLevel1}
+    {TournamentTopLevel2,TournamentBottomLevel2,TournamentWinner}: Text
+    {BracketTop,BracketBottom,BracketBottom1,BracketTop (1)}
+GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate
+  {Join,JoinDisabled,Cancel}: Button
+    Text: Text
+Tournaments/PollRequestHolder
+";
+
+	// The tree's fixture panels (Resources TournamentFixture, and TournamentChampion for the final) and the flying
+	// coins and trophies the tree shows.
+	const string PrefabsJ10 = @"
+@Resources/TournamentFixture TournamentFixture: Animator
+  Penalties
+    {PensText,HomePens,AwayPens}: Text
+  TimeText: Text
+  {HomeBadge,AwayBadge}: Image
+  {HomeClubName,AwayClubName}: Text, Animator
+    LoadInParticle
+  {HomeScore,AwayScore,StatusText}: Text
+  SpectateButton: Button
+  PlayerHighlight
+  {HomeGoalAnimation,AwayGoalAnimation}/GoalText: Text
+@Resources/TournamentChampion TournamentChampion
+  TournamentFixtureInfo: Animator
+    Penalties
+      {PensText,HomePens,AwayPens}: Text
+    TimeText: Text
+    {HomeBadge,AwayBadge}: Image
+    {HomeClubName,AwayClubName}: Text, Animator
+      LoadInParticle
+    {HomeScore,AwayScore,StatusText}: Text
+    SpectateButton: Button
+    PlayerHighlight
+    {HomeGoalAnimation,AwayGoalAnimation}/GoalText: Text
+@Resources/CoinsFlyingBillboard CoinsFlyingBillboard: ParticleSystem
+@Resources/TrophyFlyingBillboard TrophyFlyingBillboard: ParticleSystem
+";
+}
