@@ -28,6 +28,8 @@ GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTe
   {Join,JoinDisabled,Cancel}: Button
     Text: Text
 Tournaments/PollRequestHolder
+ModalCanvas/ModalContents: ModalContentsManager
+GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel/SocialPanel/UserConnectedContainer/NoFriendsText: Text
 ";
 
 	// The tree's fixture panels (Resources TournamentFixture, and TournamentChampion for the final) and the flying
@@ -58,5 +60,55 @@ Tournaments/PollRequestHolder
     {HomeGoalAnimation,AwayGoalAnimation}/GoalText: Text
 @Resources/CoinsFlyingBillboard CoinsFlyingBillboard: ParticleSystem
 @Resources/TrophyFlyingBillboard TrophyFlyingBillboard: ParticleSystem
+";
+
+	// J13: the leaderboards modal (ModalController.ShowLeaderboardModal, drawn by Clan.DrawFacebookLeaderboard and
+	// Clan.SearchForFriendsCallBack): its tabs, scroll views with their row hitboxes and the search row template, and
+	// the friends row layout the modal contents (index 16) hold.
+	const string PrefabsJ13 = @"
+@ModalController.friendsModal FriendsModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  TabsPanel
+    {FriendsButton,SearchTabButton,ChallengeButton}: Button, SpriteRenderer
+      Text: Text
+  BottomPanel
+    {FriendsScrollView,ChallengeScrollView}/ModalHitBoxes/RowHitBox: Button
+      RewardsPanelButton: Button
+    FriendsScrollView/FriendsPanel/FriendsRow: Button, Image
+      RankPanel: Image
+        RankText: Text
+      {NameText,ClanText,LevelText,PointsText}: Text
+      FacebookImage: Image
+      Online
+      RewardPanel/RewardText: Text
+    SearchListScrollView/FriendsPanel/FriendsRow: Button, SpriteRenderer
+      RankPanel: SpriteRenderer
+        RankText: Text
+      {NameText,ClanText,LevelText,PointsText}: Text
+      FacebookImage: Image
+      RewardPanel
+    LoadingPanel
+  SearchPanel
+    SearchButton: Button
+      Text: Text
+    InputField: InputField
+      Placeholder: Text
+  SocialPanel
+    ConnectContainer
+    UserConnectedContainer
+      {NoFriendsText,Searching}: Text
+      {LoaderImage,InviteText}
+      InviteButton: Button
+        Text: Text
+@ModalContentsManager.modalContents[16] FriendsContents
+  FriendsRow: SpriteRenderer
+    RankPanel: Image
+      RankText: Text
+    {NameText,ClanText,LevelText,PointsText}: Text
+    FacebookImage: Image
+    Online
+    RewardPanel/RewardText: Text
 ";
 }

@@ -217,9 +217,9 @@ GameCanvas/ScreenScroller: ScreenController
         {Clubs,CreateClub,SearchClub}Tab
           Locked
       SocialTabs
-        FriendsButton: Button
+        FriendsButton: Button, Image
           Text: Text
-        Friends{SearchTab,Challenge}Button: Button
+        Friends{SearchTab,Challenge}Button: Button, Image
           Text: Text
     Club-CantJoinScreen
       ClubsLockedScreen
@@ -1155,7 +1155,7 @@ ArenaNode{ids}: PodiumData, BoxCollider
 	}
 
 	// Public fields in which the code keeps its own state, set and tested for null by it: a scene leaves them empty.
-	const string Unset = " SeController.lastInPossession SeController.lastHighlightedPlayer SeController.lastPlayerHoldingBall SeController.currentPopup SeController.shootingOppPlayerCircle ";
+	const string Unset = " SeController.lastInPossession SeController.lastHighlightedPlayer SeController.lastPlayerHoldingBall SeController.currentPopup SeController.shootingOppPlayerCircle ModalController.activeModalPanel ";
 
 	static GameObject shelf;
 
