@@ -1,38 +1,53 @@
+using System.Collections.Generic;
 using System.Linq;
-using SimpleJSON;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// J13: leaderboards, through the game's ModalController (its clan leaderboard) against the server stand-in.
+// J13: leaderboards, by taps from the host's start: the menu's leaderboards button opens the modal
+// (ModalController.ShowLeaderboardModal) whose tabs Clan.DrawFacebookLeaderboard draws: friends (nobody is
+// signed in to Facebook, so the connect prompt, then, past its Continue, the friends list), search (searchFriends,
+// a row a club found) and challenge (the friends list again, to pick one). The clubs found are guests.
 public class Job13LeaderboardTests
 {
+	const string Modal = "OverlayCanvas/ModalPanel(Clone)/FriendsModal/";
+
 	[Fact]
-	public void TheClanLeaderboardIsFetchedAndCachedWithAMemberRowEach()
+	public void TheLeaderboardTabsDrawTheFriendsAndTheClubsFound()
 	{
-		using (var w = new JobWorldB()) {
-			var leader = w.Guest("Guest Leader");
-			int clanID = (int)w.As(leader, "postaction", "createClan", "createClanName", "Top Table", "clanTrophies", "0", "clanType", "0")["clanData"]["clanID"];
-			var member = w.Guest("Guest Member");
-			w.As(member, "postaction", "joinClan", "clanId", clanID.ToString());
-			// The clan modal (a prefab on the ModalController) with the parts it fills before the data comes.
-			JobWorldB.NeedAll("OverlayCanvas/ModalController(Clone)/modalPanel", typeof(Button),
-				"OverlayCanvas/ModalController(Clone)/clanModal/TabsPanel/InfoButton/Text", typeof(Text),
-				"OverlayCanvas/ModalController(Clone)/clanModal/TabsPanel/PackButton/Text", typeof(Text),
-				"OverlayCanvas/ModalController(Clone)/clanModal/BottomPanel",
-				"OverlayCanvas/ModalController(Clone)/clanModal/LoadingPanel/Text", typeof(Text));
-			GameObject.Find("OverlayCanvas/ModalController(Clone)/clanModal/TabsPanel/InfoButton").AddComponent<Button>();
-			GameObject.Find("OverlayCanvas/ModalController(Clone)/clanModal/TabsPanel/PackButton").AddComponent<Button>();
-			ModalController modals = ModalController.Instance();
+		using (JobWorld w = JobWorld.SignedIn()) {
+			var guests = new[] { "Guest B", "Guest C" }.Select(id => Post(w, "postaction", "getguest", "platformid", id, "lang", "English")).ToList();
 
-			modals.ShowClanLeaderboardModal(clanID);
+			Assert.True(Actions.Click("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/LeaderboardsButton"));
+			Assert.Contains("TitleText: " + Translation.GetText("leaderboards"), Actions.Shown(Modal + "TopPanel"));
+			Assert.True(Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel/SocialPanel/ConnectContainer/SkipLoginButton"));
+			Assert.True(Actions.Click(Modal + "TabsPanel/FriendsButton"));
+			string noFriends = "NoFriendsText: " + Translation.GetText("facebook-friends");
+			Assert.Contains(noFriends, Actions.Shown(Modal + "SocialPanel"));
 
-			Assert.True(JobWorldB.StepUntil(() => modals.clanLeaderboardData.ContainsKey(clanID)), "leaderboard cached");
-			JSONNode board = JSON.Parse(modals.clanLeaderboardData[clanID]);
-			var rows = board["LeaderboardData"].AsArray.Select(r => (r["CustomerID"].AsInt, r["RoleID"].AsInt)).ToList();
-			Assert.Equal(new[] { ((int)leader["CustomerData"]["CustomerID"], 2), ((int)member["CustomerData"]["CustomerID"], 0) }.OrderBy(r => r.Item1), rows.OrderBy(r => r.Item1));
-			Assert.Equal("Top Table", (string)board["InfoData"]["ClanName"]);
+			Assert.True(Actions.Click(Modal + "TabsPanel/SearchTabButton"));
+			Assert.True(Actions.Type(Modal + "SearchPanel/InputField", "Club"));
+			Assert.True(Actions.Click(Modal + "SearchPanel/SearchButton"));
+			Assert.True(Actions.Until(() => GameObject.Find(Modal + "BottomPanel/SearchListScrollView/FriendsPanel/FriendsRow(Clone)") != null, 5), "rows found");
+			List<string> rows = Actions.Shown(Modal + "BottomPanel/SearchListScrollView/FriendsPanel");
+			foreach (JObject guest in guests) {
+				Assert.Contains("NameText: Club " + (string)guest["CustomerData"]["CustomerID"], rows);
+			}
 
+			Assert.True(Actions.Click(Modal + "TabsPanel/ChallengeButton"));
+			Assert.Contains(noFriends, Actions.Shown(Modal + "SocialPanel"));
+		}
+	}
+
+	// A guest's sign-in, posted over HTTP as the game's own posts go.
+	static JObject Post(JobWorld w, params string[] fields)
+	{
+		var form = new List<KeyValuePair<string, string>>();
+		for (int i = 0; i + 1 < fields.Length; i += 2) form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
+		using (var http = new HttpClient()) {
+			HttpResponseMessage reply = http.PostAsync(w.Server.Url + "/sma-ajax.php", new FormUrlEncodedContent(form)).Result;
+			return JObject.Parse(reply.Content.ReadAsStringAsync().Result);
 		}
 	}
 }
