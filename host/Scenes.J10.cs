@@ -28,7 +28,6 @@ GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTe
   {Join,JoinDisabled,Cancel}: Button
     Text: Text
 Tournaments/PollRequestHolder
-ModalCanvas/ModalContents: ModalContentsManager
 GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel/SocialPanel/UserConnectedContainer/NoFriendsText: Text
 ";
 
