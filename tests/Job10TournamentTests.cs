@@ -39,7 +39,7 @@ public class Job10TournamentTests
 			List<string> tree = Actions.Shown(Tab + "TournamentTreePanel");
 			Assert.Contains("HomeClubName: " + club.clubName, tree);
 			Assert.Contains("Text: " + Translation.GetText("match-reward"), tree);
-			int credits = (int)Post(w, null, "postaction", "getCredits", "sessionid", PlayerPrefs.GetString(JobWorld.Session))["credits"];
+			int credits = (int)w.Stored()["clubData"]["credits"];
 			int leaves = w.Count("leaveTournament");
 
 			Assert.True(Actions.Click(Tab + "TournamentTreePanel/TournamentFinishedButton"));
@@ -47,7 +47,7 @@ public class Job10TournamentTests
 			Actions.Wait(0.5f);
 			Assert.NotNull(GameObject.Find(CupOfFour));
 			Assert.Equal(0, (int)w.Stored()["clubData"]["tournamentID"]);
-			Assert.Equal(credits + 100, (int)Post(w, null, "postaction", "getCredits", "sessionid", PlayerPrefs.GetString(JobWorld.Session))["credits"]);
+			Assert.Equal(credits + 100, (int)w.Stored()["clubData"]["credits"]);
 		}
 	}
 
@@ -66,7 +66,7 @@ public class Job10TournamentTests
 		}
 	}
 
-	// A post by another guest (or a look at the server's copy) over HTTP, as the game's own posts go.
+	// A post by another guest (its sign-in, with no session), over HTTP as the game's own posts go.
 	static JObject Post(JobWorld w, JObject guest, params string[] fields)
 	{
 		var form = new List<KeyValuePair<string, string>>();
