@@ -28,7 +28,6 @@ GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTe
   {Join,JoinDisabled,Cancel}: Button
     Text: Text
 Tournaments/PollRequestHolder
-GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel/SocialPanel/UserConnectedContainer/NoFriendsText: Text
 ";
 
 	// The tree's fixture panels (Resources TournamentFixture, and TournamentChampion for the final) and the flying
@@ -59,6 +58,11 @@ GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel/SocialPanel/UserConnecte
     {HomeGoalAnimation,AwayGoalAnimation}/GoalText: Text
 @Resources/CoinsFlyingBillboard CoinsFlyingBillboard: ParticleSystem
 @Resources/TrophyFlyingBillboard TrophyFlyingBillboard: ParticleSystem
+";
+
+	// J13: the friends page's "no friends" hint, which the Facebook prompt's Continue draws (Clan.showSocialpage).
+	const string MenuSceneJ13 = @"
+GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel/SocialPanel/UserConnectedContainer/NoFriendsText: Text
 ";
 
 	// J13: the leaderboards modal (ModalController.ShowLeaderboardModal, drawn by Clan.DrawFacebookLeaderboard and
