@@ -953,12 +953,15 @@ Databoxes: CanvasScaler
 	/// </summary>
 	public static void BuildWayOfArena()
 	{
-		Build(Table(WayOfArenaScene));
+		Build(Table(All("WayOfArenaScene")));
 		var ids = new List<string>();
 		foreach (ArenaLevelData node in GameManager.Instance().configData.arenaLevelData) {
 			ids.Add(node.ArenaLevelID.ToString());
 		}
-		BuildUnder(GameObject.Find("ArenaScroller").transform, Table(ArenaNode.Replace("{ids}", "{" + string.Join(",", ids) + "}")));
+		foreach (string id in ids) {
+			// One node at a time: "{ids}" in a line's wiring is the node's own id.
+			BuildUnder(GameObject.Find("ArenaScroller").transform, Table(ArenaNode.Replace("{ids}", id)));
+		}
 		foreach (string id in ids) {
 			// As a scene sets them: the node's id, and the serialized list empty.
 			PodiumData podium = GameObject.Find("ArenaNode" + id).GetComponent<PodiumData>();
@@ -976,18 +979,20 @@ Directional-Light-WOTA: Light
 ArenaOverlayCanvas/UiOverlay(Clone)/TrophiesBox/Trophy-Amount: Text
 ";
 
-	// The parts of a node that PodiumData.setData finds by path.
+	// The parts of a node that PodiumData.setData finds by path. A reward (PlayerCard, Coins, Cash; a collider the
+// scene's raycaster hits, switched off by PodiumData on nodes not reached) claims the node when tapped, wired as
+// the editor does (nothing in the code calls GameManager.ClaimArenaNode).
 	const string ArenaNode = @"
 ArenaNode{ids}: PodiumData, BoxCollider
   Info
-    PlayerCard: BoxCollider, Animator
+    PlayerCard: BoxCollider, Animator, Button -> GameManager.ClaimArenaNode({ids})
       DonationCardOringal
         CardTemplate-Background: CardImageController, SpriteRenderer
           Shadow: CardImageController, SpriteRenderer
         CardTemplate-Image: SpriteRenderer
-    Coins: BoxCollider, Animator
+    Coins: BoxCollider, Animator, Button -> GameManager.ClaimArenaNode({ids})
       CoinAmount: Text
-    Cash: BoxCollider, Animator
+    Cash: BoxCollider, Animator, Button -> GameManager.ClaimArenaNode({ids})
       CashAmount: Text
     FriendsHolder
     Trophies/Amount: Text
@@ -1091,10 +1096,13 @@ ArenaNode{ids}: PodiumData, BoxCollider
 			}
 			if (type.IsArray && IsEngineObject(type.GetElementType())) {
 				if (field.GetValue(component) == null) {
-					int count = IsArt(type.GetElementType()) ? ArtBlanks : ArrayBlanks;
+					// An element the prefabs give ("@Type.field[i]") is that prefab; the array is long enough to hold it.
+					string key = component.GetType().Name + "." + field.Name;
+					int count = Math.Max(IsArt(type.GetElementType()) ? ArtBlanks : ArrayBlanks, PrefabIndexes(key) + 1);
 					Array blanks = Array.CreateInstance(type.GetElementType(), count);
 					for (int i = 0; i < count; i++) {
-						blanks.SetValue(Blank(type.GetElementType(), field.Name + i, component), i);
+						GameObject prefab = PrefabOf(key + "[" + i + "]");
+						blanks.SetValue(prefab == null ? Blank(type.GetElementType(), field.Name + i, component) : type.GetElementType() == typeof(GameObject) ? prefab : (Object)prefab.GetComponent(type.GetElementType()), i);
 					}
 					field.SetValue(component, blanks);
 				}
@@ -1120,7 +1128,7 @@ ArenaNode{ids}: PodiumData, BoxCollider
 	}
 
 	// Public fields in which the code keeps its own state, set and tested for null by it: a scene leaves them empty.
-	const string Unset = " SeController.lastInPossession SeController.lastHighlightedPlayer SeController.lastPlayerHoldingBall SeController.currentPopup SeController.shootingOppPlayerCircle ";
+	const string Unset = " ModalController.activeModalPanel SeController.lastInPossession SeController.lastHighlightedPlayer SeController.lastPlayerHoldingBall SeController.currentPopup SeController.shootingOppPlayerCircle ";
 
 	static GameObject shelf;
 
@@ -1160,6 +1168,19 @@ ArenaNode{ids}: PodiumData, BoxCollider
 			Object.DontDestroyOnLoad(shelf);
 		}
 		return BuildUnder(shelf.transform, items);
+	}
+
+	/// <summary>The highest index of the prefabs given for an array field ("@Type.field[i]"), or -1.</summary>
+	static int PrefabIndexes(string key)
+	{
+		PrefabOf("");
+		int highest = -1;
+		foreach (string name in prefabs.Keys) {
+			if (name.StartsWith(key + "[")) {
+				highest = Math.Max(highest, int.Parse(name.Substring(key.Length + 1).TrimEnd(']')));
+			}
+		}
+		return highest;
 	}
 
 	static bool IsArt(Type type)
