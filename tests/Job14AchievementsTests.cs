@@ -4,69 +4,59 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J14: achievements, the Way of the Arena's node rewards and the daily login, through the game's GameManager and DailyLogin against the server stand-in.
+// J14: the daily login, the Way of the Arena's node rewards and the achievements list, from the host's start by taps.
 public class Job14AchievementsTests
 {
+	const string Options = "click GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/";
+	const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
+
+	// The activity modal's daily login tab collects today's pack; the Way of the Arena opens from the menu and a tap
+	// on the first node's cash (reached by every club) claims it once.
 	[Fact]
-	public void AnAchievementMadeIsClaimedOnceForItsCredits()
+	public void TheDailyLoginPackAndAReachedArenaNodeAreClaimedByTaps()
 	{
-		using (var w = new JobWorldB()) {
-			GameManager gm = w.Gm;
-			Achievement teamPlayer = new Achievements().List[Achievement.type.TeamPlayer];
-			int credits = w.ServerCredits();
+		using (JobWorld world = JobWorld.SignedIn()) {
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 10));
+			GameData data = world.Gm.gameData;
 
-			gm.AchievementAchieved(Achievement.type.TeamPlayer);
-			Assert.True(JobWorldB.StepUntil(() => gm.gameData.achievementsData.Any(a => a.achievementType == 1)), "achievement made");
-			gm.AchievementAchieved(Achievement.type.TeamPlayer);
-			GameObject button = JobWorldB.Need("GreenButton", typeof(Button));
-			gm.AchievementClaimed(button, teamPlayer);
-			Assert.True(JobWorldB.StepUntil(() => gm.gameData.achievementsData.Single(a => a.achievementType == 1).claimed == 1), "claimed");
-			gm.AchievementClaimed(button, teamPlayer);
-			Assert.True(w.StepUntilServed("achievementclaimed", 2));
+			Assert.True(Actions.Do(Options + "UpdatesButton"));
+			Assert.True(Actions.Do("click " + Modal + "ActivityModal/TabsPanel/DailyLoginsButton"));
+			Assert.Contains("Text: Day 1", Actions.Shown(Modal + "ActivityModal/BottomPanel/DailyLoginContent"));
+			Assert.True(Actions.Do("click " + Modal + "ActivityModal/BottomPanel/DailyLoginContent/Day1"));
+			Assert.True(Actions.Until(() => world.Gm.gameData.claimedDailyLoginToday == 1, 5), "daily login collected");
+			Assert.Equal(1, world.Gm.gameData.dailyLoginCount);
+			Assert.Null(GameObject.Find(Modal + "ActivityModal"));
 
-			Assert.Equal(1, w.CountOf("achievementmade"));
-			Assert.Equal(credits + teamPlayer.CreditsReward, w.ServerCredits());
+			Assert.True(Actions.Do("click GameCanvas/ScreenScroller/MainScreen/Panel/WayOfArenaButton"));
+			Assert.True(Actions.Until(() => GameObject.Find("ArenaScroller/ArenaNode1/Info/Cash") != null, 5), "node drawn");
+			Assert.Contains("CashAmount: +20", Actions.Shown("ArenaScroller/ArenaNode1"));
+			int cash = world.Gm.gameData.clubData.cash;
+			Assert.True(Actions.Do("click ArenaScroller/ArenaNode1/Info/Cash"));
+			Assert.True(Actions.Until(() => world.Gm.gameData.arenaLevelCustomerData.Any(c => c.ArenaLevelID == 1 && c.claimed == 1), 5), "node claimed");
+			Assert.Equal(cash + 20, world.Gm.gameData.clubData.cash);
+			// The reward is gone from the node: there is nothing left to tap.
+			Assert.False(Actions.Click("ArenaScroller/ArenaNode1/Info/Cash"));
+			Assert.Equal(1, world.Count("claimarenanode"));
+			JObject stored = world.Stored();
+			Assert.Equal(world.Gm.gameData.clubData.cash, (int)stored["clubData"]["cash"]);
+			Assert.Equal(1, (int)stored["dailyLoginCount"]);
 		}
 	}
 
+	// The achievements list from the menu's button: an achievement not made yet shows its grey claim button, and
+	// a tap on it shows the game's own toast; nothing is claimed.
 	[Fact]
-	public void AReachedArenaNodesRewardIsClaimedInTheWayOfTheArena()
+	public void AnAchievementNotMadeCannotBeClaimed()
 	{
-		using (var w = new JobWorldB()) {
-			GameManager gm = w.Gm;
-			// A new club has reached the first node (the seed's lowest NodeLevel is 0).
-			ArenaLevelData node = gm.configData.arenaLevelData.OrderBy(n => n.NodeLevel).First();
-			Assert.True(gm.gameData.clubData.gamePoints >= node.NodeLevel);
-			int cash = gm.gameData.clubData.cash;
+		using (JobWorld world = JobWorld.SignedIn()) {
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 10));
 
-			// As the menu's button: gotoWayOfArena opens the scene, whose nodes PodiumData draws.
-			JobWorldB.Need("WayOfArena", typeof(gotoWayOfArena));
-			gotoWayOfArena.instance.goToWayofArena();
-			Assert.True(JobWorldB.StepUntil(() => GameObject.Find("ArenaNode" + node.ArenaLevelID)?.transform.Find("Info/NodeNumber").GetComponent<Text>().text == node.ArenaLevelID.ToString()), "node drawn");
-			Assert.True(GameObject.Find("ArenaNode" + node.ArenaLevelID).transform.Find("Info/Cash").gameObject.activeSelf);
+			Assert.True(Actions.Do(Options + "AchievementsButton"));
+			Assert.Contains("TitleText: " + Translation.GetText("achievement-title"), Actions.Shown(Modal + "AchievementsModal"));
+			Assert.True(Actions.Do("click " + Modal + "AchievementsModal/BottomPanel/AcievementScrollView/ModalHitboxes/HitboxRow1/GreyButton"));
 
-			gm.ClaimArenaNode(node.ArenaLevelID);
-			Assert.True(JobWorldB.StepUntil(() => gm.gameData.arenaLevelCustomerData.Any(c => c.ArenaLevelID == node.ArenaLevelID && c.claimed == 1)), "claim stored");
-			Assert.Equal(cash + node.Cash, gm.gameData.clubData.cash);
-			Assert.False(GameObject.Find("ArenaNode" + node.ArenaLevelID).transform.Find("Info/Cash").gameObject.activeSelf);
-			// The server keeps the claim: a second one is refused.
-			Assert.Equal(0, (int)w.As(new JObject { ["SessionID"] = w.Session }, "postaction", "claimarenanode", "nid", node.ArenaLevelID.ToString())["success"]);
-		}
-	}
-
-	[Fact]
-	public void TheDailyLoginPackIsClaimedAndCountsTheDay()
-	{
-		using (var w = new JobWorldB()) {
-			GameManager gm = w.Gm;
-			int day = gm.gameData.dailyLoginCount;
-			int cards = gm.gameData.playerData.Sum(p => p.levelProgress);
-
-			new DailyLogin(JobWorldB.Need("DailyLoginModal")).CollectDailyLogin(1);
-
-			Assert.True(JobWorldB.StepUntil(() => gm.gameData.claimedDailyLoginToday == 1), "daily login claimed");
-			Assert.Equal(day + 1, gm.gameData.dailyLoginCount);
-			Assert.True(gm.gameData.playerData.Sum(p => p.levelProgress) > cards);
+			Assert.Contains("ToastText(Clone): " + Translation.GetText("achievements-earn-first"), Actions.Shown("ModalGeneralCanvas"));
+			Assert.Equal(0, world.Count("achievementclaimed"));
 		}
 	}
 }

@@ -1,37 +1,54 @@
-using SimpleJSON;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// J15: data packs, through the game's DataPackListController against the server stand-in.
+// J15: data packs, from the settings modal by taps: the list fetched, the current pack liked once and a pack chosen.
 public class Job15DataPackTests
 {
-	[Fact]
-	public void TheListIsFetchedAPackChosenFromItAndLikedOnce()
+	const string List = "OverlayCanvas/ModalPanel(Clone)/DatapackSelectModal3(Clone)/";
+
+	static void OpenTheList()
 	{
-		using (var w = new JobWorldB()) {
-			GameManager gm = w.Gm;
-			// The list modal as the game opens it (a prefab): its title, then the controller, which fetches the list at its start.
-			JobWorldB.NeedAll("DatapackSelectModal3(Clone)/TopPanel/ModalTopPanel/TitleText", typeof(Text),
-				"DatapackSelectModal3(Clone)/DataPackList", typeof(DataPackListController));
-			DataPackListController list = GameObject.Find("DatapackSelectModal3(Clone)/DataPackList").GetComponent<DataPackListController>();
-			Assert.True(JobWorldB.StepUntil(() => !string.IsNullOrEmpty(list.dataPackList)), "list fetched");
-			JSONNode first = JSON.Parse(list.dataPackList)["packList"][0];
+		Assert.True(Actions.Until(Scenes.MenuIsUp, 10));
+		Assert.True(Actions.Do("click GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Panel/SettingsButton (1)"));
+		Assert.True(Actions.Do("click OverlayCanvas/ModalPanel(Clone)/SettingsModal(Clone)/BottomPanel/ScrollView/SettingsPanel/DataPackButton"));
+		Assert.True(Actions.Until(() => Actions.Shown(List).Contains("NameText: Starter Names"), 5), "list drawn");
+	}
 
-			list.selectDataPack(first["DataPackID"].Value);
+	[Fact]
+	public void TheListIsFetchedThePackLikedOnceAndAPackChosen()
+	{
+		using (JobWorld world = JobWorld.SignedIn()) {
+			OpenTheList();
+			Assert.Equal(1, world.Count("getDataPackList"));
 
-			Assert.True(JobWorldB.StepUntil(() => gm.gameData.dataPackID == first["DataPackID"].AsInt), "pack chosen");
-			Assert.Equal(first["Name"].Value, gm.gameData.dataPackName);
-			Assert.NotEmpty(gm.gameData.dataPackData);
-			Assert.Equal(1, gm.gameData.dataPackChanged);
-
-			list.votePack(1);
-			Assert.True(JobWorldB.StepUntil(() => gm.gameData.dataPackVote == 1), "liked");
-			Assert.Equal(100, gm.gameData.dataPackRating);
+			Assert.True(Actions.Do("click " + List + "PackLike"));
+			Assert.True(Actions.Until(() => world.Gm.gameData.dataPackVote == 1, 5), "liked");
+			Assert.Contains("PackRating: 100", Actions.Shown(List + "PackRating"));
 			// The same vote again is not sent.
-			list.votePack(1);
-			JobWorldB.StepUntil(() => false, 200);
-			Assert.Equal(1, w.CountOf("voteDataPack"));
+			Assert.True(Actions.Do("click " + List + "PackLike"));
+			Assert.Equal(1, world.Count("voteDataPack"));
+
+			Assert.True(Actions.Do("click " + List + "BottomPanel/PlayersScrollView/PlayersPanel/DataPackRow(Clone)"));
+			Assert.True(Actions.Until(() => Actions.Shown("GeneralCanvas").Contains("ToastText(Clone): " + Translation.GetText("m-dpl")), 5), "pack loaded");
+			Assert.Equal(1, world.Count("setDataPack"));
+			Assert.Equal("Starter Names", world.Gm.gameData.dataPackName);
+			Assert.Equal(1, world.Gm.gameData.dataPackChanged);
+			Assert.NotEmpty(world.Gm.gameData.dataPackData);
+			Assert.Null(GameObject.Find(List.TrimEnd('/')));
+		}
+	}
+
+	// Editing a pack needs manager level 8: a new club's tap on the edit button shows the game's own toast.
+	[Fact]
+	public void ANewClubCannotEditAPack()
+	{
+		using (JobWorld world = JobWorld.SignedIn()) {
+			OpenTheList();
+
+			Assert.True(Actions.Do("click " + List + "DPCurPackBtn"));
+
+			Assert.Contains("ToastText(Clone): " + Translation.GetText("dp-manager-level-req"), Actions.Shown("GeneralCanvas"));
+			Assert.Null(GameObject.Find("DatapackEditModal(Clone)"));
 		}
 	}
 }
