@@ -2,10 +2,14 @@
 // scene and in the modals' prefabs, as MenuScene and Prefabs in Scenes.cs.
 public static partial class Scenes
 {
-	// ModalContents holds the rows of the modals' scroll areas (ModalContentsManager); the Way of the Arena
-	// button opens that scene over the menu (gotoWayOfArena, which PackOpening also finds as the scene's one).
+	// ModalContents holds the rows of the modals' scroll areas (ModalContentsManager); the top toast tells of an
+	// achievement made (ShowTopToast); the Way of the Arena button opens that scene over the menu (gotoWayOfArena,
+	// which PackOpening also finds as the scene's one).
 	const string MenuSceneJ14 = @"
 ModalCanvas/ModalContents: ModalContentsManager
+GeneralCanvas/TopToastPanel: Image, Toast
+  TopToastText: Text
+  {TopToastImage,TopToastImageDonation}
 GameCanvas/ScreenScroller/MainScreen/Panel/WayOfArenaButton: gotoWayOfArena, Button -> gotoWayOfArena.goToWayofArena()
 ";
 
