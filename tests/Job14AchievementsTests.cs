@@ -21,7 +21,7 @@ public class Job14AchievementsTests
 
 			Assert.True(Actions.Do(Options + "UpdatesButton"));
 			Assert.True(Actions.Do("click " + Modal + "ActivityModal/TabsPanel/DailyLoginsButton"));
-			Assert.Contains("Text: Day 1", Actions.Shown(Modal + "ActivityModal/BottomPanel/DailyLoginContent"));
+			Assert.Contains("Text: " + Translation.GetText("string-time-Day") + " 1", Actions.Shown(Modal + "ActivityModal/BottomPanel/DailyLoginContent"));
 			Assert.True(Actions.Do("click " + Modal + "ActivityModal/BottomPanel/DailyLoginContent/Day1"));
 			Assert.True(Actions.Until(() => world.Gm.gameData.claimedDailyLoginToday == 1, 5), "daily login collected");
 			Assert.Equal(1, world.Gm.gameData.dailyLoginCount);
