@@ -2,13 +2,9 @@
 // scene and in the modals' prefabs, as MenuScene and Prefabs in Scenes.cs.
 public static partial class Scenes
 {
-	// The top toast tells of an achievement made (ShowTopToast); the Way of the Arena button opens that scene over
-	// the menu (gotoWayOfArena, which PackOpening also finds as the scene's one). The modals' rows are drawn in
-	// ModalCanvas/ModalContents (MenuSceneJ07).
+	// The Way of the Arena button opens that scene over the menu (gotoWayOfArena, which PackOpening also finds as
+	// the scene's one). The modals' rows are drawn in ModalCanvas/ModalContents (MenuSceneJ07).
 	const string MenuSceneJ14 = @"
-GeneralCanvas/TopToastPanel: Image, Toast
-  TopToastText: Text
-  {TopToastImage,TopToastImageDonation}
 GameCanvas/ScreenScroller/MainScreen/Panel/WayOfArenaButton: gotoWayOfArena, Button -> gotoWayOfArena.goToWayofArena()
 ";
 

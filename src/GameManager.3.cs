@@ -141,14 +141,13 @@ public partial class GameManager : MonoBehaviour {
       }
     }
 
-    // The badge is hidden when there is nothing new, so a zero count is never shown. It is reached
+    // The badge is hidden when there is nothing new, so a zero count is never shown. It is found
     // through its button, as GameObject.Find does not find it once hidden.
-    Transform infoNotification = GameObject.Find ("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton").transform.Find ("InfoNotification");
     if (infoNotificationCount > 0) {
-      infoNotification.gameObject.SetActive (true);
-      infoNotification.Find ("Text").GetComponent<Text> ().text = infoNotificationCount.ToString ();
+      GameObject.Find ("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton").transform.Find ("InfoNotification").gameObject.SetActive (true);
+      GameObject.Find ("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton/InfoNotification/Text").GetComponent<Text> ().text = infoNotificationCount.ToString ();
     } else {
-      infoNotification.gameObject.SetActive (false);
+      GameObject.Find ("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton").transform.Find ("InfoNotification").gameObject.SetActive (false);
     }
   }
 
