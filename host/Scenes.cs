@@ -971,12 +971,15 @@ Databoxes: CanvasScaler
 	/// </summary>
 	public static void BuildWayOfArena()
 	{
-		Build(Table(WayOfArenaScene));
+		Build(Table(All("WayOfArenaScene")));
 		var ids = new List<string>();
 		foreach (ArenaLevelData node in GameManager.Instance().configData.arenaLevelData) {
 			ids.Add(node.ArenaLevelID.ToString());
 		}
-		BuildUnder(GameObject.Find("ArenaScroller").transform, Table(ArenaNode.Replace("{ids}", "{" + string.Join(",", ids) + "}")));
+		foreach (string id in ids) {
+			// One node at a time: "{ids}" in a line's wiring is the node's own id.
+			BuildUnder(GameObject.Find("ArenaScroller").transform, Table(ArenaNode.Replace("{ids}", id)));
+		}
 		foreach (string id in ids) {
 			// As a scene sets them: the node's id, and the serialized list empty.
 			PodiumData podium = GameObject.Find("ArenaNode" + id).GetComponent<PodiumData>();
@@ -994,18 +997,20 @@ Directional-Light-WOTA: Light
 ArenaOverlayCanvas/UiOverlay(Clone)/TrophiesBox/Trophy-Amount: Text
 ";
 
-	// The parts of a node that PodiumData.setData finds by path.
+	// The parts of a node that PodiumData.setData finds by path. A reward (PlayerCard, Coins, Cash: a collider the
+	// scene's raycaster hits, switched off by PodiumData on nodes not reached) claims the node when tapped, wired as
+	// the editor does (nothing in the code calls GameManager.ClaimArenaNode).
 	const string ArenaNode = @"
 ArenaNode{ids}: PodiumData, BoxCollider
   Info
-    PlayerCard: BoxCollider, Animator
+    PlayerCard: BoxCollider, Animator, Button -> GameManager.ClaimArenaNode({ids})
       DonationCardOringal
         CardTemplate-Background: CardImageController, SpriteRenderer
           Shadow: CardImageController, SpriteRenderer
         CardTemplate-Image: SpriteRenderer
-    Coins: BoxCollider, Animator
+    Coins: BoxCollider, Animator, Button -> GameManager.ClaimArenaNode({ids})
       CoinAmount: Text
-    Cash: BoxCollider, Animator
+    Cash: BoxCollider, Animator, Button -> GameManager.ClaimArenaNode({ids})
       CashAmount: Text
     FriendsHolder
     Trophies/Amount: Text
