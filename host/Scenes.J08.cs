@@ -41,9 +41,8 @@ GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/PlayerCar
 
 	// The squad cards' option panels (PlayerDropDownController), the player modal and the transfer list's
 	// player modal with its buy buttons (ModalController.showPlayerModal, showShopPlayerModal) and their parts
-	// (PlayerModal); the settings modal (ModalController.ShowSettingsModal) and the modals it opens, and the help screen
-	// (GameManager.helpScreenPrefab) that HelpController draws the FAQ in; the coins that fly to the top bar when
-	// credits change (MatchPrefabController.CoinsFlying).
+	// (PlayerModal); the modals the settings modal (J14's table) opens, and the help screen
+	// (GameManager.helpScreenPrefab) that HelpController draws the FAQ in.
 	const string PrefabsJ08 = @"
 @PlayerDropDownController.dropDownSquadInfoPrefab DropDownSquadInfo
   CardTemplateInfoButton: Button
@@ -155,46 +154,6 @@ GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/PlayerCar
       {Text,PlayerModal-UpgradeAmount}: Text
     PlayerModal-ReleaseBtn: Button
       Text: Text
-@ModalController.settingsModal SettingsModal
-  TopPanel/ModalTopPanel
-    TitleText: Text
-    {BackButton,CloseButton}: Button
-  BottomPanel/ScrollView/SettingsPanel
-    SupportNotificationImage/Text: Text
-    LanguageButton: Button
-      {LanguageText,LanguageSetText}: Text
-    MusicButton: Button, SpriteRenderer
-      {MusicText,MusicEnabledText}: Text
-    SfxButton: Button, SpriteRenderer
-      {SfxText,SfxEnabledText}: Text
-    ChangeNameButton: Button
-      Text: Text
-    CdkeyButton: Button
-      CDKeyText: Text
-    HelpButton: Button
-      Text: Text
-    LinkDeviceButton: Button
-      LinkDeviceText: Text
-    DataPackButton: Button
-      Text: Text
-    PlayServicesConnectButton: Button, SpriteRenderer
-      {PlayServicesText,PlayServicesConnectedText}: Text
-    FacebookConnectButton: Button, SpriteRenderer
-      {FacebookText,FacebookConnectedText}: Text
-    RedoTutorialButton: Button
-      RedoTutorialText: Text
-    AbilitySideButton: Button
-      {ControlsText,ControlsEnabledText}: Text
-    followFBLink: Button
-      FBText: Text
-    followTwiiterLink: Button
-      TwitterText: Text
-    followInstagramLink: Button
-      Text: Text
-    ReporterButton: Button
-      Text: Text
-    CreditsBtn: Button
-      CreditsText: Text
 @ModalController.changeNameModal ChangeNameModal
   TopPanel/ModalTopPanel
     TitleText: Text
@@ -216,7 +175,6 @@ GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/PlayerCar
     {BackButton,CloseButton}: Button
   BottomPanel/ScrollView/LanguagesPanel/LanguageButton: Button
     Text: Text
-@Resources/CoinsFlyingBillboard CoinsFlyingBillboard: ParticleSystem
 @GameManager.helpScreenPrefab HelpScreen: HelpController
   TopPanel/SupportNotificationImage/Text: Text
   BottomPanel/ScrollView/FAQPanel

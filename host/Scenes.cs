@@ -54,7 +54,8 @@ public static partial class Scenes
 	// from each, read from the code of the start (drawInitialScreens and what it calls, hideSplashScreen, ...).
 	// A line is an object's name or a path ("A/B" makes B a child of A), then ": " and the component types;
 	// an indented line is a child of the line above it with less indentation; "Slot{1,2}" stands for Slot1 and Slot2;
-	// a line that ends "-> Type.Method(ARG)" wires its Button's onClick to that method, as the editor does (EditorCall).
+	// a line that ends "-> Type.Method(ARG)" wires its Button's onClick to that method, as the editor does (EditorCall);
+	// "Type(field=VALUE)" sets a field of that component to the value the editor gave it, before it wakes.
 	// A scene's table is the constant of its name and every constant whose name begins with it (All), one a job's part.
 	const string MenuScene = @"
 InitScreen
@@ -168,7 +169,11 @@ GameCanvas/ScreenScroller: ScreenController
         {Credits,Title,Price}Text: Text
     CashBuySection
       WatchButtonShopBottom/Connect Text: Text
-      Shop-CashSlot{1,2,3}
+      Shop-CashSlot1: Button, ShopCashActions(cashLevel=1)
+        CashSlotName: Text
+      Shop-CashSlot2: Button, ShopCashActions(cashLevel=2)
+        CashSlotName: Text
+      Shop-CashSlot3: Button, ShopCashActions(cashLevel=3)
         CashSlotName: Text
     CardPacksSection
       Shop-PackSlot1
@@ -212,9 +217,9 @@ GameCanvas/ScreenScroller: ScreenController
         {Clubs,CreateClub,SearchClub}Tab
           Locked
       SocialTabs
-        FriendsButton: Button
+        FriendsButton: Button, Image
           Text: Text
-        Friends{SearchTab,Challenge}Button: Button
+        Friends{SearchTab,Challenge}Button: Button, Image
           Text: Text
     Club-CantJoinScreen
       ClubsLockedScreen
@@ -244,7 +249,8 @@ GameCanvas/ScreenScroller: ScreenController
       ScrollView
         TournamentsPanel
           WorldCupWins
-      {TournamentTree,WaitingForPlayers}Panel
+      TournamentTreePanel: ArenaImageController, SpriteRenderer, Animator
+      WaitingForPlayersPanel
 SocketClient: SocketClient
 Clan: Clan, AjaxRequest
 Multiplayer: PhotonMultiplayer
@@ -257,13 +263,13 @@ GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuS
   loadingActionScreen/Panel/LoadingPanel/LoadingText: Text
 AudioPlayer: AudioSource, AudioSource, MatchAudioController
 {ShopCashHeading,ShopHeadingPlayerCardPacks,ShopHeadingCardPacks,NewCardTimeTitle,Shop-PackOpeningInfo,ShopHeading-Credits,ShopHeading-Kits,CardCollectionHeadingText,TacticsHeadingText,SubsHeading}: Text
-ChooseKitButton: Button
+GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate/ChooseKitButton: Button
   KitImage: SpriteRenderer
 Subs-InfoButton: Button
-TrainingMatchButton: Button
+GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate/TrainingMatchButton: Button
   Text: Text
   Trainingheading: Text
-BoostButton: Button
+GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate/BoostButton: Button
   {Text,BoostNotification}: Text
 DeckSelection
   DeckButton{1,2,3}: Button
@@ -290,7 +296,8 @@ ShopHeading1Text
 	// Not on MenuGlobals: PlayerCardImageController, whose Start whitens a 26624 x 26624 atlas pixel by pixel, minutes of work.
 
 	// What the code finds inside the copies it makes of a prefab: "@Type.field Name" names the prefab field (or
-	// fields, "@Type.a,Type.b Name"; "@Prefab>Type.field" only in the prefab named Prefab) and the prefab's name (its copies are "Name(Clone)"), "@Resources/path Name"
+	// fields, "@Type.a,Type.b Name"; "@Prefab>Type.field" only in the prefab named Prefab; "@Type.field[i]" element i of an
+	// array field) and the prefab's name (its copies are "Name(Clone)"), "@Resources/path Name"
 	// a prefab the code loads with Resources.Load; the lines below it are its contents, as in MenuScene. The code
 	// also reaches children by index (GetChild): their order is kept, and names the code never uses are made up.
 	const string Prefabs = @"
@@ -443,7 +450,7 @@ ShopHeading1Text
   TopBarLayer1
     TopBarCoinImage: Button
     TopBarCashImage: Button
-    TopBarLevelButtonImage
+    TopBarLevelButtonImage: Button -> GameManager.DrawManagerScreen(1)
   TopBarLevelPanel: ManagerPointsController
     TopBarLevelInner
       LevelBarSprite: Image
@@ -525,7 +532,7 @@ ShopHeading1Text
 @GameManager.kitBuySlot kitBuySlot: Button
   KitImage: SpriteRenderer
   Text: Text
-  Unlocked
+  {Unlocked,LockedImage,CoinImage}
 @PlayerCard.progressBarPrefab CardTemplateProgressBarSmall
   CardTemplate-LevelOutterImage: ProgressBarController, SpriteRenderer
     ProgressBarInner: SpriteRenderer
@@ -624,7 +631,12 @@ ShopHeading1Text
 				items.Add(path);
 				if (parts.Length > 1) {
 					foreach (string name in parts[1].Split(',')) {
-						items.Add(TypeNamed(name.Trim()));
+						// "Type(field=VALUE)": a value the editor set on that component's field.
+						string[] typeAndValue = name.Trim().TrimEnd(')').Split('(');
+						items.Add(TypeNamed(typeAndValue[0]));
+						if (typeAndValue.Length > 1) {
+							items.Add(new FieldValue { text = typeAndValue[1] });
+						}
 					}
 				}
 				if (wired.Length > 1) {
@@ -633,6 +645,12 @@ ShopHeading1Text
 			}
 		}
 		return items.ToArray();
+	}
+
+	/// <summary>A value set in the editor on a field of the component before it ("Type(field=VALUE)" in a table).</summary>
+	class FieldValue
+	{
+		public string text;
 	}
 
 	/// <summary>"Slot{1,2,3}" stands for Slot1, Slot2 and Slot3 (one such group a name).</summary>
@@ -959,12 +977,15 @@ Databoxes: CanvasScaler
 	/// </summary>
 	public static void BuildWayOfArena()
 	{
-		Build(Table(WayOfArenaScene));
+		Build(Table(All("WayOfArenaScene")));
 		var ids = new List<string>();
 		foreach (ArenaLevelData node in GameManager.Instance().configData.arenaLevelData) {
 			ids.Add(node.ArenaLevelID.ToString());
 		}
-		BuildUnder(GameObject.Find("ArenaScroller").transform, Table(ArenaNode.Replace("{ids}", "{" + string.Join(",", ids) + "}")));
+		foreach (string id in ids) {
+			// One node at a time: "{ids}" in a line's wiring is the node's own id.
+			BuildUnder(GameObject.Find("ArenaScroller").transform, Table(ArenaNode.Replace("{ids}", id)));
+		}
 		foreach (string id in ids) {
 			// As a scene sets them: the node's id, and the serialized list empty.
 			PodiumData podium = GameObject.Find("ArenaNode" + id).GetComponent<PodiumData>();
@@ -982,18 +1003,20 @@ Directional-Light-WOTA: Light
 ArenaOverlayCanvas/UiOverlay(Clone)/TrophiesBox/Trophy-Amount: Text
 ";
 
-	// The parts of a node that PodiumData.setData finds by path.
+	// The parts of a node that PodiumData.setData finds by path. A reward (PlayerCard, Coins, Cash: a collider the
+	// scene's raycaster hits, switched off by PodiumData on nodes not reached) claims the node when tapped, wired as
+	// the editor does (nothing in the code calls GameManager.ClaimArenaNode).
 	const string ArenaNode = @"
 ArenaNode{ids}: PodiumData, BoxCollider
   Info
-    PlayerCard: BoxCollider, Animator
+    PlayerCard: BoxCollider, Animator, Button -> GameManager.ClaimArenaNode({ids})
       DonationCardOringal
         CardTemplate-Background: CardImageController, SpriteRenderer
           Shadow: CardImageController, SpriteRenderer
         CardTemplate-Image: SpriteRenderer
-    Coins: BoxCollider, Animator
+    Coins: BoxCollider, Animator, Button -> GameManager.ClaimArenaNode({ids})
       CoinAmount: Text
-    Cash: BoxCollider, Animator
+    Cash: BoxCollider, Animator, Button -> GameManager.ClaimArenaNode({ids})
       CashAmount: Text
     FriendsHolder
     Trophies/Amount: Text
@@ -1031,6 +1054,7 @@ ArenaNode{ids}: PodiumData, BoxCollider
 		var made = new Dictionary<string, GameObject>();
 		var parts = new List<KeyValuePair<GameObject, Type>>();
 		var calls = new List<KeyValuePair<GameObject, string>>();
+		var values = new Dictionary<int, List<string>>();
 		GameObject current = null;
 		foreach (object item in items) {
 			if (item is string path) {
@@ -1038,6 +1062,11 @@ ArenaNode{ids}: PodiumData, BoxCollider
 				first = first ?? current;
 			} else if (item is EditorCall wiring) {
 				calls.Add(new KeyValuePair<GameObject, string>(current, wiring.call));
+			} else if (item is FieldValue value) {
+				if (!values.ContainsKey(parts.Count - 1)) {
+					values[parts.Count - 1] = new List<string>();
+				}
+				values[parts.Count - 1].Add(value.text);
 			} else {
 				parts.Add(new KeyValuePair<GameObject, Type>(current, (Type)item));
 			}
@@ -1050,9 +1079,13 @@ ArenaNode{ids}: PodiumData, BoxCollider
 				part.Key.SetActive(false);
 			}
 		}
-		foreach (var part in parts) {
-			Component c = part.Key.AddComponent(part.Value);
+		for (int i = 0; i < parts.Count; i++) {
+			Component c = parts[i].Key.AddComponent(parts[i].Value);
 			Fill(c);
+			foreach (string value in values.ContainsKey(i) ? values[i] : new List<string>()) {
+				FieldInfo field = c.GetType().GetField(value.Substring(0, value.IndexOf('=')));
+				field.SetValue(c, Convert.ChangeType(value.Substring(value.IndexOf('=') + 1), field.FieldType, CultureInfo.InvariantCulture));
+			}
 		}
 		foreach (var call in calls) {
 			call.Key.AddComponent<EditorCall>().call = call.Value;
@@ -1097,10 +1130,17 @@ ArenaNode{ids}: PodiumData, BoxCollider
 			}
 			if (type.IsArray && IsEngineObject(type.GetElementType())) {
 				if (field.GetValue(component) == null) {
+					// An element that Prefabs gives ("@Type.field[i]") is that prefab; the others are blanks.
+					string key = component.GetType().Name + "." + field.Name + "[";
 					int count = IsArt(type.GetElementType()) ? ArtBlanks : ArrayBlanks;
+					LoadPrefabs();
+					foreach (string indexed in prefabs.Keys.Where(k => k.StartsWith(key))) {
+						count = Math.Max(count, int.Parse(indexed.Substring(key.Length).TrimEnd(']')) + 1);
+					}
 					Array blanks = Array.CreateInstance(type.GetElementType(), count);
 					for (int i = 0; i < count; i++) {
-						blanks.SetValue(Blank(type.GetElementType(), field.Name + i, component), i);
+						GameObject prefab = prefabs.ContainsKey(key + i + "]") ? PrefabOf(key + i + "]") : null;
+						blanks.SetValue(prefab == null ? Blank(type.GetElementType(), field.Name + i, component) : type.GetElementType() == typeof(GameObject) ? prefab : (Object)prefab.GetComponent(type.GetElementType()), i);
 					}
 					field.SetValue(component, blanks);
 				}
@@ -1145,6 +1185,22 @@ ArenaNode{ids}: PodiumData, BoxCollider
 	/// </summary>
 	static GameObject PrefabOf(string field, string emptyName = null)
 	{
+		LoadPrefabs();
+		object[] items = emptyName == null ? null : new object[] { emptyName };
+		if (items == null && !prefabs.TryGetValue(field, out items)) {
+			return null;
+		}
+		if (shelf == null) {
+			shelf = new GameObject("Prefabs");
+			shelf.SetActive(false);
+			Object.DontDestroyOnLoad(shelf);
+		}
+		return BuildUnder(shelf.transform, items);
+	}
+
+	/// <summary>The blocks of Prefabs by their keys, read once.</summary>
+	static void LoadPrefabs()
+	{
 		if (prefabs == null) {
 			prefabs = new Dictionary<string, object[]>();
 			foreach (string block in All("Prefabs").Split('@')) {
@@ -1156,16 +1212,6 @@ ArenaNode{ids}: PodiumData, BoxCollider
 				}
 			}
 		}
-		object[] items = emptyName == null ? null : new object[] { emptyName };
-		if (items == null && !prefabs.TryGetValue(field, out items)) {
-			return null;
-		}
-		if (shelf == null) {
-			shelf = new GameObject("Prefabs");
-			shelf.SetActive(false);
-			Object.DontDestroyOnLoad(shelf);
-		}
-		return BuildUnder(shelf.transform, items);
 	}
 
 	static bool IsArt(Type type)
