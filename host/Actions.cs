@@ -117,10 +117,25 @@ public static class Actions
 		return lines;
 	}
 
-	/// <summary>The app opened by a link: the phone's side keeps it where DeepLinking reads it.</summary>
+	/// <summary>
+	/// The app opened by a link: the phone's side keeps it where DeepLinking reads it, and the app comes back to
+	/// the front, so its behaviours get OnApplicationPause(false) and OnApplicationFocus(true), as from Unity.
+	/// </summary>
 	public static void Link(string url)
 	{
 		PlayerPrefs.SetString("ASDFLKJASFD2321-O6000DLD1", url);
+		foreach (string message in new[] { "OnApplicationPause", "OnApplicationFocus" }) {
+			foreach (MonoBehaviour behaviour in Resources.FindObjectsOfTypeAll(typeof(MonoBehaviour))) {
+				MethodInfo method = behaviour.GetType().GetMethod(message, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+				if (method != null && behaviour.isActiveAndEnabled) {
+					try {
+						method.Invoke(behaviour, method.GetParameters().Length == 0 ? null : new object[] { message == "OnApplicationFocus" });
+					} catch (TargetInvocationException e) {
+						UnityEngine.Debug.LogException(e.InnerException);
+					}
+				}
+			}
+		}
 	}
 
 	/// <summary>

@@ -212,9 +212,9 @@ GameCanvas/ScreenScroller: ScreenController
         {Clubs,CreateClub,SearchClub}Tab
           Locked
       SocialTabs
-        FriendsButton: Button
+        FriendsButton: Button, Image
           Text: Text
-        Friends{SearchTab,Challenge}Button: Button
+        Friends{SearchTab,Challenge}Button: Button, Image
           Text: Text
     Club-CantJoinScreen
       ClubsLockedScreen
@@ -252,7 +252,7 @@ Multiplayer: PhotonMultiplayer
     LoadingBarInner
     LoadingBarText: Text
 Tournaments: Tournaments
-GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuSceneChanger, PushNotifications
+GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuSceneChanger, PushNotifications, AjaxRequest
   kitPageIconOff: SpriteRenderer
   loadingActionScreen/Panel/LoadingPanel/LoadingText: Text
 AudioPlayer: AudioSource, AudioSource, MatchAudioController
@@ -1091,10 +1091,14 @@ ArenaNode{ids}: PodiumData, BoxCollider
 			}
 			if (type.IsArray && IsEngineObject(type.GetElementType())) {
 				if (field.GetValue(component) == null) {
-					int count = IsArt(type.GetElementType()) ? ArtBlanks : ArrayBlanks;
+					// "@Type.field[i]" in Prefabs gives element i (of GameObjects): the array is as long as they need.
+					string key = component.GetType().Name + "." + field.Name + "[";
+					PrefabOf("");
+					int count = Math.Max(IsArt(type.GetElementType()) ? ArtBlanks : ArrayBlanks,
+						prefabs.Keys.Where(k => k.StartsWith(key)).Select(k => int.Parse(k.Substring(key.Length).TrimEnd(']')) + 1).DefaultIfEmpty(0).Max());
 					Array blanks = Array.CreateInstance(type.GetElementType(), count);
 					for (int i = 0; i < count; i++) {
-						blanks.SetValue(Blank(type.GetElementType(), field.Name + i, component), i);
+						blanks.SetValue(PrefabOf(key + i + "]") ?? Blank(type.GetElementType(), field.Name + i, component), i);
 					}
 					field.SetValue(component, blanks);
 				}
@@ -1120,7 +1124,7 @@ ArenaNode{ids}: PodiumData, BoxCollider
 	}
 
 	// Public fields in which the code keeps its own state, set and tested for null by it: a scene leaves them empty.
-	const string Unset = " SeController.lastInPossession SeController.lastHighlightedPlayer SeController.lastPlayerHoldingBall SeController.currentPopup SeController.shootingOppPlayerCircle ";
+	const string Unset = " SeController.lastInPossession SeController.lastHighlightedPlayer SeController.lastPlayerHoldingBall SeController.currentPopup SeController.shootingOppPlayerCircle ModalController.activeModalPanel ";
 
 	static GameObject shelf;
 

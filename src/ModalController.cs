@@ -1281,11 +1281,13 @@ public partial class ModalController : MonoBehaviour {
 
     /// <summary>
     /// Any pause sets this flag, not only one caused by a deep link. The Open*Page coroutines read
-    /// it after their one-second wait and reset it to false.
+    /// it after their one-second wait and reset it to false. A link the app was opened by is
+    /// handled here, once the game is back in front (DeepLinking keeps one it cannot handle yet).
     /// </summary>
     void OnApplicationPause()
     {
         leftApp = true;
+        DeepLinking.HandleDeepLinks();
     }
 
 	IEnumerator OpenTwitterPage(){
