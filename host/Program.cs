@@ -53,6 +53,8 @@ static class Program
 			}
 		}
 
+		// Unity writes PlayerPrefs out when the app quits, so the next run on this device (PERSISTENT_DATA_PATH) is the same club.
+		PlayerPrefs.Save();
 		bool signedIn = PlayerPrefs.HasKey(SessionKey);
 		GameManager gm = GameManager.Instance();
 		Console.WriteLine("host: " + Time.frameCount + " frames, " + (signedIn ? "signed in" : "not signed in")

@@ -22,12 +22,15 @@ GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel
     Online
     RewardPanel: Button
       RewardText: Text
+GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton/InfoNotification/Text: Text
 ModalCanvas/ModalContents: ModalContentsManager
 ModalToolTip: ModalToolTipController
   TextToolTip/TTPanel/Text: Text
 ";
 
-	// The settings modal (as far as ShowSettingsModal reads it) and the link device modals.
+	// The settings modal (as far as ShowSettingsModal reads it), the link device modals, a club's profile (its
+	// buttons' hitboxes in the modal, its texts in the layout ModalContents shows: DrawAllPlayerProfileText), the
+	// activity modal (news with friend requests, daily login: ShowFixtureListPanel, DailyLogin) and its rows.
 	const string PrefabsJ12 = @"
 @ModalController.settingsModal SettingsModal
   TopPanel/ModalTopPanel
@@ -85,5 +88,93 @@ ModalToolTip: ModalToolTipController
       Text: Text
     CodeInput: InputField
       Placeholder: Text
+@ModalController.playerProfileModal PlayerProfileModal
+  TopPanel
+    ProfileSettingsButton: Button
+    SupportNotificationImage/Text: Text
+    ModalTopPanel
+      TitleText: Text
+      {BackButton,CloseButton}: Button
+  BottomPanel
+    ScrollView/PlayerProfilePanel
+      {PlayerProfile-GameInviteButton,PlayerProfile-ClanButton,PlayerProfile-InviteBtn,PlayerProfile-FriendRequestBtn,PlayerProfile-FriendRemoveBtn}: Button, RemoteButtonAnimator
+      {PlayerProfile-AchievementButton,PlayerProfile-FixturesBtn,PlayerProfile-DemoteBtn,PlayerProfile-PromoteBtn}: Button, RemoteButtonAnimator
+      SeasonPanel/InfoButton: Button, RemoteButtonAnimator
+    LoadingPanel
+@ModalContentsManager.modalContents[0] PlayerProfileContents
+  PlayerProfile-GameInviteButton: Animator
+    PlayerProfile-GameInviteButtonText: Text
+  PlayerProfile-ClanNameBtn: Animator
+    PlayerProfile-ClanNameText: Text
+  {PlayerProfile-InviteBtn,PlayerProfile-FriendRequestInvite,PlayerProfile-FriendRequestRemove,PlayerProfile-DemoteBtn,PlayerProfile-PromoteBtn}: Animator
+    Text: Text
+  {PlayerProfile-AchievementButton,PlayerProfile-FixturesBtn}: Animator
+  ArenaImage: ArenaImageController, SpriteRenderer
+  PlayerProfile-ClubBadge: Image
+  PlayerProfile-Points/PlayerProfile-PointsText: Text
+  PlayerProfile-ClubNameBar/{PlayerProfile-ClubNameText,PlayerProfile-CustomerID}: Text
+  ManagerLevelProfille
+    AttributeBoostPanel
+      SpecialAbilitiesHeading: Text
+      ManagerPanelAttributesBoost/PlayerModal-{Goalkeeper,Tackling,Passing,Dribbling,Shooting,Strength,Pace}Outter
+        {PlayerModal-Desc,PlayerModal-AttrManagerBoost}: Text
+    SpecialAbilitiesPanel
+      SpecialAbilitiesHeading: Text
+      {GoodCard,SuperbCard,EliteCard (1),LegendCard}
+        {Text,Text (1),Text (2)}: Text
+    TacticalChangesPanel
+      TacticalChangesHeading: Text
+      EliteCard (1)/{Text (1),Text (2)}: Text
+    ManagerLevelBarTitle/ManagerLevelTitle: Text
+    ManagerLevelImg/ManagerLevelText: Text
+  SeasonPanel
+    WinsBarTitle/WinsTitle: Text
+    BestSeason/{BestSeasonPointsTitle,BestSeasonPoints}: Text
+    PreviousSeason/{PreviousSeasonPointsTitle,PreviousSeasonPoints}: Text
+    LegendTrophies/{LegendTrophiesTitle,LegendTrophies}: Text
+    InfoButton: Animator
+    GrayImage
+  PlayerProfile-WinsBar/{PlayerProfile-WinsTitle,PlayerProfile-WinsText}: Text
+  PlayerProfile-StatsArenaBar/PlayerProfile-StatsArenaText: Text
+  PlayerProfile-TournamentsArenaBar/PlayerProfile-StatsTournamentsText: Text
+  PlayerProfile-TournamentsWins/{PlayerProfile-TournamentsWinsTitle,PlayerProfile-TournamentsWinsText}: Text
+  PlayerProfile-TournamentsPlayed/{PlayerProfile-TournamentsPlayedTitle,PlayerProfile-TournamentsPlayedText}: Text
+  PlayerProfile-LineUpBar/PlayerProfile-LineUpText: Text
+  PlayerProfile-HighestTrophiesBar/{PlayerProfile-HighestTrophiesTitle,PlayerProfile-HighestTrophiesText}: Text
+  PlayerProfile-MatchesPlayedBar/{PlayerProfile-MatchesPlayedTitle,PlayerProfile-MatchesPlayedText}: Text
+  PlayerProfile-ThreeGoalBar/{PlayerProfile-ThreeGoalTitle,PlayerProfile-ThreeGoalText}: Text
+  PlayerProfile-ConsecutiveWinsBar/{PlayerProfile-ConsecutiveWinsTitle,PlayerProfile-ConsecutiveWinsText}: Text
+  PlayerProfile-ConsecutiveThreeWinsBar/{PlayerProfile-ConsecutiveThreeWinsTitle,PlayerProfile-ConsecutiveThreeWinsText}: Text
+  PlayerProfile-LineUp
+    FormationText: Text
+    Player{1,2,3,4,5,6,7}
+      {PlayerName,PlayerRating}: Text
+@ModalContentsManager.modalContents[9] NewsContents
+@ModalController.activityModal ActivityModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  TabsPanel/{NewsButton,DailyLoginsButton,ReplaysButton}: Button, SpriteRenderer
+  ReplayButtonPanel
+  BottomPanel
+    LoadingPanel
+    ReplaysScrollView
+    InfoScrollView/InfoPanel
+    DailyLoginContent
+      {DailyLoginTitle,DailyLoginInfo}: Text
+      Day{1,2,3,4,5,6,7}: Button, SpriteRenderer
+        {Tick,BorderHighlight,ParticleEffect}
+        OverlayPanel/padlock
+        Text: Text
+    RewardsContent
+    SocialMediaContainer/{followYoutubeLink,followTwitterLink,followFBLink,followInstagramLink}: Button
+@ModalController.friendRequestRow FriendRequestRow: SpriteRenderer
+  Heading
+    TitleText: Text
+    {AcceptButton,RejectButton,ViewProfileButton}/Text: Text
+  BodyTextContainer/BodyText: Text
+@ModalController.friendRequestRowHitBox FriendRequestRowHitBox
+  Heading/{AcceptButton,RejectButton,ViewProfileButtonHitBox}: Button
+  BodyTextContainer/BodyText
 ";
 }

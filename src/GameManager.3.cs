@@ -141,12 +141,13 @@ public partial class GameManager : MonoBehaviour {
       }
     }
 
-    // The badge is hidden when there is nothing new, so a zero count is never shown.
+    // The badge is hidden when there is nothing new, so a zero count is never shown. It is found
+    // through its button, as GameObject.Find does not find it once hidden.
     if (infoNotificationCount > 0) {
-      GameObject.Find ("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton/InfoNotification").gameObject.SetActive (true);
+      GameObject.Find ("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton").transform.Find ("InfoNotification").gameObject.SetActive (true);
       GameObject.Find ("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton/InfoNotification/Text").GetComponent<Text> ().text = infoNotificationCount.ToString ();
     } else {
-      GameObject.Find ("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton/InfoNotification").gameObject.SetActive (false);
+      GameObject.Find ("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton").transform.Find ("InfoNotification").gameObject.SetActive (false);
     }
   }
 

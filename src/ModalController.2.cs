@@ -435,8 +435,8 @@ public partial class ModalController : MonoBehaviour {
                     rowPanel.transform.Find("Heading/RejectButton/Text").GetComponent<Text>().text = Translation.GetText("reject");
                     rowPanel.transform.Find("Heading/ViewProfileButton/Text").GetComponent<Text>().text = Translation.GetText("player-profile");
                     //Add triggers
-                    invitesPanelHitBox.transform.Find("Heading/AcceptButton").GetComponent<Button>().onClick.AddListener(() => AcceptFriendRequestInvite(rowPanel, fromPlayerId));
-                    invitesPanelHitBox.transform.Find("Heading/RejectButton").GetComponent<Button>().onClick.AddListener(() => RejectFriendRequestInvite(rowPanel, fromPlayerId));
+                    invitesPanelHitBox.transform.Find("Heading/AcceptButton").GetComponent<Button>().onClick.AddListener(() => AcceptFriendRequestInvite(rowPanel, invitesPanelHitBox, fromPlayerId));
+                    invitesPanelHitBox.transform.Find("Heading/RejectButton").GetComponent<Button>().onClick.AddListener(() => RejectFriendRequestInvite(rowPanel, invitesPanelHitBox, fromPlayerId));
                     invitesPanelHitBox.transform.Find("Heading/ViewProfileButtonHitBox").GetComponent<Button>().onClick.AddListener(() => ViewFriendRequestProfile(fromPlayerId));
 
                     RectTransform bodyText = rowPanel.transform.Find("BodyTextContainer/BodyText").GetComponent<RectTransform>();

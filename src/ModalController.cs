@@ -588,22 +588,23 @@ public partial class ModalController : MonoBehaviour {
 		gm.UpdateInfoBlob();
 	}
 
-	void AcceptFriendRequestInvite(GameObject rowPanel, int fromPlayerId)
+	void AcceptFriendRequestInvite(GameObject rowPanel, GameObject rowPanelHitbox, int fromPlayerId)
 	{
-		RemoveFriendRequest(rowPanel, fromPlayerId);
+		RemoveFriendRequest(rowPanel, rowPanelHitbox, fromPlayerId);
 		clan.acceptFriendRequest(fromPlayerId);
 	}
 
-	void RejectFriendRequestInvite(GameObject rowPanel, int fromPlayerId)
+	void RejectFriendRequestInvite(GameObject rowPanel, GameObject rowPanelHitbox, int fromPlayerId)
 	{
-		RemoveFriendRequest(rowPanel, fromPlayerId);
+		RemoveFriendRequest(rowPanel, rowPanelHitbox, fromPlayerId);
 		clan.rejectFriendRequest(fromPlayerId);
 	}
 
-	void RemoveFriendRequest(GameObject rowPanel, int fromPlayerId)
+	void RemoveFriendRequest(GameObject rowPanel, GameObject rowPanelHitbox, int fromPlayerId)
 	{
 		gm.gameData.friendInviteData = Array.FindAll(gm.gameData.friendInviteData, invite => invite.SenderCustomerID != fromPlayerId);
 		Destroy(rowPanel);
+		Destroy(rowPanelHitbox);
 		gm.UpdateInfoBlob();
 	}
 
