@@ -4,6 +4,60 @@ using Xunit;
 // J12: friends and linking a device, from the host's start by taps on the menu's objects.
 public class Job12FriendsTests
 {
+	// Two clubs ask to be friends while the club is away; back in the game, Facebook's sign-in gives nothing and
+	// the friends tab says so, the news tab takes one request and refuses the other, the new friend's profile
+	// removes it, the other club is found by name and asked, and the club's share code is asked for.
+	[Fact]
+	public void FriendRequestsAreAnsweredAFriendRemovedAnotherAskedAndTheShareCodeFetched()
+	{
+		using (JobWorld w = new JobWorld()) {
+			Assert.True(w.Start());
+			int own = w.Gm.gameData.clubData.customerID;
+			var b = Job12Friend.Guest(w.Server, "Guest B");
+			var c = Job12Friend.Guest(w.Server, "Guest C");
+			foreach (var guest in new[] { b, c }) {
+				Job12Friend.As(w.Server, guest, "postaction", "friendRequest", "invitedCustomerID", own.ToString());
+			}
+			int bID = (int)b["CustomerData"]["CustomerID"], cID = (int)c["CustomerData"]["CustomerID"];
+			string cName = (string)c["gameData"]["clubData"]["clubName"];
+			Assert.True(w.Start(freshDevice: false));
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
+			Assert.Equal(own, w.Gm.gameData.clubData.customerID);
+			const string S = Job12Friend.Social;
+
+			Assert.True(Actions.Do("click " + S + "SocialPanel/ConnectContainer/FacebookConnectPanel/Button"));
+			Assert.False(Facebook.Unity.FB.IsLoggedIn);
+			Assert.True(Job12Friend.Shows(S + "SocialPanel/ConnectContainer", "No friends to show yet."));
+
+			Assert.True(Actions.Do("click GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton"));
+			Assert.True(Job12Friend.Shows("ModalCanvas/ModalContents/NewsContents(Clone)", cName + " sent you a friend request."));
+			Assert.True(Actions.Do("click InfoPanel/FriendRequestRowHitBox(Clone)/Heading/AcceptButton"));
+			Assert.True(Actions.Do("click InfoPanel/FriendRequestRowHitBox(Clone)/Heading/RejectButton"));
+			Assert.True(Actions.Until(() => w.Count("acceptFriendRequest") == 1 && w.Count("rejectFriendRequest") == 1, 5));
+			Assert.Equal(new[] { bID }, w.Gm.gameData.friendsList.Select(f => f.CustomerID));
+			Assert.True(Actions.Do("click ActivityModal/TopPanel/ModalTopPanel/CloseButton"));
+
+			Assert.True(Actions.Do("click " + S + "SocialPanel/ConnectContainer/SkipLoginButton"));
+			Assert.True(Actions.Do("click " + S + "BottomPanel/FriendsScrollView/FriendsPanel/FacebookFriend-" + bID));
+			Assert.True(Actions.Do("click PlayerProfilePanel/PlayerProfile-FriendRemoveBtn"));
+			Assert.True(Actions.Until(() => w.Count("friendRemoval") == 1, 5));
+			Assert.Empty(w.Gm.gameData.friendsList);
+
+			Assert.True(Actions.Do("click GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/SocialTabs/FriendsSearchTabButton"));
+			Assert.True(Actions.Do("type " + S + "SocialSearch/InputField " + cName));
+			Assert.True(Actions.Do("click " + S + "SocialSearch/SearchButton"));
+			Assert.True(Actions.Do("click " + S + "BottomPanel/SearchListScrollView/FriendsPanel/FriendsRow(Clone)"));
+			Assert.True(Actions.Do("click PlayerProfilePanel/PlayerProfile-FriendRequestBtn"));
+			Assert.True(Actions.Until(() => w.Count("friendRequest") == 3, 5));
+			Assert.True(Job12Friend.Shows("ModalGeneralCanvas", "Friend request sent."));
+			var invites = Job12Friend.Guest(w.Server, "Guest C")["gameData"]["friendInviteData"];
+			Assert.Equal(own, (int)invites.Single()["SenderCustomerID"]);
+
+			Assert.True(Actions.Do("click " + S + "SocialPanel/UserConnectedContainer/InviteButton"));
+			Assert.True(Actions.Until(() => w.Count("getFriendShareCode") == 1, 5));
+		}
+	}
+
 	// Settings, Link Device, this is the old device: the code modal shows the code the server was given.
 	static string ShowLinkCode(JobWorld w)
 	{
