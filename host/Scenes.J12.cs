@@ -30,7 +30,8 @@ ModalToolTip: ModalToolTipController
 
 	// The settings modal (as far as ShowSettingsModal reads it), the link device modals, a club's profile (its
 	// buttons' hitboxes in the modal, its texts in the layout ModalContents shows: DrawAllPlayerProfileText), the
-	// activity modal (news with friend requests, daily login: ShowFixtureListPanel, DailyLogin) and its rows.
+	// activity modal (news with friend requests, daily login: ShowFixtureListPanel, DailyLogin) and its rows, and
+	// the rating dialog (RateAppManager).
 	const string PrefabsJ12 = @"
 @ModalController.settingsModal SettingsModal
   TopPanel/ModalTopPanel
@@ -176,5 +177,11 @@ ModalToolTip: ModalToolTipController
 @ModalController.friendRequestRowHitBox FriendRequestRowHitBox
   Heading/{AcceptButton,RejectButton,ViewProfileButtonHitBox}: Button
   BodyTextContainer/BodyText
+@ModalController.rateAppModal RateModal: RateAppManager
+  {FirstStarWhite,SecondStarWhite,ThirdStarWhite,FourthStarWhite,FifthStarWhite}: Button
+  {FirstStarGold,SecondStarGold,ThirdStarGold,FourthStarGold,FifthStarGold}: Button
+  {RateButton,DontAskButton,NotNowRate}: Button
+    Text: Text
+  DPDesc: Text
 ";
 }

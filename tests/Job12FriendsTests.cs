@@ -27,10 +27,10 @@ public class Job12FriendsTests
 
 			Assert.True(Actions.Do("click " + S + "SocialPanel/ConnectContainer/FacebookConnectPanel/Button"));
 			Assert.False(Facebook.Unity.FB.IsLoggedIn);
-			Assert.True(Job12Friend.Shows(S + "SocialPanel/ConnectContainer", "No friends to show yet."));
+			Assert.True(Job12Friend.Shows(S + "SocialPanel/ConnectContainer", Translation.GetText("facebook-friends")));
 
 			Assert.True(Actions.Do("click GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton"));
-			Assert.True(Job12Friend.Shows("ModalCanvas/ModalContents/NewsContents(Clone)", cName + " sent you a friend request."));
+			Assert.True(Job12Friend.Shows("ModalCanvas/ModalContents/NewsContents(Clone)", Translation.GetText("friend-request").Replace("{Person From Name}", cName)));
 			Assert.True(Actions.Do("click InfoPanel/FriendRequestRowHitBox(Clone)/Heading/AcceptButton"));
 			Assert.True(Actions.Do("click InfoPanel/FriendRequestRowHitBox(Clone)/Heading/RejectButton"));
 			Assert.True(Actions.Until(() => w.Count("acceptFriendRequest") == 1 && w.Count("rejectFriendRequest") == 1, 5));
@@ -49,7 +49,7 @@ public class Job12FriendsTests
 			Assert.True(Actions.Do("click " + S + "BottomPanel/SearchListScrollView/FriendsPanel/FriendsRow(Clone)"));
 			Assert.True(Actions.Do("click PlayerProfilePanel/PlayerProfile-FriendRequestBtn"));
 			Assert.True(Actions.Until(() => w.Count("friendRequest") == 3, 5));
-			Assert.True(Job12Friend.Shows("ModalGeneralCanvas", "Friend request sent."));
+			Assert.True(Job12Friend.Shows("ModalGeneralCanvas", Translation.GetText("friend-request-sent")));
 			var invites = Job12Friend.Guest(w.Server, "Guest C")["gameData"]["friendInviteData"];
 			Assert.Equal(own, (int)invites.Single()["SenderCustomerID"]);
 
@@ -106,7 +106,7 @@ public class Job12FriendsTests
 			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
 			int own = w.Gm.gameData.clubData.customerID;
 			EnterLinkCode(w, "111111111");
-			Assert.True(Actions.Until(() => Job12Friend.Shows("GeneralCanvas", "That code is not valid."), 2));
+			Assert.True(Actions.Until(() => Job12Friend.Shows("GeneralCanvas", Translation.GetText("link-wrong-code")), 2));
 			Assert.Equal(own, w.Gm.gameData.clubData.customerID);
 		}
 	}
