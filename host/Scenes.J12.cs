@@ -2,13 +2,12 @@
 // menu scene and the prefabs their code finds by name, as Scenes.cs's tables.
 public static partial class Scenes
 {
-	// The friends tab's search and lists (Clan.showSocialpage, SearchForFriendsCallBack), the modal rows'
-	// layouts (ModalContentsManager) and the modal tooltip that the profile makes.
+	// The friends tab's search and lists (Clan.showSocialpage, SearchForFriendsCallBack), the news badge's count
+	// (UpdateInfoBlob) and the modal tooltip that the profile makes.
 	const string MenuSceneJ12 = @"
 GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel
   SocialPanel/UserConnectedContainer
     Searching: Text
-    NoFriendsText: Text
   SocialSearch
     SearchButton: Button
       Text: Text
@@ -23,52 +22,15 @@ GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel
     RewardPanel: Button
       RewardText: Text
 GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton/InfoNotification/Text: Text
-ModalCanvas/ModalContents: ModalContentsManager
 ModalToolTip: ModalToolTipController
   TextToolTip/TTPanel/Text: Text
 ";
 
-	// The settings modal (as far as ShowSettingsModal reads it), the link device modals, a club's profile (its
-	// buttons' hitboxes in the modal, its texts in the layout ModalContents shows: DrawAllPlayerProfileText), the
-	// activity modal (news with friend requests, daily login: ShowFixtureListPanel, DailyLogin) and its rows, and
-	// the rating dialog (RateAppManager).
+	// The link device modals (the settings modal that opens them is J14's), a club's profile (its buttons'
+	// hitboxes in the modal, its texts in the layout ModalContents shows: DrawAllPlayerProfileText), the news
+	// tab's layout and friend request rows (ShowFixtureListPanel; the activity modal is J14's), and the rating
+	// dialog (RateAppManager).
 	const string PrefabsJ12 = @"
-@ModalController.settingsModal SettingsModal
-  TopPanel/ModalTopPanel
-    TitleText: Text
-    {BackButton,CloseButton}: Button
-  BottomPanel/ScrollView/SettingsPanel
-    SupportNotificationImage/Text: Text
-    LanguageButton: Button
-      {LanguageText,LanguageSetText}: Text
-    MusicButton: Button, SpriteRenderer
-      {MusicText,MusicEnabledText}: Text
-    LinkDeviceButton: Button
-      LinkDeviceText: Text
-    ChangeNameButton: Button
-      Text: Text
-    PlayServicesConnectButton: Button, SpriteRenderer
-      {PlayServicesText,PlayServicesConnectedText}: Text
-    FacebookConnectButton: Button, SpriteRenderer
-      {FacebookText,FacebookConnectedText}: Text
-    {DataPackButton,HelpButton,ReporterButton}: Button
-      Text: Text
-    SfxButton: Button, SpriteRenderer
-      {SfxText,SfxEnabledText}: Text
-    RedoTutorialButton: Button
-      RedoTutorialText: Text
-    AbilitySideButton: Button
-      {ControlsText,ControlsEnabledText}: Text
-    followFBLink: Button
-      FBText: Text
-    followTwiiterLink: Button
-      TwitterText: Text
-    followInstagramLink: Button
-      Text: Text
-    CdkeyButton: Button
-      CDKeyText: Text
-    CreditsBtn: Button
-      CreditsText: Text
 @ModalController.newOrOldDeviceModal NewOrOldDeviceModal
   TopPanel/ModalTopPanel
     {BackButton,CloseButton}: Button
@@ -151,24 +113,6 @@ ModalToolTip: ModalToolTipController
     Player{1,2,3,4,5,6,7}
       {PlayerName,PlayerRating}: Text
 @ModalContentsManager.modalContents[9] NewsContents
-@ModalController.activityModal ActivityModal
-  TopPanel/ModalTopPanel
-    TitleText: Text
-    {BackButton,CloseButton}: Button
-  TabsPanel/{NewsButton,DailyLoginsButton,ReplaysButton}: Button, SpriteRenderer
-  ReplayButtonPanel
-  BottomPanel
-    LoadingPanel
-    ReplaysScrollView
-    InfoScrollView/InfoPanel
-    DailyLoginContent
-      {DailyLoginTitle,DailyLoginInfo}: Text
-      Day{1,2,3,4,5,6,7}: Button, SpriteRenderer
-        {Tick,BorderHighlight,ParticleEffect}
-        OverlayPanel/padlock
-        Text: Text
-    RewardsContent
-    SocialMediaContainer/{followYoutubeLink,followTwitterLink,followFBLink,followInstagramLink}: Button
 @ModalController.friendRequestRow FriendRequestRow: SpriteRenderer
   Heading
     TitleText: Text
