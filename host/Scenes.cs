@@ -258,7 +258,7 @@ Multiplayer: PhotonMultiplayer
     LoadingBarInner
     LoadingBarText: Text
 Tournaments: Tournaments
-GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuSceneChanger, PushNotifications
+GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuSceneChanger, PushNotifications, AjaxRequest
   kitPageIconOff: SpriteRenderer
   loadingActionScreen/Panel/LoadingPanel/LoadingText: Text
 AudioPlayer: AudioSource, AudioSource, MatchAudioController

@@ -589,22 +589,23 @@ public partial class ModalController : MonoBehaviour {
 		gm.UpdateInfoBlob();
 	}
 
-	void AcceptFriendRequestInvite(GameObject rowPanel, int fromPlayerId)
+	void AcceptFriendRequestInvite(GameObject rowPanel, GameObject rowPanelHitbox, int fromPlayerId)
 	{
-		RemoveFriendRequest(rowPanel, fromPlayerId);
+		RemoveFriendRequest(rowPanel, rowPanelHitbox, fromPlayerId);
 		clan.acceptFriendRequest(fromPlayerId);
 	}
 
-	void RejectFriendRequestInvite(GameObject rowPanel, int fromPlayerId)
+	void RejectFriendRequestInvite(GameObject rowPanel, GameObject rowPanelHitbox, int fromPlayerId)
 	{
-		RemoveFriendRequest(rowPanel, fromPlayerId);
+		RemoveFriendRequest(rowPanel, rowPanelHitbox, fromPlayerId);
 		clan.rejectFriendRequest(fromPlayerId);
 	}
 
-	void RemoveFriendRequest(GameObject rowPanel, int fromPlayerId)
+	void RemoveFriendRequest(GameObject rowPanel, GameObject rowPanelHitbox, int fromPlayerId)
 	{
 		gm.gameData.friendInviteData = Array.FindAll(gm.gameData.friendInviteData, invite => invite.SenderCustomerID != fromPlayerId);
 		Destroy(rowPanel);
+		Destroy(rowPanelHitbox);
 		gm.UpdateInfoBlob();
 	}
 
@@ -1292,11 +1293,13 @@ public partial class ModalController : MonoBehaviour {
 
     /// <summary>
     /// Any pause sets this flag, not only one caused by a deep link. The Open*Page coroutines read
-    /// it after their one-second wait and reset it to false.
+    /// it after their one-second wait and reset it to false. A link the app was opened by is
+    /// handled here, once the game is back in front (DeepLinking keeps one it cannot handle yet).
     /// </summary>
     void OnApplicationPause()
     {
         leftApp = true;
+        DeepLinking.HandleDeepLinks();
     }
 
 	IEnumerator OpenTwitterPage(){
