@@ -26,7 +26,9 @@ public class Job05SquadTests
 			string card = Squad + "/SquadList/squad" + newcomer.playerDataID;
 
 			Assert.True(Actions.Do("click " + card));
-			Assert.True(Actions.Do("click " + card + "/Tactic-Opt-Box/SquadDropDown(Clone)/CardTemplateUseButton"));
+			// The card's options: the info look, or the upgrade look where the player has the cards for it.
+			string options = card + "/Tactic-Opt-Box/DropDownSquad" + (GameObject.Find(card + "/Tactic-Opt-Box/DropDownSquadInfo(Clone)") != null ? "Info" : "Upgrade") + "(Clone)";
+			Assert.True(Actions.Do("click " + options + "/CardTemplateUseButton"));
 			Assert.True(Actions.Do("click " + Squad + "/TacticsPitchTemplate/playerbox" + box + "/tactics" + lineup[box]));
 
 			Assert.Equal(1, world.Count("saveLineup"));

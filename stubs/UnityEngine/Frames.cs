@@ -43,8 +43,7 @@ namespace UnityEngine
 
 			foreach (MonoBehaviour b in behaviours.ToArray())
 			{
-				// As in Unity, a behaviour whose object was destroyed before its first frame (Destroy in Awake) gets no Start.
-				if (b.started || !b.awoken || !b.isActiveAndEnabled || pendingDestroys.Exists(p => p.Key == b.gameObject && p.Value <= Time.time + 1e-5f)) continue;
+				if (b.started || !b.awoken || !b.isActiveAndEnabled) continue;
 				b.started = true;
 				IEnumerator r = Messages.Send(b, "Start") as IEnumerator;
 				if (r != null && Object.Alive(b)) StartRoutine(b, r, null);
@@ -68,6 +67,8 @@ namespace UnityEngine
 			ResumeWaiting(s => s.wait is WaitForEndOfFrame && s.waitPass < endPasses);
 			DestroyPending();
 			SceneManagement.SceneManager.RunPendingLoads();
+			// What a loaded scene's Awake destroyed (a second copy of a kept object) is gone before any Start, as in Unity.
+			DestroyPending();
 		}
 
 		/// <summary>Runs as many frames as make the given number of (unscaled) seconds.</summary>
