@@ -697,8 +697,9 @@ public partial class ModalController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A pack's contents for the arena. From a slot (packSlot above 0) it can be unlocked, or
-	/// opened at once for creditAmount credits; from the arena info it only shows what it holds.
+	/// A pack's contents for the arena. From a slot (packSlot above 0) it can be unlocked if not yet
+	/// started (no price, creditAmount 0), or opened at once for creditAmount credits; from the arena
+	/// info it only shows what it holds.
 	/// </summary>
 	public void showPackModal(int packLevel, int packSlot, int creditAmount, int modalType, int arenaLevel)
 	{
