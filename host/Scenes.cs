@@ -128,7 +128,7 @@ GameCanvas/ScreenScroller: ScreenController
           InfoNotification
         TVScreenButton: Button
     Panel
-      CareerButton: Text
+      CareerButton: Text, Button, MPButton
       ComingsoonButton: Text
       TournamentsButton: Text, Button
       {FriendliesButton,ArenaName,ArenaLevel}: Text
@@ -259,7 +259,7 @@ AudioPlayer: AudioSource, AudioSource, MatchAudioController
 {ShopCashHeading,ShopHeadingPlayerCardPacks,ShopHeadingCardPacks,NewCardTimeTitle,Shop-PackOpeningInfo,ShopHeading-Credits,ShopHeading-Kits,CardCollectionHeadingText,TacticsHeadingText,SubsHeading}: Text
 ChooseKitButton/KitImage: SpriteRenderer
 Subs-InfoButton: Button
-TrainingMatchButton
+TrainingMatchButton: Button
   Text: Text
   Trainingheading: Text
 BoostButton: Button
@@ -1120,7 +1120,7 @@ ArenaNode{ids}: PodiumData, BoxCollider
 	}
 
 	// Public fields in which the code keeps its own state, set and tested for null by it: a scene leaves them empty.
-	const string Unset = " SeController.lastInPossession SeController.lastHighlightedPlayer SeController.lastPlayerHoldingBall SeController.currentPopup SeController.shootingOppPlayerCircle ";
+	const string Unset = " SeController.lastInPossession SeController.lastHighlightedPlayer SeController.lastPlayerHoldingBall SeController.currentPopup SeController.shootingOppPlayerCircle ModalController.activeModalPanel ";
 
 	static GameObject shelf;
 

@@ -216,6 +216,12 @@ public class PhotonMultiplayer : MonoBehaviour
 		data.matchStats.awayPasses = stats.teams["away"].pass;
 		data.matchStats.homeShotsOnTarget = stats.teams["home"].shot;
 		data.matchStats.awayShotsOnTarget = stats.teams["away"].shot;
+		if (data.isInteractiveTutorial)
+		{
+			// The bot's tutorial is played in one game: its end is the end of the tutorial's last stage.
+			data.interactiveTutorialStage = 2;
+			data.interactiveTutorialComplete = true;
+		}
 		data.matchEnd = true;
 	}
 

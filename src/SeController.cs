@@ -957,7 +957,7 @@ public partial class SeController : MonoBehaviour
         RectTransform shotAimer = GameObject.Find("MatchCanvas/ShotAimer").GetComponent<RectTransform>();
         RectTransform tauntCanvas = GameObject.Find("MatchCanvas/TauntCanvas").GetComponent<RectTransform>();
         RectTransform homeSlotsTransform = GameObject.Find("MatchCanvas/HomeMatchSlots/AbilityButtons").GetComponent<RectTransform>();
-        RectTransform PlayerCardBarTransform = GameObject.Find("MatchCanvas/HomeMatchSlots/PlayerCardBar").GetComponent<RectTransform>();
+        RectTransform PlayerCardBarTransform = GameObject.Find("MatchCanvas").transform.Find("HomeMatchSlots/PlayerCardBar").GetComponent<RectTransform>();
         RectTransform penaltiesHeader = GameObject.Find("MatchCanvas/PenaltiesHeader").GetComponent<RectTransform>();
 
         shootingMeterController = shotAimer.GetComponent<SwingometerController>();

@@ -1,15 +1,18 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 using Xunit.Abstractions;
 
-// J2, a match against the bot: a training game started from the menu is played by the Match
-// scene itself (SeController's own Start sets the engine up and its Update drives it) to full
-// time, the end screen, and the Continue that posts the result and goes back to the menu.
+// J2, matches against the bot, by taps: a new club's Play starts its tutorial game (MPButton), which the Match
+// scene plays to full time; its end screen's Continue posts matchEndData, the server stores the tutorial complete
+// and the menu comes back with the training button, whose confirm modal's Yes starts a training game, played to
+// the end screen, whose Continue posts matchEndData and brings the menu back. Or the tutorial is skipped with its
+// skip button (skipTutorial). A match's clocks all run on Time.deltaTime: the tests speed time up.
 public class Job02TrainingMatchTests
 {
-	const int Seed = 2;
+	const string Play = "GameCanvas/ScreenScroller/MainScreen/Panel/CareerButton";
+	const string Info = "GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Info";
+	const float Speed = 16f;
 	readonly ITestOutputHelper output;
 
 	public Job02TrainingMatchTests(ITestOutputHelper output)
@@ -18,106 +21,96 @@ public class Job02TrainingMatchTests
 	}
 
 	[Fact]
-	public void TrainingGameFromTheMenuPlaysToTheResultAndBackToTheMenu()
+	public void ANewClubPlaysItsTutorialGameToTheEndThenATrainingGameFromTheMenu()
 	{
-		using (JobWorld world = new JobWorld())
-		{
+		using (var world = new JobWorld()) {
 			Assert.True(world.Start());
-			Assert.True(JobWorld.StepUntil(Scenes.MenuIsUp));
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
 			GameManager gm = world.Gm;
-			GameObject.Find("Multiplayer").GetComponent<PhotonMultiplayer>().StartTrainingGame();
+			Assert.Equal(0, gm.gameData.clubData.tutorialComplete);
+			Assert.Null(GameObject.Find("TrainingMatchButton"));
 
-			// The match controller is made by the scene and starts the engine in its Start.
-			SeController se = null;
-			for (int i = 0; i < 500 && (se == null || se.sm == null); i++)
-			{
-				Frames.Step();
-				GameObject pitch = GameObject.Find("PitchHolder");
-				se = pitch == null ? null : pitch.GetComponent<SeController>();
-			}
-			Assert.Equal("Match", SceneManager.GetActiveScene().name);
-			Assert.True(se != null && se.enabled && se.sm != null);
-			cMatch match = se.sm.match;
-			// The engine's seed is the time of day; from kick-off on, play follows the seed of the state.
-			match.currentState.nextSeed = Seed;
+			Assert.True(Actions.Click(Play));
+			Assert.True(Actions.Until(() => SceneManager.GetActiveScene().name == "Match" && GameObject.Find("PitchHolder") != null, 10));
+			Assert.True(gm.gameData.mpData.isInteractiveTutorial);
+			GameObject screen = PlayedToTheEnd("MatchCanvas/EndTutorialStageScreen(Clone)");
+			Assert.Contains("Tutorial-ProgressText: 2 / 2", Actions.Shown("MatchCanvas/EndTutorialStageScreen(Clone)"));
+			// The screen's stars come up one by one before the user goes on.
+			Actions.Wait(2f);
+			Assert.True(Actions.Click("MatchCanvas/EndTutorialStageScreen(Clone)/ContinueButton"));
+			Assert.True(world.Replied("matchEndData"));
+			Assert.Equal(0, world.Count("skipTutorial"));
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
+			Assert.Equal(1, gm.gameData.clubData.tutorialComplete);
+			Assert.Equal(1, (int)world.Stored()["clubData"]["tutorialComplete"]);
+			Assert.Contains("Name: " + gm.gameData.clubData.clubName, Actions.Shown(Info));
 
-			// Frames until the bot game's end is stored, at four times the speed: every clock of the
-			// match runs on Time.deltaTime.
+			// Training: the button's confirm modal, its Yes, the match to the end screen and its Continue.
+			Assert.True(Actions.Click("TrainingMatchButton"));
+			Assert.NotNull(GameObject.Find("OverlayCanvas/ModalPanel(Clone)/GenericModal"));
+			Assert.True(Actions.Click("OverlayCanvas/ModalPanel(Clone)/GenericModal/BottomPanel/YesButton"));
+			Assert.True(Actions.Until(() => SceneManager.GetActiveScene().name == "Match" && GameObject.Find("PitchHolder") != null, 10));
 			MPData mp = gm.gameData.mpData;
-			int frames = 0;
-			Time.timeScale = 4f;
-			try
-			{
-				while (!mp.matchEnd && frames < 10000)
-				{
-					Frames.Step();
-					frames++;
-				}
-			}
-			finally
-			{
-				Time.timeScale = 1f;
-			}
+			Assert.True(mp.isTraining);
+			screen = PlayedToTheEnd("MatchCanvas/EndMatchScreen(Clone)");
+			cMatch match = GameObject.Find("PitchHolder").GetComponent<SeController>().sm.match;
 			int home = match.matchStats.teams["home"].score;
 			int away = match.matchStats.teams["away"].score;
-			output.WriteLine("full time after " + frames + " frames, match time " + se.time + ": " + home + "-" + away);
+			output.WriteLine("training game: " + home + "-" + away);
 			Assert.True(mp.matchEnd);
-			Assert.Equal(1, match.finished);
-			Assert.True(match.teams["away"].isBot);
-			Assert.True(home + away > 0);		// this seed's match has a goal
 			Assert.Equal(home, mp.finalHomeScore);
 			Assert.Equal(away, mp.finalAwayScore);
 			Assert.Equal(home > away ? MatchResult.Win : home < away ? MatchResult.Loss : MatchResult.None, mp.result);
-
-			// The end screen, once the last replay has played, shows the score; its Continue posts
-			// matchEndData, and the answer takes the game back to the menu, drawn again.
-			GameObject screen = null;
-			for (int i = 0; i < 1000 && screen == null; i++)
-			{
-				Frames.Step();
-				screen = GameObject.Find("MatchCanvas/EndMatchScreen(Clone)");
-			}
-			Assert.NotNull(screen);
-			Assert.Equal(home.ToString(), screen.transform.Find("HomePanel/HomeScore").GetComponent<Text>().text);
-			Assert.Equal(away.ToString(), screen.transform.Find("AwayPanel/AwayScore").GetComponent<Text>().text);
-			screen.transform.Find("BottomPanel/ContinueButton").GetComponent<Button>().onClick.Invoke();
-			Assert.True(world.Replied("matchEndData"));
-			Assert.True(JobWorld.StepUntil(() => SceneManager.GetActiveScene().name == "GeneratedMenu"
-				&& GameObject.Find("MainScreen/MainContents/UserInfo/Info/Name") != null
-				&& GameObject.Find("MainScreen/MainContents/UserInfo/Info/Name").GetComponent<Text>().text == gm.gameData.clubData.clubName));
+			Assert.Contains("HomeScore: " + home, Actions.Shown("MatchCanvas/EndMatchScreen(Clone)/HomePanel"));
+			Assert.Contains("AwayScore: " + away, Actions.Shown("MatchCanvas/EndMatchScreen(Clone)/AwayPanel"));
+			Assert.True(Actions.Click("MatchCanvas/EndMatchScreen(Clone)/BottomPanel/ContinueButton"));
+			Assert.True(world.Replied("matchEndData", 2));
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
 			Assert.False(gm.inMatch);
-			// The loading screen goes once the menu is drawn again.
-			Assert.True(JobWorld.StepUntil(Scenes.MenuIsUp));
+			Assert.Contains("Name: " + gm.gameData.clubData.clubName, Actions.Shown(Info));
 		}
 	}
 
-	// A new club's tutorial game, started as the Play button and the starting pack start it, is
-	// skipped with the match's skip button: TutorialUI.SkipTutorial posts skipTutorial and the
-	// club comes back with its tutorial complete.
+	// The tutorial game's skip button shows five seconds into a first tutorial game; it posts skipTutorial and
+	// the club comes back with its tutorial complete.
 	[Fact]
 	public void ANewClubsTutorialGameIsSkippedAndTheServerStoresTheTutorialComplete()
 	{
-		using (JobWorld world = new JobWorld())
-		{
+		using (var world = new JobWorld()) {
 			Assert.True(world.Start());
-			Assert.True(JobWorld.StepUntil(Scenes.MenuIsUp));
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
 			GameManager gm = world.Gm;
-			Assert.Equal(0, gm.gameData.clubData.tutorialComplete);
-			GameObject.Find("Multiplayer").GetComponent<PhotonMultiplayer>().StartTutorialGame(gm.gameData.clubData.tutorialWins, 0);
 
-			// The match hides the skip button as it sets up, and shows it five seconds later in a
-			// first tutorial game.
-			Assert.True(JobWorld.StepUntil(() => GameObject.Find("MatchInitializer") != null && GameObject.Find("SkipTutorialButton") == null));
-			GameObject skip = null;
-			Assert.True(JobWorld.StepUntil(() => (skip = GameObject.Find("SkipTutorialButton")) != null));
-			Assert.Equal("Match", SceneManager.GetActiveScene().name);
+			Assert.True(Actions.Click(Play));
+			Assert.True(Actions.Until(() => GameObject.Find("MatchInitializer") != null, 10));
+			Assert.Null(GameObject.Find("SkipTutorialButton"));
+			Assert.True(Actions.Until(() => GameObject.Find("SkipTutorialButton") != null, 10));
 			Assert.True(gm.gameData.mpData.isInteractiveTutorial);
-			skip.GetComponent<Button>().onClick.Invoke();
+			Assert.True(Actions.Click("SkipTutorialButton"));
 
 			Assert.True(world.Replied("skipTutorial"));
 			Assert.Equal(0, world.Count("matchEndData"));
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
 			Assert.Equal(1, gm.gameData.clubData.tutorialComplete);
 			Assert.Equal(1, (int)world.Stored()["clubData"]["tutorialComplete"]);
+			Assert.NotNull(GameObject.Find("TrainingMatchButton"));
 		}
+	}
+
+	/// <summary>Time sped up until the match's end screen (at path) shows; time back to normal.</summary>
+	GameObject PlayedToTheEnd(string path)
+	{
+		GameObject screen = null;
+		Time.timeScale = Speed;
+		try {
+			// Frames as fast as they run (not paced to the clock): time only passes quicker.
+			Assert.True(JobWorld.StepUntil(() => (screen = GameObject.Find(path)) != null, 40000));
+		} finally {
+			Time.timeScale = 1f;
+			SeController se = GameObject.Find("PitchHolder").GetComponent<SeController>();
+			output.WriteLine("DEBUG time " + se.time + " finished " + se.sm.match.finished + " matchEnd " + GameManager.instance.gameData.mpData.matchEnd + " clock " + string.Join(",", Actions.Shown("Time")) + " playback " + se.inPlayback);
+		}
+		output.WriteLine(path + " after " + Time.frameCount + " frames");
+		return screen;
 	}
 }

@@ -343,10 +343,15 @@ namespace GameServer
 		JObject MatchEndData(Request r)
 		{
 			// Match results reach the real server from the match service, not in this post: the
-			// reply is the club as stored.
+			// reply is the club as stored. A club whose tutorial is not complete plays no other game
+			// than the tutorial (against the bot), so its match end is the tutorial's end.
+			if ((int)r.Account.Club["tutorialComplete"] == 0) {
+				return SkipTutorial(r);
+			}
 			return GameReply(r.Account, 1);
 		}
 
+		/// <summary>The tutorial complete, skipped or played to its end.</summary>
 		[Action("skipTutorial")]
 		JObject SkipTutorial(Request r)
 		{
