@@ -82,7 +82,7 @@ public class Job02TrainingMatchTests
 			GameManager gm = world.Gm;
 
 			Assert.True(Actions.Click(Play));
-			Assert.True(Actions.Until(() => GameObject.Find("MatchInitializer") != null, 10));
+			Assert.True(Actions.Until(() => GameObject.Find("PitchHolder") != null, 10));
 			Assert.Null(GameObject.Find("SkipTutorialButton"));
 			Assert.True(Actions.Until(() => GameObject.Find("SkipTutorialButton") != null, 10));
 			Assert.True(gm.gameData.mpData.isInteractiveTutorial);
@@ -107,8 +107,6 @@ public class Job02TrainingMatchTests
 			Assert.True(JobWorld.StepUntil(() => (screen = GameObject.Find(path)) != null, 40000));
 		} finally {
 			Time.timeScale = 1f;
-			SeController se = GameObject.Find("PitchHolder").GetComponent<SeController>();
-			output.WriteLine("DEBUG time " + se.time + " finished " + se.sm.match.finished + " matchEnd " + GameManager.instance.gameData.mpData.matchEnd + " clock " + string.Join(",", Actions.Shown("Time")) + " playback " + se.inPlayback);
 		}
 		output.WriteLine(path + " after " + Time.frameCount + " frames");
 		return screen;
