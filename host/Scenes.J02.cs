@@ -5,7 +5,7 @@
 public static partial class Scenes
 {
 	const string MenuSceneJ02 = @"
-ChooseKitButton: Button
+GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate/ChooseKitButton: Button
 GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content
   PlayerCardsSection
     Shop-PlayerCard{1,2,3}: Animator
