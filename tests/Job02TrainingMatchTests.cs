@@ -33,7 +33,7 @@ public class Job02TrainingMatchTests
 			Assert.True(Actions.Click(Play));
 			Assert.True(Actions.Until(() => SceneManager.GetActiveScene().name == "Match" && GameObject.Find("PitchHolder") != null, 10));
 			Assert.True(gm.gameData.mpData.isInteractiveTutorial);
-			GameObject screen = PlayedToTheEnd("MatchCanvas/EndTutorialStageScreen(Clone)");
+			PlayedToTheEnd("MatchCanvas/EndTutorialStageScreen(Clone)");
 			Assert.Contains("Tutorial-ProgressText: 2 / 2", Actions.Shown("MatchCanvas/EndTutorialStageScreen(Clone)"));
 			// The screen's stars come up one by one before the user goes on.
 			Actions.Wait(2f);
@@ -52,7 +52,7 @@ public class Job02TrainingMatchTests
 			Assert.True(Actions.Until(() => SceneManager.GetActiveScene().name == "Match" && GameObject.Find("PitchHolder") != null, 10));
 			MPData mp = gm.gameData.mpData;
 			Assert.True(mp.isTraining);
-			screen = PlayedToTheEnd("MatchCanvas/EndMatchScreen(Clone)");
+			PlayedToTheEnd("MatchCanvas/EndMatchScreen(Clone)");
 			cMatch match = GameObject.Find("PitchHolder").GetComponent<SeController>().sm.match;
 			int home = match.matchStats.teams["home"].score;
 			int away = match.matchStats.teams["away"].score;
@@ -98,17 +98,15 @@ public class Job02TrainingMatchTests
 	}
 
 	/// <summary>Time sped up until the match's end screen (at path) shows; time back to normal.</summary>
-	GameObject PlayedToTheEnd(string path)
+	void PlayedToTheEnd(string path)
 	{
-		GameObject screen = null;
 		Time.timeScale = Speed;
 		try {
 			// Frames as fast as they run (not paced to the clock): time only passes quicker.
-			Assert.True(JobWorld.StepUntil(() => (screen = GameObject.Find(path)) != null, 40000));
+			Assert.True(JobWorld.StepUntil(() => GameObject.Find(path) != null, 40000));
 		} finally {
 			Time.timeScale = 1f;
 		}
 		output.WriteLine(path + " after " + Time.frameCount + " frames");
-		return screen;
 	}
 }
