@@ -258,12 +258,13 @@ Multiplayer: PhotonMultiplayer
     LoadingBarInner
     LoadingBarText: Text
 Tournaments: Tournaments
-GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuSceneChanger, PushNotifications
+GameManager: GameManager, PackOpening, UpgradePlayer, IAPManager, Tactics, MenuSceneChanger, PushNotifications, AjaxRequest
   kitPageIconOff: SpriteRenderer
   loadingActionScreen/Panel/LoadingPanel/LoadingText: Text
 AudioPlayer: AudioSource, AudioSource, MatchAudioController
 {ShopCashHeading,ShopHeadingPlayerCardPacks,ShopHeadingCardPacks,NewCardTimeTitle,Shop-PackOpeningInfo,ShopHeading-Credits,ShopHeading-Kits,CardCollectionHeadingText,TacticsHeadingText,SubsHeading}: Text
-GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate/ChooseKitButton/KitImage: SpriteRenderer
+GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate/ChooseKitButton: Button
+  KitImage: SpriteRenderer
 Subs-InfoButton: Button
 GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate/TrainingMatchButton: Button
   Text: Text
@@ -271,6 +272,8 @@ GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTe
 GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate/BoostButton: Button
   {Text,BoostNotification}: Text
 DeckSelection
+  DeckButton{1,2,3}: Button
+  DeckButton{1,2,3}Dud: Button
 FormationButtonLeft: Button
 FormationButtonRight: Button
 SquadCountText: Text
@@ -457,6 +460,8 @@ ShopHeading1Text
     TopBarCoinsText: Text
 @GameManager.TacticPlayerCard TacticPlayerCard: Animator, PlayerCard, Button
   PlayerWarning
+  Tactic-Opt-Box
+  NewCard: Inactive
   CardTemplate-Fitness
     FitnessLevel{1,2,3,4,5}: SpriteRenderer
   ImageHolder
@@ -482,6 +487,7 @@ ShopHeading1Text
   MPTextToast: Text, Toast
 @PackOpening.playerCardObjectPrefab,UpgradePlayer.playerCardObjectPrefab,GameManager.PlayerCard PlayerCard: Animator, PlayerCard, Button
   PlayerWarning
+  Tactic-Opt-Box
   CardTemplate-Fitness
     FitnessLevel{1,2,3,4,5}: SpriteRenderer
   ImageHolder
@@ -663,7 +669,7 @@ ShopHeading1Text
 
 	static Type TypeNamed(string name)
 	{
-		Type found = typeof(GameManager).Assembly.GetType(name);
+		Type found = typeof(GameManager).Assembly.GetType(name) ?? typeof(Scenes).GetNestedType(name);
 		foreach (Type t in typeof(Object).Assembly.GetExportedTypes()) {
 			if (found == null && t.Name == name && typeof(Component).IsAssignableFrom(t)) {
 				found = t;
@@ -864,7 +870,7 @@ MoscowPitch(Clone)
 	/// </summary>
 	public static void BuildPack()
 	{
-		Build(Table(PackScene));
+		Build(Table(All("PackScene")));
 		GameObject.Find("Podium/PodiumBase").GetComponent<MeshRenderer>().materials = new[] { Mat("PodiumWhite"), Mat("PodiumGlow"), Mat("PodiumBase") };
 		GameObject.Find("AnimatedPieces/CardCountBox").GetComponent<MeshRenderer>().materials = new[] { Mat("CardCounter") };
 		GameObject.Find("PackAnchor/Pack/PackModel").GetComponent<SkinnedMeshRenderer>().sharedMaterial = Mat("Pack");
@@ -922,7 +928,7 @@ Ground
 	/// </summary>
 	public static void BuildUpgrade()
 	{
-		Build(Table(UpgradeScene));
+		Build(Table(All("UpgradeScene")));
 		GameObject.Find("Podium/PodiumBase").GetComponent<MeshRenderer>().materials = new[] { Mat("PodiumWhite"), Mat("PodiumGlow"), Mat("PodiumBase") };
 		Build("UpgradeSceneManager", typeof(UpgradeSceneManager), "UpgradeSceneManager/UpgradeCamera", typeof(Camera));
 	}
@@ -1160,7 +1166,7 @@ ArenaNode{ids}: PodiumData, BoxCollider
 	}
 
 	// Public fields in which the code keeps its own state, set and tested for null by it: a scene leaves them empty.
-	const string Unset = " SeController.lastInPossession SeController.lastHighlightedPlayer SeController.lastPlayerHoldingBall SeController.currentPopup SeController.shootingOppPlayerCircle ModalController.activeModalPanel ";
+	const string Unset = " SeController.lastInPossession SeController.lastHighlightedPlayer SeController.lastPlayerHoldingBall SeController.currentPopup SeController.shootingOppPlayerCircle ModalController.activeModalPanel GameManager.helpScreen ";
 
 	static GameObject shelf;
 

@@ -36,6 +36,7 @@ public partial class ModalController : MonoBehaviour {
 	public GameObject friendlyModal;
 	public GameObject playerProfileModal;
 	public GameObject playerModal;
+	public GameObject shopPlayerModal;
 	public GameObject packModal;
 	public GameObject cashModal;
 	public GameObject divisionModal;
@@ -588,22 +589,23 @@ public partial class ModalController : MonoBehaviour {
 		gm.UpdateInfoBlob();
 	}
 
-	void AcceptFriendRequestInvite(GameObject rowPanel, int fromPlayerId)
+	void AcceptFriendRequestInvite(GameObject rowPanel, GameObject rowPanelHitbox, int fromPlayerId)
 	{
-		RemoveFriendRequest(rowPanel, fromPlayerId);
+		RemoveFriendRequest(rowPanel, rowPanelHitbox, fromPlayerId);
 		clan.acceptFriendRequest(fromPlayerId);
 	}
 
-	void RejectFriendRequestInvite(GameObject rowPanel, int fromPlayerId)
+	void RejectFriendRequestInvite(GameObject rowPanel, GameObject rowPanelHitbox, int fromPlayerId)
 	{
-		RemoveFriendRequest(rowPanel, fromPlayerId);
+		RemoveFriendRequest(rowPanel, rowPanelHitbox, fromPlayerId);
 		clan.rejectFriendRequest(fromPlayerId);
 	}
 
-	void RemoveFriendRequest(GameObject rowPanel, int fromPlayerId)
+	void RemoveFriendRequest(GameObject rowPanel, GameObject rowPanelHitbox, int fromPlayerId)
 	{
 		gm.gameData.friendInviteData = Array.FindAll(gm.gameData.friendInviteData, invite => invite.SenderCustomerID != fromPlayerId);
 		Destroy(rowPanel);
+		Destroy(rowPanelHitbox);
 		gm.UpdateInfoBlob();
 	}
 
@@ -679,9 +681,19 @@ public partial class ModalController : MonoBehaviour {
 		card.FillPlayerModal(type);
 	}
 
+	/// <summary>
+	/// A transfer list player's card with its buy buttons; BuyPlayer and its callback find the modal and the
+	/// buttons by these names.
+	/// </summary>
 	public void showShopPlayerModal(PlayerData playerData, PlayerModalType type)
 	{
-		showPlayerModal(playerData, type);
+		GameObject modal = displayModal(GetModalPrefab(shopPlayerModal), string.Empty, 2, true, false);
+		modal.name = "PlayerCardShopModal";
+		PlayerModal card = modal.GetComponentInChildren<PlayerModal>();
+		card.PlayerData = playerData;
+		card.FillPlayerModal(type);
+		modal.transform.Find("BuyPlayer/Image").GetComponent<Button>().onClick.AddListener(() => BRITEVEX.Player.PlayerFunctions.PlayerFunctions.BuyPlayer(playerData, false));
+		modal.transform.Find("BuyPlayerMulti/Image").GetComponent<Button>().onClick.AddListener(() => BRITEVEX.Player.PlayerFunctions.PlayerFunctions.BuyPlayer(playerData, true));
 	}
 
 	/// <summary>
@@ -1281,11 +1293,13 @@ public partial class ModalController : MonoBehaviour {
 
     /// <summary>
     /// Any pause sets this flag, not only one caused by a deep link. The Open*Page coroutines read
-    /// it after their one-second wait and reset it to false.
+    /// it after their one-second wait and reset it to false. A link the app was opened by is
+    /// handled here, once the game is back in front (DeepLinking keeps one it cannot handle yet).
     /// </summary>
     void OnApplicationPause()
     {
         leftApp = true;
+        DeepLinking.HandleDeepLinks();
     }
 
 	IEnumerator OpenTwitterPage(){
