@@ -129,7 +129,7 @@ GameCanvas/ScreenScroller: ScreenController
           InfoNotification
         TVScreenButton: Button
     Panel
-      CareerButton: Text
+      CareerButton: Text, Button, MPButton
       ComingsoonButton: Text
       TournamentsButton: Text, Button
       {FriendliesButton,ArenaName,ArenaLevel}: Text
