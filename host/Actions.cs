@@ -39,7 +39,8 @@ public static class Actions
 
 	/// <summary>
 	/// A tap on the active object at path (as GameObject.Find takes it): the onClick of its Button, else its pointer
-	/// down and up handlers, else OnMouseDown and OnMouseUpAsButton of its behaviours. False where there is no such object.
+	/// down and up handlers, else OnMouseDown and OnMouseUpAsButton of its behaviours. A 3D object is reached through
+	/// its colliders: with all of them switched off, the tap goes through it. False where there is no such object.
 	/// </summary>
 	public static bool Click(string path)
 	{
@@ -47,6 +48,10 @@ public static class Actions
 		if (go == null) {
 			Console.WriteLine("host: no active object " + path);
 			return false;
+		}
+		Collider[] colliders = go.GetComponents<Collider>();
+		if (colliders.Length > 0 && Array.TrueForAll(colliders, c => !c.enabled)) {
+			return true;
 		}
 		Button button = go.GetComponent<Button>();
 		if (button != null) {

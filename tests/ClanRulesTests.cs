@@ -12,7 +12,9 @@ public class ClanRulesTests
 	{
 		GameManager gm = TestWorld.NewGameManager();
 		gm.gameData = new GameData { clubData = new ClubData { gamePoints = gamePoints } };
-		return new GameObject("Clan").AddComponent<Clan>();
+		// Its Start finds what its Awake could not yet (the scene's objects wake one after another).
+		Frames.Step();
+		return GameObject.Find("Clan").GetComponent<Clan>();
 	}
 
 	[Fact]

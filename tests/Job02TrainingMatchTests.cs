@@ -57,6 +57,17 @@ public class Job02TrainingMatchTests
 			int home = match.matchStats.teams["home"].score;
 			int away = match.matchStats.teams["away"].score;
 			output.WriteLine("training game: " + home + "-" + away);
+			// The engine's rules ended it: the clock ran out or a goal decided it (a golden goal, or the fifth
+			// goal), and every goal is one it registered for a player.
+			Assert.Equal(1, match.finished);
+			Assert.True(match.clock == 0f || home != away);
+			int registered = 0;
+			foreach (cTeamStats team in match.matchStats.teams.Values) {
+				foreach (var goals in team.scorerInfo) {
+					registered += goals == null ? 0 : goals.Count;
+				}
+			}
+			Assert.Equal(home + away, registered);
 			Assert.True(mp.matchEnd);
 			Assert.Equal(home, mp.finalHomeScore);
 			Assert.Equal(away, mp.finalAwayScore);

@@ -42,6 +42,8 @@ sealed class JobWorld : IDisposable
 	public bool Start(bool freshDevice = true)
 	{
 		Frames.Reset();
+		// A new launch of the app: its statics start empty (the language's texts are read again).
+		Translation.translationDictionary = null;
 		if (freshDevice) PlayerPrefs.DeleteAll();
 		Scenes.RegisterAll();
 		SceneManager.LoadScene(Scenes.Splash);

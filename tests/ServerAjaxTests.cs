@@ -38,11 +38,11 @@ public class ServerAjaxTests : IDisposable
 		}
 	}
 
-	// Posts through a new AjaxRequest on the GameManager's object; the reply text, or null if no callback came.
+	// Posts through the AjaxRequest on the GameManager's object; the reply text, or null if no callback came.
 	string Post(Dictionary<string, string> form, Func<bool> stopWaiting = null)
 	{
 		string text = null;
-		gm.gameObject.AddComponent<AjaxRequest>().Post(form, www => text = www.downloadHandler.text);
+		gm.GetComponent<AjaxRequest>().Post(form, www => text = www.downloadHandler.text);
 		StepUntil(() => text != null || (stopWaiting != null && stopWaiting()));
 		return text;
 	}
@@ -92,11 +92,8 @@ public class ServerAjaxTests : IDisposable
 	[Fact]
 	public void MissingFieldIsAnHttpErrorThatShowsTheRetryToastWithoutCallback()
 	{
-		GameObject canvas = new GameObject("GeneralCanvas");
-		GameObject toast = new GameObject("ToastText");
-		toast.AddComponent<Text>();
-		toast.AddComponent<Toast>();
-		toast.transform.SetParent(canvas.transform);
+		Transform canvas = GameObject.Find("GeneralCanvas").transform;
+		int children = canvas.childCount;
 		Post(new Dictionary<string, string> { {"postaction", "getguest"}, {"platformid", "Guest B"}, {"lang", "English"} });
 		gm.matchJustFinished = true;
 
@@ -105,7 +102,7 @@ public class ServerAjaxTests : IDisposable
 
 		Assert.Null(reply);
 		Assert.False(gm.matchJustFinished);
-		Assert.Equal(2, canvas.transform.childCount);
-		Assert.Equal(Translation.GetText("error-retry"), canvas.transform.GetChild(1).GetComponent<Text>().text);
+		Assert.Equal(children + 1, canvas.childCount);
+		Assert.Equal(Translation.GetText("error-retry"), canvas.GetChild(children).GetComponent<Text>().text);
 	}
 }

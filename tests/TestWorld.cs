@@ -7,18 +7,19 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
 
-// What the tests share: the session's GameManager as the game finds it, and a reply in the server's shape.
+// What the tests share: the session's GameManager in the host's menu scene, and a reply in the server's shape.
 static class TestWorld
 {
-	// A fresh world with the one GameManager, named as the game looks it up. It is disabled so that its
-	// Start does not sign in by itself: each test drives the step it checks.
+	// A fresh world: the host's menu scene, whose GameManager is disabled so that its Start does not sign in
+	// by itself: each test drives the step it checks.
 	public static GameManager NewGameManager()
 	{
 		Frames.Reset();
 		PlayerPrefs.DeleteAll();
-		// No translation file is part of the project: every text shows its key.
+		// Every text shows its key.
 		Translation.translationDictionary = new Dictionary<string, string>();
-		GameManager gm = new GameObject("GameManager").AddComponent<GameManager>();
+		Scenes.BuildMenu();
+		GameManager gm = GameManager.Instance();
 		gm.enabled = false;
 		return gm;
 	}
