@@ -30,14 +30,16 @@ public static partial class Scenes
 		SceneManager.Register(MenuSceneChanger.WayOfArenaSceneName, BuildWayOfArena);
 	}
 
-	/// <summary>The first scene: the publisher logos and the SplashController, which loads "GeneratedMenu".</summary>
+	/// <summary>The first scene: the publisher logos, the SplashController, which loads "GeneratedMenu", and the Loader,
+	/// which puts the GameControl that lives through every scene after in it once.</summary>
 	public static void BuildSplash()
 	{
 		Build("Canvas/GameLevelOne",
 			"Canvas/SoccerManager",
 			"Canvas/ClashFootball",
 			"Canvas/ParticleFlash",
-			"SplashController", typeof(SplashController));
+			"SplashController", typeof(SplashController),
+			"Loader", typeof(Loader));
 	}
 
 	/// <summary>
@@ -298,6 +300,7 @@ ShopHeading1Text
 	// a prefab the code loads with Resources.Load; the lines below it are its contents, as in MenuScene. The code
 	// also reaches children by index (GetChild): their order is kept, and names the code never uses are made up.
 	const string Prefabs = @"
+@Loader.gameControl GameControl: GameControl
 @ModalController.modalPanel ModalPanel: Button
 @ModalController.noCreditsModal NoCreditsModal
   TopPanel/ModalTopPanel

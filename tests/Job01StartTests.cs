@@ -24,6 +24,8 @@ public class Job01StartTests
 			Assert.Equal(data.playerDataIDs, data.playerData.Select(p => p.playerDataID));
 			// The deck in use is the working lineup.
 			Assert.Equal(data.tacticsDataDecks[data.clubData.deckIDInUse - 1].lineup, data.tacticsData.lineup);
+			// The splash's Loader put the GameControl in once, and it lives on through the menu's scene.
+			Assert.True(GameControl.instance != null && GameControl.instance.name == "GameControl(Clone)");
 			// The menu shows the club's name.
 			Assert.Contains("Name: Club " + data.clubData.customerID, Actions.Shown("GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Info"));
 			int club = data.clubData.clubID;

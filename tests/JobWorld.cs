@@ -7,6 +7,10 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Xunit;
+
+// The engine stand-in is one static world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // What the job tests share: the game started as the host starts it (splash, menu scene, guest sign-in)
 // against a game-server stand-in of its own, and objects by name that a job's code looks up beyond
