@@ -463,7 +463,7 @@ public partial class Clan : MonoBehaviour {
 		clubsScreen.transform.Find("Club-CantJoinScreen").gameObject.SetActive(false);
 		clubsScreen.transform.Find("Club-CantJoinScreen/ClubsLockedScreen").gameObject.SetActive(false);
 
-		GameObject.Find("GameCanvas/ScreenScroller/ClubsScreen/Club-NotInClubScreen/Club-CreateClub/Club-CreateClubButton").GetComponent<Image>().sprite = nonClickedButton;
+		createClubScreen.transform.Find("Club-CreateClubButton").GetComponent<Image>().sprite = nonClickedButton;
         
 		clubTabs.SetActive(true);
 		clubSubTabs.SetActive(true);
