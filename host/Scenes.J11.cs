@@ -4,7 +4,12 @@
 public static partial class Scenes
 {
 	const string MenuSceneJ11 = @"
-OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage/JoinNotificationImage/Text: Text
+OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage
+  JoinNotificationImage/Text: Text
+  MsgNotificationImage/Text: Text
+GeneralCanvas/TopToastPanel: Image, Toast
+  TopToastText: Text
+  {TopToastImage,TopToastImageDonation}
 GameCanvas/ScreenScroller/ClubsScreen
   Club-SubTabs/ClanTabs
     {ClubsTab,CreateClubTab,SearchClubTab}: SpriteRenderer, Button, Image
@@ -34,6 +39,77 @@ GameCanvas/ScreenScroller/ClubsScreen
       {Club-NameInput,Club-DescriptionInput}: InputField
         Placeholder: Text
   Club-InClubScreen/ScrollView/Viewport/Content
+    {MessageLeft,MessageRight}
+      Message: SpriteRenderer, Animator
+        Message-ClubName: Button, Text
+        {Message-Text,Message-Date}: Text
+    {MessageJoin,MessageLeave,MessagePromote,MessageDemote,MessageKick}
+      Message: Animator
+        {Text,Message-Date}: Text
+    MessageRequestPlayer
+      DonateCardMessage: Animator
+        DonateCardTemplate: PlayerCard
+          CardTemplate-Background: CardImageController, Image
+          CardTemplate-Name: Text
+          CardTemplate-Image: SpriteRenderer
+          Panel: Image
+        {Donate-ClubName,Donate-YouHaveText,Donate-ReceivedText,Message-Date}: Text
+        CustomerID/Id
+        DonationTemplateProgressBarLarge
+          CardTemplate-LevelOutterImage/ProgressBarInner: SpriteRenderer
+          CardTemplate-LevelProgress: Text
+        Donate-CardsYouHaveBar/Donate-CardYouHaveText: Text
+        DonateButton: Button, SpriteRenderer
+          Text: Text
+        Donate-InfoButton: Button
+OverlayCanvas/ClubOverlay
+  ClubHeading
+    Club-FriendlyMatch: Button
+      Text: Text
+    ClubHeading-Default
+      {Club-TrophiesTitle,Club-NameText,Club-Trophies}: Text
+      Club-OnlineTitle: Text
+        Club-OnlineText: Text
+      BadgeImage: Image
+      Club-InfoButton: Button
+  Club-MessageBar
+    Club-NonMobileSendMessage/Club-NonMobileMessageInputField: InputField
+    Club-MessageButton: Button
+      Club-MessageText: Text
+    Club-DonateButton: Button
+      Club-DonateText: Text
+    Club-DonateButton-disabled: Button
+      Club-DonateText: Text
+    Club-ScrollDown: Button
+    {RequestClock,RequestPanel}
+    {Request-Timer-Digital,Request-Timer-Digital-Second}: Text
+  TabsPanel
+    {ClubButton,FriendsButton}: SpriteRenderer, Button
+      Text: Text
+  Club-SubTabs
+    ClanTabs/SearchClubTab: Button
+      Text: Text
+    SocialTabs
+      {FriendsButton,FriendsSearchTabButton,FriendsChallengeButton}: Button
+        Text: Text
+  Panel
+  LeaguePackPanelCollect
+    {LeaguePackTitle,CardAmount,ProgAmount}: Text
+    PackImage: Button
+    Ends In Panel
+      {EndsInText,Tl-Timer-Digital,Tl-Timer-Digital-Seconds}: Text
+    Rewards
+      {Rewards Text,Coin Total,Card Total}: Text
+    ProgressBarOuter/Image: SpriteRenderer
+  LeaguePackPanelOpen
+    Image: Button
+      {LeaguePackTitle,open}: Text
+    Rewards
+      {Rewards Text,Coin Total,Card Total}: Text
+  LeaguePackPanelCountdown
+    LeaguePackTitle: Text
+    Starts In Panel
+      {EndsInText,Tl-Timer-Digital,Tl-Timer-Digital-Seconds}: Text
 Clan
   searchPanel
     InputField: InputField

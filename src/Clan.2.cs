@@ -99,9 +99,9 @@ public partial class Clan : MonoBehaviour {
 		GameObject messageScreenHeader2 = GameObject.Find ("OverlayCanvas/ClubOverlay/ClubHeading").gameObject;
 		GameObject messageScreen = GameObject.Find ("OverlayCanvas/ClubOverlay/Club-MessageBar").gameObject;
 		GameObject clubInfoPanel = GameObject.Find ("OverlayCanvas/ClubOverlay/Panel").gameObject;
-		GameObject leaguePackPanelCollect = GameObject.Find ("OverlayCanvas/ClubOverlay/LeaguePackPanelCollect").gameObject;
-		GameObject leaguePackPanelOpen = GameObject.Find ("OverlayCanvas/ClubOverlay/LeaguePackPanelOpen").gameObject;
-		GameObject leaguePackPanelCountdown = GameObject.Find ("OverlayCanvas/ClubOverlay/LeaguePackPanelCountdown").gameObject;
+		GameObject leaguePackPanelCollect = ClubOverlay.transform.Find ("LeaguePackPanelCollect").gameObject;
+		GameObject leaguePackPanelOpen = ClubOverlay.transform.Find ("LeaguePackPanelOpen").gameObject;
+		GameObject leaguePackPanelCountdown = ClubOverlay.transform.Find ("LeaguePackPanelCountdown").gameObject;
 
 		// onMessageScreen is true only for tab 3. It drives the message scroll view, the header,
 		// the message bar and the info panel together.
