@@ -133,4 +133,13 @@ Clan
       PointsPanel/PointsText: Text
       Club-ClubBadge: Image
 ";
+
+	const string PrefabsJ11 = @"
+@ModalController.requestPlayersModal RequestPlayersModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  BottomPanel/ScrollView/PlayersPanel/PlayerButton: Button
+    Text: Text
+";
 }

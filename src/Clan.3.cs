@@ -308,10 +308,10 @@ public partial class Clan : MonoBehaviour {
         // Chat Panel
         nonMobileMessageBar = messageBar.transform.Find("Club-NonMobileSendMessage").gameObject;
         // The non-mobile send bar starts hidden; messages are written through the mobile message
-        // button.
+        // button, which on the desktop (Steam) build opens the non-mobile send bar.
         nonMobileMessageBar.SetActive(false);
 
-        messageBar.transform.Find("Club-MessageButton").GetComponent<Button>().onClick.AddListener(() => { WriteMobileClanMessage();});
+        messageBar.transform.Find("Club-MessageButton").GetComponent<Button>().onClick.AddListener(() => { if (Platform.type == PlatformType.Steam) ShowNonMobileClanMessageEntryField(true); else WriteMobileClanMessage();});
         messageBar.transform.Find("Club-MessageButton").GetComponentInChildren<Text>().text = Translation.GetText("message");
 
         // request players

@@ -46,6 +46,8 @@ namespace GameServer
 		readonly Dictionary<int, int> donationDayTable = new Dictionary<int, int>();
 		int nextClanID = 1;
 		int nextClanMessageID = 1;
+		// The last clan message id each member has had (in a reply with the clan's messages).
+		readonly Dictionary<int, int> clanMessagesSeen = new Dictionary<int, int>();
 
 		// ---- small helpers shared by the social handlers ------------------------------------
 
@@ -226,12 +228,23 @@ namespace GameServer
 			return msg;
 		}
 
-		/// <summary>The reply shape of a pushed clan message: GameData with clanData.clanMessages holding the new ones.</summary>
-		static JObject ClanMessagesReply(ClanState c, params JObject[] messages)
+		/// <summary>
+		/// The reply shape of a pushed clan message: GameData with clanData.clanMessages holding the new ones. Sent to
+		/// a member (to), it carries first the clan's messages that member has not had yet, as the live channel
+		/// would have pushed them.
+		/// </summary>
+		JObject ClanMessagesReply(ClanState c, Account to, params JObject[] messages)
 		{
+			var all = new List<JObject>(messages);
+			if (to != null) {
+				int seen;
+				clanMessagesSeen.TryGetValue(to.CustomerID, out seen);
+				all.InsertRange(0, c.Messages.Where(m => IntOf(m, "clanMessageID") > seen && !messages.Contains(m)));
+				clanMessagesSeen[to.CustomerID] = nextClanMessageID - 1;
+			}
 			return new JObject {
 				["success"] = 1,
-				["clanData"] = new JObject { ["clanID"] = c.ID, ["clanMessages"] = new JArray(messages.Select(m => m.DeepClone())) },
+				["clanData"] = new JObject { ["clanID"] = c.ID, ["clanMessages"] = new JArray(all.Select(m => m.DeepClone())) },
 			};
 		}
 
@@ -251,6 +264,7 @@ namespace GameServer
 
 		JObject JoinedReply(Account a, ClanState c)
 		{
+			clanMessagesSeen[a.CustomerID] = nextClanMessageID - 1;
 			return new JObject {
 				["success"] = 1,
 				["clanData"] = ClanDataJson(c, true),
@@ -381,7 +395,7 @@ namespace GameServer
 			JObject msg = AddClanMessage(c, r.Account, MsgGeneral, r.Str("clanMessage"));
 			msg["clubName"] = r.Str("messageClubName", StrOf(r.Account.Club, "clubName"));
 			SyncClan(c);
-			return ClanMessagesReply(c, msg);
+			return ClanMessagesReply(c, r.Account, msg);
 		}
 
 		[Action("sendPlayerRequestMessage")]
@@ -393,7 +407,7 @@ namespace GameServer
 			JObject player = PlayerIn(a, pid);
 			if (player == null) throw new BadRequest("player " + pid + " is not in the squad");
 			if (IntOf(a.Club, "playerRequestTime") + PlayerRequestWait > Now()) {
-				return new JObject { ["success"] = 0, ["MessageData"] = ClanMessagesReply(c), ["SlotData"] = SlotDataOf(a) };
+				return new JObject { ["success"] = 0, ["MessageData"] = ClanMessagesReply(c, a), ["SlotData"] = SlotDataOf(a) };
 			}
 			int arena = ArenaOf(a);
 			int target = ConfigRow(CardType(player) == 0 ? RowRequestStandard : RowRequestSuperb, arena);
@@ -407,7 +421,7 @@ namespace GameServer
 			msg["messageDataID"] = pid;
 			a.Club["playerRequestTime"] = Now();
 			SyncClan(c);
-			return new JObject { ["success"] = 1, ["MessageData"] = ClanMessagesReply(c, msg), ["SlotData"] = SlotDataOf(a) };
+			return new JObject { ["success"] = 1, ["MessageData"] = ClanMessagesReply(c, r.Account, msg), ["SlotData"] = SlotDataOf(a) };
 		}
 
 		static JObject SlotDataOf(Account a)
@@ -536,7 +550,7 @@ namespace GameServer
 			JObject msg = AddClanMessage(c, r.Account, MsgPromote,
 				r.Str("clubNamePromoter", StrOf(r.Account.Club, "clubName")) + " promoted " + r.Str("clubName", ""));
 			SyncClan(c);
-			return ClanMessagesReply(c, msg);
+			return ClanMessagesReply(c, r.Account, msg);
 		}
 
 		[Action("demoteClanMember")]
@@ -549,7 +563,7 @@ namespace GameServer
 			JObject msg = AddClanMessage(c, r.Account, MsgDemote,
 				r.Str("clubNameDemoter", StrOf(r.Account.Club, "clubName")) + " demoted " + r.Str("clubName", ""));
 			SyncClan(c);
-			return ClanMessagesReply(c, msg);
+			return ClanMessagesReply(c, r.Account, msg);
 		}
 
 		[Action("kickClanMember")]
@@ -563,7 +577,7 @@ namespace GameServer
 			SyncClan(c);
 			// The kick push also refreshes the cached club leaderboard, so it carries that too.
 			JObject reply = ClanLeaderboardJson(c);
-			reply.Merge(ClanMessagesReply(c, msg));
+			reply.Merge(ClanMessagesReply(c, r.Account, msg));
 			reply["custID"] = target.CustomerID;
 			return reply;
 		}
@@ -577,7 +591,7 @@ namespace GameServer
 			msg["roomID"] = r.Str("roomID");
 			msg["betAmount"] = r.Int("betAmount", 0);
 			SyncClan(c);
-			return ClanMessagesReply(c, msg);
+			return ClanMessagesReply(c, r.Account, msg);
 		}
 
 		[Action("deleteFriendlyMessages")]
@@ -588,7 +602,7 @@ namespace GameServer
 			List<JObject> gone = c.Messages.Where(m => IntOf(m, "type") == MsgFriendlyRequested && IntOf(m, "clubID") == clubID).ToList();
 			foreach (JObject m in gone) c.Messages.Remove(m);
 			SyncClan(c);
-			JObject reply = ClanMessagesReply(c, gone.ToArray());
+			JObject reply = ClanMessagesReply(c, null, gone.ToArray());
 			reply["customerID"] = gone.Count > 0 ? IntOf(gone[0], "customerID") : 0;
 			return reply;
 		}
@@ -739,7 +753,7 @@ namespace GameServer
 			msg["roomID"] = StrOf(f, "RoomID");
 			msg["fixtureDate"] = DateText(IntOf(f, "FixtureTime"));
 			SyncClan(c);
-			return ClanMessagesReply(c, msg);
+			return ClanMessagesReply(c, r.Account, msg);
 		}
 
 		[Action("rejectClanInvite")]

@@ -56,6 +56,8 @@ namespace GameServer
 		{
 			JObject game = a.Game;
 			game["serverTime"] = Now();
+			// The clan's messages come with the start: later replies carry only newer ones.
+			clanMessagesSeen[a.CustomerID] = nextClanMessageID - 1;
 			game["claimedDailyLoginToday"] = StateOf(a).DailyLoginDay == Today() ? 1 : 0;
 			TransferList(a);
 			return (JObject)game.DeepClone();
