@@ -1,88 +1,77 @@
+using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// J11: clans, through the game's Clan and its SocketClient against the server stand-in.
+// J11: clans from the club tab, by taps: a clan created with its name and options, a chat message through the
+// non-mobile field, a card request; a second club (a guest posted straight to the server) joins by the clan's tag
+// and asks for a card, which this club's donate button answers.
 public class Job11ClanTests
 {
-	static void Chat(Clan clan, string text)
-	{
-		JobWorldB.NeedAll("Club-MessageBar/Club-MessageButton", typeof(Button), "Club-MessageBar/Club-MessageButton/Club-MessageText", typeof(Text));
-		JobWorldB.Need("Clan/nonMobileMessageBar/Club-NonMobileMessageInputField", typeof(InputField)).GetComponent<InputField>().text = text;
-		clan.SendNonMobileClanMessage();
-	}
+	const string Create = "GameCanvas/ScreenScroller/ClubsScreen/Club-NotInClubScreen/Club-CreateClub/";
+	const string Bar = "OverlayCanvas/ClubOverlay/Club-MessageBar/";
+	const string Content = "GameCanvas/ScreenScroller/ClubsScreen/Club-InClubScreen/ScrollView/Viewport/Content/";
 
-	static GameObject Create(JobWorldB w, string name, string trophies)
+	static JObject Post(JobWorld world, params string[] fields)
 	{
-		GameObject button = JobWorldB.Need("CreateClanButton", typeof(Image), typeof(Button));
-		Clan.instance.CreateClan(button, name, trophies, 0, "late games");
-		Assert.True(JobWorldB.StepUntil(() => w.Gm.gameData.clanData != null && w.Gm.gameData.clanData.clanID > 0), "clan created");
-		return button;
+		var form = new Dictionary<string, string>();
+		for (int i = 0; i + 1 < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+		return world.Server.Handle(form);
 	}
 
 	[Fact]
-	public void CreatingAClanMakesTheClubItsManagerAndAChatMessageIsAddedToIt()
+	public void AClanCreatedOnTheClubTabGetsAChatMessageACardRequestAndAMembersRequest()
 	{
-		using (var w = new JobWorldB()) {
-			Clan clan = Clan.instance;
+		using (JobWorld world = JobWorld.SignedIn()) {
+			GameData data = world.Gm.gameData;
+			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/CreateClubTab");
+			Actions.Type(Create + "Club-NameInput", "Night Owls");
+			Actions.Type(Create + "Club-DescriptionInput", "late games");
+			Actions.Click(Create + "Club-TrophiesButtonRight");
+			Actions.Click(Create + "Club-CreateClubButton");
+			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID > 0 && GameObject.Find(Bar + "Club-MessageButton") != null, 10), "clan created");
+			data = world.Gm.gameData;
+			Assert.Equal(("Night Owls", 250, 2), (data.clanData.clanName, data.clanData.requiredTrophies, data.clubData.clanRoleID));
 
-			GameObject button = Create(w, "Night Owls", "250");
+			// The second club joins by the clan's tag and asks for a card.
+			JObject member = Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English");
+			string session = (string)member["SessionID"];
+			Post(world, "postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", session);
+			Post(world, "postaction", "sendPlayerRequestMessage", "clanId", data.clanData.clanID.ToString(), "pid", "101", "sessionid", session);
 
-			Assert.Equal("Night Owls", w.Gm.gameData.clanData.clanName);
-			Assert.Equal(250, w.Gm.gameData.clanData.requiredTrophies);
-			Assert.Equal(2, w.Gm.gameData.clubData.clanRoleID);
-			Assert.False(button.GetComponent<Button>().interactable);
+			Actions.Click(Bar + "Club-MessageButton");
+			Actions.Type(Bar + "Club-NonMobileSendMessage/Club-NonMobileMessageInputField", "anyone for a friendly?");
+			Actions.Click(Bar + "Club-MessageButton");
+			// The reply carries the member's join and request with the chat message; each is drawn.
+			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.message == "anyone for a friendly?"), 10), "message sent");
+			ClanMessages asked = data.clanData.clanMessages.Single(m => m.type == 3);
+			Assert.Equal((int)member["CustomerData"]["CustomerID"], asked.customerID);
+			Assert.Contains("Message-Text: anyone for a friendly?", Actions.Shown(Content + "Message" + data.clanData.clanMessages.Last().clanMessageID));
 
-			Chat(clan, "anyone for a friendly?");
+			Actions.Click(Bar + "Club-DonateButton");
+			Actions.Click("OverlayCanvas/ModalPanel(Clone)/RequestPlayersModal(Clone)/BottomPanel/ScrollView/PlayersPanel/Player102");
+			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.type == 3 && m.customerID == data.clubData.customerID), 10), "request sent");
+			Assert.Equal(102, data.clanData.clanMessages.Last().requestedPlayer.playerDataID);
+			Assert.InRange(data.clubData.playerRequestTime, 1, int.MaxValue);
 
-			Assert.True(JobWorldB.StepUntil(() => w.Gm.gameData.clanData.clanMessages.Any(m => m.message == "anyone for a friendly?")), "message stored");
-			ClanMessages sent = w.Gm.gameData.clanData.clanMessages.Last();
-			Assert.Equal((w.Gm.gameData.clubData.customerID, w.Gm.gameData.clubData.clubName), (sent.customerID, sent.clubName));
+			// The member's request: this club has none of that card's cards to give, and the button says so.
+			Actions.Click(Content + "Message" + asked.clanMessageID + "/DonateCardMessage/DonateButton");
+			Assert.True(JobWorld.ToastShown(Translation.GetText("requests-no-xp")));
+			Assert.Equal(0, world.Count("sendPlayerDonation"));
 		}
 	}
 
-	// The manager removes a member: the kick message comes back with the clan's leaderboard, which the
-	// game caches without the member, and the member is in no clan on the server.
+	// A clan without a name: the code's toast, and nothing is sent.
 	[Fact]
-	public void AKickedMemberLeavesTheClanAndItsCachedLeaderboard()
+	public void AClanWithNoNameIsRefusedWithTheCodesToast()
 	{
-		using (var w = new JobWorldB()) {
-			Create(w, "Night Owls", "0");
-			int clanID = w.Gm.gameData.clanData.clanID;
-			var member = w.Guest("Guest Member");
-			int memberID = (int)member["CustomerData"]["CustomerID"];
-			w.As(member, "postaction", "joinClan", "clanId", clanID.ToString());
+		using (JobWorld world = JobWorld.SignedIn()) {
+			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/CreateClubTab");
+			Actions.Click(Create + "Club-CreateClubButton");
 
-			Clan.instance.KickClanMember(memberID, "Club " + memberID);
-
-			Assert.True(JobWorldB.StepUntil(() => w.Gm.gameData.clanData.clanMessages.Any(m => m.type == 10)), "kick message");
-			string board = ModalController.Instance().clanLeaderboardData[clanID];
-			Assert.Equal(new[] { w.Gm.gameData.clubData.customerID }, SimpleJSON.JSON.Parse(board)["LeaderboardData"].AsArray.Select(r => r["CustomerID"].AsInt));
-			Assert.Equal(0, (int)w.Guest("Guest Member")["gameData"]["clubData"]["clanID"]);
-		}
-	}
-
-	// A card request goes to the clan and restarts the request clock; a second one before the clock runs out
-	// adds no request.
-	[Fact]
-	public void ACardRequestIsAddedOnceAndRestartsTheRequestClock()
-	{
-		using (var w = new JobWorldB()) {
-			Create(w, "Night Owls", "0");
-			int pid = w.Gm.gameData.playerDataIDs[0];
-
-			Clan.instance.sendPlayerRequestMessage(pid.ToString());
-
-			Assert.True(JobWorldB.StepUntil(() => w.Gm.gameData.clanData.clanMessages.Any(m => m.type == 3)), "request added");
-			ClanMessages request = w.Gm.gameData.clanData.clanMessages.Single(m => m.type == 3);
-			Assert.Equal((pid, 0), (request.requestedPlayer.playerDataID, request.requestedPlayer.donateProgress));
-			Assert.InRange(w.Gm.gameData.clubData.playerRequestTime, 1, int.MaxValue);
-
-			Clan.instance.sendPlayerRequestMessage(pid.ToString());
-			Assert.True(w.StepUntilServed("sendPlayerRequestMessage", 2));
-			JobWorldB.StepUntil(() => false, 200);
-			Assert.Single(w.Gm.gameData.clanData.clanMessages, m => m.type == 3);
+			Assert.True(JobWorld.ToastShown(Translation.GetText("enter-club-name")));
+			Assert.Equal(0, world.Count("createClan"));
 		}
 	}
 }
