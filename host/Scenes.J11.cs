@@ -4,6 +4,7 @@
 public static partial class Scenes
 {
 	const string MenuSceneJ11 = @"
+GameCanvas/ScreenScroller/MainScreen/Panel/PlayButton: Button, MPButton
 OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage
   JoinNotificationImage/Text: Text
   MsgNotificationImage/Text: Text
