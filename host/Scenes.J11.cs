@@ -8,6 +8,15 @@ GameCanvas/ScreenScroller/MainScreen/Panel/PlayButton: Button, MPButton
 OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage
   JoinNotificationImage/Text: Text
   MsgNotificationImage/Text: Text
+GeneralCanvas
+  {PopDownInvite,PopDownInviteSmall}: Animator
+    {PlayerName,FriendlyMatchText}: Text
+    PointsPanel/GamePoints: Text
+    {FriendlyMatchPlayButton,FriendlyMatchPlayButtonDisabled}: Button
+      {Text,BetText,AmountText}: Text
+      CashImage
+    FriendlyMatchCancelButton: Button
+      Text: Text
 GeneralCanvas/TopToastPanel: Image, Toast
   TopToastText: Text
   {TopToastImage,TopToastImageDonation}
@@ -47,6 +56,14 @@ GameCanvas/ScreenScroller/ClubsScreen
     {MessageJoin,MessageLeave,MessagePromote,MessageDemote,MessageKick}
       Message: Animator
         {Text,Message-Date}: Text
+    MessageFriendlyMatchRequest
+      FriendlyMatchClanMessage: Animator
+        {PlayerName,FriendlyMatchText,PlayerClubIDHidden,Message-Date}: Text
+        FriendlyUserMessagePanel/Text: Text
+        PointsPanel/GamePoints: Text
+        {FriendlyMatchButton,FriendlyMatchButtonDisabled}: Button
+          {Text,BetText,AmountText}: Text
+          CoinImage
     MessageRequestPlayer
       DonateCardMessage: Animator
         DonateCardTemplate: PlayerCard
@@ -136,6 +153,25 @@ Clan
 ";
 
 	const string PrefabsJ11 = @"
+@ModalController.friendlyModal FriendlyModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  BottomPanel
+    BetPanel
+      {BetButtonLeft,BetButtonRight}: Button
+      Text: Text
+    {ArenaButtonLeft,ArenaButtonRight}: Button
+    HostButton: Button
+      Text: Text
+    FriendlyModalArenaName/Text: Text
+  FriendlyModalMessage/Text: Text
+  InfoText: Text
+  FriendlyModalArenaLevelText/Text: Text
+  LoadingPanel
+    LoadingCancelButton: Button
+      Text: Text
+    Text: Text
 @ModalController.requestPlayersModal RequestPlayersModal
   TopPanel/ModalTopPanel
     TitleText: Text

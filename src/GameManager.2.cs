@@ -367,6 +367,8 @@ public partial class GameManager : MonoBehaviour
 
         DrawChallengeScreen();
 		ShowJoinClubSpeechBubbleIfRequired ();
+		// A direct friendly another club sent while this one was away is offered once the menu is drawn.
+		if (gameData.activeDirectFriendlyRequest != null && gameData.activeDirectFriendlyRequest.customerID > 0) ShowFriendlyInviteToast(gameData.activeDirectFriendlyRequest);
 
         //Offer Promotions
         if (gameData.clubData.tutorialWins >= 2 && gameData.rewardOffersOn == 1)
