@@ -1,6 +1,8 @@
 // J11 (clans) and J4 (online matches): the objects of the club screen, its overlay and the clan's panels
 // (searchPanel, nonMobileMessageBar are Clan's editor-set fields, found as its children), as the clan code
 // finds them by name (GameManager.DrawClanPage, Clan.2..6), and the modals the clan and the friendlies open.
+using UnityEngine;
+
 public static partial class Scenes
 {
 	const string MenuSceneJ11 = @"
@@ -9,7 +11,7 @@ OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage
   JoinNotificationImage/Text: Text
   MsgNotificationImage/Text: Text
 GeneralCanvas
-  {PopDownInvite,PopDownInviteSmall}: Animator
+  {PopDownInvite,PopDownInviteSmall}: Animator, Inactive
     {PlayerName,FriendlyMatchText}: Text
     PointsPanel/GamePoints: Text
     {FriendlyMatchPlayButton,FriendlyMatchPlayButtonDisabled}: Button
@@ -29,7 +31,7 @@ GameCanvas/ScreenScroller/ClubsScreen
       Club-BestClubHeading/Text: Text
       Club-BestClubHeadingDescription/Text: Text
       BestClubsPanel
-        BestClubsRow: Button
+        BestClubsRow: Button, Inactive
           NameText: Text
           CapacityPanel
             CapacityText: Text
@@ -49,14 +51,14 @@ GameCanvas/ScreenScroller/ClubsScreen
       {Club-NameInput,Club-DescriptionInput}: InputField
         Placeholder: Text
   Club-InClubScreen/ScrollView/Viewport/Content
-    {MessageLeft,MessageRight}
+    {MessageLeft,MessageRight}: Inactive
       Message: SpriteRenderer, Animator
         Message-ClubName: Button, Text
         {Message-Text,Message-Date}: Text
-    {MessageJoin,MessageLeave,MessagePromote,MessageDemote,MessageKick}
+    {MessageJoin,MessageLeave,MessagePromote,MessageDemote,MessageKick}: Inactive
       Message: Animator
         {Text,Message-Date}: Text
-    MessageFriendlyMatchRequest
+    MessageFriendlyMatchRequest: Inactive
       FriendlyMatchClanMessage: Animator
         {PlayerName,FriendlyMatchText,PlayerClubIDHidden,Message-Date}: Text
         FriendlyUserMessagePanel/Text: Text
@@ -64,7 +66,7 @@ GameCanvas/ScreenScroller/ClubsScreen
         {FriendlyMatchButton,FriendlyMatchButtonDisabled}: Button
           {Text,BetText,AmountText}: Text
           CoinImage
-    MessageRequestPlayer
+    MessageRequestPlayer: Inactive
       DonateCardMessage: Animator
         DonateCardTemplate: PlayerCard
           CardTemplate-Background: CardImageController, Image
@@ -179,4 +181,17 @@ Clan
   BottomPanel/ScrollView/PlayersPanel/PlayerButton: Button
     Text: Text
 ";
+}
+
+/// <summary>
+/// A table's mark (": Inactive") for an object its scene holds inactive, such as a template the code copies: the
+/// object turns itself off as it wakes, and the mark goes, so that copies of it are not marked.
+/// </summary>
+public class Inactive : MonoBehaviour
+{
+	void Awake()
+	{
+		gameObject.SetActive(false);
+		DestroyImmediate(this);
+	}
 }

@@ -645,7 +645,7 @@ ShopHeading1Text
 
 	static Type TypeNamed(string name)
 	{
-		Type found = typeof(GameManager).Assembly.GetType(name);
+		Type found = typeof(GameManager).Assembly.GetType(name) ?? typeof(Scenes).Assembly.GetType(name);
 		foreach (Type t in typeof(Object).Assembly.GetExportedTypes()) {
 			if (found == null && t.Name == name && typeof(Component).IsAssignableFrom(t)) {
 				found = t;

@@ -579,6 +579,8 @@ public partial class Clan : MonoBehaviour {
 		GameObject notInClubScreen 	= GameObject.Find("ClubsScreen").transform.Find("Club-NotInClubScreen").gameObject;
 
 		DrawBestSuitedClansPage (notInClubScreen);
+		// The best clubs shown are the server's list of the moment (topClans), drawn again when it comes.
+		GetBestClansList ();
 		DrawCreateClanPage (notInClubScreen);
 		DrawSearchClanPage (notInClubScreen);
         // The social page is told whether the player is already in a clan, judged by a non-zero

@@ -1162,9 +1162,13 @@ public partial class Clan : MonoBehaviour
         AjaxRequest com = GetComponent<AjaxRequest>();
         Dictionary<string, string> postData = new Dictionary<string, string>();
         postData.Add("postaction", "topClans");
+        com.Post(postData, BestClansListCallback);
+    }
 
-        
-
+    void BestClansListCallback(UnityWebRequest response)
+    {
+        gm.gameData.bestSuitedClans = JsonUtility.FromJson<GameData>(response.downloadHandler.text).bestSuitedClans;
+        DrawBestSuitedClansPage(GameObject.Find("ClubsScreen").transform.Find("Club-NotInClubScreen").gameObject);
     }
 
   
