@@ -139,7 +139,7 @@ Clan
     AdvancedSearchBar
       ShowAdvancedSearchBtn: Button
       AdvancedSearchText: Text
-    AdvancedSearchOptions
+    AdvancedSearchOptions: Inactive
       {Search-MinClanPoints,MembersMinValue,MembersMaxValue}/Text: Text
       {CloseButton,ClanPoints-LeftBtn,ClanPoints-RightBtn,MembersMin-LeftBtn,MembersMin-RightBtn,MembersMax-LeftBtn,MembersMax-RightBtn}: Button
       SelectLocationBtn: Button

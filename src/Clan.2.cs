@@ -96,9 +96,9 @@ public partial class Clan : MonoBehaviour {
 		socialSubTabs.SetActive (tabClicked == 4);
 
 		GameObject InClubScreen = GameObject.Find ("ClubsScreen/Club-InClubScreen");
-		GameObject messageScreenHeader2 = GameObject.Find ("OverlayCanvas/ClubOverlay/ClubHeading").gameObject;
-		GameObject messageScreen = GameObject.Find ("OverlayCanvas/ClubOverlay/Club-MessageBar").gameObject;
-		GameObject clubInfoPanel = GameObject.Find ("OverlayCanvas/ClubOverlay/Panel").gameObject;
+		GameObject messageScreenHeader2 = ClubOverlay.transform.Find ("ClubHeading").gameObject;
+		GameObject messageScreen = ClubOverlay.transform.Find ("Club-MessageBar").gameObject;
+		GameObject clubInfoPanel = ClubOverlay.transform.Find ("Panel").gameObject;
 		GameObject leaguePackPanelCollect = ClubOverlay.transform.Find ("LeaguePackPanelCollect").gameObject;
 		GameObject leaguePackPanelOpen = ClubOverlay.transform.Find ("LeaguePackPanelOpen").gameObject;
 		GameObject leaguePackPanelCountdown = ClubOverlay.transform.Find ("LeaguePackPanelCountdown").gameObject;

@@ -421,7 +421,7 @@ public partial class Clan : MonoBehaviour
 
     public void CalculateClubScreenHeight(bool forceScrollToBottom = false)
     {
-        if (GameObject.Find("ClubsScreen/Club-InClubScreen") != null)
+        if (GameObject.Find("ClubsScreen/Club-InClubScreen/ScrollView") != null)
         {
             Transform content = GameObject.Find("ClubsScreen/Club-InClubScreen/ScrollView/Viewport/Content").transform;
             Transform scrollviewObj = GameObject.Find("ClubsScreen/Club-InClubScreen/ScrollView").transform;

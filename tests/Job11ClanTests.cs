@@ -55,6 +55,15 @@ public class Job11ClanTests
 			Assert.Equal(102, data.clanData.clanMessages.Last().requestedPlayer.playerDataID);
 			Assert.InRange(data.clubData.playerRequestTime, 1, int.MaxValue);
 
+			// Another clan, found from the club's search tab.
+			JObject rival = Post(world, "postaction", "getguest", "platformid", "Guest Rival", "lang", "English");
+			int rivalClan = (int)Post(world, "postaction", "createClan", "createClanName", "Early Birds", "clanTrophies", "0", "clanType", "0", "sessionid", (string)rival["SessionID"])["clanData"]["clanID"];
+			Actions.Click("OverlayCanvas/ClubOverlay/Club-SubTabs/ClanTabs/SearchClubTab");
+			Actions.Type("Clan/searchPanel/InputField", "early");
+			Actions.Click("Clan/searchPanel/SearchButton");
+			Assert.True(Actions.Until(() => Actions.Shown("Clan/searchPanel/SearchListContainer/SearchListScrollView/SearchListPanel/SearchListRow" + rivalClan).Contains("NameText: Early Birds"), 10), "clan found");
+			Actions.Click("OverlayCanvas/ClubOverlay/TabsPanel/ClubButton");
+
 			// The member's request: this club has none of that card's cards to give, and the button says so.
 			Actions.Click(Content + "Message" + asked.clanMessageID + "/DonateCardMessage/DonateButton");
 			Assert.True(JobWorld.ToastShown(Translation.GetText("requests-no-xp")));
