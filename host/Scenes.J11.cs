@@ -130,6 +130,14 @@ OverlayCanvas/ClubOverlay
     LeaguePackTitle: Text
     Starts In Panel
       {EndsInText,Tl-Timer-Digital,Tl-Timer-Digital-Seconds}: Text
+ModalCanvas/ModalContents: ModalContentsManager
+  modalContents1: Inactive
+    RowPanel: SpriteRenderer, Animator
+      RankPanel: SpriteRenderer
+        RankText: Text
+      {NameText,LevelText,PointsText,ClanRoleText,WeeklyDonated}: Text
+    InviteRowPanel: SpriteRenderer, Animator
+      Text: Text
 Clan
   searchPanel
     InputField: InputField
@@ -174,6 +182,33 @@ Clan
     LoadingCancelButton: Button
       Text: Text
     Text: Text
+@ModalController.clanModal ClanModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  TabsPanel
+    {InfoButton,PackButton}: Button, SpriteRenderer
+      Text: Text
+  LoadingPanel
+    Text: Text
+  BottomPanel
+    ClanInfoPanel
+      {Clan-NameText,Clan-DescriptionText,Members}: Text
+      {Clan-ScoreTitle,Clan-DonatesTitle,Clan-TypeTitle,Clan-RequiredTrophiesTitle,Clan-LocationTitle,Clan-TagTitle}: Text
+      Clan-ScoreTitle/Clan-ScoreText: Text
+      Clan-DonatesTitle/Clan-DonatesText: Text
+      Clan-TypeTitle/Clan-TypeText: Text
+      Clan-RequiredTrophiesTitle/Clan-RequiredTrophiesText: Text
+      Clan-LocationTitle/Clan-LocationText: Text
+      Clan-TagTitle/Clan-TagText: Text
+      MembersPanel/MembersText: Text
+      ClubLogo: Image
+      ClubShirt: SpriteRenderer
+    Clan-JoinLeaveClanBar
+      {Clan-LeaveClanButton,Clan-SettingsBtn,Clan-JoinButton}: Button
+        Text: Text
+    PlayersScrollView/ModalHitboxes/RowHitBox: Button, RemoteButtonAnimator
+    LeaguePackPanel
 @ModalController.requestPlayersModal RequestPlayersModal
   TopPanel/ModalTopPanel
     TitleText: Text

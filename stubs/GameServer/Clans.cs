@@ -360,7 +360,8 @@ namespace GameServer
 				Description = r.Str("clanDescription", ""),
 				RequiredTrophies = r.Int("clanTrophies"),
 				Type = r.Int("clanType"),
-				CountryCode = r.Int("clanCountryCode", 0),
+				// The create form's 999 is its "international", the client's country 0 elsewhere.
+				CountryCode = r.Int("clanCountryCode", 0) == 999 ? 0 : r.Int("clanCountryCode", 0),
 				BadgeID = r.Int("clanBadgeID", 0),
 				HomeKitID = r.Int("clanHomeKitID", 0),
 				Created = Now(),
