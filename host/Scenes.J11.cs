@@ -130,7 +130,72 @@ OverlayCanvas/ClubOverlay
     LeaguePackTitle: Text
     Starts In Panel
       {EndsInText,Tl-Timer-Digital,Tl-Timer-Digital-Seconds}: Text
+ModalCanvas
+  ModalToolTip: ModalToolTipController
+    TextToolTip/TTPanel/Text: Text
 ModalCanvas/ModalContents: ModalContentsManager
+  modalContents0: Inactive
+    PlayerProfile-GameInviteButton: Animator
+      PlayerProfile-GameInviteButtonText: Text
+    PlayerProfile-ClanNameBtn: Animator
+      PlayerProfile-ClanNameText: Text
+    {PlayerProfile-InviteBtn,PlayerProfile-FriendRequestInvite,PlayerProfile-FriendRequestRemove,PlayerProfile-DemoteBtn,PlayerProfile-PromoteBtn}: Animator
+      Text: Text
+    {PlayerProfile-AchievementButton,PlayerProfile-FixturesBtn}: Animator
+      NotificationImage
+    ArenaImage: ArenaImageController, SpriteRenderer
+    PlayerProfile-ClubBadge: Image
+    PlayerProfile-Points/PlayerProfile-PointsText: Text
+    PlayerProfile-ClubNameBar
+      {PlayerProfile-ClubNameText,PlayerProfile-CustomerID}: Text
+    ManagerLevelProfille
+      ManagerLevelBarTitle/ManagerLevelTitle: Text
+      ManagerLevelImg/ManagerLevelText: Text
+      SpecialAbilitiesPanel
+        SpecialAbilitiesHeading/Text: Text
+        {GoodCard,SuperbCard,EliteCard (1),LegendCard}
+          {Text,Text (1),Text (2)}: Text
+      AttributeBoostPanel
+        SpecialAbilitiesHeading/Text: Text
+        ManagerPanelAttributesBoost/PlayerModal-{Goalkeeper,Tackling,Passing,Dribbling,Shooting,Strength,Pace}Outter
+          {PlayerModal-Desc,PlayerModal-AttrManagerBoost}: Text
+      TacticalChangesPanel
+        TacticalChangesHeading/Text: Text
+        EliteCard (1)
+          {Text (1),Text (2)}: Text
+    SeasonPanel
+      WinsBarTitle/WinsTitle: Text
+      BestSeason
+        {BestSeasonPointsTitle,BestSeasonPoints}: Text
+      PreviousSeason
+        {PreviousSeasonPointsTitle,PreviousSeasonPoints}: Text
+      LegendTrophies
+        {LegendTrophiesTitle,LegendTrophies}: Text
+      InfoButton: Animator
+      GrayImage
+    PlayerProfile-WinsBar
+      {PlayerProfile-WinsTitle,PlayerProfile-WinsText}: Text
+    PlayerProfile-StatsArenaBar/PlayerProfile-StatsArenaText: Text
+    PlayerProfile-TournamentsArenaBar/PlayerProfile-StatsTournamentsText: Text
+    PlayerProfile-TournamentsWins
+      {PlayerProfile-TournamentsWinsTitle,PlayerProfile-TournamentsWinsText}: Text
+    PlayerProfile-TournamentsPlayed
+      {PlayerProfile-TournamentsPlayedTitle,PlayerProfile-TournamentsPlayedText}: Text
+    PlayerProfile-LineUpBar/PlayerProfile-LineUpText: Text
+    PlayerProfile-HighestTrophiesBar
+      {PlayerProfile-HighestTrophiesTitle,PlayerProfile-HighestTrophiesText}: Text
+    PlayerProfile-MatchesPlayedBar
+      {PlayerProfile-MatchesPlayedTitle,PlayerProfile-MatchesPlayedText}: Text
+    PlayerProfile-ThreeGoalBar
+      {PlayerProfile-ThreeGoalTitle,PlayerProfile-ThreeGoalText}: Text
+    PlayerProfile-ConsecutiveWinsBar
+      {PlayerProfile-ConsecutiveWinsTitle,PlayerProfile-ConsecutiveWinsText}: Text
+    PlayerProfile-ConsecutiveThreeWinsBar
+      {PlayerProfile-ConsecutiveThreeWinsTitle,PlayerProfile-ConsecutiveThreeWinsText}: Text
+    PlayerProfile-LineUp
+      FormationText: Text
+      Player{1,2,3,4,5,6,7}
+        {PlayerName,PlayerRating}: Text
   modalContents1: Inactive
     RowPanel: SpriteRenderer, Animator
       RankPanel: SpriteRenderer
@@ -209,6 +274,17 @@ Clan
         Text: Text
     PlayersScrollView/ModalHitboxes/RowHitBox: Button, RemoteButtonAnimator
     LeaguePackPanel
+@ModalController.playerProfileModal PlayerProfileModal
+  TopPanel
+    ModalTopPanel
+      TitleText: Text
+      {BackButton,CloseButton}: Button
+    ProfileSettingsButton: Button
+  BottomPanel
+    LoadingPanel
+    ScrollView/PlayerProfilePanel
+      {PlayerProfile-GameInviteButton,PlayerProfile-ClanButton,PlayerProfile-InviteBtn,PlayerProfile-FriendRequestBtn,PlayerProfile-FriendRemoveBtn,PlayerProfile-AchievementButton,PlayerProfile-FixturesBtn,PlayerProfile-DemoteBtn,PlayerProfile-PromoteBtn}: Button, RemoteButtonAnimator
+      SeasonPanel/InfoButton: Button, RemoteButtonAnimator
 @ModalController.requestPlayersModal RequestPlayersModal
   TopPanel/ModalTopPanel
     TitleText: Text
