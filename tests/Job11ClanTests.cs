@@ -6,12 +6,16 @@ using Xunit;
 
 // J11: clans from the club tab, by taps: a clan created with its name and options, a chat message through the
 // non-mobile field, a card request; a second club (a guest posted straight to the server) joins by the clan's tag
-// and asks for a card, which this club's donate button answers.
+// and asks for a card, which this club's donate button answers; the clan's leaderboard, the member's profile and
+// its promote, demote and remove buttons; then the club leaves, finds a third club's clan by search and joins it.
 public class Job11ClanTests
 {
 	const string Create = "GameCanvas/ScreenScroller/ClubsScreen/Club-NotInClubScreen/Club-CreateClub/";
 	const string Bar = "OverlayCanvas/ClubOverlay/Club-MessageBar/";
 	const string Content = "GameCanvas/ScreenScroller/ClubsScreen/Club-InClubScreen/ScrollView/Viewport/Content/";
+	const string Info = "OverlayCanvas/ClubOverlay/ClubHeading/ClubHeading-Default/Club-InfoButton";
+	const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
+	const string ProfileButtons = Modal + "PlayerProfileModal(Clone)/BottomPanel/ScrollView/PlayerProfilePanel/";
 
 	static JObject Post(JobWorld world, params string[] fields)
 	{
@@ -21,7 +25,7 @@ public class Job11ClanTests
 	}
 
 	[Fact]
-	public void AClanCreatedOnTheClubTabGetsAChatMessageACardRequestAndAMembersRequest()
+	public void AClanIsCreatedUsedAndManagedThenLeftForAnotherFoundBySearch()
 	{
 		using (JobWorld world = JobWorld.SignedIn()) {
 			GameData data = world.Gm.gameData;
@@ -55,20 +59,59 @@ public class Job11ClanTests
 			Assert.Equal(102, data.clanData.clanMessages.Last().requestedPlayer.playerDataID);
 			Assert.InRange(data.clubData.playerRequestTime, 1, int.MaxValue);
 
-			// Another clan, found from the club's search tab.
-			JObject rival = Post(world, "postaction", "getguest", "platformid", "Guest Rival", "lang", "English");
-			int rivalClan = (int)Post(world, "postaction", "createClan", "createClanName", "Early Birds", "clanTrophies", "0", "clanType", "0", "sessionid", (string)rival["SessionID"])["clanData"]["clanID"];
-			Actions.Click("OverlayCanvas/ClubOverlay/Club-SubTabs/ClanTabs/SearchClubTab");
-			Actions.Type("Clan/searchPanel/InputField", "early");
-			Actions.Click("Clan/searchPanel/SearchButton");
-			Assert.True(Actions.Until(() => Actions.Shown("Clan/searchPanel/SearchListContainer/SearchListScrollView/SearchListPanel/SearchListRow" + rivalClan).Contains("NameText: Early Birds"), 10), "clan found");
-			Actions.Click("OverlayCanvas/ClubOverlay/TabsPanel/ClubButton");
-
 			// The member's request: this club has none of that card's cards to give, and the button says so.
 			Actions.Click(Content + "Message" + asked.clanMessageID + "/DonateCardMessage/DonateButton");
 			Assert.True(JobWorld.ToastShown(Translation.GetText("requests-no-xp")));
 			Assert.Equal(0, world.Count("sendPlayerDonation"));
+
+			// The clan's leaderboard from the heading's info button; the member's row opens the member's profile,
+			// where the manager promotes, demotes and at last removes the member.
+			int memberID = (int)member["CustomerData"]["CustomerID"];
+			Actions.Click(Info);
+			Assert.True(Actions.Until(() => Actions.Shown("ModalCanvas/ModalContents").Contains("NameText: Club " + memberID), 10), "leaderboard drawn");
+			Profile(world, memberID);
+			Actions.Click(ProfileButtons + "PlayerProfile-PromoteBtn");
+			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.type == 8), 10), "promoted");
+			Actions.Click(Info);
+			Profile(world, memberID);
+			Actions.Click(ProfileButtons + "PlayerProfile-DemoteBtn");
+			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.type == 9), 10), "demoted");
+			Actions.Click(Info);
+			Profile(world, memberID);
+			Actions.Click(ProfileButtons + "PlayerProfile-DemoteBtn");
+			Actions.Click(Modal + "GenericModal/BottomPanel/YesButton");
+			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.type == 10), 10), "removed");
+			Assert.Equal(0, (int)Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"]["clubData"]["clanID"]);
+
+			// The club leaves its clan from the leaderboard, finds another on the search tab and joins it.
+			JObject rival = Post(world, "postaction", "getguest", "platformid", "Guest Rival", "lang", "English");
+			int rivalClan = (int)Post(world, "postaction", "createClan", "createClanName", "Early Birds", "clanTrophies", "0", "clanType", "0", "sessionid", (string)rival["SessionID"])["clanData"]["clanID"];
+			Actions.Click(Info);
+			Actions.Until(() => GameObject.Find(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-LeaveClanButton") != null, 10);
+			Actions.Click(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-LeaveClanButton");
+			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID == 0 && GameObject.Find("GameCanvas/ScreenScroller/ClubsScreen/Club-NotInClubScreen") != null, 10), "left");
+			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/SearchClubTab");
+			Actions.Type("Clan/searchPanel/InputField", "early");
+			Actions.Click("Clan/searchPanel/SearchButton");
+			string row = "Clan/searchPanel/SearchListContainer/SearchListScrollView/SearchListPanel/SearchListRow" + rivalClan;
+			Assert.True(Actions.Until(() => Actions.Shown(row).Contains("NameText: Early Birds"), 10), "clan found");
+			Actions.Click(row);
+			Assert.True(Actions.Until(() => GameObject.Find(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-JoinButton") != null, 10), "clan shown");
+			Actions.Click(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-JoinButton");
+			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID == rivalClan && Actions.Shown("OverlayCanvas/ClubOverlay/ClubHeading").Contains("Club-NameText: Early Birds"), 10), "joined");
 		}
+	}
+
+	// The member's profile from its row of the open leaderboard (the manager's row is the first), drawn once the
+	// member's profile data has come.
+	static void Profile(JobWorld world, int memberID)
+	{
+		string row = Modal + "LeaderboardClanModal/BottomPanel/PlayersScrollView/ModalHitboxes/HitboxRow2";
+		Assert.True(Actions.Until(() => GameObject.Find(row) != null, 10), "leaderboard");
+		int asked = world.Count("viewProfile");
+		Actions.Click(row);
+		Assert.True(world.Replied("viewProfile", asked + 1));
+		Assert.Contains("PlayerProfile-ClubNameText: Club " + memberID, Actions.Shown("ModalCanvas/ModalContents"));
 	}
 
 	// A clan without a name: the code's toast, and nothing is sent.
