@@ -5,8 +5,9 @@ using UnityEngine;
 using Xunit;
 
 // J4: online matches from the menu, by taps: a ladder search from the play button that nobody joins (the
-// Photon stand-in) ends on its own 30 s timeout with its message; a friendly hosted for the clan is offered and
-// cancelled; a direct friendly another club sent is turned down from its invite.
+// Photon stand-in) ends on its own 30 s timeout with its message; a friendly hosted for the clan and a direct
+// friendly to a member (from the member's profile) are offered and withdrawn; a direct friendly another club sent
+// is turned down from its invite.
 public class Job04OnlineTests
 {
 	const string Play = "GameCanvas/ScreenScroller/MainScreen/Panel/PlayButton";
@@ -42,7 +43,7 @@ public class Job04OnlineTests
 	}
 
 	[Fact]
-	public void AClanFriendlyIsHostedAndCancelledFromTheClubHeading()
+	public void AClanFriendlyAndADirectFriendlyAreOfferedAndWithdrawn()
 	{
 		using (JobWorld world = JobWorld.SignedIn()) {
 			const string Create = "GameCanvas/ScreenScroller/ClubsScreen/Club-NotInClubScreen/Club-CreateClub/";
@@ -65,6 +66,25 @@ public class Job04OnlineTests
 			Assert.True(world.Replied("deleteFriendlyMessages"));
 			Assert.False(PhotonNetwork.inRoom);
 			Assert.DoesNotContain(world.Stored()["clanData"]["clanMessages"], m => (int)m["type"] == 5);
+
+			// A direct friendly to a member, from the member's profile (the clan's leaderboard row), then withdrawn.
+			JObject member = Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English");
+			Post(world, "postaction", "acceptClanTagInvite", "clanTag", world.Gm.gameData.clanData.clanTag, "sessionid", (string)member["SessionID"]);
+			const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
+			Actions.Click("OverlayCanvas/ClubOverlay/ClubHeading/ClubHeading-Default/Club-InfoButton");
+			Assert.True(Actions.Until(() => GameObject.Find(Modal + "LeaderboardClanModal/BottomPanel/PlayersScrollView/ModalHitboxes/HitboxRow2") != null, 10), "leaderboard");
+			Actions.Click(Modal + "LeaderboardClanModal/BottomPanel/PlayersScrollView/ModalHitboxes/HitboxRow2");
+			Assert.True(world.Replied("viewProfile"));
+			Actions.Click(Modal + "PlayerProfileModal(Clone)/BottomPanel/ScrollView/PlayerProfilePanel/PlayerProfile-GameInviteButton");
+			Actions.Click(Modal + "FriendlyModal(Clone)/BottomPanel/HostButton");
+			Assert.True(world.Replied("directFriendly"));
+			Assert.True(PhotonNetwork.inRoom);
+			JToken asked = Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"]["activeDirectFriendlyRequest"];
+			Assert.Equal((PhotonNetwork.room.Name, world.Gm.gameData.clubData.customerID), ((string)asked["roomID"], (int)asked["customerID"]));
+			Actions.Click(Modal + "FriendlyModal(Clone)/LoadingPanel/LoadingCancelButton");
+			Assert.True(world.Replied("cancelDirectFriendly"));
+			Assert.False(PhotonNetwork.inRoom);
+			Assert.Equal(0, (int)Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"]["activeDirectFriendlyRequest"]["customerID"]);
 		}
 	}
 
