@@ -83,18 +83,38 @@ public class Job11ClanTests
 			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.type == 10), 10), "removed");
 			Assert.Equal(0, (int)Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"]["clubData"]["clanID"]);
 
-			// The club leaves its clan from the leaderboard, finds another on the search tab and joins it.
+			// Another clan, found from the club's search tab: its manager's profile takes an invite to this clan.
 			JObject rival = Post(world, "postaction", "getguest", "platformid", "Guest Rival", "lang", "English");
 			int rivalClan = (int)Post(world, "postaction", "createClan", "createClanName", "Early Birds", "clanTrophies", "0", "clanType", "0", "sessionid", (string)rival["SessionID"])["clanData"]["clanID"];
+			string row = "Clan/searchPanel/SearchListContainer/SearchListScrollView/SearchListPanel/SearchListRow" + rivalClan;
+			Actions.Click("OverlayCanvas/ClubOverlay/Club-SubTabs/ClanTabs/SearchClubTab");
+			Actions.Type("Clan/searchPanel/InputField", "early");
+			Actions.Click("Clan/searchPanel/SearchButton");
+			Assert.True(Actions.Until(() => Actions.Shown(row).Contains("NameText: Early Birds"), 10), "clan found");
+			Actions.Click(row);
+			Assert.True(Actions.Until(() => GameObject.Find(Modal + "LeaderboardClanModal/BottomPanel/PlayersScrollView/ModalHitboxes/HitboxRow1") != null, 10), "its leaderboard");
+			Actions.Click(Modal + "LeaderboardClanModal/BottomPanel/PlayersScrollView/ModalHitboxes/HitboxRow1");
+			Assert.True(world.Replied("viewProfile", 4));
+			Actions.Click(ProfileButtons + "PlayerProfile-InviteBtn");
+			Assert.True(world.Replied("clanInvite"));
+			JToken invite = Post(world, "postaction", "getguest", "platformid", "Guest Rival", "lang", "English")["gameData"]["clanInviteData"][0];
+			Assert.Equal((data.clanData.clanID, "Night Owls"), ((int)invite["ClanID"], (string)invite["ClanName"]));
+			// The profile and the leaderboard under it close on the backdrop.
+			Actions.Click(Modal.TrimEnd('/'));
+			Actions.Click(Modal.TrimEnd('/'));
+			Actions.Click("OverlayCanvas/ClubOverlay/TabsPanel/ClubButton");
+			Actions.Wait(0.2f);
+
+			// The club leaves its clan from its leaderboard, finds the other on the search tab and joins it.
 			Actions.Click(Info);
 			Actions.Until(() => GameObject.Find(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-LeaveClanButton") != null, 10);
 			Actions.Click(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-LeaveClanButton");
 			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID == 0 && GameObject.Find("GameCanvas/ScreenScroller/ClubsScreen/Club-NotInClubScreen") != null, 10), "left");
+			Actions.Wait(0.5f);
 			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/SearchClubTab");
 			Actions.Type("Clan/searchPanel/InputField", "early");
 			Actions.Click("Clan/searchPanel/SearchButton");
-			string row = "Clan/searchPanel/SearchListContainer/SearchListScrollView/SearchListPanel/SearchListRow" + rivalClan;
-			Assert.True(Actions.Until(() => Actions.Shown(row).Contains("NameText: Early Birds"), 10), "clan found");
+			Assert.True(Actions.Until(() => Actions.Shown(row).Contains("NameText: Early Birds"), 10), "clan found again");
 			Actions.Click(row);
 			Assert.True(Actions.Until(() => GameObject.Find(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-JoinButton") != null, 10), "clan shown");
 			Actions.Click(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-JoinButton");
