@@ -53,6 +53,9 @@ static class Program
 			}
 		}
 
+		// As the application quits, Unity writes the preferences out: a later run with the same data folder is the
+		// same device, signed in as the same club.
+		PlayerPrefs.Save();
 		bool signedIn = PlayerPrefs.HasKey(SessionKey);
 		GameManager gm = GameManager.Instance();
 		Console.WriteLine("host: " + Time.frameCount + " frames, " + (signedIn ? "signed in" : "not signed in")
