@@ -53,8 +53,7 @@ static class Program
 			}
 		}
 
-		// As the application quits, Unity writes the preferences out: a later run with the same data folder is the
-		// same device, signed in as the same club.
+		// Unity writes PlayerPrefs out when the app quits, so the next run on this device (PERSISTENT_DATA_PATH) is the same club.
 		PlayerPrefs.Save();
 		bool signedIn = PlayerPrefs.HasKey(SessionKey);
 		GameManager gm = GameManager.Instance();

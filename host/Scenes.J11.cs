@@ -31,7 +31,7 @@ GameCanvas/ScreenScroller/ClubsScreen
       Club-BestClubHeading/Text: Text
       Club-BestClubHeadingDescription/Text: Text
       BestClubsPanel
-        BestClubsRow: Button, Inactive
+        BestClubsRow: Button, Template
           NameText: Text
           CapacityPanel
             CapacityText: Text
@@ -51,14 +51,14 @@ GameCanvas/ScreenScroller/ClubsScreen
       {Club-NameInput,Club-DescriptionInput}: InputField
         Placeholder: Text
   Club-InClubScreen/ScrollView/Viewport/Content
-    {MessageLeft,MessageRight}: Inactive
+    {MessageLeft,MessageRight}: Template
       Message: SpriteRenderer, Animator
         Message-ClubName: Button, Text
         {Message-Text,Message-Date}: Text
-    {MessageJoin,MessageLeave,MessagePromote,MessageDemote,MessageKick}: Inactive
+    {MessageJoin,MessageLeave,MessagePromote,MessageDemote,MessageKick}: Template
       Message: Animator
         {Text,Message-Date}: Text
-    MessageFriendlyMatchRequest: Inactive
+    MessageFriendlyMatchRequest: Template
       FriendlyMatchClanMessage: Animator
         {PlayerName,FriendlyMatchText,PlayerClubIDHidden,Message-Date}: Text
         FriendlyUserMessagePanel/Text: Text
@@ -66,7 +66,7 @@ GameCanvas/ScreenScroller/ClubsScreen
         {FriendlyMatchButton,FriendlyMatchButtonDisabled}: Button
           {Text,BetText,AmountText}: Text
           CoinImage
-    MessageRequestPlayer: Inactive
+    MessageRequestPlayer: Template
       DonateCardMessage: Animator
         DonateCardTemplate: PlayerCard
           CardTemplate-Background: CardImageController, Image
@@ -130,79 +130,6 @@ OverlayCanvas/ClubOverlay
     LeaguePackTitle: Text
     Starts In Panel
       {EndsInText,Tl-Timer-Digital,Tl-Timer-Digital-Seconds}: Text
-ModalCanvas
-  ModalToolTip: ModalToolTipController
-    TextToolTip/TTPanel/Text: Text
-ModalCanvas/ModalContents: ModalContentsManager
-  modalContents0: Inactive
-    PlayerProfile-GameInviteButton: Animator
-      PlayerProfile-GameInviteButtonText: Text
-    PlayerProfile-ClanNameBtn: Animator
-      PlayerProfile-ClanNameText: Text
-    {PlayerProfile-InviteBtn,PlayerProfile-FriendRequestInvite,PlayerProfile-FriendRequestRemove,PlayerProfile-DemoteBtn,PlayerProfile-PromoteBtn}: Animator
-      Text: Text
-    {PlayerProfile-AchievementButton,PlayerProfile-FixturesBtn}: Animator
-      NotificationImage
-    ArenaImage: ArenaImageController, SpriteRenderer
-    PlayerProfile-ClubBadge: Image
-    PlayerProfile-Points/PlayerProfile-PointsText: Text
-    PlayerProfile-ClubNameBar
-      {PlayerProfile-ClubNameText,PlayerProfile-CustomerID}: Text
-    ManagerLevelProfille
-      ManagerLevelBarTitle/ManagerLevelTitle: Text
-      ManagerLevelImg/ManagerLevelText: Text
-      SpecialAbilitiesPanel
-        SpecialAbilitiesHeading/Text: Text
-        {GoodCard,SuperbCard,EliteCard (1),LegendCard}
-          {Text,Text (1),Text (2)}: Text
-      AttributeBoostPanel
-        SpecialAbilitiesHeading/Text: Text
-        ManagerPanelAttributesBoost/PlayerModal-{Goalkeeper,Tackling,Passing,Dribbling,Shooting,Strength,Pace}Outter
-          {PlayerModal-Desc,PlayerModal-AttrManagerBoost}: Text
-      TacticalChangesPanel
-        TacticalChangesHeading/Text: Text
-        EliteCard (1)
-          {Text (1),Text (2)}: Text
-    SeasonPanel
-      WinsBarTitle/WinsTitle: Text
-      BestSeason
-        {BestSeasonPointsTitle,BestSeasonPoints}: Text
-      PreviousSeason
-        {PreviousSeasonPointsTitle,PreviousSeasonPoints}: Text
-      LegendTrophies
-        {LegendTrophiesTitle,LegendTrophies}: Text
-      InfoButton: Animator
-      GrayImage
-    PlayerProfile-WinsBar
-      {PlayerProfile-WinsTitle,PlayerProfile-WinsText}: Text
-    PlayerProfile-StatsArenaBar/PlayerProfile-StatsArenaText: Text
-    PlayerProfile-TournamentsArenaBar/PlayerProfile-StatsTournamentsText: Text
-    PlayerProfile-TournamentsWins
-      {PlayerProfile-TournamentsWinsTitle,PlayerProfile-TournamentsWinsText}: Text
-    PlayerProfile-TournamentsPlayed
-      {PlayerProfile-TournamentsPlayedTitle,PlayerProfile-TournamentsPlayedText}: Text
-    PlayerProfile-LineUpBar/PlayerProfile-LineUpText: Text
-    PlayerProfile-HighestTrophiesBar
-      {PlayerProfile-HighestTrophiesTitle,PlayerProfile-HighestTrophiesText}: Text
-    PlayerProfile-MatchesPlayedBar
-      {PlayerProfile-MatchesPlayedTitle,PlayerProfile-MatchesPlayedText}: Text
-    PlayerProfile-ThreeGoalBar
-      {PlayerProfile-ThreeGoalTitle,PlayerProfile-ThreeGoalText}: Text
-    PlayerProfile-ConsecutiveWinsBar
-      {PlayerProfile-ConsecutiveWinsTitle,PlayerProfile-ConsecutiveWinsText}: Text
-    PlayerProfile-ConsecutiveThreeWinsBar
-      {PlayerProfile-ConsecutiveThreeWinsTitle,PlayerProfile-ConsecutiveThreeWinsText}: Text
-    PlayerProfile-LineUp
-      FormationText: Text
-      Player{1,2,3,4,5,6,7}
-        {PlayerName,PlayerRating}: Text
-  modalContents1: Inactive
-    RowPanel: SpriteRenderer, Animator
-      RankPanel: SpriteRenderer
-        RankText: Text
-      {NameText,LevelText,PointsText,ClanRoleText,WeeklyDonated}: Text
-    InviteRowPanel: SpriteRenderer, Animator
-      Text: Text
 Clan
   searchPanel
     InputField: InputField
@@ -274,17 +201,13 @@ Clan
         Text: Text
     PlayersScrollView/ModalHitboxes/RowHitBox: Button, RemoteButtonAnimator
     LeaguePackPanel
-@ModalController.playerProfileModal PlayerProfileModal
-  TopPanel
-    ModalTopPanel
-      TitleText: Text
-      {BackButton,CloseButton}: Button
-    ProfileSettingsButton: Button
-  BottomPanel
-    LoadingPanel
-    ScrollView/PlayerProfilePanel
-      {PlayerProfile-GameInviteButton,PlayerProfile-ClanButton,PlayerProfile-InviteBtn,PlayerProfile-FriendRequestBtn,PlayerProfile-FriendRemoveBtn,PlayerProfile-AchievementButton,PlayerProfile-FixturesBtn,PlayerProfile-DemoteBtn,PlayerProfile-PromoteBtn}: Button, RemoteButtonAnimator
-      SeasonPanel/InfoButton: Button, RemoteButtonAnimator
+@ModalContentsManager.modalContents[1] ClanMembersRows
+  RowPanel: SpriteRenderer, Animator
+    RankPanel: SpriteRenderer
+      RankText: Text
+    {NameText,LevelText,PointsText,ClanRoleText,WeeklyDonated}: Text
+  InviteRowPanel: SpriteRenderer, Animator
+    Text: Text
 @ModalController.requestPlayersModal RequestPlayersModal
   TopPanel/ModalTopPanel
     TitleText: Text
@@ -292,17 +215,17 @@ Clan
   BottomPanel/ScrollView/PlayersPanel/PlayerButton: Button
     Text: Text
 ";
-}
 
-/// <summary>
-/// A table's mark (": Inactive") for an object its scene holds inactive, such as a template the code copies: the
-/// object turns itself off as it wakes, and the mark goes, so that copies of it are not marked.
-/// </summary>
-public class Inactive : MonoBehaviour
-{
-	void Awake()
+	/// <summary>
+	/// A template the scene holds switched off and the code copies (": Template"): it goes inactive as it wakes and
+	/// takes its mark off, so that the copies the code shows stay shown (an Inactive mark would switch them off too).
+	/// </summary>
+	public class Template : MonoBehaviour
 	{
-		gameObject.SetActive(false);
-		DestroyImmediate(this);
+		void Awake()
+		{
+			gameObject.SetActive(false);
+			DestroyImmediate(this);
+		}
 	}
 }

@@ -36,6 +36,7 @@ public partial class ModalController : MonoBehaviour {
 	public GameObject friendlyModal;
 	public GameObject playerProfileModal;
 	public GameObject playerModal;
+	public GameObject shopPlayerModal;
 	public GameObject packModal;
 	public GameObject cashModal;
 	public GameObject divisionModal;
@@ -588,22 +589,23 @@ public partial class ModalController : MonoBehaviour {
 		gm.UpdateInfoBlob();
 	}
 
-	void AcceptFriendRequestInvite(GameObject rowPanel, int fromPlayerId)
+	void AcceptFriendRequestInvite(GameObject rowPanel, GameObject rowPanelHitbox, int fromPlayerId)
 	{
-		RemoveFriendRequest(rowPanel, fromPlayerId);
+		RemoveFriendRequest(rowPanel, rowPanelHitbox, fromPlayerId);
 		clan.acceptFriendRequest(fromPlayerId);
 	}
 
-	void RejectFriendRequestInvite(GameObject rowPanel, int fromPlayerId)
+	void RejectFriendRequestInvite(GameObject rowPanel, GameObject rowPanelHitbox, int fromPlayerId)
 	{
-		RemoveFriendRequest(rowPanel, fromPlayerId);
+		RemoveFriendRequest(rowPanel, rowPanelHitbox, fromPlayerId);
 		clan.rejectFriendRequest(fromPlayerId);
 	}
 
-	void RemoveFriendRequest(GameObject rowPanel, int fromPlayerId)
+	void RemoveFriendRequest(GameObject rowPanel, GameObject rowPanelHitbox, int fromPlayerId)
 	{
 		gm.gameData.friendInviteData = Array.FindAll(gm.gameData.friendInviteData, invite => invite.SenderCustomerID != fromPlayerId);
 		Destroy(rowPanel);
+		Destroy(rowPanelHitbox);
 		gm.UpdateInfoBlob();
 	}
 
@@ -679,14 +681,25 @@ public partial class ModalController : MonoBehaviour {
 		card.FillPlayerModal(type);
 	}
 
+	/// <summary>
+	/// A transfer list player's card with its buy buttons; BuyPlayer and its callback find the modal and the
+	/// buttons by these names.
+	/// </summary>
 	public void showShopPlayerModal(PlayerData playerData, PlayerModalType type)
 	{
-		showPlayerModal(playerData, type);
+		GameObject modal = displayModal(GetModalPrefab(shopPlayerModal), string.Empty, 2, true, false);
+		modal.name = "PlayerCardShopModal";
+		PlayerModal card = modal.GetComponentInChildren<PlayerModal>();
+		card.PlayerData = playerData;
+		card.FillPlayerModal(type);
+		modal.transform.Find("BuyPlayer/Image").GetComponent<Button>().onClick.AddListener(() => BRITEVEX.Player.PlayerFunctions.PlayerFunctions.BuyPlayer(playerData, false));
+		modal.transform.Find("BuyPlayerMulti/Image").GetComponent<Button>().onClick.AddListener(() => BRITEVEX.Player.PlayerFunctions.PlayerFunctions.BuyPlayer(playerData, true));
 	}
 
 	/// <summary>
-	/// A pack's contents for the arena. From a slot (packSlot above 0) it can be unlocked, or
-	/// opened at once for creditAmount credits; from the arena info it only shows what it holds.
+	/// A pack's contents for the arena. From a slot (packSlot above 0) it can be unlocked if not yet
+	/// started (no price, creditAmount 0), or opened at once for creditAmount credits; from the arena
+	/// info it only shows what it holds.
 	/// </summary>
 	public void showPackModal(int packLevel, int packSlot, int creditAmount, int modalType, int arenaLevel)
 	{
@@ -698,7 +711,7 @@ public partial class ModalController : MonoBehaviour {
 		Transform openButton = bottomPanel.Find("OpenButton");
 		Transform unlockButton = bottomPanel.Find("UnlockButton");
 		openButton.gameObject.SetActive(packSlot > 0);
-		unlockButton.gameObject.SetActive(packSlot > 0 && creditAmount > 0);
+		unlockButton.gameObject.SetActive(packSlot > 0 && creditAmount == 0);
 		if (packSlot > 0) {
 			openButton.Find("AmountText").GetComponent<Text>().text = creditAmount.ToString();
 			openButton.GetComponent<Button>().onClick.AddListener(() => {
@@ -1281,11 +1294,13 @@ public partial class ModalController : MonoBehaviour {
 
     /// <summary>
     /// Any pause sets this flag, not only one caused by a deep link. The Open*Page coroutines read
-    /// it after their one-second wait and reset it to false.
+    /// it after their one-second wait and reset it to false. A link the app was opened by is
+    /// handled here, once the game is back in front (DeepLinking keeps one it cannot handle yet).
     /// </summary>
     void OnApplicationPause()
     {
         leftApp = true;
+        DeepLinking.HandleDeepLinks();
     }
 
 	IEnumerator OpenTwitterPage(){

@@ -22,16 +22,8 @@ public class Job04OnlineTests
 	[Fact]
 	public void ALadderSearchFromThePlayButtonEndsOnItsTimeoutWithItsMessage()
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
-			// A new club's first game is the tutorial; its skip button brings the menu back with the tutorial done.
-			Actions.Click(Play);
-			// The match hides its skip button as it sets up and shows it a few seconds later.
-			Assert.True(Actions.Until(() => GameObject.Find("MatchInitializer") != null && GameObject.Find("SkipTutorialButton") == null, 15), "tutorial game");
-			Assert.True(Actions.Until(() => GameObject.Find("SkipTutorialButton") != null, 10), "skip button");
-			Actions.Click("SkipTutorialButton");
-			Assert.True(Actions.Until(() => world.Gm.gameData.clubData.tutorialComplete == 1 && GameObject.Find(Play) != null, 15), "menu back");
-			Actions.Wait(1);
-
+		// A new club's starting pack and tutorial game first (J5's steps); then the play button searches the ladder.
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
 			Actions.Click(Play);
 			Assert.True(PhotonNetwork.inRoom);
 			Stopwatch clock = Stopwatch.StartNew();
@@ -91,15 +83,23 @@ public class Job04OnlineTests
 	[Fact]
 	public void ADirectFriendlyFromAnotherClubIsRejectedFromItsInvite()
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
+		// A club past its starting pack and tutorial (J5's steps) that has collected today's daily login pack (J14's
+		// steps), so that the next start opens no modal over the invite.
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
+			const string Modal = "OverlayCanvas/ModalPanel(Clone)/ActivityModal/";
+			Actions.Click("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton");
+			Actions.Click(Modal + "TabsPanel/DailyLoginsButton");
+			Actions.Click(Modal + "BottomPanel/DailyLoginContent/Day1");
+			Assert.True(Actions.Until(() => world.Gm.gameData.claimedDailyLoginToday == 1, 10), "daily login collected");
+			Job05NewClub.RevealPack();
+
 			int me = world.Gm.gameData.clubData.customerID;
 			JObject friend = Post(world, "postaction", "getguest", "platformid", "Guest Friend", "lang", "English");
 			Post(world, "postaction", "directFriendly", "requestedCid", me.ToString(), "betAmount", "0", "roomID", "friend-room", "sessionid", (string)friend["SessionID"]);
 
 			// The app opened again: the request comes with the start and its invite shows.
 			Assert.True(world.Start(false));
-			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
-			Assert.Contains("PlayerName: Club " + friend["CustomerData"]["CustomerID"], Actions.Shown("GeneralCanvas/PopDownInvite"));
+			Assert.True(Actions.Until(() => Actions.Shown("GeneralCanvas/PopDownInvite").Contains("PlayerName: Club " + friend["CustomerData"]["CustomerID"]), 15), "invite shown");
 			Actions.Click("GeneralCanvas/PopDownInvite/FriendlyMatchCancelButton");
 
 			Assert.True(world.Replied("rejectDirectFriendly"));

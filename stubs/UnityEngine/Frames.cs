@@ -33,6 +33,9 @@ namespace UnityEngine
 		/// <summary>Runs one frame.</summary>
 		public static void Step()
 		{
+			// What was destroyed between frames (by the host's taps, which Unity handles within a frame) is gone
+			// before the next frame, as at the end of the frame that handled the tap.
+			DestroyPending();
 			float dt = Time.fixedStep * Time.timeScale;
 			Time.frameCount++;
 			Time.time += dt;
@@ -64,6 +67,8 @@ namespace UnityEngine
 			ResumeWaiting(s => s.wait is WaitForEndOfFrame && s.waitPass < endPasses);
 			DestroyPending();
 			SceneManagement.SceneManager.RunPendingLoads();
+			// What a loaded scene's Awake destroyed (a second copy of a kept object) is gone before any Start, as in Unity.
+			DestroyPending();
 		}
 
 		/// <summary>Runs as many frames as make the given number of (unscaled) seconds.</summary>
