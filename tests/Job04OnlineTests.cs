@@ -37,7 +37,7 @@ public class Job04OnlineTests
 	[Fact]
 	public void AClanFriendlyAndADirectFriendlyAreOfferedAndWithdrawn()
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
 			const string Create = "GameCanvas/ScreenScroller/ClubsScreen/Club-NotInClubScreen/Club-CreateClub/";
 			const string Friendly = "OverlayCanvas/ClubOverlay/ClubHeading/Club-FriendlyMatch";
 			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/CreateClubTab");

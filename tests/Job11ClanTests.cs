@@ -4,7 +4,8 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// J11: clans from the club tab, by taps: a clan created with its name and options, a chat message through the
+// J11: clans from the club tab, by taps, once a new club has opened its starting pack and skipped its tutorial game
+// (Job05NewClub, J5's steps): a clan created with its name and options, a chat message through the
 // non-mobile field, a card request; a second club (a guest posted straight to the server) joins by the clan's tag
 // and asks for a card, which this club's donate button answers; the clan's leaderboard, the member's profile and
 // its promote, demote and remove buttons; then the club leaves, finds a third club's clan by search and joins it.
@@ -27,7 +28,7 @@ public class Job11ClanTests
 	[Fact]
 	public void AClanIsCreatedUsedAndManagedThenLeftForAnotherFoundBySearch()
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
 			GameData data = world.Gm.gameData;
 			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/CreateClubTab");
 			Actions.Type(Create + "Club-NameInput", "Night Owls");
@@ -138,7 +139,7 @@ public class Job11ClanTests
 	[Fact]
 	public void AClanWithNoNameIsRefusedWithTheCodesToast()
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
 			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/CreateClubTab");
 			Actions.Click(Create + "Club-CreateClubButton");
 
