@@ -6,7 +6,6 @@ using UnityEngine;
 public static partial class Scenes
 {
 	const string MenuSceneJ11 = @"
-GameCanvas/ScreenScroller/MainScreen/Panel/PlayButton: Button, MPButton
 OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage
   JoinNotificationImage/Text: Text
   MsgNotificationImage/Text: Text

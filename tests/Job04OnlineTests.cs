@@ -10,7 +10,7 @@ using Xunit;
 // is turned down from its invite.
 public class Job04OnlineTests
 {
-	const string Play = "GameCanvas/ScreenScroller/MainScreen/Panel/PlayButton";
+	const string Play = "GameCanvas/ScreenScroller/MainScreen/Panel/CareerButton";
 
 	static JObject Post(JobWorld world, params string[] fields)
 	{
