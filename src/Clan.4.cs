@@ -463,7 +463,7 @@ public partial class Clan : MonoBehaviour {
 		clubsScreen.transform.Find("Club-CantJoinScreen").gameObject.SetActive(false);
 		clubsScreen.transform.Find("Club-CantJoinScreen/ClubsLockedScreen").gameObject.SetActive(false);
 
-		GameObject.Find("GameCanvas/ScreenScroller/ClubsScreen/Club-NotInClubScreen/Club-CreateClub/Club-CreateClubButton").GetComponent<Image>().sprite = nonClickedButton;
+		createClubScreen.transform.Find("Club-CreateClubButton").GetComponent<Image>().sprite = nonClickedButton;
         
 		clubTabs.SetActive(true);
 		clubSubTabs.SetActive(true);
@@ -579,6 +579,8 @@ public partial class Clan : MonoBehaviour {
 		GameObject notInClubScreen 	= GameObject.Find("ClubsScreen").transform.Find("Club-NotInClubScreen").gameObject;
 
 		DrawBestSuitedClansPage (notInClubScreen);
+		// The best clubs shown are the server's list of the moment (topClans), drawn again when it comes.
+		GetBestClansList ();
 		DrawCreateClanPage (notInClubScreen);
 		DrawSearchClanPage (notInClubScreen);
         // The social page is told whether the player is already in a clan, judged by a non-zero

@@ -1,46 +1,110 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// J4: online matches through PhotonMultiplayer: a direct friendly hosted for another club
-// (HostFriendlyGame -> SendDirectFriendlyRequest -> directFriendly), and a ladder search that finds nobody.
+// J4: online matches from the menu, by taps: a ladder search from the play button that nobody joins (the
+// Photon stand-in) ends on its own 30 s timeout with its message; a friendly hosted for the clan and a direct
+// friendly to a member (from the member's profile) are offered and withdrawn; a direct friendly another club sent
+// is turned down from its invite.
 public class Job04OnlineTests
 {
-	[Fact]
-	public void ADirectFriendlyOpensARoomAndTheInvitedClubHoldsTheRequest()
+	const string Play = "GameCanvas/ScreenScroller/MainScreen/Panel/CareerButton";
+
+	static JObject Post(JobWorld world, params string[] fields)
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
-			var friendForm = new Dictionary<string, string> { {"postaction", "getguest"}, {"platformid", "Guest Friend"}, {"lang", "English"} };
-			int friend = (int)world.Server.Handle(friendForm)["CustomerData"]["CustomerID"];
-			PhotonMultiplayer multiplayer = GameObject.Find("Multiplayer").GetComponent<PhotonMultiplayer>();
+		var form = new Dictionary<string, string>();
+		for (int i = 0; i + 1 < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+		return world.Server.Handle(form);
+	}
 
-			multiplayer.HostFriendlyGame(1, "A friendly?", 0, FriendlyGameType.Direct, friend);
-
-			Assert.True(world.Replied("directFriendly"));
+	[Fact]
+	public void ALadderSearchFromThePlayButtonEndsOnItsTimeoutWithItsMessage()
+	{
+		// A new club's starting pack and tutorial game first (J5's steps); then the play button searches the ladder.
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
+			Actions.Click(Play);
 			Assert.True(PhotonNetwork.inRoom);
-			JToken request = world.Server.Handle(friendForm)["gameData"]["activeDirectFriendlyRequest"];
-			Assert.Equal(PhotonNetwork.room.Name, (string)request["roomID"]);
-			Assert.Equal(world.Gm.gameData.clubData.clubID, (int)request["clubID"]);
+			Stopwatch clock = Stopwatch.StartNew();
+			Assert.True(Actions.Until(() => !PhotonNetwork.inRoom, 35), "search ended");
+
+			Assert.InRange(clock.Elapsed.TotalSeconds, 29, 32);
+			Assert.True(JobWorld.ToastShown(Translation.GetText("search-no-results")));
 		}
 	}
 
-	// Nobody joins the ladder room: the search ends by its own timeout, leaves the room and says so.
 	[Fact]
-	public void ALadderSearchWithNoOpponentEndsAfterItsTimeout()
+	public void AClanFriendlyAndADirectFriendlyAreOfferedAndWithdrawn()
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
-			JobWorld.Toasts();
-			PhotonMultiplayer multiplayer = GameObject.Find("Multiplayer").GetComponent<PhotonMultiplayer>();
-			float start = Time.time;
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
+			const string Create = "GameCanvas/ScreenScroller/ClubsScreen/Club-NotInClubScreen/Club-CreateClub/";
+			const string Friendly = "OverlayCanvas/ClubOverlay/ClubHeading/Club-FriendlyMatch";
+			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/CreateClubTab");
+			Actions.Type(Create + "Club-NameInput", "Night Owls");
+			Actions.Click(Create + "Club-CreateClubButton");
+			Assert.True(Actions.Until(() => GameObject.Find(Friendly) != null, 10), "clan created");
 
-			multiplayer.FindLadderGame(-1, 0);
+			Actions.Click(Friendly);
+			Actions.Click("OverlayCanvas/ModalPanel(Clone)/FriendlyModal(Clone)/BottomPanel/BetPanel/BetButtonRight");
+			Actions.Click("OverlayCanvas/ModalPanel(Clone)/FriendlyModal(Clone)/BottomPanel/HostButton");
+			Assert.True(world.Replied("createFriendlyMessage"));
 			Assert.True(PhotonNetwork.inRoom);
-			for (int i = 0; i < 2000 && PhotonNetwork.inRoom; i++) Frames.Step();
+			ClanMessages hosted = world.Gm.gameData.clanData.clanMessages.Find(m => m.type == 5 && m.clanMessageID > 0);
+			Assert.Equal((PhotonNetwork.room.Name, 100), (hosted.roomID, hosted.betAmount));
+			Assert.Contains("Text: " + Translation.GetText("j-cancel"), Actions.Shown(Friendly));
 
+			Actions.Click(Friendly);
+			Assert.True(world.Replied("deleteFriendlyMessages"));
 			Assert.False(PhotonNetwork.inRoom);
-			Assert.InRange(Time.time - start, 30f, 31f);
-			Assert.True(JobWorld.ToastShown(Translation.GetText("search-no-results")));
+			Assert.DoesNotContain(world.Stored()["clanData"]["clanMessages"], m => (int)m["type"] == 5);
+
+			// A direct friendly to a member, from the member's profile (the clan's leaderboard row), then withdrawn.
+			JObject member = Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English");
+			Post(world, "postaction", "acceptClanTagInvite", "clanTag", world.Gm.gameData.clanData.clanTag, "sessionid", (string)member["SessionID"]);
+			const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
+			Actions.Click("OverlayCanvas/ClubOverlay/ClubHeading/ClubHeading-Default/Club-InfoButton");
+			Assert.True(Actions.Until(() => GameObject.Find(Modal + "LeaderboardClanModal/BottomPanel/PlayersScrollView/ModalHitboxes/HitboxRow2") != null, 10), "leaderboard");
+			Actions.Click(Modal + "LeaderboardClanModal/BottomPanel/PlayersScrollView/ModalHitboxes/HitboxRow2");
+			Assert.True(world.Replied("viewProfile"));
+			Actions.Click(Modal + "PlayerProfileModal(Clone)/BottomPanel/ScrollView/PlayerProfilePanel/PlayerProfile-GameInviteButton");
+			Actions.Click(Modal + "FriendlyModal(Clone)/BottomPanel/HostButton");
+			Assert.True(world.Replied("directFriendly"));
+			Assert.True(PhotonNetwork.inRoom);
+			JToken asked = Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"]["activeDirectFriendlyRequest"];
+			Assert.Equal((PhotonNetwork.room.Name, world.Gm.gameData.clubData.customerID), ((string)asked["roomID"], (int)asked["customerID"]));
+			Actions.Click(Modal + "FriendlyModal(Clone)/LoadingPanel/LoadingCancelButton");
+			Assert.True(world.Replied("cancelDirectFriendly"));
+			Assert.False(PhotonNetwork.inRoom);
+			Assert.Equal(0, (int)Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"]["activeDirectFriendlyRequest"]["customerID"]);
+		}
+	}
+
+	[Fact]
+	public void ADirectFriendlyFromAnotherClubIsRejectedFromItsInvite()
+	{
+		// A club past its starting pack and tutorial (J5's steps) that has collected today's daily login pack (J14's
+		// steps), so that the next start opens no modal over the invite.
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
+			const string Modal = "OverlayCanvas/ModalPanel(Clone)/ActivityModal/";
+			Actions.Click("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton");
+			Actions.Click(Modal + "TabsPanel/DailyLoginsButton");
+			Actions.Click(Modal + "BottomPanel/DailyLoginContent/Day1");
+			Assert.True(Actions.Until(() => world.Gm.gameData.claimedDailyLoginToday == 1, 10), "daily login collected");
+			Job05NewClub.RevealPack();
+
+			int me = world.Gm.gameData.clubData.customerID;
+			JObject friend = Post(world, "postaction", "getguest", "platformid", "Guest Friend", "lang", "English");
+			Post(world, "postaction", "directFriendly", "requestedCid", me.ToString(), "betAmount", "0", "roomID", "friend-room", "sessionid", (string)friend["SessionID"]);
+
+			// The app opened again: the request comes with the start and its invite shows.
+			Assert.True(world.Start(false));
+			Assert.True(Actions.Until(() => Actions.Shown("GeneralCanvas/PopDownInvite").Contains("PlayerName: Club " + friend["CustomerData"]["CustomerID"]), 15), "invite shown");
+			Actions.Click("GeneralCanvas/PopDownInvite/FriendlyMatchCancelButton");
+
+			Assert.True(world.Replied("rejectDirectFriendly"));
+			Assert.Equal(0, (int)world.Stored()["activeDirectFriendlyRequest"]["customerID"]);
+			Assert.Null(GameObject.Find("GeneralCanvas/PopDownInvite"));
 		}
 	}
 }

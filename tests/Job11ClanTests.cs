@@ -1,88 +1,150 @@
+using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// J11: clans, through the game's Clan and its SocketClient against the server stand-in.
+// J11: clans from the club tab, by taps, once a new club has opened its starting pack and skipped its tutorial game
+// (Job05NewClub, J5's steps): a clan created with its name and options, a chat message through the
+// non-mobile field, a card request; a second club (a guest posted straight to the server) joins by the clan's tag
+// and asks for a card, which this club's donate button answers; the clan's leaderboard, the member's profile and
+// its promote, demote and remove buttons; then the club leaves, finds a third club's clan by search and joins it.
 public class Job11ClanTests
 {
-	static void Chat(Clan clan, string text)
-	{
-		JobWorldB.NeedAll("Club-MessageBar/Club-MessageButton", typeof(Button), "Club-MessageBar/Club-MessageButton/Club-MessageText", typeof(Text));
-		JobWorldB.Need("Clan/nonMobileMessageBar/Club-NonMobileMessageInputField", typeof(InputField)).GetComponent<InputField>().text = text;
-		clan.SendNonMobileClanMessage();
-	}
+	const string Create = "GameCanvas/ScreenScroller/ClubsScreen/Club-NotInClubScreen/Club-CreateClub/";
+	const string Bar = "OverlayCanvas/ClubOverlay/Club-MessageBar/";
+	const string Content = "GameCanvas/ScreenScroller/ClubsScreen/Club-InClubScreen/ScrollView/Viewport/Content/";
+	const string Info = "OverlayCanvas/ClubOverlay/ClubHeading/ClubHeading-Default/Club-InfoButton";
+	const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
+	const string ProfileButtons = Modal + "PlayerProfileModal(Clone)/BottomPanel/ScrollView/PlayerProfilePanel/";
 
-	static GameObject Create(JobWorldB w, string name, string trophies)
+	static JObject Post(JobWorld world, params string[] fields)
 	{
-		GameObject button = JobWorldB.Need("CreateClanButton", typeof(Image), typeof(Button));
-		Clan.instance.CreateClan(button, name, trophies, 0, "late games");
-		Assert.True(JobWorldB.StepUntil(() => w.Gm.gameData.clanData != null && w.Gm.gameData.clanData.clanID > 0), "clan created");
-		return button;
+		var form = new Dictionary<string, string>();
+		for (int i = 0; i + 1 < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+		return world.Server.Handle(form);
 	}
 
 	[Fact]
-	public void CreatingAClanMakesTheClubItsManagerAndAChatMessageIsAddedToIt()
+	public void AClanIsCreatedUsedAndManagedThenLeftForAnotherFoundBySearch()
 	{
-		using (var w = new JobWorldB()) {
-			Clan clan = Clan.instance;
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
+			GameData data = world.Gm.gameData;
+			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/CreateClubTab");
+			Actions.Type(Create + "Club-NameInput", "Night Owls");
+			Actions.Type(Create + "Club-DescriptionInput", "late games");
+			Actions.Click(Create + "Club-TrophiesButtonRight");
+			Actions.Click(Create + "Club-CreateClubButton");
+			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID > 0 && GameObject.Find(Bar + "Club-MessageButton") != null, 10), "clan created");
+			data = world.Gm.gameData;
+			Assert.Equal(("Night Owls", 250, 2), (data.clanData.clanName, data.clanData.requiredTrophies, data.clubData.clanRoleID));
 
-			GameObject button = Create(w, "Night Owls", "250");
+			// The second club joins by the clan's tag and asks for a card.
+			JObject member = Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English");
+			string session = (string)member["SessionID"];
+			Post(world, "postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", session);
+			Post(world, "postaction", "sendPlayerRequestMessage", "clanId", data.clanData.clanID.ToString(), "pid", "101", "sessionid", session);
 
-			Assert.Equal("Night Owls", w.Gm.gameData.clanData.clanName);
-			Assert.Equal(250, w.Gm.gameData.clanData.requiredTrophies);
-			Assert.Equal(2, w.Gm.gameData.clubData.clanRoleID);
-			Assert.False(button.GetComponent<Button>().interactable);
+			Actions.Click(Bar + "Club-MessageButton");
+			Actions.Type(Bar + "Club-NonMobileSendMessage/Club-NonMobileMessageInputField", "anyone for a friendly?");
+			Actions.Click(Bar + "Club-MessageButton");
+			// The reply carries the member's join and request with the chat message; each is drawn.
+			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.message == "anyone for a friendly?"), 10), "message sent");
+			ClanMessages asked = data.clanData.clanMessages.Single(m => m.type == 3);
+			Assert.Equal((int)member["CustomerData"]["CustomerID"], asked.customerID);
+			Assert.Contains("Message-Text: anyone for a friendly?", Actions.Shown(Content + "Message" + data.clanData.clanMessages.Last().clanMessageID));
 
-			Chat(clan, "anyone for a friendly?");
+			Actions.Click(Bar + "Club-DonateButton");
+			Actions.Click("OverlayCanvas/ModalPanel(Clone)/RequestPlayersModal(Clone)/BottomPanel/ScrollView/PlayersPanel/Player102");
+			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.type == 3 && m.customerID == data.clubData.customerID), 10), "request sent");
+			Assert.Equal(102, data.clanData.clanMessages.Last().requestedPlayer.playerDataID);
+			Assert.InRange(data.clubData.playerRequestTime, 1, int.MaxValue);
 
-			Assert.True(JobWorldB.StepUntil(() => w.Gm.gameData.clanData.clanMessages.Any(m => m.message == "anyone for a friendly?")), "message stored");
-			ClanMessages sent = w.Gm.gameData.clanData.clanMessages.Last();
-			Assert.Equal((w.Gm.gameData.clubData.customerID, w.Gm.gameData.clubData.clubName), (sent.customerID, sent.clubName));
-		}
-	}
+			// The member's request: this club has none of that card's cards to give, and the button says so.
+			Actions.Click(Content + "Message" + asked.clanMessageID + "/DonateCardMessage/DonateButton");
+			Assert.True(JobWorld.ToastShown(Translation.GetText("requests-no-xp")));
+			Assert.Equal(0, world.Count("sendPlayerDonation"));
 
-	// The manager removes a member: the kick message comes back with the clan's leaderboard, which the
-	// game caches without the member, and the member is in no clan on the server.
-	[Fact]
-	public void AKickedMemberLeavesTheClanAndItsCachedLeaderboard()
-	{
-		using (var w = new JobWorldB()) {
-			Create(w, "Night Owls", "0");
-			int clanID = w.Gm.gameData.clanData.clanID;
-			var member = w.Guest("Guest Member");
+			// The clan's leaderboard from the heading's info button; the member's row opens the member's profile,
+			// where the manager promotes, demotes and at last removes the member.
 			int memberID = (int)member["CustomerData"]["CustomerID"];
-			w.As(member, "postaction", "joinClan", "clanId", clanID.ToString());
+			Actions.Click(Info);
+			Assert.True(Actions.Until(() => Actions.Shown("ModalCanvas/ModalContents").Contains("NameText: Club " + memberID), 10), "leaderboard drawn");
+			Profile(world, memberID);
+			Actions.Click(ProfileButtons + "PlayerProfile-PromoteBtn");
+			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.type == 8), 10), "promoted");
+			Actions.Click(Info);
+			Profile(world, memberID);
+			Actions.Click(ProfileButtons + "PlayerProfile-DemoteBtn");
+			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.type == 9), 10), "demoted");
+			Actions.Click(Info);
+			Profile(world, memberID);
+			Actions.Click(ProfileButtons + "PlayerProfile-DemoteBtn");
+			Actions.Click(Modal + "GenericModal/BottomPanel/YesButton");
+			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.type == 10), 10), "removed");
+			Assert.Equal(0, (int)Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"]["clubData"]["clanID"]);
 
-			Clan.instance.KickClanMember(memberID, "Club " + memberID);
+			// Another clan, found from the club's search tab: its manager's profile takes an invite to this clan.
+			JObject rival = Post(world, "postaction", "getguest", "platformid", "Guest Rival", "lang", "English");
+			int rivalClan = (int)Post(world, "postaction", "createClan", "createClanName", "Early Birds", "clanTrophies", "0", "clanType", "0", "sessionid", (string)rival["SessionID"])["clanData"]["clanID"];
+			string row = "Clan/searchPanel/SearchListContainer/SearchListScrollView/SearchListPanel/SearchListRow" + rivalClan;
+			Actions.Click("OverlayCanvas/ClubOverlay/Club-SubTabs/ClanTabs/SearchClubTab");
+			Actions.Type("Clan/searchPanel/InputField", "early");
+			Actions.Click("Clan/searchPanel/SearchButton");
+			Assert.True(Actions.Until(() => Actions.Shown(row).Contains("NameText: Early Birds"), 10), "clan found");
+			Actions.Click(row);
+			Assert.True(Actions.Until(() => GameObject.Find(Modal + "LeaderboardClanModal/BottomPanel/PlayersScrollView/ModalHitboxes/HitboxRow1") != null, 10), "its leaderboard");
+			Actions.Click(Modal + "LeaderboardClanModal/BottomPanel/PlayersScrollView/ModalHitboxes/HitboxRow1");
+			Assert.True(world.Replied("viewProfile", 4));
+			Actions.Click(ProfileButtons + "PlayerProfile-InviteBtn");
+			Assert.True(world.Replied("clanInvite"));
+			JToken invite = Post(world, "postaction", "getguest", "platformid", "Guest Rival", "lang", "English")["gameData"]["clanInviteData"][0];
+			Assert.Equal((data.clanData.clanID, "Night Owls"), ((int)invite["ClanID"], (string)invite["ClanName"]));
+			// The profile and the leaderboard under it close on the backdrop.
+			Actions.Click(Modal.TrimEnd('/'));
+			Actions.Click(Modal.TrimEnd('/'));
+			Actions.Click("OverlayCanvas/ClubOverlay/TabsPanel/ClubButton");
+			Actions.Wait(0.2f);
 
-			Assert.True(JobWorldB.StepUntil(() => w.Gm.gameData.clanData.clanMessages.Any(m => m.type == 10)), "kick message");
-			string board = ModalController.Instance().clanLeaderboardData[clanID];
-			Assert.Equal(new[] { w.Gm.gameData.clubData.customerID }, SimpleJSON.JSON.Parse(board)["LeaderboardData"].AsArray.Select(r => r["CustomerID"].AsInt));
-			Assert.Equal(0, (int)w.Guest("Guest Member")["gameData"]["clubData"]["clanID"]);
+			// The club leaves its clan from its leaderboard, finds the other on the search tab and joins it.
+			Actions.Click(Info);
+			Actions.Until(() => GameObject.Find(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-LeaveClanButton") != null, 10);
+			Actions.Click(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-LeaveClanButton");
+			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID == 0 && GameObject.Find("GameCanvas/ScreenScroller/ClubsScreen/Club-NotInClubScreen") != null, 10), "left");
+			Actions.Wait(0.5f);
+			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/SearchClubTab");
+			Actions.Type("Clan/searchPanel/InputField", "early");
+			Actions.Click("Clan/searchPanel/SearchButton");
+			Assert.True(Actions.Until(() => Actions.Shown(row).Contains("NameText: Early Birds"), 10), "clan found again");
+			Actions.Click(row);
+			Assert.True(Actions.Until(() => GameObject.Find(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-JoinButton") != null, 10), "clan shown");
+			Actions.Click(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-JoinButton");
+			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID == rivalClan && Actions.Shown("OverlayCanvas/ClubOverlay/ClubHeading").Contains("Club-NameText: Early Birds"), 10), "joined");
 		}
 	}
 
-	// A card request goes to the clan and restarts the request clock; a second one before the clock runs out
-	// adds no request.
-	[Fact]
-	public void ACardRequestIsAddedOnceAndRestartsTheRequestClock()
+	// The member's profile from its row of the open leaderboard (the manager's row is the first), drawn once the
+	// member's profile data has come.
+	static void Profile(JobWorld world, int memberID)
 	{
-		using (var w = new JobWorldB()) {
-			Create(w, "Night Owls", "0");
-			int pid = w.Gm.gameData.playerDataIDs[0];
+		string row = Modal + "LeaderboardClanModal/BottomPanel/PlayersScrollView/ModalHitboxes/HitboxRow2";
+		Assert.True(Actions.Until(() => GameObject.Find(row) != null, 10), "leaderboard");
+		int asked = world.Count("viewProfile");
+		Actions.Click(row);
+		Assert.True(world.Replied("viewProfile", asked + 1));
+		Assert.Contains("PlayerProfile-ClubNameText: Club " + memberID, Actions.Shown("ModalCanvas/ModalContents"));
+	}
 
-			Clan.instance.sendPlayerRequestMessage(pid.ToString());
+	// A clan without a name: the code's toast, and nothing is sent.
+	[Fact]
+	public void AClanWithNoNameIsRefusedWithTheCodesToast()
+	{
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
+			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/CreateClubTab");
+			Actions.Click(Create + "Club-CreateClubButton");
 
-			Assert.True(JobWorldB.StepUntil(() => w.Gm.gameData.clanData.clanMessages.Any(m => m.type == 3)), "request added");
-			ClanMessages request = w.Gm.gameData.clanData.clanMessages.Single(m => m.type == 3);
-			Assert.Equal((pid, 0), (request.requestedPlayer.playerDataID, request.requestedPlayer.donateProgress));
-			Assert.InRange(w.Gm.gameData.clubData.playerRequestTime, 1, int.MaxValue);
-
-			Clan.instance.sendPlayerRequestMessage(pid.ToString());
-			Assert.True(w.StepUntilServed("sendPlayerRequestMessage", 2));
-			JobWorldB.StepUntil(() => false, 200);
-			Assert.Single(w.Gm.gameData.clanData.clanMessages, m => m.type == 3);
+			Assert.True(JobWorld.ToastShown(Translation.GetText("enter-club-name")));
+			Assert.Equal(0, world.Count("createClan"));
 		}
 	}
 }
