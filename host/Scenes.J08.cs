@@ -183,12 +183,16 @@ GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/PlayerCar
       {TitleText,AnswerText}: Text
 ";
 
-	/// <summary>An object that the scene or prefab holds switched off: it goes inactive as it wakes.</summary>
+	/// <summary>
+	/// An object that the scene or prefab holds switched off: it goes inactive as it wakes and takes its mark off,
+	/// so that the copies the code makes of a scene's template and shows stay shown.
+	/// </summary>
 	public class Inactive : MonoBehaviour
 	{
 		void Awake()
 		{
 			gameObject.SetActive(false);
+			DestroyImmediate(this);
 		}
 	}
 

@@ -30,7 +30,7 @@ GameCanvas/ScreenScroller/ClubsScreen
       Club-BestClubHeading/Text: Text
       Club-BestClubHeadingDescription/Text: Text
       BestClubsPanel
-        BestClubsRow: Button, Template
+        BestClubsRow: Button, Inactive
           NameText: Text
           CapacityPanel
             CapacityText: Text
@@ -50,14 +50,14 @@ GameCanvas/ScreenScroller/ClubsScreen
       {Club-NameInput,Club-DescriptionInput}: InputField
         Placeholder: Text
   Club-InClubScreen/ScrollView/Viewport/Content
-    {MessageLeft,MessageRight}: Template
+    {MessageLeft,MessageRight}: Inactive
       Message: SpriteRenderer, Animator
         Message-ClubName: Button, Text
         {Message-Text,Message-Date}: Text
-    {MessageJoin,MessageLeave,MessagePromote,MessageDemote,MessageKick}: Template
+    {MessageJoin,MessageLeave,MessagePromote,MessageDemote,MessageKick}: Inactive
       Message: Animator
         {Text,Message-Date}: Text
-    MessageFriendlyMatchRequest: Template
+    MessageFriendlyMatchRequest: Inactive
       FriendlyMatchClanMessage: Animator
         {PlayerName,FriendlyMatchText,PlayerClubIDHidden,Message-Date}: Text
         FriendlyUserMessagePanel/Text: Text
@@ -65,7 +65,7 @@ GameCanvas/ScreenScroller/ClubsScreen
         {FriendlyMatchButton,FriendlyMatchButtonDisabled}: Button
           {Text,BetText,AmountText}: Text
           CoinImage
-    MessageRequestPlayer: Template
+    MessageRequestPlayer: Inactive
       DonateCardMessage: Animator
         DonateCardTemplate: PlayerCard
           CardTemplate-Background: CardImageController, Image
@@ -214,17 +214,4 @@ Clan
   BottomPanel/ScrollView/PlayersPanel/PlayerButton: Button
     Text: Text
 ";
-
-	/// <summary>
-	/// A template the scene holds switched off and the code copies (": Template"): it goes inactive as it wakes and
-	/// takes its mark off, so that the copies the code shows stay shown (an Inactive mark would switch them off too).
-	/// </summary>
-	public class Template : MonoBehaviour
-	{
-		void Awake()
-		{
-			gameObject.SetActive(false);
-			DestroyImmediate(this);
-		}
-	}
 }

@@ -106,30 +106,14 @@ public class ClanRulesTests
 		gm.gameData.playerData = new[] { new PlayerData { playerDataID = 101, rating = 70, level = 1, levelProgress = 30 } };
 		gm.gameData.donationData = new DonationData { clanMessageID = new List<int>(), xPSent = new List<int>(), playerRequestID = new List<int>() };
 
-		GameObject message = new GameObject("DonateCardMessage");
-		Child(message, "DonateCardTemplate", typeof(PlayerCard)).GetComponent<PlayerCard>().PlayerData =
+		// The donation message as the club screen holds it (the template the clan's messages are copied from).
+		GameObject message = GameObject.Find("GameCanvas/ScreenScroller/ClubsScreen").transform
+			.Find("Club-InClubScreen/ScrollView/Viewport/Content/MessageRequestPlayer/DonateCardMessage").gameObject;
+		message.transform.Find("DonateCardTemplate").GetComponent<PlayerCard>().PlayerData =
 			new PlayerData { playerDataID = 101, rating = 70, donateProgress = 10, donateTarget = 50 };
-		GameObject bar = Child(message, "DonationTemplateProgressBarLarge");
-		GameObject outer = Child(bar, "CardTemplate-LevelOutterImage", typeof(RectTransform));
-		Child(outer, "ProgressBarInner", typeof(RectTransform), typeof(SpriteRenderer));
-		Child(bar, "CardTemplate-LevelProgress", typeof(Text));
-		Child(Child(message, "Donate-CardsYouHaveBar"), "Donate-CardYouHaveText", typeof(Text));
-		Child(message, "Donate-YouHaveText", typeof(Text));
-		Child(message, "Donate-ReceivedText", typeof(Text));
-		Child(Child(message, "DonateButton", typeof(Button), typeof(SpriteRenderer)), "Text", typeof(Text));
 
 		clan.drawDonationCard(message, "2", "0", 7);
 
 		Assert.Equal(canDonate, message.GetComponent<DonateCardData>().canDonate);
-	}
-
-	static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject child = new GameObject(name);
-		foreach (Type type in components) {
-			child.AddComponent(type);
-		}
-		child.transform.SetParent(parent.transform);
-		return child;
 	}
 }

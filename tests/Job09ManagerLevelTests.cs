@@ -16,9 +16,10 @@ public class Job09ManagerLevelTests
 		Assert.True(world.Start());
 		Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
 		Assert.True(Actions.Click(TopBarLevel));
-		Assert.Contains("PtsTotal: 1 / 1", Actions.Shown(Points));
+		// A new club is at level 2: three points.
+		Assert.Contains("PtsTotal: 3 / 3", Actions.Shown(Points));
 		Assert.True(Actions.Click(Attributes + "PlayerModal-PassingOutter/Plus"));
-		Assert.True(Actions.Until(() => Actions.Shown(Points).Contains("PtsTotal: 0 / 1"), 5));
+		Assert.True(Actions.Until(() => Actions.Shown(Points).Contains("PtsTotal: 2 / 3"), 5));
 		return world;
 	}
 
@@ -40,11 +41,17 @@ public class Job09ManagerLevelTests
 	{
 		using (JobWorld world = OnTheManagerScreen()) {
 			Assert.True(Actions.Click(Attributes + "PlayerModal-ShootingOutter/Plus"));
+			Assert.True(Actions.Until(() => Actions.Shown(Points).Contains("PtsTotal: 1 / 3"), 5));
+			Assert.True(Actions.Click(Attributes + "PlayerModal-PaceOutter/Plus"));
+			Assert.True(Actions.Until(() => Actions.Shown(Points).Contains("PtsTotal: 0 / 3"), 5));
+			int[] stored = world.Stored()["managerLevelUnlocksData"].Values<int>().ToArray();
+			Assert.True(Actions.Click(Attributes + "PlayerModal-DribblingOutter/Plus"));
 
 			Assert.Contains("ToastText(Clone): " + Translation.GetText("all-attribute-boost"), Actions.Shown("GeneralCanvas"));
 			Actions.Wait(1f);
-			Assert.Equal(1, world.Count("setManagerLevelUnlocks"));
-			Assert.Equal(new[] { 0, 0, 1, 0, 0, 0, 0 }, world.Stored()["managerLevelUnlocksData"].Values<int>());
+			Assert.Equal(3, world.Count("setManagerLevelUnlocks"));
+			Assert.Equal(3, stored.Sum());
+			Assert.Equal(stored, world.Stored()["managerLevelUnlocksData"].Values<int>());
 		}
 	}
 }
