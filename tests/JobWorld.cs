@@ -13,8 +13,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // What the job tests share: the game started as the host starts it (splash, menu scene, guest sign-in)
-// against a game-server stand-in of its own, and objects by name that a job's code looks up beyond
-// what the menu scene builds.
+// against a game-server stand-in of its own, time passing, and what the server received and stores.
 sealed class JobWorld : IDisposable
 {
 	public const string Session = "ASDFLKJASFD2321-O1000zk";
@@ -91,43 +90,6 @@ sealed class JobWorld : IDisposable
 		});
 	}
 
-	/// <summary>Objects by path ("A/B") with the components that follow each path (Scenes.Build).</summary>
-	public static void Make(params object[] items)
-	{
-		Scenes.Build(items);
-	}
-
-	/// <summary>
-	/// A prefab: the object of the path under an inactive holder, so that its behaviours wake only in the
-	/// copies the code instantiates; its components are added after the children exist.
-	/// </summary>
-	public static GameObject Prefab(string holder, string root, Type[] components, params object[] children)
-	{
-		var items = new List<object> { holder + "/" + root };
-		foreach (object c in children) items.Add(c is string ? holder + "/" + root + "/" + c : c);
-		Scenes.Build(items.ToArray());
-		GameObject holderObject = GameObject.Find(holder);
-		GameObject template = holderObject.transform.Find(root).gameObject;
-		holderObject.SetActive(false);
-		foreach (Type t in components) Scenes.Fill(template.AddComponent(t));
-		return template;
-	}
-
-	/// <summary>An object named name under the existing object found at parent, with the components given.</summary>
-	public static GameObject Child(string parent, string name, params Type[] components)
-	{
-		GameObject go = new GameObject(name, typeof(RectTransform));
-		go.transform.SetParent(GameObject.Find(parent).transform, false);
-		foreach (Type t in components) go.AddComponent(t);
-		return go;
-	}
-
-	/// <summary>The toast the game shows its messages in (GeneralCanvas/ToastText), made if the menu has none.</summary>
-	public static void Toasts()
-	{
-		if (GameObject.Find("GeneralCanvas/ToastText") == null) Child("GeneralCanvas", "ToastText", typeof(Text), typeof(Toast));
-	}
-
 	/// <summary>Whether a toast with the text is on GeneralCanvas.</summary>
 	public static bool ToastShown(string text)
 	{
@@ -135,40 +97,6 @@ sealed class JobWorld : IDisposable
 			if (t.text == text) return true;
 		}
 		return false;
-	}
-
-	/// <summary>The modal controller under OverlayCanvas with the backdrop and the no-credits modal, made if the menu has none.</summary>
-	public static ModalController Modals()
-	{
-		GameObject found = GameObject.Find("OverlayCanvas/ModalController(Clone)");
-		if (found != null) return found.GetComponent<ModalController>();
-		ModalController modals = Child("OverlayCanvas", "ModalController(Clone)", typeof(ModalController)).GetComponent<ModalController>();
-		modals.modalPanel = Prefab("ModalPrefabs", "ModalPanel", new[] { typeof(Button) });
-		modals.noCreditsModal = Prefab("ModalPrefabs", "NoCreditsModal", new Type[0],
-			"BottomPanel/MessageText", typeof(Text), "BottomPanel/ShopButton", typeof(Button), "BottomPanel/ShopButton/Text", typeof(Text));
-		return modals;
-	}
-
-	/// <summary>The manager level screen as GameManager.DrawManagerScreen instantiates it: the parts its code finds by name.</summary>
-	public static GameObject ManagerLevelScreenPrefab()
-	{
-		var parts = new List<object> {
-			"LevelUpText", typeof(Text), "LevelUpTextDesciption", typeof(Text), "ManagerLevelImg/ManagerLevelText", typeof(Text),
-			"PtsPanel/PtsResetButton", typeof(Button), typeof(Animator), "PtsPanel/PtsResetButton/Text", typeof(Text), "PtsPanel/PtsTotal", typeof(Text),
-			"SpecialAbilitiesPanel/SpecialAbilitiesHeading", typeof(Text), "SpecialAbilitiesPanel/SpecialAbilitiesDescription", typeof(Text),
-			"AttributeBoostPanel/SpecialAbilitiesHeading", typeof(Text), "AttributeBoostPanel/AttributeBoostDescription", typeof(Text),
-			"TacticalChangesPanel/TacticalChangesHeading", typeof(Text), "TacticalChangesPanel/TacticalChangesDescription", typeof(Text),
-			"TacticalChangesPanel/EliteCard (1)/Text (1)", typeof(Text), "TacticalChangesPanel/EliteCard (1)/Text (2)", typeof(Text),
-			"CloseButton", typeof(Button), "CloseButton/Text", typeof(Text),
-		};
-		foreach (string card in new[] { "GoodCard", "SuperbCard", "EliteCard (1)", "LegendCard" }) {
-			foreach (string text in new[] { "Text", "Text (1)", "Text (2)" }) parts.AddRange(new object[] { "SpecialAbilitiesPanel/" + card + "/" + text, typeof(Text) });
-		}
-		foreach (string attribute in new[] { "Goalkeeper", "Tackling", "Passing", "Dribbling", "Shooting", "Strength", "Pace" }) {
-			string row = "AttributeBoostPanel/ManagerPanelAttributesBoost/PlayerModal-" + attribute + "Outter/";
-			parts.AddRange(new object[] { row + "PlayerModal-Desc", typeof(Text), row + "PlayerModal-AttrManagerBoost", typeof(Text), row + "Plus", typeof(Button), row + "minus", typeof(Button) });
-		}
-		return Prefab("ScreenPrefabs", "ManagerLevelUpScreen", new[] { typeof(ManagerLevelUpScreen), typeof(AjaxRequest) }, parts.ToArray());
 	}
 
 	public void Dispose()
