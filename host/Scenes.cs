@@ -12,7 +12,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
-public static partial class Scenes
+public static class Scenes
 {
 	/// <summary>Name under which the first scene (the splash) is registered.</summary>
 	public const string Splash = "Splash";
@@ -58,7 +58,8 @@ public static partial class Scenes
 	// an indented line is a child of the line above it with less indentation; "Slot{1,2}" stands for Slot1 and Slot2;
 	// a line that ends "-> Type.Method(ARG)" wires its Button's onClick to that method, as the editor does (EditorCall);
 	// "Type(field=VALUE)" sets a field of that component to the value the editor gave it, before it wakes.
-	// A scene's table is the constant of its name and every constant whose name begins with it (All), one a job's part.
+	// A scene's table is the constant of its name and every constant whose name begins with it (All), one a job's part
+	// (the jobs' parts are at the end of this file).
 	const string MenuScene = @"
 InitScreen
   LoadingBar
@@ -1247,4 +1248,936 @@ ArenaNode{ids}: PodiumData, BoxCollider
 		blank.name = name;
 		return blank;
 	}
+
+	// ---- J02 ----
+	// J2's part of the scenes (the tables' form is as above): what the menu draws once the tutorial is complete
+	// (drawInitialScreens: the shop's no-offers section, hidden there), and the screen a tutorial game ends on. The
+	// Play button (CareerButton, MPButton) is in MenuScene.
+	const string MenuSceneJ02 = @"
+GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/NoShopSection
+";
+
+	// What GameManager.drawTutorialStageEndScreen and updateTutorialStars find in the tutorial's end screen.
+	const string PrefabsJ02 = @"
+@GameManager.endTutorialStageScreen EndTutorialStageScreen
+  ContinueButton: Button
+    Text: Text
+  TutorialProgressBar
+    Tutorial-ProgressInner: SpriteRenderer
+    Tutorial-ProgressText: Text
+  TutStar{1,2,3}: Animator
+  {MainText,DescriptionText}: Text
+";
+
+	// ---- J05 ----
+	// The parts of the scenes and prefabs that the jobs J5 (squad and tactics: a swap through a card's options, the
+	// formation and the deck) and J6 (packs: the free pack, the pack slots, the shop's packs) reach by taps, as
+	// MenuScene and Prefabs. The pack scene's clip events are J8's AnimationEvents table.
+	// The squad screen's deck buttons, under the tactics panel where Tactics finds them (tacticsSwapPlayer,
+	// cancelPlayerSwap); the swap box a swapped card waits in (tacticsSwapPlayer: SwapList's button cancels, the
+	// SwapBox holds the card, cancelPlayerSwap stops its drag, which starts from MovingCard); the shop part that
+	// the menu hides once the tutorial is done (drawInitialScreens).
+	const string MenuSceneJ05 = @"
+GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content
+  TacticsPitchTemplate/DeckSelection
+    DeckButton{1,2,3}: Button
+    DeckButton{1,2,3}Dud: Button
+  SwapList: Button
+    SwapBox: SwappableCard
+GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/NoShopSection
+MovingCard
+";
+
+	// The pack slots' packs (drawPackSlots): not started (its tap opens the pack modal), counting down, ready
+	// (its tap opens it); and the pack modal (ModalController.showPackModal) with its Open and Unlock buttons.
+	const string PrefabsJ05 = @"
+@GameManager.packSlotUnlock,GameManager.packSlotLocked PackSlotLocked: Button, PackModalController
+  ArenaText: Text
+  StartUnlockImage/Text: Text
+  Text (1): Text
+  PackLocked-{Hour,Hour-letter,Sec,Sec-letter}: Text
+  PackImage: PackImageController, Image
+@GameManager.packSlotCountDown PackSlotCountDown: Button, PackModalController
+  {OpenNowText,CreditText,Pack-Timer-Digital,Pack-Timer-Digital-Seconds}: Text
+  {Panel,Clockface,CreditImage,BackPanelImage}
+  PackImage: PackImageController, Image
+@GameManager.packSlotOpen PackSlotOpen: Button, ShopBuyPack
+  Text: Text
+  PackImage: PackImageController, Image
+@ModalController.packModal PackModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  BottomPanel
+    CardAmount: Text
+    OpenButton: Button
+      AmountText: Text
+    UnlockButton: Button
+      Text: Text
+";
+
+	// ---- J07 ----
+	// The parts of the menu and its prefabs that the shop (J7) and the manager level (J9) reach: the kit modals and
+	// their rows, and the manager level screen that the top bar's level opens.
+	// The modals' scroll rows are drawn in ModalCanvas/ModalContents (ModalContentsManager, found by ModalController).
+	const string MenuSceneJ07 = @"
+ModalCanvas/ModalContents: ModalContentsManager
+";
+
+	// The kit bought from a shop slot (ModalController.ShowBuyKitModal, GameManager.BuyKitCallback), the kits worn
+	// (ShowChooseKitModal, KitImageController: the three slots and the rows of ModalContents index 13), and the
+	// manager level screen (GameManager.DrawManagerScreen, ManagerLevelUpScreen).
+	const string PrefabsJ07 = @"
+@ModalController.buyKitModal BuyKitModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    CloseButton: Button
+  BottomPanel
+    KitImage: SpriteRenderer, Animator
+    ParticlesFireflies-BuyKit: ParticleSystem
+    BuyKit
+      KitPrice: Text
+      CoinImage
+      SelectKit: Text
+      BuyKitButton: Button
+@ModalController.chooseKitModal ChooseKitModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    CloseButton: Button
+  BottomPanel
+    SelectedKit{1,2,3}: SpriteRenderer, Animator, Button
+      Image: SpriteRenderer
+    ScrollView
+      ModalHitboxes
+        RowHitBox: Button
+@ModalContentsManager.modalContents[13] ChooseKitRows
+  KitRow: SpriteRenderer
+    Image: SpriteRenderer
+@GameManager.managerLevelUpScreen ManagerLevelUpScreen: ManagerLevelUpScreen, AjaxRequest
+  {LevelUpText,LevelUpTextDesciption}: Text
+  ManagerLevelImg/ManagerLevelText: Text
+  PtsPanel
+    PtsResetButton: Button, Animator
+      Text: Text
+    PtsTotal: Text
+  SpecialAbilitiesPanel
+    {SpecialAbilitiesHeading,SpecialAbilitiesDescription}: Text
+    {GoodCard,SuperbCard,EliteCard (1),LegendCard}
+      {Text,Text (1),Text (2)}: Text
+  AttributeBoostPanel
+    {SpecialAbilitiesHeading,AttributeBoostDescription}: Text
+    ManagerPanelAttributesBoost/PlayerModal-{Goalkeeper,Tackling,Passing,Dribbling,Shooting,Strength,Pace}Outter
+      {PlayerModal-Desc,PlayerModal-AttrManagerBoost}: Text
+      {Plus,minus}: Button
+  TacticalChangesPanel
+    {TacticalChangesHeading,TacticalChangesDescription}: Text
+    EliteCard (1)/{Text (1),Text (2)}: Text
+  CloseButton: Button
+    Text: Text
+";
+
+	// ---- J08 ----
+	// The parts of the scenes and prefabs that the jobs J8 (players: player modal, upgrade, transfer list) and
+	// J16 (settings: club name, language, sound, redeem code, FAQ) reach by taps, as MenuScene and Prefabs; and
+	// what Unity does beside the taps there: objects a scene holds switched off (Inactive) and the events that
+	// an Animator's clips call when a trigger starts them (AnimationEvents).
+	// The upgrade scene's animator runs the clips whose events UpgradeSceneManager forwards to UpgradePlayer.
+	const string UpgradeSceneJ08 = @"
+AnimatedPieces: AnimationEvents
+";
+
+	// The pack scene's animator as well: a new club's first pack is opened before anything else.
+	const string PackSceneJ08 = @"
+AnimatedPieces: AnimationEvents
+";
+
+	// The events of the upgrade and pack scenes' clips: "Object Trigger: Type.Method, ..." (AnimationEvents).
+	const string AnimationEventsJ08 = @"
+AnimatedPieces Reposition: PackSceneManager.DoneOpeningPack
+AnimatedPieces PullCard: PackSceneManager.DoneShowingCard
+AnimatedPieces Summary: PackSceneManager.DrawPackSummaryScreen, PackSceneManager.DoneShowingSummary
+AnimatedPieces AnimateUpgrade: UpgradeSceneManager.StartProgressBarDecreasing, UpgradeSceneManager.MakePlayerCharge, UpgradeSceneManager.MakePlayerBurst, UpgradeSceneManager.PlayParticleBursts, UpgradeSceneManager.DoneAnimatingPlayer
+AnimatedPieces ShowAbilities: UpgradeSceneManager.DoneAnimatingAbilities
+";
+
+	// The menu's music source, which the settings' music toggle sets (Settings.MusicEnabled); the shop's
+	// transfer list slots, which drawTransferList fills once the tutorial is done.
+	const string MenuSceneJ08 = @"
+GameCanvas/ScreenScroller/MainScreen/Audio Source: AudioSource
+GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/PlayerCardsSection
+  Shop-PlayerCard{1,2,3}: Animator
+  Shop-PlayerCard{1,2,3}-text: Text
+";
+
+	// The squad cards' option panels (PlayerDropDownController), the player modal and the transfer list's
+	// player modal with its buy buttons (ModalController.showPlayerModal, showShopPlayerModal) and their parts
+	// (PlayerModal); the modals the settings modal (J14's table) opens, and the help screen
+	// (GameManager.helpScreenPrefab) that HelpController draws the FAQ in.
+	const string PrefabsJ08 = @"
+@PlayerDropDownController.dropDownSquadInfoPrefab DropDownSquadInfo
+  CardTemplateInfoButton: Button
+    Text: Text
+  CardTemplateUseButton: Button
+    Text: Text
+@PlayerDropDownController.dropDownSquadUpgradePrefab DropDownSquadUpgrade
+  CardTemplateInfoButton: Button
+    {Text,Text (1)}: Text
+  CardTemplateUseButton: Button
+    Text: Text
+@PlayerDropDownController.dropDownTacticsInfoPrefab DropDownTacticsInfo
+  CardTemplateInfoButton: Button
+    Text: Text
+@PlayerDropDownController.dropDownTacticsUpgradePrefab DropDownTacticsUpgrade
+  CardTemplateInfoButton: Button
+    {Text,Text (1)}: Text
+@PlayerDropDownController.dropDownPlayerRequestInfoPrefab DropDownRequestInfo
+  CardTemplateInfoButton: Button
+    Text: Text
+  CardTemplateRequestButton: Button
+    Text: Text
+@PlayerDropDownController.overlay DropDownOverlay: Button
+@ModalController.playerModal PlayerCardModal: PlayerModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  CardTemplate-Background: CardImageController, SpriteRenderer
+  CardTemplate-Header
+    {CardTemplate-Name,CardTemplate-Type}: Text
+    CardTemplate-Country: SpriteRenderer
+  CardTemplate-Image: SpriteRenderer
+  CardTemplate-InfoBar
+    CardTemplate-PositionOutter/CardTemplate-PlayStyle: Text
+    CardTemplate-PosDesc: Text
+    CardTemplate-LevelOutter/CardTemplate-Level: Text
+  CardTemplate-ProgressBar
+  CardTemplate-Abilities
+    Cost
+      Text: Text
+      Attack
+      CardTemplate-Fitness/FitnessLevel{1,2,3,4,5}: SpriteRenderer
+      {EnergyTitle,EnergyRecovery,EnergyDeduction}: Text
+      {Energy-InfoButton,Club-InfoButton}: Button
+      AttackStatBox
+  CardTemplate-Attributes
+  CardTemplate-Footer
+@ModalController.shopPlayerModal PlayerCardShopModal: PlayerModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  CardTemplate-Background: CardImageController, SpriteRenderer
+  CardTemplate-Header
+    {CardTemplate-Name,CardTemplate-Type}: Text
+    CardTemplate-Country: SpriteRenderer
+  CardTemplate-Image: SpriteRenderer
+  CardTemplate-InfoBar
+    CardTemplate-PositionOutter/CardTemplate-PlayStyle: Text
+    CardTemplate-PosDesc: Text
+    CardTemplate-LevelOutter/CardTemplate-Level: Text
+  CardTemplate-ProgressBar
+  CardTemplate-Abilities
+    Cost
+      Text: Text
+      Attack
+      CardTemplate-Fitness/FitnessLevel{1,2,3,4,5}: SpriteRenderer
+      {EnergyTitle,EnergyRecovery,EnergyDeduction}: Text
+      {Energy-InfoButton,Club-InfoButton}: Button
+      AttackStatBox
+  CardTemplate-Attributes
+  CardTemplate-Footer
+  {BuyPlayer,BuyPlayerMulti}/Image: Button
+  ParticlesFireflies-BuyPlayer: ParticleSystem
+@PlayerCardShopModal>PlayerModal.progressBarPrefab CardTemplateProgressBar
+  CardTemplate-LevelOutterImage: ProgressBarController, SpriteRenderer
+    {ProgressBarInner,ProgressBarInnerContainer}: SpriteRenderer
+  {xp,CardTemplate-LevelProgress}: Text
+  Image: SpriteRenderer
+@PlayerModal.progressBarPrefab CardTemplateProgressBarLarge
+  CardTemplate-LevelOutterImage: ProgressBarController, SpriteRenderer
+    {ProgressBarInner,ProgressBarInnerContainer}: SpriteRenderer
+  {xp,CardTemplate-LevelProgress}: Text
+  Image: SpriteRenderer
+@PlayerModal.abilityPrefab PlayerAbility: PlayerAbilityController
+  Ability1Icon: Image, Button
+  DesciptionText: Text
+  SpecialAbilitiesStat{1,2,3}
+    {Stat,StatName,StatChange}: Text
+    StatImg: SpriteRenderer
+@PlayerModal.outfieldAttributes OutfieldAttributes
+  PlayerModal-{Tackling,Passing,Strength,Shooting,Pace,Dribbling}Outter: SpriteRenderer
+    PlayerModal-Desc: Text
+    PlayerModal-Attr: SpriteRenderer
+      PlayerModal-AttrValue: Text
+    {PlayerModal-AttrManagerBoost,PlayerModal-AttrChange,PlayerModal-AttrFitness}: Text
+@PlayerModal.goalkeeperAttributes GoalkeeperAttributes
+  PlayerModal-{Goalkeeping,Passing,Strength,Pace}Outter: SpriteRenderer
+    PlayerModal-Desc: Text
+    PlayerModal-Attr: SpriteRenderer
+      PlayerModal-AttrValue: Text
+    {PlayerModal-AttrManagerBoost,PlayerModal-AttrChange,PlayerModal-AttrFitness}: Text
+@PlayerModal.upgradePlayerFooter UpgradePlayerFooter
+  ButtonPanel
+    UpgradeInfo
+      {Text,PlayerModal-UpgradeReward}: Text
+    PlayerModal-DisabledUpgradeBtn: Button
+      Text: Text
+    PlayerModal-UpgradeBtn: Button
+      {Text,PlayerModal-UpgradeAmount}: Text
+    PlayerModal-ReleaseBtn: Button
+      Text: Text
+@ModalController.changeNameModal ChangeNameModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  BottomPanel
+    NameInput: InputField
+    SaveButton: Button
+      AmountText: Text
+@ModalController.cdKeyModal CDKeyModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  BottomPanel
+    CodeInput: InputField
+    SubmitButton: Button
+@ModalController.languagesModal LanguagesModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  BottomPanel/ScrollView/LanguagesPanel/LanguageButton: Button
+    Text: Text
+@GameManager.helpScreenPrefab HelpScreen: HelpController
+  TopPanel/SupportNotificationImage/Text: Text
+  BottomPanel/ScrollView/FAQPanel
+    FAQHeading/Text: Text
+    FAQRow
+      {TitleText,AnswerText}: Text
+";
+
+	/// <summary>
+	/// An object that the scene or prefab holds switched off: it goes inactive as it wakes and takes its mark off,
+	/// so that the copies the code makes of a scene's template and shows stay shown.
+	/// </summary>
+	public class Inactive : MonoBehaviour
+	{
+		void Awake()
+		{
+			gameObject.SetActive(false);
+			DestroyImmediate(this);
+		}
+	}
+
+	/// <summary>
+	/// The events an Animator's clips call, as Unity runs them: once a trigger that AnimationEvents tables
+	/// ("Object Trigger: Type.Method, ...") list for this object is set, it is taken (reset) in this object's
+	/// next Update and the methods are called in order on the Type component of this object or a parent, else of the scene.
+	/// </summary>
+	public class AnimationEvents : MonoBehaviour
+	{
+		void Update()
+		{
+			Animator animator = GetComponent<Animator>();
+			foreach (string line in All("AnimationEvents").Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith(name + " "))) {
+				string trigger = line.Substring(name.Length + 1, line.IndexOf(':') - name.Length - 1);
+				if (!animator.GetBool(trigger)) {
+					continue;
+				}
+				animator.ResetTrigger(trigger);
+				foreach (string call in line.Substring(line.IndexOf(':') + 1).Split(',').Select(c => c.Trim())) {
+					Type type = TypeNamed(call.Substring(0, call.IndexOf('.')));
+					Component target = null;
+					for (Transform t = transform; t != null && target == null; t = t.parent) {
+						target = t.GetComponent(type);
+					}
+					type.GetMethod(call.Substring(call.IndexOf('.') + 1), BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(target ?? Object.FindObjectOfType(type), null);
+				}
+			}
+		}
+	}
+
+	// ---- J10 ----
+	// J10 (tournaments) and J13 (leaderboards): what their scenes and prefabs hold beyond Scenes.cs, as its tables.
+	// The tournament tab's waiting and tree screens (Tournaments.GetScreens and what it draws on them), the poll's
+	// request holder on Tournaments, and the squad screen's tournament buttons (Tournaments.cancelTournamentMode).
+	const string MenuSceneJ10 = @"
+GameCanvas/ScreenScroller/ChallengeScreen/Tournaments
+  WaitingForPlayersPanel
+    FindingPlayersText: Text, Animator
+    CancelButton: Button
+      Text: Text
+  TournamentTreePanel
+    TournamentFinishedButton: Button
+      Text: Text
+      PackImage
+    TopPanel
+      TournamentName: Text
+      CountDownObject
+        TournamentCountdownText: Text
+        CountDown
+    Trophy (1)
+      TrophyAmount: Text
+    TournamentTrophy
+    {TournamentTopLevel1,TournamentBottomLevel1}
+    {TournamentTopLevel2,TournamentBottomLevel2,TournamentWinner}: Text
+    {BracketTop,BracketBottom,BracketBottom1,BracketTop (1)}
+GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/TacticsPitchTemplate
+  {Join,JoinDisabled,Cancel}: Button
+    Text: Text
+Tournaments/PollRequestHolder
+";
+
+	// The tree's fixture panels (Resources TournamentFixture, and TournamentChampion for the final) and the flying
+	// coins and trophies the tree shows.
+	const string PrefabsJ10 = @"
+@Resources/TournamentFixture TournamentFixture: Animator
+  Penalties
+    {PensText,HomePens,AwayPens}: Text
+  TimeText: Text
+  {HomeBadge,AwayBadge}: Image
+  {HomeClubName,AwayClubName}: Text, Animator
+    LoadInParticle
+  {HomeScore,AwayScore,StatusText}: Text
+  SpectateButton: Button
+  PlayerHighlight
+  {HomeGoalAnimation,AwayGoalAnimation}/GoalText: Text
+@Resources/TournamentChampion TournamentChampion
+  TournamentFixtureInfo: Animator
+    Penalties
+      {PensText,HomePens,AwayPens}: Text
+    TimeText: Text
+    {HomeBadge,AwayBadge}: Image
+    {HomeClubName,AwayClubName}: Text, Animator
+      LoadInParticle
+    {HomeScore,AwayScore,StatusText}: Text
+    SpectateButton: Button
+    PlayerHighlight
+    {HomeGoalAnimation,AwayGoalAnimation}/GoalText: Text
+@Resources/CoinsFlyingBillboard CoinsFlyingBillboard: ParticleSystem
+@Resources/TrophyFlyingBillboard TrophyFlyingBillboard: ParticleSystem
+";
+
+	// J13: the friends page's "no friends" hint, which the Facebook prompt's Continue draws (Clan.showSocialpage).
+	const string MenuSceneJ13 = @"
+GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel/SocialPanel/UserConnectedContainer/NoFriendsText: Text
+";
+
+	// J13: the leaderboards modal (ModalController.ShowLeaderboardModal, drawn by Clan.DrawFacebookLeaderboard and
+	// Clan.SearchForFriendsCallBack): its tabs, scroll views with their row hitboxes and the search row template, and
+	// the friends row layout the modal contents (index 16) hold.
+	const string PrefabsJ13 = @"
+@ModalController.friendsModal FriendsModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  TabsPanel
+    {FriendsButton,SearchTabButton,ChallengeButton}: Button, SpriteRenderer
+      Text: Text
+  BottomPanel
+    {FriendsScrollView,ChallengeScrollView}/ModalHitBoxes/RowHitBox: Button
+      RewardsPanelButton: Button
+    FriendsScrollView/FriendsPanel/FriendsRow: Button, Image
+      RankPanel: Image
+        RankText: Text
+      {NameText,ClanText,LevelText,PointsText}: Text
+      FacebookImage: Image
+      Online
+      RewardPanel/RewardText: Text
+    SearchListScrollView/FriendsPanel/FriendsRow: Button, SpriteRenderer
+      RankPanel: SpriteRenderer
+        RankText: Text
+      {NameText,ClanText,LevelText,PointsText}: Text
+      FacebookImage: Image
+      RewardPanel
+    LoadingPanel
+  SearchPanel
+    SearchButton: Button
+      Text: Text
+    InputField: InputField
+      Placeholder: Text
+  SocialPanel
+    ConnectContainer
+    UserConnectedContainer
+      {NoFriendsText,Searching}: Text
+      {LoaderImage,InviteText}
+      InviteButton: Button
+        Text: Text
+@ModalContentsManager.modalContents[16] FriendsContents
+  FriendsRow: SpriteRenderer
+    RankPanel: Image
+      RankText: Text
+    {NameText,ClanText,LevelText,PointsText}: Text
+    FacebookImage: Image
+    Online
+    RewardPanel/RewardText: Text
+";
+
+	// ---- J11 ----
+	// J11 (clans) and J4 (online matches): the objects of the club screen, its overlay and the clan's panels
+	// (searchPanel, nonMobileMessageBar are Clan's editor-set fields, found as its children), as the clan code
+	// finds them by name (GameManager.DrawClanPage, Clan.2..6), and the modals the clan and the friendlies open.
+	const string MenuSceneJ11 = @"
+OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage
+  JoinNotificationImage/Text: Text
+  MsgNotificationImage/Text: Text
+GeneralCanvas
+  {PopDownInvite,PopDownInviteSmall}: Animator, Inactive
+    {PlayerName,FriendlyMatchText}: Text
+    PointsPanel/GamePoints: Text
+    {FriendlyMatchPlayButton,FriendlyMatchPlayButtonDisabled}: Button
+      {Text,BetText,AmountText}: Text
+      CashImage
+    FriendlyMatchCancelButton: Button
+      Text: Text
+GeneralCanvas/TopToastPanel: Image, Toast
+  TopToastText: Text
+  {TopToastImage,TopToastImageDonation}
+GameCanvas/ScreenScroller/ClubsScreen
+  Club-SubTabs/ClanTabs
+    {ClubsTab,CreateClubTab,SearchClubTab}: SpriteRenderer, Button, Image
+      Text: Text
+  Club-NotInClubScreen
+    Club-BestClubs
+      Club-BestClubHeading/Text: Text
+      Club-BestClubHeadingDescription/Text: Text
+      BestClubsPanel
+        BestClubsRow: Button, Inactive
+          NameText: Text
+          CapacityPanel
+            CapacityText: Text
+            Padlock
+          PointsPanel/PointsText: Text
+          Club-ClubBadge: Image
+    Club-CreateClub
+      Club-CreateHeading/Text: Text
+      {Club-NameHeading,Club-BadgeHeading,Club-HomeKitHeading,Club-DescriptionHeading,Club-TypeHeading,Club-TrophiesHeading,Club-LocationHeading}: Text
+      {Club-TypeButtonLeft,Club-TypeButtonRight,Club-TrophiesButtonLeft,Club-TrophiesButtonRight,Club-HomeShirtImage}: Button
+      Club-BadgeImage: Image, Button
+      Club-LocationBrowseButton: Button
+        Text: Text
+      Club-CreateClubButton: Image, Button
+        Text: Text
+      {Club-LocationSelected,Club-TypeSelected,Club-TrophiesSelected}/Text: Text
+      {Club-NameInput,Club-DescriptionInput}: InputField
+        Placeholder: Text
+  Club-InClubScreen/ScrollView/Viewport/Content
+    {MessageLeft,MessageRight}: Inactive
+      Message: SpriteRenderer, Animator
+        Message-ClubName: Button, Text
+        {Message-Text,Message-Date}: Text
+    {MessageJoin,MessageLeave,MessagePromote,MessageDemote,MessageKick}: Inactive
+      Message: Animator
+        {Text,Message-Date}: Text
+    MessageFriendlyMatchRequest: Inactive
+      FriendlyMatchClanMessage: Animator
+        {PlayerName,FriendlyMatchText,PlayerClubIDHidden,Message-Date}: Text
+        FriendlyUserMessagePanel/Text: Text
+        PointsPanel/GamePoints: Text
+        {FriendlyMatchButton,FriendlyMatchButtonDisabled}: Button
+          {Text,BetText,AmountText}: Text
+          CoinImage
+    MessageRequestPlayer: Inactive
+      DonateCardMessage: Animator
+        DonateCardTemplate: PlayerCard
+          CardTemplate-Background: CardImageController, Image
+          CardTemplate-Name: Text
+          CardTemplate-Image: SpriteRenderer
+          Panel: Image
+        {Donate-ClubName,Donate-YouHaveText,Donate-ReceivedText,Message-Date}: Text
+        CustomerID/Id
+        DonationTemplateProgressBarLarge
+          CardTemplate-LevelOutterImage/ProgressBarInner: SpriteRenderer
+          CardTemplate-LevelProgress: Text
+        Donate-CardsYouHaveBar/Donate-CardYouHaveText: Text
+        DonateButton: Button, SpriteRenderer
+          Text: Text
+        Donate-InfoButton: Button
+OverlayCanvas/ClubOverlay
+  ClubHeading
+    Club-FriendlyMatch: Button
+      Text: Text
+    ClubHeading-Default
+      {Club-TrophiesTitle,Club-NameText,Club-Trophies}: Text
+      Club-OnlineTitle: Text
+        Club-OnlineText: Text
+      BadgeImage: Image
+      Club-InfoButton: Button
+  Club-MessageBar
+    Club-NonMobileSendMessage/Club-NonMobileMessageInputField: InputField
+    Club-MessageButton: Button
+      Club-MessageText: Text
+    Club-DonateButton: Button
+      Club-DonateText: Text
+    Club-DonateButton-disabled: Button
+      Club-DonateText: Text
+    Club-ScrollDown: Button
+    {RequestClock,RequestPanel}
+    {Request-Timer-Digital,Request-Timer-Digital-Second}: Text
+  TabsPanel
+    {ClubButton,FriendsButton}: SpriteRenderer, Button
+      Text: Text
+  Club-SubTabs
+    ClanTabs/SearchClubTab: Button
+      Text: Text
+    SocialTabs
+      {FriendsButton,FriendsSearchTabButton,FriendsChallengeButton}: Button
+        Text: Text
+  Panel
+  LeaguePackPanelCollect
+    {LeaguePackTitle,CardAmount,ProgAmount}: Text
+    PackImage: Button
+    Ends In Panel
+      {EndsInText,Tl-Timer-Digital,Tl-Timer-Digital-Seconds}: Text
+    Rewards
+      {Rewards Text,Coin Total,Card Total}: Text
+    ProgressBarOuter/Image: SpriteRenderer
+  LeaguePackPanelOpen
+    Image: Button
+      {LeaguePackTitle,open}: Text
+    Rewards
+      {Rewards Text,Coin Total,Card Total}: Text
+  LeaguePackPanelCountdown
+    LeaguePackTitle: Text
+    Starts In Panel
+      {EndsInText,Tl-Timer-Digital,Tl-Timer-Digital-Seconds}: Text
+Clan
+  searchPanel
+    InputField: InputField
+      Placeholder: Text
+    SearchButton: Button
+      Text: Text
+    AdvancedSearchBar
+      ShowAdvancedSearchBtn: Button
+      AdvancedSearchText: Text
+    AdvancedSearchOptions: Inactive
+      {Search-MinClanPoints,MembersMinValue,MembersMaxValue}/Text: Text
+      {CloseButton,ClanPoints-LeftBtn,ClanPoints-RightBtn,MembersMin-LeftBtn,MembersMin-RightBtn,MembersMax-LeftBtn,MembersMax-RightBtn}: Button
+      SelectLocationBtn: Button
+        Text: Text
+      {SearchLocationTitle,SearchMembersTitle,SearchClanPointsTitle,AdvancedSearchOptionsText}: Text
+    SearchListContainer/SearchListScrollView/SearchListPanel/SearchListRow: Button
+      NameText: Text
+      CapacityPanel
+        CapacityText: Text
+        Padlock
+      PointsPanel/PointsText: Text
+      Club-ClubBadge: Image
+";
+
+	const string PrefabsJ11 = @"
+@ModalController.friendlyModal FriendlyModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  BottomPanel
+    BetPanel
+      {BetButtonLeft,BetButtonRight}: Button
+      Text: Text
+    {ArenaButtonLeft,ArenaButtonRight}: Button
+    HostButton: Button
+      Text: Text
+    FriendlyModalArenaName/Text: Text
+  FriendlyModalMessage/Text: Text
+  InfoText: Text
+  FriendlyModalArenaLevelText/Text: Text
+  LoadingPanel
+    LoadingCancelButton: Button
+      Text: Text
+    Text: Text
+@ModalController.clanModal ClanModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  TabsPanel
+    {InfoButton,PackButton}: Button, SpriteRenderer
+      Text: Text
+  LoadingPanel
+    Text: Text
+  BottomPanel
+    ClanInfoPanel
+      {Clan-NameText,Clan-DescriptionText,Members}: Text
+      {Clan-ScoreTitle,Clan-DonatesTitle,Clan-TypeTitle,Clan-RequiredTrophiesTitle,Clan-LocationTitle,Clan-TagTitle}: Text
+      Clan-ScoreTitle/Clan-ScoreText: Text
+      Clan-DonatesTitle/Clan-DonatesText: Text
+      Clan-TypeTitle/Clan-TypeText: Text
+      Clan-RequiredTrophiesTitle/Clan-RequiredTrophiesText: Text
+      Clan-LocationTitle/Clan-LocationText: Text
+      Clan-TagTitle/Clan-TagText: Text
+      MembersPanel/MembersText: Text
+      ClubLogo: Image
+      ClubShirt: SpriteRenderer
+    Clan-JoinLeaveClanBar
+      {Clan-LeaveClanButton,Clan-SettingsBtn,Clan-JoinButton}: Button
+        Text: Text
+    PlayersScrollView/ModalHitboxes/RowHitBox: Button, RemoteButtonAnimator
+    LeaguePackPanel
+@ModalContentsManager.modalContents[1] ClanMembersRows
+  RowPanel: SpriteRenderer, Animator
+    RankPanel: SpriteRenderer
+      RankText: Text
+    {NameText,LevelText,PointsText,ClanRoleText,WeeklyDonated}: Text
+  InviteRowPanel: SpriteRenderer, Animator
+    Text: Text
+@ModalController.requestPlayersModal RequestPlayersModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  BottomPanel/ScrollView/PlayersPanel/PlayerButton: Button
+    Text: Text
+";
+
+	// ---- J12 ----
+	// J12 (friends, share code, linking a device) and J17 (deep links, notifications, rating): the objects of the
+	// menu scene and the prefabs their code finds by name, as the tables above.
+	// The friends tab's search and lists (Clan.showSocialpage, SearchForFriendsCallBack), the news badge's count
+	// (UpdateInfoBlob) and the modal tooltip that the profile makes.
+	const string MenuSceneJ12 = @"
+GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel
+  SocialPanel/UserConnectedContainer
+    Searching: Text
+  SocialSearch
+    SearchButton: Button
+      Text: Text
+    InputField: InputField
+      Placeholder: Text
+  BottomPanel/{FriendsScrollView,SearchListScrollView,ChallengeScrollView}/FriendsPanel/FriendsRow: Button, Image
+    RankPanel: Image, SpriteRenderer
+      RankText: Text
+    {NameText,ClanText,LevelText,PointsText}: Text
+    FacebookImage: Image
+    Online
+    RewardPanel: Button
+      RewardText: Text
+GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton/InfoNotification/Text: Text
+ModalToolTip: ModalToolTipController
+  TextToolTip/TTPanel/Text: Text
+";
+
+	// The link device modals (the settings modal that opens them is J14's), a club's profile (its buttons'
+	// hitboxes in the modal, its texts in the layout ModalContents shows: DrawAllPlayerProfileText), the news
+	// tab's layout and friend request rows (ShowFixtureListPanel; the activity modal is J14's), and the rating
+	// dialog (RateAppManager).
+	const string PrefabsJ12 = @"
+@ModalController.newOrOldDeviceModal NewOrOldDeviceModal
+  TopPanel/ModalTopPanel
+    {BackButton,CloseButton}: Button
+  DetailsPanel
+    LinkDeviceDesc: Text
+    {OldDevice,NewDevice}: Button
+      Text: Text
+@ModalController.linkCodeModal LinkCodeModal: CodeModal
+  TopPanel/ModalTopPanel
+    {BackButton,CloseButton}: Button
+  CodePanel/{LinkDeviceDesc,TimerLabel,CodeText,CountdownLabel}: Text
+@ModalController.enterLinkCodeModal EnterLinkCodeModal: EnterLinkCodeModal
+  TopPanel/ModalTopPanel
+    {BackButton,CloseButton}: Button
+  EnterDetailsPanel
+    EnterDesc: Text
+    SubmitLinkCode: Button
+      Text: Text
+    CodeInput: InputField
+      Placeholder: Text
+@ModalController.playerProfileModal PlayerProfileModal
+  TopPanel
+    ProfileSettingsButton: Button
+    SupportNotificationImage/Text: Text
+    ModalTopPanel
+      TitleText: Text
+      {BackButton,CloseButton}: Button
+  BottomPanel
+    ScrollView/PlayerProfilePanel
+      {PlayerProfile-GameInviteButton,PlayerProfile-ClanButton,PlayerProfile-InviteBtn,PlayerProfile-FriendRequestBtn,PlayerProfile-FriendRemoveBtn}: Button, RemoteButtonAnimator
+      {PlayerProfile-AchievementButton,PlayerProfile-FixturesBtn,PlayerProfile-DemoteBtn,PlayerProfile-PromoteBtn}: Button, RemoteButtonAnimator
+      SeasonPanel/InfoButton: Button, RemoteButtonAnimator
+    LoadingPanel
+@ModalContentsManager.modalContents[0] PlayerProfileContents
+  PlayerProfile-GameInviteButton: Animator
+    PlayerProfile-GameInviteButtonText: Text
+  PlayerProfile-ClanNameBtn: Animator
+    PlayerProfile-ClanNameText: Text
+  {PlayerProfile-InviteBtn,PlayerProfile-FriendRequestInvite,PlayerProfile-FriendRequestRemove,PlayerProfile-DemoteBtn,PlayerProfile-PromoteBtn}: Animator
+    Text: Text
+  {PlayerProfile-AchievementButton,PlayerProfile-FixturesBtn}: Animator
+  ArenaImage: ArenaImageController, SpriteRenderer
+  PlayerProfile-ClubBadge: Image
+  PlayerProfile-Points/PlayerProfile-PointsText: Text
+  PlayerProfile-ClubNameBar/{PlayerProfile-ClubNameText,PlayerProfile-CustomerID}: Text
+  ManagerLevelProfille
+    AttributeBoostPanel
+      SpecialAbilitiesHeading: Text
+      ManagerPanelAttributesBoost/PlayerModal-{Goalkeeper,Tackling,Passing,Dribbling,Shooting,Strength,Pace}Outter
+        {PlayerModal-Desc,PlayerModal-AttrManagerBoost}: Text
+    SpecialAbilitiesPanel
+      SpecialAbilitiesHeading: Text
+      {GoodCard,SuperbCard,EliteCard (1),LegendCard}
+        {Text,Text (1),Text (2)}: Text
+    TacticalChangesPanel
+      TacticalChangesHeading: Text
+      EliteCard (1)/{Text (1),Text (2)}: Text
+    ManagerLevelBarTitle/ManagerLevelTitle: Text
+    ManagerLevelImg/ManagerLevelText: Text
+  SeasonPanel
+    WinsBarTitle/WinsTitle: Text
+    BestSeason/{BestSeasonPointsTitle,BestSeasonPoints}: Text
+    PreviousSeason/{PreviousSeasonPointsTitle,PreviousSeasonPoints}: Text
+    LegendTrophies/{LegendTrophiesTitle,LegendTrophies}: Text
+    InfoButton: Animator
+    GrayImage
+  PlayerProfile-WinsBar/{PlayerProfile-WinsTitle,PlayerProfile-WinsText}: Text
+  PlayerProfile-StatsArenaBar/PlayerProfile-StatsArenaText: Text
+  PlayerProfile-TournamentsArenaBar/PlayerProfile-StatsTournamentsText: Text
+  PlayerProfile-TournamentsWins/{PlayerProfile-TournamentsWinsTitle,PlayerProfile-TournamentsWinsText}: Text
+  PlayerProfile-TournamentsPlayed/{PlayerProfile-TournamentsPlayedTitle,PlayerProfile-TournamentsPlayedText}: Text
+  PlayerProfile-LineUpBar/PlayerProfile-LineUpText: Text
+  PlayerProfile-HighestTrophiesBar/{PlayerProfile-HighestTrophiesTitle,PlayerProfile-HighestTrophiesText}: Text
+  PlayerProfile-MatchesPlayedBar/{PlayerProfile-MatchesPlayedTitle,PlayerProfile-MatchesPlayedText}: Text
+  PlayerProfile-ThreeGoalBar/{PlayerProfile-ThreeGoalTitle,PlayerProfile-ThreeGoalText}: Text
+  PlayerProfile-ConsecutiveWinsBar/{PlayerProfile-ConsecutiveWinsTitle,PlayerProfile-ConsecutiveWinsText}: Text
+  PlayerProfile-ConsecutiveThreeWinsBar/{PlayerProfile-ConsecutiveThreeWinsTitle,PlayerProfile-ConsecutiveThreeWinsText}: Text
+  PlayerProfile-LineUp
+    FormationText: Text
+    Player{1,2,3,4,5,6,7}
+      {PlayerName,PlayerRating}: Text
+@ModalContentsManager.modalContents[9] NewsContents
+@ModalController.friendRequestRow FriendRequestRow: SpriteRenderer
+  Heading
+    TitleText: Text
+    {AcceptButton,RejectButton,ViewProfileButton}/Text: Text
+  BodyTextContainer/BodyText: Text
+@ModalController.friendRequestRowHitBox FriendRequestRowHitBox
+  Heading/{AcceptButton,RejectButton,ViewProfileButtonHitBox}: Button
+  BodyTextContainer/BodyText
+@ModalController.rateAppModal RateModal: RateAppManager
+  {FirstStarWhite,SecondStarWhite,ThirdStarWhite,FourthStarWhite,FifthStarWhite}: Button
+  {FirstStarGold,SecondStarGold,ThirdStarGold,FourthStarGold,FifthStarGold}: Button
+  {RateButton,DontAskButton,NotNowRate}: Button
+    Text: Text
+  DPDesc: Text
+";
+
+	// ---- J14 ----
+	// J14 (achievements, Way of the Arena, daily login) and J15 (data packs): the objects their code finds in the menu
+	// scene and in the modals' prefabs, as MenuScene and Prefabs above.
+	// The Way of the Arena button opens that scene over the menu (gotoWayOfArena, which PackOpening also finds as
+	// the scene's one). The modals' rows are drawn in ModalCanvas/ModalContents (MenuSceneJ07).
+	const string MenuSceneJ14 = @"
+GameCanvas/ScreenScroller/MainScreen/Panel/WayOfArenaButton: gotoWayOfArena, Button -> gotoWayOfArena.goToWayofArena()
+";
+
+	// The achievements modal (DrawChallangeModalAchievement, ShowAchievementListPanel: hitbox rows under the modal,
+	// visual rows in ModalContents' layout 10, AchievementsRows), the activity modal on its daily login tab
+	// (createDailyLoginModal, ShowFixtureListPanel, DailyLogin), the settings modal (ShowSettingsModal; its
+	// DataPackButton opens the data pack list) and the data pack list (DataPackListController on the modal,
+	// its rows from rowPrefab, ModalContents' layout 14).
+	const string PrefabsJ14 = @"
+@ModalController.achievementsModal AchievementsModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  TabsPanel
+    {ChallengeButton,AchievementButton}: Button, SpriteRenderer
+      Text: Text
+  ChallengeArea
+    {ChallengeButtonLeft,ChallengeButtonRight}: Button
+    {ChallengeArenaLevel,ChallengeArenaName,ChallengesHeadingInfo}: Text
+    ChallengeArenaImage: ArenaImageController, SpriteRenderer
+  BottomPanel
+    AcievementScrollView
+      ModalHitboxes/RowHitBox
+        {GreenButton,GreyButton}: Button, RemoteButtonAnimator
+    ChallengeScrollView
+      ModalHitboxes/RowHitBox
+        {GreenButtonHitBox,LockedButtonHitBox}: Button, RemoteButtonAnimator
+@ModalContentsManager.modalContents[10] AchievementsRows
+  RowPanel: Animator
+    {StarGold1,StarGold2,StarGold3,StarWhite1,StarWhite2,StarWhite3}
+    {TitleText,DescriptionText}: Text
+    RewardsPanel
+      {RewardsText,CreditsText,LevelText}: Text
+      {CreditsTextToast,LevelTextToast}: Text, Toast
+      GreenButton: Button, Animator
+        Text: Text
+      GreyButton
+        Text: Text
+      tick
+@ModalController.activityModal ActivityModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  TabsPanel
+    {NewsButton,DailyLoginsButton,ReplaysButton}: Button, SpriteRenderer
+  ReplayButtonPanel
+    {ChallengeArenaLevel,ChallengeArenaName,ChallengesHeadingInfo}: Text
+    ChallengeArenaImage: ArenaImageController, SpriteRenderer
+    {TVButtonLeft,TVButtonRight}: Button
+  BottomPanel
+    {LoadingPanel,ReplaysScrollView,RewardsContent}
+    InfoScrollView/InfoPanel
+    DailyLoginContent
+      {DailyLoginTitle,DailyLoginInfo}: Text
+      Day{1,2,3,4,5,6,7}: Button, SpriteRenderer
+        {Tick,BorderHighlight,ParticleEffect}
+        OverlayPanel/padlock
+        Text: Text
+    SocialMediaContainer
+      {followYoutubeLink,followTwitterLink,followFBLink,followInstagramLink}: Button
+@ModalController.settingsModal SettingsModal
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  BottomPanel/ScrollView/SettingsPanel
+    SupportNotificationImage
+      Text: Text
+    LanguageButton: Button
+      {LanguageText,LanguageSetText}: Text
+    {MusicButton,SfxButton}: Button, SpriteRenderer
+      {MusicText,MusicEnabledText,SfxText,SfxEnabledText}: Text
+    LinkDeviceButton: Button
+      LinkDeviceText: Text
+    ChangeNameButton: Button
+      Text: Text
+    PlayServicesConnectButton: Button, SpriteRenderer
+      {PlayServicesText,PlayServicesConnectedText}: Text
+    FacebookConnectButton: Button, SpriteRenderer
+      {FacebookText,FacebookConnectedText}: Text
+    DataPackButton: Button
+      Text: Text
+    HelpButton: Button
+      Text: Text
+    RedoTutorialButton: Button
+      RedoTutorialText: Text
+    AbilitySideButton: Button
+      {ControlsText,ControlsEnabledText}: Text
+    followFBLink: Button
+      FBText: Text
+    followTwiiterLink: Button
+      TwitterText: Text
+    followInstagramLink: Button
+      Text: Text
+    ReporterButton: Button
+      Text: Text
+    CdkeyButton: Button
+      CDKeyText: Text
+    CreditsBtn: Button
+      CreditsText: Text
+@ModalController.dataPackList DatapackSelectModal3: DataPackListController
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  DPCurPackBtn: Button
+    Text: Text
+  DPCurPackText: Text
+  {PackLike,PackDislike}: Button, SpriteRenderer
+  PackRating: Text
+  BottomPanel
+    LoadingPanel
+    PlayersScrollView/PlayersPanel
+    {NextPage,PreviousPage}: Button
+    CurrentPageText: Text
+@DataPackListController.rowPrefab DataPackRow: Button
+  RowPanel
+    NameText: Text
+    LevelPanel/LevelText: Text
+    SelectButton/Text: Text
+@ModalContentsManager.modalContents[14] DataPackPanel
+";
 }
