@@ -1713,7 +1713,8 @@ GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel/SocialPanel/UserConnecte
 	// ---- J11 ----
 	// J11 (clans) and J4 (online matches): the objects of the club screen, its overlay and the clan's panels
 	// (searchPanel, nonMobileMessageBar are Clan's editor-set fields, found as its children), as the clan code
-	// finds them by name (GameManager.DrawClanPage, Clan.2..6), and the modals the clan and the friendlies open.
+	// finds them by name (GameManager.DrawClanPage, Clan.2..6), and the modals the clan and the friendlies open;
+	// the news tab's clan invite rows (ShowFixtureListPanel), as J12's friend request rows.
 	const string MenuSceneJ11 = @"
 OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage
   JoinNotificationImage/Text: Text
@@ -1922,6 +1923,14 @@ Clan
     {BackButton,CloseButton}: Button
   BottomPanel/ScrollView/PlayersPanel/PlayerButton: Button
     Text: Text
+@ModalController.clanInviteRow ClanInviteRow: SpriteRenderer
+  Heading
+    TitleText: Text
+    {AcceptButton,RejectButton}/Text: Text
+  BodyTextContainer/BodyText: Text
+@ModalController.clanInviteRowHitbox ClanInviteRowHitbox
+  Heading/{AcceptButton,RejectButton}: Button
+  BodyTextContainer/BodyText
 ";
 
 	// ---- J12 ----

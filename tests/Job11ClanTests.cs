@@ -135,6 +135,49 @@ public class Job11ClanTests
 		Assert.Contains("PlayerProfile-ClubNameText: Club " + memberID, Actions.Shown("ModalCanvas/ModalContents"));
 	}
 
+	// Two other clubs' clans invite this club while it is away; back in the game, the news tab shows both invites:
+	// the first is refused and its row goes, the second accepted, and the club is in that clan.
+	[Fact]
+	public void ClanInvitesFromTheNewsTabAreAcceptedAndRejected()
+	{
+		using (JobWorld world = new JobWorld()) {
+			Assert.True(world.Start());
+			int own = world.Gm.gameData.clubData.customerID;
+			var invites = new List<(int clan, string text)>();
+			foreach (string name in new[] { "Early Birds", "Night Owls" }) {
+				JObject guest = Post(world, "postaction", "getguest", "platformid", "Guest " + name, "lang", "English");
+				string session = (string)guest["SessionID"];
+				int clan = (int)Post(world, "postaction", "createClan", "createClanName", name, "clanTrophies", "0", "clanType", "0", "sessionid", session)["clanData"]["clanID"];
+				string sender = (string)guest["gameData"]["clubData"]["clubName"];
+				Post(world, "postaction", "clanInvite", "clanId", clan.ToString(), "senderClubName", sender, "clanName", name, "invitedCustomerID", own.ToString(), "sessionid", session);
+				invites.Add((clan, Translation.GetText("clan-invite-message").Replace("{Friend Name}", sender).Replace("{AlleVio}", name)));
+			}
+			Assert.True(world.Start(freshDevice: false));
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
+
+			const string News = "ModalCanvas/ModalContents/NewsContents(Clone)";
+			const string Row = "InfoPanel/ClanInviteRowHitbox(Clone)/Heading/";
+			Assert.True(Actions.Click("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton"));
+			List<string> shown = Actions.Shown(News);
+			Assert.Contains("BodyText: " + invites[0].text, shown);
+			Assert.Contains("BodyText: " + invites[1].text, shown);
+			Assert.Contains("TitleText: " + Translation.GetText("invite"), shown);
+			Assert.Contains("Text: " + Translation.GetText("dp-conf"), shown);
+
+			Assert.True(Actions.Click(Row + "RejectButton"));
+			Assert.True(world.Replied("rejectClanInvite"));
+			Assert.DoesNotContain("BodyText: " + invites[0].text, Actions.Shown(News));
+			Assert.Equal(new[] { invites[1].clan }, world.Stored()["clanInviteData"].Select(i => (int)i["ClanID"]));
+
+			Assert.True(Actions.Click(Row + "AcceptButton"));
+			Assert.True(world.Replied("acceptClanInvite"));
+			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID == invites[1].clan, 5), "joined");
+			Assert.Contains("Club-NameText: Night Owls", Actions.Shown("OverlayCanvas/ClubOverlay/ClubHeading"));
+			Assert.Contains("ClubName: Night Owls", Actions.Shown("GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Info"));
+			Assert.Empty(world.Gm.gameData.clanInviteData);
+		}
+	}
+
 	// A clan without a name: the code's toast, and nothing is sent.
 	[Fact]
 	public void AClanWithNoNameIsRefusedWithTheCodesToast()
