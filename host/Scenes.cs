@@ -2058,9 +2058,11 @@ ModalToolTip: ModalToolTipController
 	// J14 (achievements, Way of the Arena, daily login) and J15 (data packs): the objects their code finds in the menu
 	// scene and in the modals' prefabs, as MenuScene and Prefabs above.
 	// The Way of the Arena button opens that scene over the menu (gotoWayOfArena, which PackOpening also finds as
-	// the scene's one). The modals' rows are drawn in ModalCanvas/ModalContents (MenuSceneJ07).
+	// the scene's one). The modals' rows are drawn in ModalCanvas/ModalContents (MenuSceneJ07). The top toast (an
+	// achievement made) is held switched off until Toast.ShowTop shows it.
 	const string MenuSceneJ14 = @"
 GameCanvas/ScreenScroller/MainScreen/Panel/WayOfArenaButton: gotoWayOfArena, Button -> gotoWayOfArena.goToWayofArena()
+GeneralCanvas/TopToastPanel: Inactive
 ";
 
 	// The achievements modal (DrawChallangeModalAchievement, ShowAchievementListPanel: hitbox rows under the modal,

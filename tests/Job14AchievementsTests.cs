@@ -1,6 +1,8 @@
+using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -58,5 +60,70 @@ public class Job14AchievementsTests
 			Assert.Contains("ToastText(Clone): " + Translation.GetText("achievements-earn-first"), Actions.Shown("ModalGeneralCanvas"));
 			Assert.Equal(0, world.Count("achievementclaimed"));
 		}
+	}
+
+	// A squad card raised to level 3 in the upgrade scene makes the game post its achievement (SquadPlayerGood);
+	// the achievements list then shows the row's green button, whose tap claims the reward once.
+	[Fact]
+	public void AnAchievementMadeByAnUpgradeIsClaimedOnceFromTheList()
+	{
+		using (var world = new JobWorld()) {
+			Assert.True(world.Start());
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 20));
+			GameManager gm = world.Gm;
+
+			// The first pack and the tutorial game skipped, as in J8; then a cash bundle, for six cards and two upgrades.
+			Assert.True(TapUntil(() => SceneManager.GetActiveScene().name == "Match", 20), "the first pack opened");
+			Assert.True(Actions.Until(() => GameObject.Find("SkipTutorialButton") != null, 15));
+			Assert.True(Actions.Click("SkipTutorialButton"));
+			Assert.True(Actions.Until(() => GameObject.Find("Shop-PlayerCard1/PlayerCard") != null, 15), "the menu back with the transfer list");
+			Assert.True(Actions.Click("OverlayCanvas/TopBar2(Clone)/TopBarLayer1/TopBarCoinImage"));
+			Assert.True(Actions.Click("Shop-CashSlot1"));
+			Assert.True(Actions.Until(() => world.Count("buycash") == 1, 5));
+
+			int id = gm.gameData.transferData[0].playerDataID;
+			Assert.True(Actions.Click("Shop-PlayerCard1/PlayerCard"));
+			for (int n = 1; n <= 6; n++) {
+				Assert.True(Actions.Click("PlayerCardShopModal/BuyPlayer/Image"));
+				Assert.True(Actions.Until(() => world.Count("buyplayer") == n && GameObject.Find("PlayerCardShopModal/BuyPlayer/Image").GetComponent<Button>().interactable, 10));
+			}
+			Assert.True(Actions.Click("PlayerCardShopModal/TopPanel/ModalTopPanel/CloseButton"));
+			for (int level = 2; level <= 3; level++) {
+				Assert.True(Actions.Click("tactics" + id));
+				Assert.True(Actions.Click("tactics" + id + "/Tactic-Opt-Box/DropDownTacticsUpgrade(Clone)/CardTemplateInfoButton"));
+				Assert.True(Actions.Click("PlayerCardModal(Clone)/CardTemplate-Footer/UpgradePlayerFooter(Clone)/ButtonPanel/PlayerModal-UpgradeBtn"));
+				Assert.True(Actions.Until(() => GameObject.Find("UpgradeSceneManager") != null, 10));
+				Assert.True(TapUntil(() => GameObject.Find("UpgradeSceneManager") == null, 15), "the upgrade scene closed");
+			}
+			Assert.Equal(3, gm.gameData.playerData.First(p => p.playerDataID == id).level);
+
+			// The game's own post on its return to the menu, and the top toast its reply shows.
+			Assert.True(Actions.Until(() => world.Count("achievementmade") == 1, 5), "achievement made");
+			string name = Achievement.GetAchievementName(Achievement.type.SquadPlayerGood);
+			Assert.True(Actions.Until(() => Actions.Shown("GeneralCanvas").Any(t => t.EndsWith(Translation.GetText("completed") + " " + name)), 5), "the top toast");
+
+			// Its row's green button claims the reward the code gives (5 credits, 5 manager points): the top bar counts
+			// up and the next tier's row comes up showing it. The claimed row and its button are gone: nothing is left to tap.
+			int credits = gm.gameData.clubData.credits, points = gm.gameData.clubData.managerPoints;
+			Assert.True(Actions.Do(Options + "AchievementsButton"));
+			string green = Modal + "AchievementsModal/BottomPanel/AcievementScrollView/ModalHitboxes/HitboxRow" + (int)Achievement.type.SquadPlayerGood + "/GreenButton";
+			Assert.True(Actions.Do("click " + green));
+			Assert.True(Actions.Until(() => Actions.Shown("TopBar2(Clone)").Contains("TopBarCoinsText: " + (credits + 5)), 5), "the credits counted up");
+			Assert.Equal(points + 5, gm.gameData.clubData.managerPoints);
+			Assert.Contains("CreditsTextToast: +5", Actions.Shown("AchievementsRows(Clone)/VisualRow" + (int)Achievement.type.ProfessionalPlayerGood));
+			Assert.False(Actions.Click(green));
+			Assert.Equal(1, world.Count("achievementclaimed"));
+			Assert.Equal(credits + 5, (int)world.Stored()["clubData"]["credits"]);
+		}
+	}
+
+	/// <summary>Screen touches, a third of a second apart, until done holds (false after the seconds).</summary>
+	static bool TapUntil(Func<bool> done, float seconds)
+	{
+		return Actions.Until(() => {
+			Actions.Tap();
+			Actions.Wait(0.3f);
+			return done();
+		}, seconds);
 	}
 }
