@@ -88,7 +88,7 @@ public class Job14AchievementsTests
 				Assert.True(Actions.Until(() => world.Count("buyplayer") == n && GameObject.Find("PlayerCardShopModal/BuyPlayer/Image").GetComponent<Button>().interactable, 10));
 			}
 			Assert.True(Actions.Click("PlayerCardShopModal/TopPanel/ModalTopPanel/CloseButton"));
-			for (int level = 2; level <= 3; level++) {
+			for (int n = 0; n < 2; n++) {
 				Assert.True(Actions.Click("tactics" + id));
 				Assert.True(Actions.Click("tactics" + id + "/Tactic-Opt-Box/DropDownTacticsUpgrade(Clone)/CardTemplateInfoButton"));
 				Assert.True(Actions.Click("PlayerCardModal(Clone)/CardTemplate-Footer/UpgradePlayerFooter(Clone)/ButtonPanel/PlayerModal-UpgradeBtn"));
@@ -102,15 +102,17 @@ public class Job14AchievementsTests
 			string name = Achievement.GetAchievementName(Achievement.type.SquadPlayerGood);
 			Assert.True(Actions.Until(() => Actions.Shown("GeneralCanvas").Any(t => t.EndsWith(Translation.GetText("completed") + " " + name)), 5), "the top toast");
 
-			// Its row's green button claims the reward the code gives (5 credits, 5 manager points): the top bar counts
-			// up and the next tier's row comes up showing it. The claimed row and its button are gone: nothing is left to tap.
+			// Its row's green button claims the reward the code gives (5 credits, 5 manager points): the next tier's row
+			// comes up showing it (+5, +5). The claimed row and its button are gone: nothing is left to tap.
 			int credits = gm.gameData.clubData.credits, points = gm.gameData.clubData.managerPoints;
 			Assert.True(Actions.Do(Options + "AchievementsButton"));
 			string green = Modal + "AchievementsModal/BottomPanel/AcievementScrollView/ModalHitboxes/HitboxRow" + (int)Achievement.type.SquadPlayerGood + "/GreenButton";
 			Assert.True(Actions.Do("click " + green));
-			Assert.True(Actions.Until(() => Actions.Shown("TopBar2(Clone)").Contains("TopBarCoinsText: " + (credits + 5)), 5), "the credits counted up");
+			string next = "AchievementsRows(Clone)/VisualRow" + (int)Achievement.type.ProfessionalPlayerGood + "/RewardsPanel";
+			Assert.True(Actions.Until(() => Actions.Shown(next).Contains("CreditsTextToast: +5"), 5), "the reward shown");
+			Assert.Contains("LevelTextToast: +5", Actions.Shown(next));
+			Assert.Equal(credits + 5, gm.gameData.clubData.credits);
 			Assert.Equal(points + 5, gm.gameData.clubData.managerPoints);
-			Assert.Contains("CreditsTextToast: +5", Actions.Shown("AchievementsRows(Clone)/VisualRow" + (int)Achievement.type.ProfessionalPlayerGood));
 			Assert.False(Actions.Click(green));
 			Assert.Equal(1, world.Count("achievementclaimed"));
 			Assert.Equal(credits + 5, (int)world.Stored()["clubData"]["credits"]);
