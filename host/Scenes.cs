@@ -1662,7 +1662,8 @@ GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel/SocialPanel/UserConnecte
 
 	// J13: the leaderboards modal (ModalController.ShowLeaderboardModal, drawn by Clan.DrawFacebookLeaderboard and
 	// Clan.SearchForFriendsCallBack): its tabs, scroll views with their row hitboxes and the search row template, and
-	// the friends row layout the modal contents (index 16) hold.
+	// the friends row layout the modal contents (index 16) hold; the rows of the clan modal's pack tab, the members by
+	// goals (index 2, ModalController.ShowClanLeaderboard), whose league pack panel is in the clan modal (PrefabsJ11).
 	const string PrefabsJ13 = @"
 @ModalController.friendsModal FriendsModal
   TopPanel/ModalTopPanel
@@ -1708,6 +1709,12 @@ GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel/SocialPanel/UserConnecte
     FacebookImage: Image
     Online
     RewardPanel/RewardText: Text
+@ModalContentsManager.modalContents[2] ClanLeaguePackRows
+  RowPanel: SpriteRenderer, Animator
+    RankPanel: SpriteRenderer
+      RankText: Text
+    {NameText,ClanRoleText}: Text
+    Panel/PointsText: Text
 ";
 
 	// ---- J11 ----
@@ -1910,6 +1917,20 @@ Clan
         Text: Text
     PlayersScrollView/ModalHitboxes/RowHitBox: Button, RemoteButtonAnimator
     LeaguePackPanel
+      PlayersLeaguePackScrollView/ModalHitboxes/RowHitBox: Button, RemoteButtonAnimator
+      LeaguePackPanelCollect
+        {LeaguePackTitle,LeaguePackTotalGoals,CardAmount,ProgAmount}: Text
+        PackImage
+        Ends In Panel/EndsInText: Text
+        Rewards/{Rewards Text,Coin Total,Card Total}: Text
+        ProgressBarOuter/Image: SpriteRenderer
+      LeaguePackPanelOpen
+        Image: Button
+          {LeaguePackTitle,open}: Text
+        Rewards/{Rewards Text,Coin Total,Card Total}: Text
+      LeaguePackPanelCountdown
+        LeaguePackTitle: Text
+        Starts In Panel/EndsInText: Text
 @ModalContentsManager.modalContents[1] ClanMembersRows
   RowPanel: SpriteRenderer, Animator
     RankPanel: SpriteRenderer

@@ -8,7 +8,8 @@ using Xunit;
 // J13: leaderboards, by taps from the host's start: the menu's leaderboards button opens the modal
 // (ModalController.ShowLeaderboardModal) whose tabs Clan.DrawFacebookLeaderboard draws: friends (nobody is
 // signed in to Facebook, so the connect prompt, then, past its Continue, the friends list), search (searchFriends,
-// a row a club found) and challenge (the friends list again, to pick one). The clubs found are guests.
+// a row a club found) and challenge (the friends list again, to pick one). The clubs found are guests. And the clan
+// modal's league table, its pack tab.
 public class Job13LeaderboardTests
 {
 	const string Modal = "OverlayCanvas/ModalPanel(Clone)/FriendsModal/";
@@ -37,6 +38,49 @@ public class Job13LeaderboardTests
 
 			Assert.True(Actions.Click(Modal + "TabsPanel/ChallengeButton"));
 			Assert.Contains(noFriends, Actions.Shown(Modal + "SocialPanel"));
+		}
+	}
+
+	// The clan modal's pack tab (ModalController.ShowClanLeaderboard, PACK_TAB): the members ranked by their goals in
+	// the goal count (a member who joined after it began shows "-", below), the clan's total and its league pack's
+	// progress (Clan.DrawClanLeaguePack); the info tab brings the members back. The clan is made by taps; a second
+	// club (a guest) joins it by its tag a second later. Goals come from matches over the match service: none here.
+	[Fact]
+	public void TheClansLeagueTabRanksItsMembersByGoals()
+	{
+		const string Clan = "OverlayCanvas/ModalPanel(Clone)/LeaderboardClanModal/";
+		const string Create = "GameCanvas/ScreenScroller/ClubsScreen/Club-NotInClubScreen/Club-CreateClub/";
+		using (JobWorld w = JobWorld.SignedIn()) {
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
+			Assert.True(Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/CreateClubTab"));
+			Assert.True(Actions.Type(Create + "Club-NameInput", "Night Owls"));
+			Assert.True(Actions.Click(Create + "Club-CreateClubButton"));
+			Assert.True(Actions.Until(() => w.Gm.gameData.clanData.clanID > 0, 10), "clan created");
+			Actions.Wait(1);
+			JObject member = Post(w, "postaction", "getguest", "platformid", "Guest Member", "lang", "English");
+			Post(w, "postaction", "acceptClanTagInvite", "clanTag", w.Gm.gameData.clanData.clanTag, "sessionid", (string)member["SessionID"]);
+
+			Assert.True(Actions.Click("OverlayCanvas/ClubOverlay/ClubHeading/ClubHeading-Default/Club-InfoButton"));
+			Assert.True(Actions.Until(() => GameObject.Find(Clan + "BottomPanel/ClanInfoPanel") != null, 10), "clan modal");
+			Assert.True(Actions.Click(Clan + "TabsPanel/PackButton"));
+			List<string> rows = Actions.Shown("ModalCanvas/ModalContents");
+			List<string> pack = Actions.Shown(Clan + "BottomPanel/LeaguePackPanel");
+			Assert.Equal(new[] {
+				"RankText: 1.", "NameText: Club " + w.Gm.gameData.clubData.customerID, "ClanRoleText: " + Translation.GetText("manager"), "PointsText: 0",
+				"RankText: 2.", "NameText: Club " + (int)member["CustomerData"]["CustomerID"], "ClanRoleText: " + Translation.GetText("coach"), "PointsText: -",
+			}, rows);
+			// The seed's league pack: 13 levels, the first full at 10 goals, giving +20 cash and +5 XP.
+			Assert.Equal(new[] {
+				"LeaguePackTitle: " + Translation.GetText("league-pack"), "LeaguePackTotalGoals: " + Translation.GetText("string-total-goals") + ": 0",
+				"CardAmount: 0/13", "ProgAmount: 0 / 10", "EndsInText: " + Translation.GetText("league-pack-ends-in"),
+				"Rewards Text: " + Translation.GetText("league-pack-next-reward"), "Coin Total: +20", "Card Total: +5",
+			}, pack);
+			Assert.Null(GameObject.Find(Clan + "BottomPanel/ClanInfoPanel"));
+
+			Assert.True(Actions.Click(Clan + "TabsPanel/InfoButton"));
+			Assert.Null(GameObject.Find(Clan + "BottomPanel/LeaguePackPanel"));
+			Assert.Contains("MembersText: 2 / 50", Actions.Shown(Clan + "BottomPanel/ClanInfoPanel"));
+			Assert.Contains("Text: " + Translation.GetText("invite-friends"), Actions.Shown("ModalCanvas/ModalContents"));
 		}
 	}
 
