@@ -1798,6 +1798,7 @@ GameCanvas/ScreenScroller/ClubsScreen
         DonateButton: Button, SpriteRenderer
           Text: Text
         Donate-InfoButton: Button
+        {CashTextToast,MPTextToast}: Text, Toast
 OverlayCanvas/ClubOverlay
   ClubHeading
     Club-FriendlyMatch: Button

@@ -787,7 +787,7 @@ public partial class Clan : MonoBehaviour
             dicNew.Add("postaction", "sendPlayerDonation");
             dicNew.Add("clanId", gm.gameData.clanData.clanID.ToString());
             dicNew.Add("pid", pid.ToString());
-            dicNew.Add("mdID", messageID);
+            dicNew.Add("mdID", clanMessageID.ToString());
             dicNew.Add("viewingCustomerID", customerID);
             dicNew.Add("clubName", gm.gameData.clubData.clubName);
             dicNew.Add("xp", "0");

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // J11: clans from the club tab, by taps, once a new club has opened its starting pack and skipped its tutorial game
@@ -120,6 +121,66 @@ public class Job11ClanTests
 			Assert.True(Actions.Until(() => GameObject.Find(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-JoinButton") != null, 10), "clan shown");
 			Actions.Click(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-JoinButton");
 			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID == rivalClan && Actions.Shown("OverlayCanvas/ClubOverlay/ClubHeading").Contains("Club-NameText: Early Birds"), 10), "joined");
+		}
+	}
+
+	// A member's card request answered with a donation: the club first buys cash bundles, then 25 cards of the
+	// transfer list's first player (one of every new club's own), which gives it the 25 XP a donation takes; the
+	// member asks for that player, and the request's donate button gives him 25 XP of it for the code's reward.
+	[Fact]
+	public void AMembersRequestIsAnsweredWithADonation()
+	{
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
+			Actions.Click("OverlayCanvas/TopBar2(Clone)/TopBarLayer1/TopBarCoinImage");
+			// The first bundle four times (60 credits for 100 cash each), which leaves the 250 credits a clan costs.
+			for (int n = 1; n <= 4; n++) {
+				Actions.Click("Shop-CashSlot1");
+				Assert.True(Actions.Until(() => world.Gm.gameData.clubData.cash == 100 + 100 * n, 5), "cash bought " + n);
+			}
+			int pid = world.Gm.gameData.transferData[0].playerDataID;
+			Actions.Click("Shop-PlayerCard1/PlayerCard");
+			for (int n = 1; n <= 25; n++) {
+				Actions.Click("PlayerCardShopModal/BuyPlayer/Image");
+				Assert.True(Actions.Until(() => world.Count("buyplayer") == n && GameObject.Find("PlayerCardShopModal/BuyPlayer/Image").GetComponent<Button>().interactable, 10), "bought " + n);
+			}
+			Assert.Equal(25, world.Gm.gameData.playerData.Single(p => p.playerDataID == pid).levelProgress);
+			Actions.Click("PlayerCardShopModal/TopPanel/ModalTopPanel/CloseButton");
+
+			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/CreateClubTab");
+			Actions.Type(Create + "Club-NameInput", "Night Owls");
+			Actions.Click(Create + "Club-CreateClubButton");
+			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID > 0 && GameObject.Find(Bar + "Club-MessageButton") != null, 10), "clan created");
+			GameData data = world.Gm.gameData;
+
+			// The second club joins by the clan's tag and asks for that player.
+			JObject member = Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English");
+			string session = (string)member["SessionID"];
+			Post(world, "postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", session);
+			int asked = (int)Post(world, "postaction", "sendPlayerRequestMessage", "clanId", data.clanData.clanID.ToString(), "pid", pid.ToString(), "sessionid", session)["MessageData"]["clanData"]["clanMessages"].Last()["clanMessageID"];
+			// The member's messages come with the reply to this club's next post.
+			Actions.Click(Bar + "Club-MessageButton");
+			Actions.Type(Bar + "Club-NonMobileSendMessage/Club-NonMobileMessageInputField", "who needs a card?");
+			Actions.Click(Bar + "Club-MessageButton");
+			string card = Content + "Message" + asked + "/DonateCardMessage";
+			Assert.True(Actions.Until(() => GameObject.Find(card + "/DonateButton") != null, 10), "request drawn");
+			Assert.Contains("Donate-CardYouHaveText: 25 / 2", Actions.Shown(card));
+			int cash = data.clubData.cash, points = data.clubData.managerPoints;
+
+			Actions.Click(card + "/DonateButton");
+			Assert.True(world.Replied("sendPlayerDonation"));
+			Actions.Wait(0.5f);
+			Assert.Equal(1, world.Count("sendPlayerDonation"));
+			List<string> shown = Actions.Shown(card);
+			Assert.Contains("CashTextToast(Clone): +5", shown);
+			Assert.Contains("MPTextToast(Clone): +1", shown);
+			Assert.Contains("CardTemplate-LevelProgress: 25 / 100", shown);
+			Assert.Contains("Donate-CardYouHaveText: 0 / 2", shown);
+			Assert.Equal((cash + 5, points + 1), (world.Gm.gameData.clubData.cash, world.Gm.gameData.clubData.managerPoints));
+			Assert.Equal(0, world.Gm.gameData.playerData.Single(p => p.playerDataID == pid).levelProgress);
+			Assert.Equal(0, (int)world.Stored()["playerData"].Single(p => (int)p["playerDataID"] == pid)["levelProgress"]);
+			JObject requester = (JObject)Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"];
+			Assert.Equal(25, (int)requester["clanData"]["clanMessages"].Single(m => (int)m["clanMessageID"] == asked)["requestedPlayer"]["donateProgress"]);
+			Assert.Equal(25, (int)requester["playerData"].Single(p => (int)p["playerDataID"] == pid)["levelProgress"]);
 		}
 	}
 
