@@ -57,7 +57,7 @@ public static class Scenes
 	// A line is an object's name or a path ("A/B" makes B a child of A), then ": " and the component types;
 	// an indented line is a child of the line above it with less indentation; "Slot{1,2}" stands for Slot1 and Slot2;
 	// a line that ends "-> Type.Method(ARG)" wires its Button's onClick to that method, as the editor does (EditorCall);
-	// "Type(field=VALUE)" sets a field of that component to the value the editor gave it, before it wakes.
+	// "Type(field=VALUE)" sets a field (or property) of that component to the value the editor gave it, before it wakes.
 	// A scene's table is the constant of its name and every constant whose name begins with it (All), one a job's part
 	// (the jobs' parts are at the end of this file).
 	const string MenuScene = @"
@@ -1084,8 +1084,16 @@ ArenaNode{ids}: PodiumData, BoxCollider
 			Component c = parts[i].Key.AddComponent(parts[i].Value);
 			Fill(c);
 			foreach (string value in values.ContainsKey(i) ? values[i] : new List<string>()) {
-				FieldInfo field = c.GetType().GetField(value.Substring(0, value.IndexOf('=')));
-				field.SetValue(c, Convert.ChangeType(value.Substring(value.IndexOf('=') + 1), field.FieldType, CultureInfo.InvariantCulture));
+				// A field, or a property the editor shows as one (Text.text).
+				string name = value.Substring(0, value.IndexOf('=')), text = value.Substring(value.IndexOf('=') + 1);
+				FieldInfo field = c.GetType().GetField(name);
+				PropertyInfo property = field == null ? c.GetType().GetProperty(name) : null;
+				object set = Convert.ChangeType(text, field != null ? field.FieldType : property.PropertyType, CultureInfo.InvariantCulture);
+				if (field != null) {
+					field.SetValue(c, set);
+				} else {
+					property.SetValue(c, set);
+				}
 			}
 		}
 		foreach (var call in calls) {
@@ -1317,11 +1325,35 @@ MovingCard
 ";
 
 	// ---- J07 ----
-	// The parts of the menu and its prefabs that the shop (J7) and the manager level (J9) reach: the kit modals and
-	// their rows, and the manager level screen that the top bar's level opens.
+	// The parts of the menu and its prefabs that the shop (J7) and the manager level (J9) reach: the special offer,
+	// the kit modals and their rows, and the manager level screen that the top bar's level opens.
 	// The modals' scroll rows are drawn in ModalCanvas/ModalContents (ModalContentsManager, found by ModalController).
+	// The shop's special offer (GameManager.drawInitialScreens, "Offer Promotions"): the texts and pictures it fills,
+	// its price images (special_offer_1..3, picked by child index), its countdown (CountdownTimer) and its Button,
+	// which buys "special_offer_" + price point; the cash bundles' amounts it copies (editor text, set by no code);
+	// the shop's nav notification (UpdateShopSpecialOfferdNotificationImg).
 	const string MenuSceneJ07 = @"
 ModalCanvas/ModalContents: ModalContentsManager
+GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content
+  CashBuySection
+    Shop-CashSlot1/CashAmount: Text(text=100)
+    Shop-CashSlot2/CashAmount: Text(text=1000)
+    Shop-CashSlot3/CashAmount: Text(text=10000)
+  ShopSpecialOffer: Button
+    {Title,SubHeading}: Text
+    CardPackItem
+      CardPackImage: PackImageController, Image
+      InfoPanel/CardText: Text
+      ItemName: Text
+    ValueStar
+      {ValueText,StarAmount}: Text
+    {CoinItem,CashItem}
+      Image: PackImageController, Image
+      {Amount,ItemName}: Text
+    PriceImage/special_offer_{1,2,3}
+    OfferTimer: CountdownTimer
+      {HoursMinutes,Seconds}: Text
+OverlayCanvas/NavigationBarSlide/NavImageLayer/ShopImage/ShopNotificationImage/Text: Text
 ";
 
 	// The kit bought from a shop slot (ModalController.ShowBuyKitModal, GameManager.BuyKitCallback), the kits worn

@@ -1,13 +1,16 @@
 using System.Linq;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
 // J7, the shop by taps from the menu: a cash bundle bought with credits (Shop-CashSlot1, ShopCashActions ->
 // buycash), a kit bought from its shop slot and worn (KitBuySlot -> BuyKitModal -> buyKit, then Select ->
-// ChooseKitModal -> saveKit), and a credits bundle, which billing leaves unpaid.
+// ChooseKitModal -> saveKit), a credits bundle, which billing leaves unpaid, and the special offer a club past
+// its tutorial is shown (the server's arena 1 promotion), which billing leaves unpaid too.
 public class Job07ShopTests
 {
 	const string BuyKitButton = "BuyKitModal(Clone)/BottomPanel/BuyKit/BuyKitButton";
+	const string Shop = "GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content";
 
 	[Fact]
 	public void ACashBundleAndAKitAreBoughtWithCreditsAndTheKitIsWorn()
@@ -65,6 +68,33 @@ public class Job07ShopTests
 			Assert.Equal(0, world.Count("buycredits"));
 			Assert.Equal(credits, world.Gm.gameData.clubData.credits);
 			Assert.Equal(credits, (int)world.Stored()["clubData"]["credits"]);
+		}
+	}
+
+	// Past the tutorial the shop shows the arena 1 ("welcome") offer; its tap goes to billing, which answers unpaid.
+	[Fact]
+	public void TheWelcomeOfferIsShownAndItsTapIsNotPaid()
+	{
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
+			int credits = world.Gm.gameData.clubData.credits;
+			Assert.True(Actions.Click("OverlayCanvas/TopBar2(Clone)/TopBarLayer1/TopBarCoinImage"));
+
+			var shown = Actions.Shown(Shop + "/ShopSpecialOffer");
+			Assert.Contains("SubHeading: " + Translation.GetText("welcome") + " " + Translation.GetText("shop-offer-name"), shown);
+			Assert.Contains("ItemName: " + Util.GetPackName(5, true), shown);
+			Assert.Contains("CardText: " + Translation.GetText("string-arena") + " 1", shown);
+			// The amounts are copied from the first credits and cash bundles.
+			Assert.Contains("Amount: " + Util.NumberFormatter(world.Gm.gameData.shopCreditAmounts[0]), shown);
+			Assert.Contains("Amount: " + world.Server.Seed["rules"]["cashBundles"][0]["cash"], shown);
+			Assert.NotNull(GameObject.Find(Shop + "/ShopSpecialOffer/PriceImage/special_offer_1"));
+			Assert.Null(GameObject.Find(Shop + "/ShopSpecialOffer/PriceImage/special_offer_2"));
+
+			int posts = world.Server.Received.Count;
+			Assert.True(Actions.Click(Shop + "/ShopSpecialOffer"));
+			Assert.Contains("ToastText(Clone): " + Translation.GetText("purchase-could-not-be-verified"), Actions.Shown("GeneralCanvas"));
+			Actions.Wait(1f);
+			Assert.Equal(posts, world.Server.Received.Count);
+			Assert.Equal(credits, world.Gm.gameData.clubData.credits);
 		}
 	}
 }
