@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -67,16 +66,11 @@ public class Job14AchievementsTests
 	[Fact]
 	public void AnAchievementMadeByAnUpgradeIsClaimedOnceFromTheList()
 	{
-		using (var world = new JobWorld()) {
-			Assert.True(world.Start());
-			Assert.True(Actions.Until(Scenes.MenuIsUp, 20));
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
 			GameManager gm = world.Gm;
 
-			// The first pack and the tutorial game skipped, as in J8; then a cash bundle, for six cards and two upgrades.
-			Assert.True(TapUntil(() => SceneManager.GetActiveScene().name == "Match", 20), "the first pack opened");
-			Assert.True(Actions.Until(() => GameObject.Find("SkipTutorialButton") != null, 15));
-			Assert.True(Actions.Click("SkipTutorialButton"));
-			Assert.True(Actions.Until(() => GameObject.Find("Shop-PlayerCard1/PlayerCard") != null, 15), "the menu back with the transfer list");
+			// A cash bundle, for six cards of the transfer list's first player and two upgrades.
+			Assert.True(Actions.Until(() => GameObject.Find("Shop-PlayerCard1/PlayerCard") != null, 15), "the transfer list");
 			Assert.True(Actions.Click("OverlayCanvas/TopBar2(Clone)/TopBarLayer1/TopBarCoinImage"));
 			Assert.True(Actions.Click("Shop-CashSlot1"));
 			Assert.True(Actions.Until(() => world.Count("buycash") == 1, 5));
