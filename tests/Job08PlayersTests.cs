@@ -78,7 +78,7 @@ public class Job08PlayersTests
 	}
 
 	/// <summary>Screen touches, a third of a second apart, until done holds (false after the seconds).</summary>
-	static bool TapUntil(Func<bool> done, float seconds)
+	internal static bool TapUntil(Func<bool> done, float seconds)
 	{
 		return Actions.Until(() => {
 			Actions.Tap();

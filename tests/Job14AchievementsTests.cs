@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -87,7 +86,7 @@ public class Job14AchievementsTests
 				Assert.True(Actions.Click("tactics" + id + "/Tactic-Opt-Box/DropDownTacticsUpgrade(Clone)/CardTemplateInfoButton"));
 				Assert.True(Actions.Click("PlayerCardModal(Clone)/CardTemplate-Footer/UpgradePlayerFooter(Clone)/ButtonPanel/PlayerModal-UpgradeBtn"));
 				Assert.True(Actions.Until(() => GameObject.Find("UpgradeSceneManager") != null, 10));
-				Assert.True(TapUntil(() => GameObject.Find("UpgradeSceneManager") == null, 15), "the upgrade scene closed");
+				Assert.True(Job08PlayersTests.TapUntil(() => GameObject.Find("UpgradeSceneManager") == null, 15), "the upgrade scene closed");
 			}
 			Assert.Equal(3, gm.gameData.playerData.First(p => p.playerDataID == id).level);
 
@@ -111,15 +110,5 @@ public class Job14AchievementsTests
 			Assert.Equal(1, world.Count("achievementclaimed"));
 			Assert.Equal(credits + 5, (int)world.Stored()["clubData"]["credits"]);
 		}
-	}
-
-	/// <summary>Screen touches, a third of a second apart, until done holds (false after the seconds).</summary>
-	static bool TapUntil(Func<bool> done, float seconds)
-	{
-		return Actions.Until(() => {
-			Actions.Tap();
-			Actions.Wait(0.3f);
-			return done();
-		}, seconds);
 	}
 }
