@@ -1,8 +1,6 @@
-using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -67,16 +65,11 @@ public class Job14AchievementsTests
 	[Fact]
 	public void AnAchievementMadeByAnUpgradeIsClaimedOnceFromTheList()
 	{
-		using (var world = new JobWorld()) {
-			Assert.True(world.Start());
-			Assert.True(Actions.Until(Scenes.MenuIsUp, 20));
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
 			GameManager gm = world.Gm;
 
-			// The first pack and the tutorial game skipped, as in J8; then a cash bundle, for six cards and two upgrades.
-			Assert.True(TapUntil(() => SceneManager.GetActiveScene().name == "Match", 20), "the first pack opened");
-			Assert.True(Actions.Until(() => GameObject.Find("SkipTutorialButton") != null, 15));
-			Assert.True(Actions.Click("SkipTutorialButton"));
-			Assert.True(Actions.Until(() => GameObject.Find("Shop-PlayerCard1/PlayerCard") != null, 15), "the menu back with the transfer list");
+			// A cash bundle, for six cards of the transfer list's first player and two upgrades.
+			Assert.True(Actions.Until(() => GameObject.Find("Shop-PlayerCard1/PlayerCard") != null, 15), "the transfer list");
 			Assert.True(Actions.Click("OverlayCanvas/TopBar2(Clone)/TopBarLayer1/TopBarCoinImage"));
 			Assert.True(Actions.Click("Shop-CashSlot1"));
 			Assert.True(Actions.Until(() => world.Count("buycash") == 1, 5));
@@ -93,7 +86,7 @@ public class Job14AchievementsTests
 				Assert.True(Actions.Click("tactics" + id + "/Tactic-Opt-Box/DropDownTacticsUpgrade(Clone)/CardTemplateInfoButton"));
 				Assert.True(Actions.Click("PlayerCardModal(Clone)/CardTemplate-Footer/UpgradePlayerFooter(Clone)/ButtonPanel/PlayerModal-UpgradeBtn"));
 				Assert.True(Actions.Until(() => GameObject.Find("UpgradeSceneManager") != null, 10));
-				Assert.True(TapUntil(() => GameObject.Find("UpgradeSceneManager") == null, 15), "the upgrade scene closed");
+				Assert.True(Job08PlayersTests.TapUntil(() => GameObject.Find("UpgradeSceneManager") == null, 15), "the upgrade scene closed");
 			}
 			Assert.Equal(3, gm.gameData.playerData.First(p => p.playerDataID == id).level);
 
@@ -117,15 +110,5 @@ public class Job14AchievementsTests
 			Assert.Equal(1, world.Count("achievementclaimed"));
 			Assert.Equal(credits + 5, (int)world.Stored()["clubData"]["credits"]);
 		}
-	}
-
-	/// <summary>Screen touches, a third of a second apart, until done holds (false after the seconds).</summary>
-	static bool TapUntil(Func<bool> done, float seconds)
-	{
-		return Actions.Until(() => {
-			Actions.Tap();
-			Actions.Wait(0.3f);
-			return done();
-		}, seconds);
 	}
 }
