@@ -288,8 +288,8 @@ public class MatchTacticsController : MonoBehaviour
 
         public void SendTactics()
         {
-            pitchActionsHandler.SendNewTacticsLineup(gm.gameData);
             confirmed = true;
+            pitchActionsHandler.SendNewTacticsLineup(gm.gameData);
         }
 
         /// <summary>

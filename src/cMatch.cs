@@ -812,24 +812,6 @@ public class cMatch
                 seController.slowTackleState = false;
             }
 
-            if (((engineState == 160) || (engineState == ES_KICK_OFF_PREPARE) || (engineState == 161)) && !seController.inPlayback)
-            {	// only client sees pause button
-                if (!seController.tacticsPausable)
-                { // first time that a pausable state is displayed
-                    seController.MakeTacticsButtonVisible(false);
-                }
-                seController.tacticsPausable = true;
-            }
-            else
-            {
-                if (seController.tacticsPausable)
-                {
-                    seController.HideTacticsButton();
-                }
-
-                seController.tacticsPausable = false;
-            }
-
             if (resetTimers != 0)
             {
                 resetTimers = 0;
@@ -856,6 +838,24 @@ public class cMatch
         {
             slaveUpdated = false;
             return null;
+        }
+
+        if (((engineState == 160) || (engineState == ES_KICK_OFF_PREPARE) || (engineState == 161)) && !seController.inPlayback)
+        {	// only client sees pause button
+            if (!seController.tacticsPausable)
+            { // first time that a pausable state is displayed
+                seController.MakeTacticsButtonVisible(false);
+            }
+            seController.tacticsPausable = true;
+        }
+        else
+        {
+            if (seController.tacticsPausable)
+            {
+                seController.HideTacticsButton();
+            }
+
+            seController.tacticsPausable = false;
         }
 
         cState savedState = saveState();

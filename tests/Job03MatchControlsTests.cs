@@ -1,21 +1,39 @@
+using System;
 using UnityEngine;
 using Xunit;
 
-// J3, controlling a match: in a training game started from the menu by taps, a pass to a team-mate. The pitch
-// finds the tapped player by a raycast, which is not rebuilt here, so the tap is followed from the handler it
-// reaches (PitchActionsHandler.AddTargettedPass); in a bot game the client runs the engine, and the pass
-// becomes the engine's input for the player on the ball.
+// J3, controlling a match, in a training game started from the menu by taps.
+// The pass: the pitch finds the tapped player by a raycast, which is not rebuilt here, so the tap is followed from
+// the handler it reaches (PitchActionsHandler.AddTargettedPass); in a bot game the client runs the engine, and the
+// pass becomes the engine's input for the player on the ball.
+// The tactics pause: the tactics button is put on screen (moved from x 2500) at a pausable state (the keeper holding
+// the ball, a kick-off); its tap opens the tactics modal, a formation button changes the formation and the modal's
+// Change button sends the new tactics, which the bot game answers by taking the pause off.
 public class Job03MatchControlsTests
 {
+	const string TacticsButton = "MatchCanvas/HomeMatchSlots/PlayerCardBar/ChangeTacticsButton";
+	const string Modal = "MatchCanvas/TacticsCanvas/TacticsBackground/Modal";
+
+	static SeController TrainingGame()
+	{
+		Assert.True(Actions.Click("TrainingMatchButton"));
+		Assert.True(Actions.Click("OverlayCanvas/ModalPanel(Clone)/GenericModal/BottomPanel/YesButton"));
+		SeController se = null;
+		Assert.True(Actions.Until(() => GameObject.Find("PitchHolder") != null
+			&& (se = GameObject.Find("PitchHolder").GetComponent<SeController>()).sm != null, 10));
+		return se;
+	}
+
+	static float X(string path)
+	{
+		return GameObject.Find(path).GetComponent<RectTransform>().anchoredPosition.x;
+	}
+
 	[Fact]
 	public void InATrainingGameATapToPassBecomesTheInputOfThePlayerOnTheBall()
 	{
 		using (JobWorld world = Job05NewClub.AtTheMenu()) {
-			Assert.True(Actions.Click("TrainingMatchButton"));
-			Assert.True(Actions.Click("OverlayCanvas/ModalPanel(Clone)/GenericModal/BottomPanel/YesButton"));
-			SeController se = null;
-			Assert.True(Actions.Until(() => GameObject.Find("PitchHolder") != null
-				&& (se = GameObject.Find("PitchHolder").GetComponent<SeController>()).sm != null, 10));
+			SeController se = TrainingGame();
 			cMatch match = se.sm.match;
 			cTeam user = match.teams[se.IsHome ? "home" : "away"];
 			Assert.False(user.isBot);
@@ -26,6 +44,33 @@ public class Job03MatchControlsTests
 			Assert.Null(user.players[holder].playerInput);
 			GameObject.Find("MatchActions").GetComponent<PitchActionsHandler>().AddTargettedPass(Vector2.zero, holder, holder == 2 ? 3 : 2, 0, -1, 0, 0);
 			Assert.NotNull(user.players[holder].playerInput);
+		}
+	}
+
+	[Fact]
+	public void InATrainingGameTheTacticsPauseChangesTheFormationByTaps()
+	{
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
+			SeController se = TrainingGame();
+			GameManager gm = GameManager.Instance();
+			Assert.Equal(2500, X(TacticsButton));
+
+			// The button comes on screen at a pausable state and stays there between frames, for a tap.
+			Assert.True(Actions.Until(() => X(TacticsButton) != 2500, 40));
+			Assert.True(se.tacticsPausable);
+			Assert.True(Actions.Click(TacticsButton));
+			Assert.True(se.tacticsPause);
+			Assert.Equal(0, X("MatchCanvas/TacticsCanvas"));
+			Assert.True(GameObject.Find(Modal + "/BottomPanel/PauseTimer").GetComponent<PauseTimerController>().IsCounting());
+
+			int formation = gm.gameData.matchTacticsData.formationID;
+			int other = formation == 1 ? 2 : 1;
+			Assert.True(Actions.Click(Modal + "/BottomPanel/FormationButtons/Formation" + (other - 1)));
+			Assert.Equal(other, gm.gameData.matchTacticsData.formationID);
+			Assert.True(Actions.Click(Modal + "/ChangeTacticsButton"));
+			Assert.Equal(2500, X("MatchCanvas/TacticsCanvas"));
+			Assert.False(se.tacticsPause);
+			Assert.Equal(other, gm.gameData.matchTacticsData.formationID);
 		}
 	}
 }
