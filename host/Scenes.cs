@@ -1277,6 +1277,15 @@ GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/NoShopSec
   {MainText,DescriptionText}: Text
 ";
 
+	// ---- J03 ----
+	// J3's part of the match scene: the ability button's own button and its 3D collider's (MatchAbilityButton.Start
+	// adds the listeners that run AbilityButtonController.AbilityIconClicked; PitchInputHandler's raycast looks for
+	// MatchAbilityButton on what it hits).
+	const string MatchSceneJ03 = @"
+MatchCanvas/HomeMatchSlots/AbilityButtons/Button: Button, MatchAbilityButton
+  3DCollider: Button
+";
+
 	// ---- J05 ----
 	// The parts of the scenes and prefabs that the jobs J5 (squad and tactics: a swap through a card's options, the
 	// formation and the deck) and J6 (packs: the free pack, the pack slots, the shop's packs) reach by taps, as

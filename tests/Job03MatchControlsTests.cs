@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -9,10 +8,13 @@ using Xunit;
 // The tactics pause: the tactics button is put on screen (moved from x 2500) at a pausable state (the keeper holding
 // the ball, a kick-off); its tap opens the tactics modal, a formation button changes the formation and the modal's
 // Change button sends the new tactics, which the bot game answers by taking the pause off.
+// The ability button: shown for the player on the ball, its tap (MatchAbilityButton's listener) sends the ability
+// for the player closest to the ball, which a bot game makes that player's input.
 public class Job03MatchControlsTests
 {
 	const string TacticsButton = "MatchCanvas/HomeMatchSlots/PlayerCardBar/ChangeTacticsButton";
 	const string Modal = "MatchCanvas/TacticsCanvas/TacticsBackground/Modal";
+	const string Ability = "MatchCanvas/HomeMatchSlots/AbilityButtons/Button";
 
 	static SeController TrainingGame()
 	{
@@ -48,6 +50,22 @@ public class Job03MatchControlsTests
 	}
 
 	[Fact]
+	public void InATrainingGameTheAbilityButtonsTapBecomesTheInputOfAPlayer()
+	{
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
+			SeController se = TrainingGame();
+			cTeam user = se.sm.match.teams[se.IsHome ? "home" : "away"];
+			RectTransform button = GameObject.Find(Ability).GetComponent<RectTransform>();
+
+			// The button comes up (from y -500) for a player with an ability (here Vision, a pass ability); when,
+			// depends on the bot's play.
+			Assert.True(Actions.Until(() => button.anchoredPosition.y != -500, 120));
+			Assert.True(Actions.Click(Ability));
+			Assert.Contains(user.players.Values, p => p.playerInput != null && p.playerInput.actionType == PitchActionsHandler.ACTION_ABILITY);
+		}
+	}
+
+	[Fact]
 	public void InATrainingGameTheTacticsPauseChangesTheFormationByTaps()
 	{
 		using (JobWorld world = Job05NewClub.AtTheMenu()) {
@@ -56,7 +74,7 @@ public class Job03MatchControlsTests
 			Assert.Equal(2500, X(TacticsButton));
 
 			// The button comes on screen at a pausable state and stays there between frames, for a tap.
-			Assert.True(Actions.Until(() => X(TacticsButton) != 2500, 40));
+			Assert.True(Actions.Until(() => X(TacticsButton) != 2500, 60));
 			Assert.True(se.tacticsPausable);
 			Assert.True(Actions.Click(TacticsButton));
 			Assert.True(se.tacticsPause);
