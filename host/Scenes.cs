@@ -1450,6 +1450,32 @@ GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/PlayerCar
   Shop-PlayerCard{1,2,3}-text: Text
 ";
 
+	// The parts the player modal and the transfer list's player modal both hold (PlayerModal.FillPlayerModal).
+	const string PlayerModalParts = @"
+  TopPanel/ModalTopPanel
+    TitleText: Text
+    {BackButton,CloseButton}: Button
+  CardTemplate-Background: CardImageController, SpriteRenderer
+  CardTemplate-Header
+    {CardTemplate-Name,CardTemplate-Type}: Text
+    CardTemplate-Country: SpriteRenderer
+  CardTemplate-Image: SpriteRenderer
+  CardTemplate-InfoBar
+    CardTemplate-PositionOutter/CardTemplate-PlayStyle: Text
+    CardTemplate-PosDesc: Text
+    CardTemplate-LevelOutter/CardTemplate-Level: Text
+  CardTemplate-ProgressBar
+  CardTemplate-Abilities
+    Cost
+      Text: Text
+      Attack
+      CardTemplate-Fitness/FitnessLevel{1,2,3,4,5}: SpriteRenderer
+      {EnergyTitle,EnergyRecovery,EnergyDeduction}: Text
+      {Energy-InfoButton,Club-InfoButton}: Button
+      AttackStatBox
+  CardTemplate-Attributes
+  CardTemplate-Footer";
+
 	// The squad cards' option panels (PlayerDropDownController), the player modal and the transfer list's
 	// player modal with its buy buttons (ModalController.showPlayerModal, showShopPlayerModal) and their parts
 	// (PlayerModal); the modals the settings modal (J14's table) opens, and the help screen
@@ -1477,54 +1503,8 @@ GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/PlayerCar
   CardTemplateRequestButton: Button
     Text: Text
 @PlayerDropDownController.overlay DropDownOverlay: Button
-@ModalController.playerModal PlayerCardModal: PlayerModal
-  TopPanel/ModalTopPanel
-    TitleText: Text
-    {BackButton,CloseButton}: Button
-  CardTemplate-Background: CardImageController, SpriteRenderer
-  CardTemplate-Header
-    {CardTemplate-Name,CardTemplate-Type}: Text
-    CardTemplate-Country: SpriteRenderer
-  CardTemplate-Image: SpriteRenderer
-  CardTemplate-InfoBar
-    CardTemplate-PositionOutter/CardTemplate-PlayStyle: Text
-    CardTemplate-PosDesc: Text
-    CardTemplate-LevelOutter/CardTemplate-Level: Text
-  CardTemplate-ProgressBar
-  CardTemplate-Abilities
-    Cost
-      Text: Text
-      Attack
-      CardTemplate-Fitness/FitnessLevel{1,2,3,4,5}: SpriteRenderer
-      {EnergyTitle,EnergyRecovery,EnergyDeduction}: Text
-      {Energy-InfoButton,Club-InfoButton}: Button
-      AttackStatBox
-  CardTemplate-Attributes
-  CardTemplate-Footer
-@ModalController.shopPlayerModal PlayerCardShopModal: PlayerModal
-  TopPanel/ModalTopPanel
-    TitleText: Text
-    {BackButton,CloseButton}: Button
-  CardTemplate-Background: CardImageController, SpriteRenderer
-  CardTemplate-Header
-    {CardTemplate-Name,CardTemplate-Type}: Text
-    CardTemplate-Country: SpriteRenderer
-  CardTemplate-Image: SpriteRenderer
-  CardTemplate-InfoBar
-    CardTemplate-PositionOutter/CardTemplate-PlayStyle: Text
-    CardTemplate-PosDesc: Text
-    CardTemplate-LevelOutter/CardTemplate-Level: Text
-  CardTemplate-ProgressBar
-  CardTemplate-Abilities
-    Cost
-      Text: Text
-      Attack
-      CardTemplate-Fitness/FitnessLevel{1,2,3,4,5}: SpriteRenderer
-      {EnergyTitle,EnergyRecovery,EnergyDeduction}: Text
-      {Energy-InfoButton,Club-InfoButton}: Button
-      AttackStatBox
-  CardTemplate-Attributes
-  CardTemplate-Footer
+@ModalController.playerModal PlayerCardModal: PlayerModal" + PlayerModalParts + @"
+@ModalController.shopPlayerModal PlayerCardShopModal: PlayerModal" + PlayerModalParts + @"
   {BuyPlayer,BuyPlayerMulti}/Image: Button
   ParticlesFireflies-BuyPlayer: ParticleSystem
 @PlayerCardShopModal>PlayerModal.progressBarPrefab CardTemplateProgressBar
