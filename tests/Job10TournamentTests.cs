@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -31,9 +30,9 @@ public class Job10TournamentTests
 			Assert.True(Actions.Click(CupOfFour));
 			Assert.True(Actions.Until(() => club.tournamentID > 0, 5), "joined");
 			// Three guests fill the cup and leave it before the poll: the club goes through both rounds.
-			var guests = new[] { "Guest B", "Guest C", "Guest D" }.Select(id => Post(w, null, "postaction", "getguest", "platformid", id, "lang", "English")).ToList();
-			foreach (JObject guest in guests) Post(w, guest, "postaction", "joinTournament", "tournamentTypeId", "1", "photonAddress", "");
-			foreach (JObject guest in guests) Post(w, guest, "postaction", "leaveTournament", "tournamentId", club.tournamentID.ToString());
+			var guests = new[] { "Guest B", "Guest C", "Guest D" }.Select(id => Job12Friend.Guest(w.Server, id)).ToList();
+			foreach (JObject guest in guests) Job12Friend.As(w.Server, guest, "postaction", "joinTournament", "tournamentTypeId", "1", "photonAddress", "");
+			foreach (JObject guest in guests) Job12Friend.As(w.Server, guest, "postaction", "leaveTournament", "tournamentId", club.tournamentID.ToString());
 
 			Assert.True(Actions.Until(() => GameObject.Find(Tab + "TournamentTreePanel/TournamentFinishedButton") != null, 8), "the tree with the prize button");
 			List<string> tree = Actions.Shown(Tab + "TournamentTreePanel");
@@ -63,18 +62,6 @@ public class Job10TournamentTests
 			Assert.True(Actions.Until(() => Actions.Shown("GeneralCanvas").Contains("ToastText(Clone): " + Translation.GetText("error-leaderboard")), 5), "error toast");
 			Assert.Equal(2, w.Count("joinTournament"));
 			Assert.Equal(1, w.Gm.gameData.clubData.tournamentTypeID);
-		}
-	}
-
-	// A post by another guest (its sign-in, with no session), over HTTP as the game's own posts go.
-	static JObject Post(JobWorld w, JObject guest, params string[] fields)
-	{
-		var form = new List<KeyValuePair<string, string>>();
-		for (int i = 0; i + 1 < fields.Length; i += 2) form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
-		if (guest != null) form.Add(new KeyValuePair<string, string>("sessionid", (string)guest["SessionID"]));
-		using (var http = new HttpClient()) {
-			HttpResponseMessage reply = http.PostAsync(w.Server.Url + "/sma-ajax.php", new FormUrlEncodedContent(form)).Result;
-			return JObject.Parse(reply.Content.ReadAsStringAsync().Result);
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -18,7 +17,7 @@ public class Job13LeaderboardTests
 	public void TheLeaderboardTabsDrawTheFriendsAndTheClubsFound()
 	{
 		using (JobWorld w = JobWorld.SignedIn()) {
-			var guests = new[] { "Guest B", "Guest C" }.Select(id => Post(w, "postaction", "getguest", "platformid", id, "lang", "English")).ToList();
+			var guests = new[] { "Guest B", "Guest C" }.Select(id => Job12Friend.Guest(w.Server, id)).ToList();
 
 			Assert.True(Actions.Click("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/LeaderboardsButton"));
 			Assert.Contains("TitleText: " + Translation.GetText("leaderboards"), Actions.Shown(Modal + "TopPanel"));
@@ -57,8 +56,8 @@ public class Job13LeaderboardTests
 			Assert.True(Actions.Click(Create + "Club-CreateClubButton"));
 			Assert.True(Actions.Until(() => w.Gm.gameData.clanData.clanID > 0, 10), "clan created");
 			Actions.Wait(1);
-			JObject member = Post(w, "postaction", "getguest", "platformid", "Guest Member", "lang", "English");
-			Post(w, "postaction", "acceptClanTagInvite", "clanTag", w.Gm.gameData.clanData.clanTag, "sessionid", (string)member["SessionID"]);
+			JObject member = Job12Friend.Guest(w.Server, "Guest Member");
+			Job12Friend.As(w.Server, member, "postaction", "acceptClanTagInvite", "clanTag", w.Gm.gameData.clanData.clanTag);
 
 			Assert.True(Actions.Click("OverlayCanvas/ClubOverlay/ClubHeading/ClubHeading-Default/Club-InfoButton"));
 			Assert.True(Actions.Until(() => GameObject.Find(Clan + "BottomPanel/ClanInfoPanel") != null, 10), "clan modal");
@@ -81,17 +80,6 @@ public class Job13LeaderboardTests
 			Assert.Null(GameObject.Find(Clan + "BottomPanel/LeaguePackPanel"));
 			Assert.Contains("MembersText: 2 / 50", Actions.Shown(Clan + "BottomPanel/ClanInfoPanel"));
 			Assert.Contains("Text: " + Translation.GetText("invite-friends"), Actions.Shown("ModalCanvas/ModalContents"));
-		}
-	}
-
-	// A guest's sign-in, posted over HTTP as the game's own posts go.
-	static JObject Post(JobWorld w, params string[] fields)
-	{
-		var form = new List<KeyValuePair<string, string>>();
-		for (int i = 0; i + 1 < fields.Length; i += 2) form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
-		using (var http = new HttpClient()) {
-			HttpResponseMessage reply = http.PostAsync(w.Server.Url + "/sma-ajax.php", new FormUrlEncodedContent(form)).Result;
-			return JObject.Parse(reply.Content.ReadAsStringAsync().Result);
 		}
 	}
 }
