@@ -124,11 +124,13 @@ public class Job11ClanTests
 		}
 	}
 
-	// A member's card request answered with a donation: the club first buys cash bundles, then 25 cards of the
-	// transfer list's first player (one of every new club's own), which gives it the 25 XP a donation takes; the
-	// member asks for that player, and the request's donate button gives him 25 XP of it for the code's reward.
+	// A member's card request answered with donations up to the code's per-request limit. The club buys cash
+	// bundles and 24 cards of the transfer list's first player (one of every new club's own), creates a clan and
+	// asks for that player; a giver (a third club that found it on its own list) answers with 50 XP, and the 25th
+	// card's reply brings the club's 75 XP. The member asks for that player: two donate taps give him 25 XP each
+	// for the code's reward, and the third is refused with the code's message, as 50 is the most one request takes.
 	[Fact]
-	public void AMembersRequestIsAnsweredWithADonation()
+	public void AMembersRequestIsAnsweredWithDonationsUpToTheLimit()
 	{
 		using (JobWorld world = Job05NewClub.AtTheMenu()) {
 			Actions.Click("OverlayCanvas/TopBar2(Clone)/TopBarLayer1/TopBarCoinImage");
@@ -139,11 +141,7 @@ public class Job11ClanTests
 			}
 			int pid = world.Gm.gameData.transferData[0].playerDataID;
 			Actions.Click("Shop-PlayerCard1/PlayerCard");
-			for (int n = 1; n <= 25; n++) {
-				Actions.Click("PlayerCardShopModal/BuyPlayer/Image");
-				Assert.True(Actions.Until(() => world.Count("buyplayer") == n && GameObject.Find("PlayerCardShopModal/BuyPlayer/Image").GetComponent<Button>().interactable, 10), "bought " + n);
-			}
-			Assert.Equal(25, world.Gm.gameData.playerData.Single(p => p.playerDataID == pid).levelProgress);
+			for (int n = 1; n <= 24; n++) BuyCard(world);
 			Actions.Click("PlayerCardShopModal/TopPanel/ModalTopPanel/CloseButton");
 
 			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/CreateClubTab");
@@ -151,37 +149,73 @@ public class Job11ClanTests
 			Actions.Click(Create + "Club-CreateClubButton");
 			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID > 0 && GameObject.Find(Bar + "Club-MessageButton") != null, 10), "clan created");
 			GameData data = world.Gm.gameData;
+			string clan = data.clanData.clanID.ToString();
+			Actions.Click(Bar + "Club-DonateButton");
+			Actions.Click("OverlayCanvas/ModalPanel(Clone)/RequestPlayersModal(Clone)/BottomPanel/ScrollView/PlayersPanel/Player" + pid);
+			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.type == 3 && m.customerID == data.clubData.customerID), 10), "request sent");
+			int own = data.clanData.clanMessages.Last().clanMessageID;
 
-			// The second club joins by the clan's tag and asks for that player.
+			// The giver: the first new club whose own transfer list offers that player buys 50 of its cards.
+			JObject giver = null;
+			for (int n = 1; giver == null; n++) {
+				JObject guest = Post(world, "postaction", "getguest", "platformid", "Guest Giver " + n, "lang", "English");
+				string found = (string)guest["SessionID"];
+				if (Post(world, "postaction", "getTransferList", "sessionid", found)["PlayerData"].Any(p => (int)p["playerDataID"] == pid)) giver = guest;
+			}
+			string gift = (string)giver["SessionID"];
+			Post(world, "postaction", "buycash", "pl", "2", "sessionid", gift);
+			for (int n = 1; n <= 50; n++) Post(world, "postaction", "buyplayer", "pid", pid.ToString(), "multiBuy", "false", "sessionid", gift);
+			Post(world, "postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", gift);
+			Assert.Equal(50, (int)Post(world, "postaction", "sendPlayerDonation", "clanId", clan, "pid", pid.ToString(), "mdID", own.ToString(), "xp", "50", "viewingCustomerID", data.clubData.customerID.ToString(), "sessionid", gift)["XPReceived"]);
+			Actions.Click("OverlayCanvas/TopBar2(Clone)/TopBarLayer1/TopBarCoinImage");
+			Actions.Click("Shop-PlayerCard1/PlayerCard");
+			BuyCard(world);
+			Assert.Equal(75, world.Gm.gameData.playerData.Single(p => p.playerDataID == pid).levelProgress);
+			Actions.Click("PlayerCardShopModal/TopPanel/ModalTopPanel/CloseButton");
+
+			// The member joins by the clan's tag and asks for that player.
 			JObject member = Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English");
 			string session = (string)member["SessionID"];
 			Post(world, "postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", session);
-			int asked = (int)Post(world, "postaction", "sendPlayerRequestMessage", "clanId", data.clanData.clanID.ToString(), "pid", pid.ToString(), "sessionid", session)["MessageData"]["clanData"]["clanMessages"].Last()["clanMessageID"];
+			int asked = (int)Post(world, "postaction", "sendPlayerRequestMessage", "clanId", clan, "pid", pid.ToString(), "sessionid", session)["MessageData"]["clanData"]["clanMessages"].Last()["clanMessageID"];
 			// The member's messages come with the reply to this club's next post.
 			Actions.Click(Bar + "Club-MessageButton");
 			Actions.Type(Bar + "Club-NonMobileSendMessage/Club-NonMobileMessageInputField", "who needs a card?");
 			Actions.Click(Bar + "Club-MessageButton");
 			string card = Content + "Message" + asked + "/DonateCardMessage";
 			Assert.True(Actions.Until(() => GameObject.Find(card + "/DonateButton") != null, 10), "request drawn");
-			Assert.Contains("Donate-CardYouHaveText: 25 / 2", Actions.Shown(card));
-			int cash = data.clubData.cash, points = data.clubData.managerPoints;
+			Assert.Contains("Donate-CardYouHaveText: 75 / 2", Actions.Shown(card));
+			int cash = data.clubData.cash, points = data.clubData.managerPoints, sent = world.Count("sendPlayerDonation");
 
-			Actions.Click(card + "/DonateButton");
-			Assert.True(world.Replied("sendPlayerDonation"));
-			Actions.Wait(0.5f);
-			Assert.Equal(1, world.Count("sendPlayerDonation"));
+			for (int n = 1; n <= 2; n++) {
+				Actions.Click(card + "/DonateButton");
+				Assert.True(world.Replied("sendPlayerDonation", sent + n));
+				Actions.Wait(0.5f);
+			}
 			List<string> shown = Actions.Shown(card);
 			Assert.Contains("CashTextToast(Clone): +5", shown);
 			Assert.Contains("MPTextToast(Clone): +1", shown);
-			Assert.Contains("CardTemplate-LevelProgress: 25 / 100", shown);
-			Assert.Contains("Donate-CardYouHaveText: 0 / 2", shown);
-			Assert.Equal((cash + 5, points + 1), (world.Gm.gameData.clubData.cash, world.Gm.gameData.clubData.managerPoints));
-			Assert.Equal(0, world.Gm.gameData.playerData.Single(p => p.playerDataID == pid).levelProgress);
-			Assert.Equal(0, (int)world.Stored()["playerData"].Single(p => (int)p["playerDataID"] == pid)["levelProgress"]);
+			Assert.Contains("CardTemplate-LevelProgress: 50 / 100", shown);
+			Assert.Contains("Donate-CardYouHaveText: 25 / 2", shown);
+			Assert.Equal((cash + 10, points + 2), (world.Gm.gameData.clubData.cash, world.Gm.gameData.clubData.managerPoints));
+			Assert.Equal(25, (int)world.Stored()["playerData"].Single(p => (int)p["playerDataID"] == pid)["levelProgress"]);
+
+			Actions.Click(card + "/DonateButton");
+			Assert.True(JobWorld.ToastShown(Translation.GetText("requests-maxdonataion").Replace("{20}", "50")));
+			Actions.Wait(0.5f);
+			Assert.Equal(sent + 2, world.Count("sendPlayerDonation"));
 			JObject requester = (JObject)Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"];
-			Assert.Equal(25, (int)requester["clanData"]["clanMessages"].Single(m => (int)m["clanMessageID"] == asked)["requestedPlayer"]["donateProgress"]);
-			Assert.Equal(25, (int)requester["playerData"].Single(p => (int)p["playerDataID"] == pid)["levelProgress"]);
+			Assert.Equal(50, (int)requester["clanData"]["clanMessages"].Single(m => (int)m["clanMessageID"] == asked)["requestedPlayer"]["donateProgress"]);
+			Assert.Equal(50, (int)requester["playerData"].Single(p => (int)p["playerDataID"] == pid)["levelProgress"]);
 		}
+	}
+
+	// One card of the open player card's player bought from the transfer list, once its reply is in.
+	static void BuyCard(JobWorld world)
+	{
+		int n = world.Count("buyplayer") + 1;
+		Actions.Click("PlayerCardShopModal/BuyPlayer/Image");
+		Assert.True(Actions.Until(() => world.Count("buyplayer") == n && GameObject.Find("PlayerCardShopModal/BuyPlayer/Image").GetComponent<Button>().interactable, 10), "bought " + n);
 	}
 
 	// The member's profile from its row of the open leaderboard (the manager's row is the first), drawn once the
