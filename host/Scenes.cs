@@ -295,6 +295,19 @@ ShopHeading1Text
 ";
 	// Not on MenuGlobals: PlayerCardImageController, whose Start whitens a 26624 x 26624 atlas pixel by pixel, minutes of work.
 
+	// The attributes on the back of the squad's and the pack's player cards (PlayerCard), which both prefabs hold.
+	const string CardBackAttributes = @"
+  CardTemplateAttributesOutfieldSquadReverse
+    PlayerModal-{Tackling,Passing,Strength,Shooting,Pace,Dribbling}Outter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text
+  CardTemplateAttributesGKSquadReverse
+    PlayerModal-{Goalkeeping,Passing,Strength,Pace}Outter
+      PlayerModal-Desc: Text
+      PlayerModal-Attr: SpriteRenderer
+        PlayerModal-AttrValue: Text";
+
 	// What the code finds inside the copies it makes of a prefab: "@Type.field Name" names the prefab field (or
 	// fields, "@Type.a,Type.b Name"; "@Prefab>Type.field" only in the prefab named Prefab; "@Type.field[i]" element i of an
 	// array field) and the prefab's name (its copies are "Name(Clone)"), "@Resources/path Name"
@@ -474,17 +487,7 @@ ShopHeading1Text
   Ability1: Image
   Ability2
   CardTemplate-Image: SpriteRenderer
-  CardTemplate-ProgressBar
-  CardTemplateAttributesOutfieldSquadReverse
-    PlayerModal-{Tackling,Passing,Strength,Shooting,Pace,Dribbling}Outter
-      PlayerModal-Desc: Text
-      PlayerModal-Attr: SpriteRenderer
-        PlayerModal-AttrValue: Text
-  CardTemplateAttributesGKSquadReverse
-    PlayerModal-{Goalkeeping,Passing,Strength,Pace}Outter
-      PlayerModal-Desc: Text
-      PlayerModal-Attr: SpriteRenderer
-        PlayerModal-AttrValue: Text
+  CardTemplate-ProgressBar" + CardBackAttributes + @"
   MPTextToast: Text, Toast
 @PackOpening.playerCardObjectPrefab,UpgradePlayer.playerCardObjectPrefab,GameManager.PlayerCard PlayerCard: Animator, PlayerCard, Button
   PlayerWarning
@@ -505,17 +508,7 @@ ShopHeading1Text
   CardTemplate-Image: SpriteRenderer
   CardTemplate-ProgressBar
   NewCard
-    NewCardText: Text
-  CardTemplateAttributesOutfieldSquadReverse
-    PlayerModal-{Tackling,Passing,Strength,Shooting,Pace,Dribbling}Outter
-      PlayerModal-Desc: Text
-      PlayerModal-Attr: SpriteRenderer
-        PlayerModal-AttrValue: Text
-  CardTemplateAttributesGKSquadReverse
-    PlayerModal-{Goalkeeping,Passing,Strength,Pace}Outter
-      PlayerModal-Desc: Text
-      PlayerModal-Attr: SpriteRenderer
-        PlayerModal-AttrValue: Text
+    NewCardText: Text" + CardBackAttributes + @"
 @PackOpening.cashCardObjectPrefab,PackOpening.creditsCardObjectPrefab MoneyCard
   CardTemplate-Background/Shadows/{CardBackImage,Shadow1,Shadow2,Shadow3,Shadow4}: SpriteRenderer
 @PackOpening.cardProgressBarPrefab CardProgressBar

@@ -19,13 +19,6 @@ public class Job11ClanTests
 	const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
 	const string ProfileButtons = Modal + "PlayerProfileModal(Clone)/BottomPanel/ScrollView/PlayerProfilePanel/";
 
-	static JObject Post(JobWorld world, params string[] fields)
-	{
-		var form = new Dictionary<string, string>();
-		for (int i = 0; i + 1 < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
-		return world.Server.Handle(form);
-	}
-
 	[Fact]
 	public void AClanIsCreatedUsedAndManagedThenLeftForAnotherFoundBySearch()
 	{
@@ -41,10 +34,10 @@ public class Job11ClanTests
 			Assert.Equal(("Night Owls", 250, 2), (data.clanData.clanName, data.clanData.requiredTrophies, data.clubData.clanRoleID));
 
 			// The second club joins by the clan's tag and asks for a card.
-			JObject member = Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English");
+			JObject member = world.Post("postaction", "getguest", "platformid", "Guest Member", "lang", "English");
 			string session = (string)member["SessionID"];
-			Post(world, "postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", session);
-			Post(world, "postaction", "sendPlayerRequestMessage", "clanId", data.clanData.clanID.ToString(), "pid", "101", "sessionid", session);
+			world.Post("postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", session);
+			world.Post("postaction", "sendPlayerRequestMessage", "clanId", data.clanData.clanID.ToString(), "pid", "101", "sessionid", session);
 
 			Actions.Click(Bar + "Club-MessageButton");
 			Actions.Type(Bar + "Club-NonMobileSendMessage/Club-NonMobileMessageInputField", "anyone for a friendly?");
@@ -83,11 +76,11 @@ public class Job11ClanTests
 			Actions.Click(ProfileButtons + "PlayerProfile-DemoteBtn");
 			Actions.Click(Modal + "GenericModal/BottomPanel/YesButton");
 			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.type == 10), 10), "removed");
-			Assert.Equal(0, (int)Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"]["clubData"]["clanID"]);
+			Assert.Equal(0, (int)world.Post("postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"]["clubData"]["clanID"]);
 
 			// Another clan, found from the club's search tab: its manager's profile takes an invite to this clan.
-			JObject rival = Post(world, "postaction", "getguest", "platformid", "Guest Rival", "lang", "English");
-			int rivalClan = (int)Post(world, "postaction", "createClan", "createClanName", "Early Birds", "clanTrophies", "0", "clanType", "0", "sessionid", (string)rival["SessionID"])["clanData"]["clanID"];
+			JObject rival = world.Post("postaction", "getguest", "platformid", "Guest Rival", "lang", "English");
+			int rivalClan = (int)world.Post("postaction", "createClan", "createClanName", "Early Birds", "clanTrophies", "0", "clanType", "0", "sessionid", (string)rival["SessionID"])["clanData"]["clanID"];
 			string row = "Clan/searchPanel/SearchListContainer/SearchListScrollView/SearchListPanel/SearchListRow" + rivalClan;
 			Actions.Click("OverlayCanvas/ClubOverlay/Club-SubTabs/ClanTabs/SearchClubTab");
 			Actions.Type("Clan/searchPanel/InputField", "early");
@@ -99,7 +92,7 @@ public class Job11ClanTests
 			Assert.True(world.Replied("viewProfile", 4));
 			Actions.Click(ProfileButtons + "PlayerProfile-InviteBtn");
 			Assert.True(world.Replied("clanInvite"));
-			JToken invite = Post(world, "postaction", "getguest", "platformid", "Guest Rival", "lang", "English")["gameData"]["clanInviteData"][0];
+			JToken invite = world.Post("postaction", "getguest", "platformid", "Guest Rival", "lang", "English")["gameData"]["clanInviteData"][0];
 			Assert.Equal((data.clanData.clanID, "Night Owls"), ((int)invite["ClanID"], (string)invite["ClanName"]));
 			// The profile and the leaderboard under it close on the backdrop.
 			Actions.Click(Modal.TrimEnd('/'));
@@ -158,15 +151,15 @@ public class Job11ClanTests
 			// The giver: the first new club whose own transfer list offers that player buys 50 of its cards.
 			JObject giver = null;
 			for (int n = 1; giver == null; n++) {
-				JObject guest = Post(world, "postaction", "getguest", "platformid", "Guest Giver " + n, "lang", "English");
+				JObject guest = world.Post("postaction", "getguest", "platformid", "Guest Giver " + n, "lang", "English");
 				string found = (string)guest["SessionID"];
-				if (Post(world, "postaction", "getTransferList", "sessionid", found)["PlayerData"].Any(p => (int)p["playerDataID"] == pid)) giver = guest;
+				if (world.Post("postaction", "getTransferList", "sessionid", found)["PlayerData"].Any(p => (int)p["playerDataID"] == pid)) giver = guest;
 			}
 			string gift = (string)giver["SessionID"];
-			Post(world, "postaction", "buycash", "pl", "2", "sessionid", gift);
-			for (int n = 1; n <= 50; n++) Post(world, "postaction", "buyplayer", "pid", pid.ToString(), "multiBuy", "false", "sessionid", gift);
-			Post(world, "postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", gift);
-			Assert.Equal(50, (int)Post(world, "postaction", "sendPlayerDonation", "clanId", clan, "pid", pid.ToString(), "mdID", own.ToString(), "xp", "50", "viewingCustomerID", data.clubData.customerID.ToString(), "sessionid", gift)["XPReceived"]);
+			world.Post("postaction", "buycash", "pl", "2", "sessionid", gift);
+			for (int n = 1; n <= 50; n++) world.Post("postaction", "buyplayer", "pid", pid.ToString(), "multiBuy", "false", "sessionid", gift);
+			world.Post("postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", gift);
+			Assert.Equal(50, (int)world.Post("postaction", "sendPlayerDonation", "clanId", clan, "pid", pid.ToString(), "mdID", own.ToString(), "xp", "50", "viewingCustomerID", data.clubData.customerID.ToString(), "sessionid", gift)["XPReceived"]);
 			Actions.Click("OverlayCanvas/TopBar2(Clone)/TopBarLayer1/TopBarCoinImage");
 			Actions.Click("Shop-PlayerCard1/PlayerCard");
 			BuyCard(world);
@@ -174,10 +167,10 @@ public class Job11ClanTests
 			Actions.Click("PlayerCardShopModal/TopPanel/ModalTopPanel/CloseButton");
 
 			// The member joins by the clan's tag and asks for that player.
-			JObject member = Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English");
+			JObject member = world.Post("postaction", "getguest", "platformid", "Guest Member", "lang", "English");
 			string session = (string)member["SessionID"];
-			Post(world, "postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", session);
-			int asked = (int)Post(world, "postaction", "sendPlayerRequestMessage", "clanId", clan, "pid", pid.ToString(), "sessionid", session)["MessageData"]["clanData"]["clanMessages"].Last()["clanMessageID"];
+			world.Post("postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", session);
+			int asked = (int)world.Post("postaction", "sendPlayerRequestMessage", "clanId", clan, "pid", pid.ToString(), "sessionid", session)["MessageData"]["clanData"]["clanMessages"].Last()["clanMessageID"];
 			// The member's messages come with the reply to this club's next post.
 			Actions.Click(Bar + "Club-MessageButton");
 			Actions.Type(Bar + "Club-NonMobileSendMessage/Club-NonMobileMessageInputField", "who needs a card?");
@@ -204,7 +197,7 @@ public class Job11ClanTests
 			Assert.True(JobWorld.ToastShown(Translation.GetText("requests-maxdonataion").Replace("{20}", "50")));
 			Actions.Wait(0.5f);
 			Assert.Equal(sent + 2, world.Count("sendPlayerDonation"));
-			JObject requester = (JObject)Post(world, "postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"];
+			JObject requester = (JObject)world.Post("postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"];
 			Assert.Equal(50, (int)requester["clanData"]["clanMessages"].Single(m => (int)m["clanMessageID"] == asked)["requestedPlayer"]["donateProgress"]);
 			Assert.Equal(50, (int)requester["playerData"].Single(p => (int)p["playerDataID"] == pid)["levelProgress"]);
 		}
@@ -240,11 +233,11 @@ public class Job11ClanTests
 			int own = world.Gm.gameData.clubData.customerID;
 			var invites = new List<(int clan, string text)>();
 			foreach (string name in new[] { "Early Birds", "Night Owls" }) {
-				JObject guest = Post(world, "postaction", "getguest", "platformid", "Guest " + name, "lang", "English");
+				JObject guest = world.Post("postaction", "getguest", "platformid", "Guest " + name, "lang", "English");
 				string session = (string)guest["SessionID"];
-				int clan = (int)Post(world, "postaction", "createClan", "createClanName", name, "clanTrophies", "0", "clanType", "0", "sessionid", session)["clanData"]["clanID"];
+				int clan = (int)world.Post("postaction", "createClan", "createClanName", name, "clanTrophies", "0", "clanType", "0", "sessionid", session)["clanData"]["clanID"];
 				string sender = (string)guest["gameData"]["clubData"]["clubName"];
-				Post(world, "postaction", "clanInvite", "clanId", clan.ToString(), "senderClubName", sender, "clanName", name, "invitedCustomerID", own.ToString(), "sessionid", session);
+				world.Post("postaction", "clanInvite", "clanId", clan.ToString(), "senderClubName", sender, "clanName", name, "invitedCustomerID", own.ToString(), "sessionid", session);
 				invites.Add((clan, Translation.GetText("clan-invite-message").Replace("{Friend Name}", sender).Replace("{AlleVio}", name)));
 			}
 			Assert.True(world.Start(freshDevice: false));
