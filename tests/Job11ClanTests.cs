@@ -151,6 +151,7 @@ public class Job11ClanTests
 			// The giver: the first new club whose own transfer list offers that player buys 50 of its cards.
 			JObject giver = null;
 			for (int n = 1; giver == null; n++) {
+				Assert.True(n <= 100, "a club whose list offers the player");
 				JObject guest = world.Post("postaction", "getguest", "platformid", "Guest Giver " + n, "lang", "English");
 				string found = (string)guest["SessionID"];
 				if (world.Post("postaction", "getTransferList", "sessionid", found)["PlayerData"].Any(p => (int)p["playerDataID"] == pid)) giver = guest;
