@@ -10,17 +10,16 @@ public class Job14AchievementsTests
 	const string Options = "click GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/";
 	const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
 
-	// The activity modal's daily login tab collects today's pack; the Way of the Arena opens from the menu and a tap
-	// on the first node's cash (reached by every club) claims it once.
+	// A club past its tutorial, at its next start of a day it has not collected, gets the activity modal on its daily
+	// login tab by itself, which collects today's pack; the Way of the Arena opens from the menu and a tap on the
+	// first node's cash (reached by every club) claims it once.
 	[Fact]
 	public void TheDailyLoginPackAndAReachedArenaNodeAreClaimedByTaps()
 	{
-		using (JobWorld world = JobWorld.SignedIn()) {
-			Assert.True(Actions.Until(Scenes.MenuIsUp, 10));
-			GameData data = world.Gm.gameData;
-
-			Assert.True(Actions.Do(Options + "UpdatesButton"));
-			Assert.True(Actions.Do("click " + Modal + "ActivityModal/TabsPanel/DailyLoginsButton"));
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
+			Assert.Null(GameObject.Find(Modal + "ActivityModal"));
+			Assert.True(world.Start(freshDevice: false));
+			Assert.True(Actions.Until(() => Scenes.MenuIsUp() && GameObject.Find(Modal + "ActivityModal/BottomPanel/DailyLoginContent") != null, 15), "the daily login shown");
 			Assert.Contains("Text: " + Translation.GetText("string-time-Day") + " 1", Actions.Shown(Modal + "ActivityModal/BottomPanel/DailyLoginContent"));
 			Assert.True(Actions.Do("click " + Modal + "ActivityModal/BottomPanel/DailyLoginContent/Day1"));
 			Assert.True(Actions.Until(() => world.Gm.gameData.claimedDailyLoginToday == 1, 5), "daily login collected");
