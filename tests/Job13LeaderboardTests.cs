@@ -37,6 +37,25 @@ public class Job13LeaderboardTests
 
 			Assert.True(Actions.Click(Modal + "TabsPanel/ChallengeButton"));
 			Assert.Contains(noFriends, Actions.Shown(Modal + "SocialPanel"));
+
+			// B, found by its name, is sent a friend request from its profile and accepts it on its device; at the
+			// club's next start the friends tab ranks B.
+			int b = (int)guests[0]["CustomerData"]["CustomerID"];
+			Assert.True(Actions.Click(Modal + "TabsPanel/SearchTabButton"));
+			Assert.True(Actions.Type(Modal + "SearchPanel/InputField", "Club " + b));
+			Assert.True(Actions.Click(Modal + "SearchPanel/SearchButton"));
+			Assert.True(Actions.Until(() => GameObject.Find(Modal + "BottomPanel/SearchListScrollView/FriendsPanel/FriendsRow(Clone)") != null, 5), "B found");
+			Assert.True(Actions.Click(Modal + "BottomPanel/SearchListScrollView/FriendsPanel/FriendsRow(Clone)"));
+			Assert.True(Actions.Until(() => GameObject.Find("PlayerProfilePanel/PlayerProfile-FriendRequestBtn") != null, 5), "B's profile");
+			Assert.True(Actions.Click("PlayerProfilePanel/PlayerProfile-FriendRequestBtn"));
+			Assert.True(w.Replied("friendRequest"));
+			Job12Friend.As(w.Server, guests[0], "postaction", "acceptFriendRequest", "invitedCustomerID", w.Gm.gameData.clubData.customerID.ToString());
+			Assert.True(w.Start(freshDevice: false));
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
+			Assert.True(Actions.Click("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/LeaderboardsButton"));
+			Assert.True(Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel/SocialPanel/ConnectContainer/SkipLoginButton"));
+			Assert.True(Actions.Click(Modal + "TabsPanel/FriendsButton"));
+			Assert.Equal(new[] { "RankText: 1.", "NameText: Club " + b }, Actions.Shown(Modal + "BottomPanel/FriendsScrollView").Where(t => t.StartsWith("RankText") || t.StartsWith("NameText")));
 		}
 	}
 
