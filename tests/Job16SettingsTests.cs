@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -50,22 +51,37 @@ public class Job16SettingsTests
 		}
 	}
 
-	// A code the server does not know: the code's wrong-code toast, and no pack.
+	// Redeem codes from the settings: one the server does not know shows the code's wrong-code toast and opens no
+	// pack; the seed's code opens its pack in the pack scene, tapped through to the menu; the same code again is
+	// refused with the same toast.
 	[Fact]
-	public void AnUnknownRedeemCodeShowsTheWrongCodeToast()
+	public void ARedeemCodeOpensItsPackOnceAndAWrongOneShowsTheWrongCodeToast()
 	{
-		using (var world = new JobWorld()) {
-			Assert.True(world.Start());
-			Assert.True(Actions.Until(Scenes.MenuIsUp, 20));
-
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
+			string wrong = "ToastText(Clone): " + Translation.GetText("link-wrong-code");
 			Assert.True(Actions.Click(SettingsButton));
 			Assert.True(Actions.Click(Panel + "CdkeyButton"));
 			Assert.True(Actions.Type("CDKeyModal(Clone)/BottomPanel/CodeInput", "NOSUCHCODE"));
 			Assert.True(Actions.Click("CDKeyModal(Clone)/BottomPanel/SubmitButton"));
-
-			Assert.True(Actions.Until(() => Actions.Shown("GeneralCanvas").Contains("ToastText(Clone): " + Translation.GetText("link-wrong-code")), 10), "toast shown");
+			Assert.True(Actions.Until(() => Actions.Shown("GeneralCanvas").Contains(wrong), 10), "toast shown");
 			Assert.Equal(1, world.Count("claimRedeemCode"));
 			Assert.NotNull(GameObject.Find("CDKeyModal(Clone)"));
+			Assert.Null(GameObject.Find("PackSceneManager"));
+
+			int xp = world.Gm.gameData.playerData.Sum(p => p.levelProgress);
+			Assert.True(Actions.Type("CDKeyModal(Clone)/BottomPanel/CodeInput", "WELCOME"));
+			Assert.True(Actions.Click("CDKeyModal(Clone)/BottomPanel/SubmitButton"));
+			Job05NewClub.RevealPack();
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
+			Assert.True(world.Gm.gameData.playerData.Sum(p => p.levelProgress) > xp, "the pack's cards");
+			Actions.Wait(2.5f);
+
+			Assert.True(Actions.Click(SettingsButton));
+			Assert.True(Actions.Click(Panel + "CdkeyButton"));
+			Assert.True(Actions.Type("CDKeyModal(Clone)/BottomPanel/CodeInput", "WELCOME"));
+			Assert.True(Actions.Click("CDKeyModal(Clone)/BottomPanel/SubmitButton"));
+			Assert.True(Actions.Until(() => Actions.Shown("GeneralCanvas").Contains(wrong), 10), "toast shown again");
+			Assert.Equal(3, world.Count("claimRedeemCode"));
 		}
 	}
 }
