@@ -4,7 +4,8 @@ using Xunit;
 
 // J16, settings, by taps from the host's start: the settings button opens the settings modal; the club
 // name is changed free once, then for credits (changeClubName); music and sound are switched; the help
-// button shows the FAQ (getFAQ); a language is chosen (updatelang) and the game reloads in it.
+// button shows the FAQ (getFAQ); a language is chosen (updatelang) and the game reloads in it; a redeem
+// code opens its pack (claimRedeemCode).
 public class Job16SettingsTests
 {
 	const string Panel = "SettingsModal(Clone)/BottomPanel/ScrollView/SettingsPanel/";
