@@ -60,29 +60,33 @@ public class Job16SettingsTests
 	{
 		using (JobWorld world = Job05NewClub.AtTheMenu()) {
 			string wrong = "ToastText(Clone): " + Translation.GetText("link-wrong-code");
-			Assert.True(Actions.Click(SettingsButton));
-			Assert.True(Actions.Click(Panel + "CdkeyButton"));
-			Assert.True(Actions.Type("CDKeyModal(Clone)/BottomPanel/CodeInput", "NOSUCHCODE"));
-			Assert.True(Actions.Click("CDKeyModal(Clone)/BottomPanel/SubmitButton"));
+			Redeem(true, "NOSUCHCODE");
 			Assert.True(Actions.Until(() => Actions.Shown("GeneralCanvas").Contains(wrong), 10), "toast shown");
 			Assert.Equal(1, world.Count("claimRedeemCode"));
 			Assert.NotNull(GameObject.Find("CDKeyModal(Clone)"));
 			Assert.Null(GameObject.Find("PackSceneManager"));
 
 			int xp = world.Gm.gameData.playerData.Sum(p => p.levelProgress);
-			Assert.True(Actions.Type("CDKeyModal(Clone)/BottomPanel/CodeInput", "WELCOME"));
-			Assert.True(Actions.Click("CDKeyModal(Clone)/BottomPanel/SubmitButton"));
+			Redeem(false, "WELCOME");
 			Job05NewClub.RevealPack();
 			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
 			Assert.True(world.Gm.gameData.playerData.Sum(p => p.levelProgress) > xp, "the pack's cards");
 			Actions.Wait(2.5f);
 
-			Assert.True(Actions.Click(SettingsButton));
-			Assert.True(Actions.Click(Panel + "CdkeyButton"));
-			Assert.True(Actions.Type("CDKeyModal(Clone)/BottomPanel/CodeInput", "WELCOME"));
-			Assert.True(Actions.Click("CDKeyModal(Clone)/BottomPanel/SubmitButton"));
+			Redeem(true, "WELCOME");
 			Assert.True(Actions.Until(() => Actions.Shown("GeneralCanvas").Contains(wrong), 10), "toast shown again");
 			Assert.Equal(3, world.Count("claimRedeemCode"));
 		}
+	}
+
+	// The code typed into the settings' redeem modal (opened first from the settings button where open holds) and sent.
+	static void Redeem(bool open, string code)
+	{
+		if (open) {
+			Assert.True(Actions.Click(SettingsButton));
+			Assert.True(Actions.Click(Panel + "CdkeyButton"));
+		}
+		Assert.True(Actions.Type("CDKeyModal(Clone)/BottomPanel/CodeInput", code));
+		Assert.True(Actions.Click("CDKeyModal(Clone)/BottomPanel/SubmitButton"));
 	}
 }
