@@ -52,8 +52,8 @@ public class Job04OnlineTests
 			Assert.DoesNotContain(world.Stored()["clanData"]["clanMessages"], m => (int)m["type"] == 5);
 
 			// A direct friendly to a member, from the member's profile (the clan's leaderboard row), then withdrawn.
-			JObject member = world.Post("postaction", "getguest", "platformid", "Guest Member", "lang", "English");
-			world.Post("postaction", "acceptClanTagInvite", "clanTag", world.Gm.gameData.clanData.clanTag, "sessionid", (string)member["SessionID"]);
+			JObject member = Job12Friend.Guest(world.Server, "Guest Member");
+			Job12Friend.As(world.Server, member, "postaction", "acceptClanTagInvite", "clanTag", world.Gm.gameData.clanData.clanTag);
 			const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
 			Actions.Click("OverlayCanvas/ClubOverlay/ClubHeading/ClubHeading-Default/Club-InfoButton");
 			Assert.True(Actions.Until(() => GameObject.Find(Modal + "LeaderboardClanModal/BottomPanel/PlayersScrollView/ModalHitboxes/HitboxRow2") != null, 10), "leaderboard");
@@ -63,12 +63,12 @@ public class Job04OnlineTests
 			Actions.Click(Modal + "FriendlyModal(Clone)/BottomPanel/HostButton");
 			Assert.True(world.Replied("directFriendly"));
 			Assert.True(PhotonNetwork.inRoom);
-			JToken asked = world.Post("postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"]["activeDirectFriendlyRequest"];
+			JToken asked = Job12Friend.Guest(world.Server, "Guest Member")["gameData"]["activeDirectFriendlyRequest"];
 			Assert.Equal((PhotonNetwork.room.Name, world.Gm.gameData.clubData.customerID), ((string)asked["roomID"], (int)asked["customerID"]));
 			Actions.Click(Modal + "FriendlyModal(Clone)/LoadingPanel/LoadingCancelButton");
 			Assert.True(world.Replied("cancelDirectFriendly"));
 			Assert.False(PhotonNetwork.inRoom);
-			Assert.Equal(0, (int)world.Post("postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"]["activeDirectFriendlyRequest"]["customerID"]);
+			Assert.Equal(0, (int)Job12Friend.Guest(world.Server, "Guest Member")["gameData"]["activeDirectFriendlyRequest"]["customerID"]);
 		}
 	}
 
@@ -86,8 +86,8 @@ public class Job04OnlineTests
 			Job05NewClub.RevealPack();
 
 			int me = world.Gm.gameData.clubData.customerID;
-			JObject friend = world.Post("postaction", "getguest", "platformid", "Guest Friend", "lang", "English");
-			world.Post("postaction", "directFriendly", "requestedCid", me.ToString(), "betAmount", "0", "roomID", "friend-room", "sessionid", (string)friend["SessionID"]);
+			JObject friend = Job12Friend.Guest(world.Server, "Guest Friend");
+			Job12Friend.As(world.Server, friend, "postaction", "directFriendly", "requestedCid", me.ToString(), "betAmount", "0", "roomID", "friend-room");
 
 			// The app opened again: the request comes with the start and its invite shows.
 			Assert.True(world.Start(false));

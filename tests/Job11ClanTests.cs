@@ -34,10 +34,9 @@ public class Job11ClanTests
 			Assert.Equal(("Night Owls", 250, 2), (data.clanData.clanName, data.clanData.requiredTrophies, data.clubData.clanRoleID));
 
 			// The second club joins by the clan's tag and asks for a card.
-			JObject member = world.Post("postaction", "getguest", "platformid", "Guest Member", "lang", "English");
-			string session = (string)member["SessionID"];
-			world.Post("postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", session);
-			world.Post("postaction", "sendPlayerRequestMessage", "clanId", data.clanData.clanID.ToString(), "pid", "101", "sessionid", session);
+			JObject member = Job12Friend.Guest(world.Server, "Guest Member");
+			Job12Friend.As(world.Server, member, "postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag);
+			Job12Friend.As(world.Server, member, "postaction", "sendPlayerRequestMessage", "clanId", data.clanData.clanID.ToString(), "pid", "101");
 
 			Actions.Click(Bar + "Club-MessageButton");
 			Actions.Type(Bar + "Club-NonMobileSendMessage/Club-NonMobileMessageInputField", "anyone for a friendly?");
@@ -76,11 +75,11 @@ public class Job11ClanTests
 			Actions.Click(ProfileButtons + "PlayerProfile-DemoteBtn");
 			Actions.Click(Modal + "GenericModal/BottomPanel/YesButton");
 			Assert.True(Actions.Until(() => data.clanData.clanMessages.Any(m => m.type == 10), 10), "removed");
-			Assert.Equal(0, (int)world.Post("postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"]["clubData"]["clanID"]);
+			Assert.Equal(0, (int)Job12Friend.Guest(world.Server, "Guest Member")["gameData"]["clubData"]["clanID"]);
 
 			// Another clan, found from the club's search tab: its manager's profile takes an invite to this clan.
-			JObject rival = world.Post("postaction", "getguest", "platformid", "Guest Rival", "lang", "English");
-			int rivalClan = (int)world.Post("postaction", "createClan", "createClanName", "Early Birds", "clanTrophies", "0", "clanType", "0", "sessionid", (string)rival["SessionID"])["clanData"]["clanID"];
+			JObject rival = Job12Friend.Guest(world.Server, "Guest Rival");
+			int rivalClan = (int)Job12Friend.As(world.Server, rival, "postaction", "createClan", "createClanName", "Early Birds", "clanTrophies", "0", "clanType", "0")["clanData"]["clanID"];
 			string row = "Clan/searchPanel/SearchListContainer/SearchListScrollView/SearchListPanel/SearchListRow" + rivalClan;
 			Actions.Click("OverlayCanvas/ClubOverlay/Club-SubTabs/ClanTabs/SearchClubTab");
 			Actions.Type("Clan/searchPanel/InputField", "early");
@@ -92,7 +91,7 @@ public class Job11ClanTests
 			Assert.True(world.Replied("viewProfile", 4));
 			Actions.Click(ProfileButtons + "PlayerProfile-InviteBtn");
 			Assert.True(world.Replied("clanInvite"));
-			JToken invite = world.Post("postaction", "getguest", "platformid", "Guest Rival", "lang", "English")["gameData"]["clanInviteData"][0];
+			JToken invite = Job12Friend.Guest(world.Server, "Guest Rival")["gameData"]["clanInviteData"][0];
 			Assert.Equal((data.clanData.clanID, "Night Owls"), ((int)invite["ClanID"], (string)invite["ClanName"]));
 			// The profile and the leaderboard under it close on the backdrop.
 			Actions.Click(Modal.TrimEnd('/'));
@@ -152,15 +151,13 @@ public class Job11ClanTests
 			JObject giver = null;
 			for (int n = 1; giver == null; n++) {
 				Assert.True(n <= 100, "a club whose list offers the player");
-				JObject guest = world.Post("postaction", "getguest", "platformid", "Guest Giver " + n, "lang", "English");
-				string found = (string)guest["SessionID"];
-				if (world.Post("postaction", "getTransferList", "sessionid", found)["PlayerData"].Any(p => (int)p["playerDataID"] == pid)) giver = guest;
+				JObject guest = Job12Friend.Guest(world.Server, "Guest Giver " + n);
+				if (Job12Friend.As(world.Server, guest, "postaction", "getTransferList")["PlayerData"].Any(p => (int)p["playerDataID"] == pid)) giver = guest;
 			}
-			string gift = (string)giver["SessionID"];
-			world.Post("postaction", "buycash", "pl", "2", "sessionid", gift);
-			for (int n = 1; n <= 50; n++) world.Post("postaction", "buyplayer", "pid", pid.ToString(), "multiBuy", "false", "sessionid", gift);
-			world.Post("postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", gift);
-			Assert.Equal(50, (int)world.Post("postaction", "sendPlayerDonation", "clanId", clan, "pid", pid.ToString(), "mdID", own.ToString(), "xp", "50", "viewingCustomerID", data.clubData.customerID.ToString(), "sessionid", gift)["XPReceived"]);
+			Job12Friend.As(world.Server, giver, "postaction", "buycash", "pl", "2");
+			for (int n = 1; n <= 50; n++) Job12Friend.As(world.Server, giver, "postaction", "buyplayer", "pid", pid.ToString(), "multiBuy", "false");
+			Job12Friend.As(world.Server, giver, "postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag);
+			Assert.Equal(50, (int)Job12Friend.As(world.Server, giver, "postaction", "sendPlayerDonation", "clanId", clan, "pid", pid.ToString(), "mdID", own.ToString(), "xp", "50", "viewingCustomerID", data.clubData.customerID.ToString())["XPReceived"]);
 			Actions.Click("OverlayCanvas/TopBar2(Clone)/TopBarLayer1/TopBarCoinImage");
 			Actions.Click("Shop-PlayerCard1/PlayerCard");
 			BuyCard(world);
@@ -168,10 +165,9 @@ public class Job11ClanTests
 			Actions.Click("PlayerCardShopModal/TopPanel/ModalTopPanel/CloseButton");
 
 			// The member joins by the clan's tag and asks for that player.
-			JObject member = world.Post("postaction", "getguest", "platformid", "Guest Member", "lang", "English");
-			string session = (string)member["SessionID"];
-			world.Post("postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag, "sessionid", session);
-			int asked = (int)world.Post("postaction", "sendPlayerRequestMessage", "clanId", clan, "pid", pid.ToString(), "sessionid", session)["MessageData"]["clanData"]["clanMessages"].Last()["clanMessageID"];
+			JObject member = Job12Friend.Guest(world.Server, "Guest Member");
+			Job12Friend.As(world.Server, member, "postaction", "acceptClanTagInvite", "clanTag", data.clanData.clanTag);
+			int asked = (int)Job12Friend.As(world.Server, member, "postaction", "sendPlayerRequestMessage", "clanId", clan, "pid", pid.ToString())["MessageData"]["clanData"]["clanMessages"].Last()["clanMessageID"];
 			// The member's messages come with the reply to this club's next post.
 			Actions.Click(Bar + "Club-MessageButton");
 			Actions.Type(Bar + "Club-NonMobileSendMessage/Club-NonMobileMessageInputField", "who needs a card?");
@@ -198,7 +194,7 @@ public class Job11ClanTests
 			Assert.True(JobWorld.ToastShown(Translation.GetText("requests-maxdonataion").Replace("{20}", "50")));
 			Actions.Wait(0.5f);
 			Assert.Equal(sent + 2, world.Count("sendPlayerDonation"));
-			JObject requester = (JObject)world.Post("postaction", "getguest", "platformid", "Guest Member", "lang", "English")["gameData"];
+			JObject requester = (JObject)Job12Friend.Guest(world.Server, "Guest Member")["gameData"];
 			Assert.Equal(50, (int)requester["clanData"]["clanMessages"].Single(m => (int)m["clanMessageID"] == asked)["requestedPlayer"]["donateProgress"]);
 			Assert.Equal(50, (int)requester["playerData"].Single(p => (int)p["playerDataID"] == pid)["levelProgress"]);
 		}
@@ -234,11 +230,10 @@ public class Job11ClanTests
 			int own = world.Gm.gameData.clubData.customerID;
 			var invites = new List<(int clan, string text)>();
 			foreach (string name in new[] { "Early Birds", "Night Owls" }) {
-				JObject guest = world.Post("postaction", "getguest", "platformid", "Guest " + name, "lang", "English");
-				string session = (string)guest["SessionID"];
-				int clan = (int)world.Post("postaction", "createClan", "createClanName", name, "clanTrophies", "0", "clanType", "0", "sessionid", session)["clanData"]["clanID"];
+				JObject guest = Job12Friend.Guest(world.Server, "Guest " + name);
+				int clan = (int)Job12Friend.As(world.Server, guest, "postaction", "createClan", "createClanName", name, "clanTrophies", "0", "clanType", "0")["clanData"]["clanID"];
 				string sender = (string)guest["gameData"]["clubData"]["clubName"];
-				world.Post("postaction", "clanInvite", "clanId", clan.ToString(), "senderClubName", sender, "clanName", name, "invitedCustomerID", own.ToString(), "sessionid", session);
+				Job12Friend.As(world.Server, guest, "postaction", "clanInvite", "clanId", clan.ToString(), "senderClubName", sender, "clanName", name, "invitedCustomerID", own.ToString());
 				invites.Add((clan, Translation.GetText("clan-invite-message").Replace("{Friend Name}", sender).Replace("{AlleVio}", name)));
 			}
 			Assert.True(world.Start(freshDevice: false));

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
-// What J12 and J17 share: a second club (another guest, a friend), signed in and acting straight on the
-// server stand-in, as another device would; and the menu's taps by path.
+// What the jobs with a second club share (J4, J10 to J13, J17): another guest (a member, a friend), signed in
+// and acting straight on the server stand-in, as another device would; and the menu's taps by path.
 static class Job12Friend
 {
 	public const string Settings = "GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Panel/SettingsButton (1)";

@@ -82,14 +82,6 @@ sealed class JobWorld : IDisposable
 		lock (Server.Received) return Server.Received.FindAll(a => a == action).Count;
 	}
 
-	/// <summary>A post straight to the server (name, value, ...), as another club's device would send it.</summary>
-	public JObject Post(params string[] fields)
-	{
-		var form = new Dictionary<string, string>();
-		for (int i = 0; i + 1 < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
-		return Server.Handle(form);
-	}
-
 	/// <summary>The server's copy of the signed-in club, in GameData's shape (a refused upgrade replies with it).</summary>
 	public JObject Stored()
 	{
