@@ -1,6 +1,7 @@
 // The game-server stand-in on its own, so that several game clients (hosts, each a device) can share one:
-//   dotnet run --project stubs/GameServer -- PORT
-// listens on 127.0.0.1:PORT (a free port when none is given), prints its URL, and serves until Ctrl+C or the end of input.
+//   dotnet run --project stubs/GameServer -- PORT [SEED]
+// listens on 127.0.0.1:PORT (a free port when none is given), seeded from the file SEED (seed.json when none is given),
+// prints its URL, and serves until Ctrl+C or the end of input.
 using System;
 using System.Threading;
 
@@ -10,7 +11,7 @@ namespace GameServer
 	{
 		static int Main(string[] args)
 		{
-			using (var server = new Server()) {
+			using (var server = new Server(args.Length > 1 ? args[1] : null)) {
 				Console.WriteLine(server.Start(args.Length > 0 ? int.Parse(args[0]) : 0));
 				var stop = new ManualResetEventSlim();
 				Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
