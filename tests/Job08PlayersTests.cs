@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -74,6 +75,45 @@ public class Job08PlayersTests
 
 			Assert.Contains("ToastText(Clone): " + Translation.GetText("upgrade-lowxp").Replace("{1}", "2"), Actions.Shown("GeneralCanvas"));
 			Assert.Equal(0, world.Count("upgradeplayer"));
+		}
+	}
+
+	// A club of more than 18 players is offered the release of a squad player, off the lineup (PlayerModal-ReleaseBtn): the
+	// release is sent (sellplayer) and his card leaves the squad. The test's own server starts the club with 19 players,
+	// as a club that has opened many packs would have.
+	[Fact]
+	public void AClubOfNineteenReleasesAPlayerOffTheLineup()
+	{
+		using (var world = new JobWorld()) {
+			// Seven more players, each with his names in the data pack.
+			var players = (JArray)world.Server.Seed["players"];
+			var names = (JArray)world.Server.Seed["dataPacks"][0]["pack"];
+			for (int id = 113; id <= 119; id++) {
+				var extra = (JObject)players[7].DeepClone();
+				extra["playerDataID"] = id;
+				players.Add(extra);
+				var name = (JObject)names[7].DeepClone();
+				name["PlayerDataID"] = id;
+				names.Add(name);
+			}
+			world.Server.Seed["newClub"]["playerDataIDs"] = new JArray(Enumerable.Range(101, 19));
+			Assert.True(world.Start());
+			Assert.True(Actions.Until(Scenes.MenuIsUp, 20));
+			Assert.Equal(19, world.Gm.gameData.clubData.numPlayers);
+
+			Assert.True(Actions.Click("squad119"));
+			Assert.True(Actions.Click("squad119/Tactic-Opt-Box/DropDownSquadInfo(Clone)/CardTemplateInfoButton"));
+			Assert.True(Actions.Click(Footer + "PlayerModal-ReleaseBtn"));
+			Assert.True(world.Replied("sellplayer"));
+
+			Assert.Equal(18, world.Gm.gameData.clubData.numPlayers);
+			Assert.DoesNotContain(119, world.Gm.gameData.playerDataIDs);
+			Assert.Null(GameObject.Find("squad119"));
+			// At 18 the modal offers no release.
+			Assert.True(Actions.Click("squad118"));
+			Assert.True(Actions.Click("squad118/Tactic-Opt-Box/DropDownSquadInfo(Clone)/CardTemplateInfoButton"));
+			Assert.NotNull(GameObject.Find("PlayerCardModal(Clone)"));
+			Assert.Null(GameObject.Find(Footer + "PlayerModal-ReleaseBtn"));
 		}
 	}
 
