@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -80,6 +82,10 @@ public class Job03MatchControlsTests
 			Assert.True(se.tacticsPause);
 			Assert.Equal(0, X("MatchCanvas/TacticsCanvas"));
 			Assert.True(GameObject.Find(Modal + "/BottomPanel/PauseTimer").GetComponent<PauseTimerController>().IsCounting());
+			// The pitch's circles name each player's position (the keeper's GK), none unknown.
+			List<string> circles = Actions.Shown("MatchCanvas/TacticsCanvas").Where(t => t.StartsWith("Position: ")).ToList();
+			Assert.Contains("Position: " + Translation.GetText("posdesc-short-gk").ToUpper(), circles);
+			Assert.DoesNotContain("Position: " + Translation.GetText("unknown").ToUpper(), circles);
 
 			int formation = gm.gameData.matchTacticsData.formationID;
 			int other = formation == 1 ? 2 : 1;
