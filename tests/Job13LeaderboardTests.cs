@@ -50,12 +50,14 @@ public class Job13LeaderboardTests
 			Assert.True(Actions.Click("PlayerProfilePanel/PlayerProfile-FriendRequestBtn"));
 			Assert.True(w.Replied("friendRequest"));
 			Job12Friend.As(w.Server, guests[0], "postaction", "acceptFriendRequest", "invitedCustomerID", w.Gm.gameData.clubData.customerID.ToString());
+			// B makes a clan after that: its row names the clan B is in now.
+			Job12Friend.As(w.Server, guests[0], "postaction", "createClan", "createClanName", "Dock Road", "clanTrophies", "0", "clanType", "1");
 			Assert.True(w.Start(freshDevice: false));
 			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
 			Assert.True(Actions.Click("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/LeaderboardsButton"));
 			Assert.True(Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/SocialScreenPanel/SocialPanel/ConnectContainer/SkipLoginButton"));
 			Assert.True(Actions.Click(Modal + "TabsPanel/FriendsButton"));
-			Assert.Equal(new[] { "RankText: 1.", "NameText: Club " + b }, Actions.Shown(Modal + "BottomPanel/FriendsScrollView").Where(t => t.StartsWith("RankText") || t.StartsWith("NameText")));
+			Assert.Equal(new[] { "RankText: 1.", "NameText: Club " + b, "ClanText: Dock Road" }, Actions.Shown(Modal + "BottomPanel/FriendsScrollView").Where(t => t.StartsWith("RankText") || t.StartsWith("NameText") || t.StartsWith("ClanText")));
 		}
 	}
 

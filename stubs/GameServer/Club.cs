@@ -51,7 +51,7 @@ namespace GameServer
 			game["packData"]["rewardCount"] = squad.Count;
 		}
 
-		/// <summary>The club as the start reads it: the server's clock, today's daily login, a transfer list.</summary>
+		/// <summary>The club as the start reads it: the server's clock, today's daily login, the friends, a transfer list.</summary>
 		JObject StartGameData(Account a)
 		{
 			JObject game = a.Game;
@@ -59,6 +59,8 @@ namespace GameServer
 			// The clan's messages come with the start: later replies carry only newer ones.
 			clanMessagesSeen[a.CustomerID] = nextClanMessageID - 1;
 			game["claimedDailyLoginToday"] = StateOf(a).DailyLoginDay == Today() ? 1 : 0;
+			// The friends as they are now: a friend may have joined or left a clan since.
+			FriendsListJson(a);
 			TransferList(a);
 			return (JObject)game.DeepClone();
 		}
