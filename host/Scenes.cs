@@ -842,6 +842,7 @@ MenuGlobals: PlayerAbilityImageController, ClanImageController
 SceneManager/CameraAnchor/MenuCamera: Camera, Animator
 ShootingCamera/Gimble/Camera: Camera
 GoalkeeperCamera/Gimble/Camera: Camera
+  KeeperSwipe: LineRenderer, MatchKeeperSwipe
 ReplayCamera/Gimble/Camera: Camera
 AudioPlayer: AudioSource, AudioSource, AudioSource, MatchAudioController
 FrameImageLeft: Animator
