@@ -5,8 +5,9 @@ using Xunit;
 
 // J7, the shop by taps from the menu: a cash bundle bought with credits (Shop-CashSlot1, ShopCashActions ->
 // buycash), a kit bought from its shop slot and worn (KitBuySlot -> BuyKitModal -> buyKit, then Select ->
-// ChooseKitModal -> saveKit), a credits bundle, which billing leaves unpaid, and the special offer a club past
-// its tutorial is shown (the server's arena 1 promotion), which billing leaves unpaid too.
+// ChooseKitModal -> saveKit; the squad screen's kit button shows it and opens the modal too), a credits bundle,
+// which billing leaves unpaid, and the special offer a club past its tutorial is shown (the server's arena 1
+// promotion), which billing leaves unpaid too.
 public class Job07ShopTests
 {
 	const string BuyKitButton = "BuyKitModal(Clone)/BottomPanel/BuyKit/BuyKitButton";
@@ -15,9 +16,7 @@ public class Job07ShopTests
 	[Fact]
 	public void ACashBundleAndAKitAreBoughtWithCreditsAndTheKitIsWorn()
 	{
-		using (var world = new JobWorld()) {
-			Assert.True(world.Start());
-			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
+		using (JobWorld world = Job05NewClub.AtTheMenu()) {
 			GameManager gm = world.Gm;
 			int credits = gm.gameData.clubData.credits, cash = gm.gameData.clubData.cash;
 
@@ -49,6 +48,15 @@ public class Job07ShopTests
 			JObject stored = world.Stored();
 			Assert.Equal(gm.gameData.clubData.credits, (int)stored["clubData"]["credits"]);
 			Assert.Contains(kit.KitID, stored["clubKits"].Values<int>());
+
+			// Past the tutorial the squad screen's kit button shows the kit worn, and opens the kits modal too.
+			const string ChooseKit = Job05NewClub.Squad + "/TacticsPitchTemplate/ChooseKitButton";
+			Assert.True(Actions.Click("ChooseKitModal(Clone)/TopPanel/ModalTopPanel/CloseButton"));
+			Assert.True(Actions.Until(() => GameObject.Find("ChooseKitModal(Clone)") == null, 2));
+			Assert.Same(GameObject.Find("MenuGlobals").GetComponent<KitImageController>().kitImages[kit.KitID - 1],
+				GameObject.Find(ChooseKit + "/KitImage").GetComponent<SpriteRenderer>().sprite);
+			Assert.True(Actions.Click(ChooseKit));
+			Assert.NotNull(GameObject.Find("ChooseKitModal(Clone)"));
 		}
 	}
 
