@@ -519,7 +519,7 @@ ShopHeading1Text
   {CashImage,CreditsImage}
 @Resources/ManagerLevelBillboard ManagerLevelBillboard: ParticleSystem
 @Resources/CashFlyingBillboard CashFlyingBillboard: ParticleSystem
-@Tactics.tacticsCirclePrefab tacticsCirclePrefab
+@Tactics.tacticsCirclePrefab TacticsPitchPlayerCircle
   Text: Text
   Image: SpriteRenderer
 @GameManager.kitPageIcon kitPageIcon: Button, Text, SpriteRenderer
@@ -2226,5 +2226,40 @@ GeneralCanvas/TopToastPanel: Inactive
     LevelPanel/LevelText: Text
     SelectButton/Text: Text
 @ModalContentsManager.modalContents[14] DataPackPanel
+";
+
+	// ---- J15 ----
+	// The data pack editor (DataPackEditorController.Start, opened by the list's Create or Edit through
+	// showDataPackEdit): the name and search fields, the Save button (checkPack), the confirm panel (its Confirm
+	// saves, editDataPack), the picture panel a row's picture opens, and a row for each player of the club's pack
+	// from row. Every button is wired by the code.
+	const string PrefabsJ15 = @"
+@ModalController.dataPackEditor DatapackEditModal: DataPackEditorController
+  TopPanel/ModalTopPanel/TitleText: Text
+  DPEContPanel
+    DPENameField: InputField
+    SearchPanel/DPEPlayerSearchField: InputField
+      Placeholder: Text
+  DPESaveBtn: Button
+    Text: Text
+  DPENameTakenText
+  DPEPanel
+  DataPackEditConfPanel
+    DPDesc: Text
+    {DPEConfBtn,DPECancelBtn}: Button
+      Text: Text
+  DataPackEditImgPanel: DataPackEditImgPanelController
+    {DPEIImage,DPEIImageAction}: SpriteRenderer
+    DPEIImgURLAction: InputField
+      Text: Text
+    {DPEICheckBtnAction,DPEIConfBtn}: Button, SpriteRenderer
+      Text: Text
+    DPEICancelBtn: Button
+      Text: Text
+@DataPackEditorController.row DPERowPanel: DPERowPanelController
+  NameText: Text
+  {FirstnameInput,SurnameInput}: InputField
+    Placeholder: Text
+  DPEPicture: Button, SpriteRenderer
 ";
 }
