@@ -684,7 +684,8 @@ ShopHeading1Text
 		Build(Table(All("MatchScene")));
 	}
 
-	// The objects MatchInitializer and SeController find by name, as MenuScene.
+	// The objects MatchInitializer and SeController find by name, as MenuScene. Play starts on the menu camera, the
+	// only one on (SeController.Start, ToggleToCamera): the shot, keeper and replay cameras start off.
 	const string MatchScene = @"
 MatchInitializer: MatchInitializer
 MatchCanvas
@@ -840,10 +841,10 @@ PassCircle: CanvasGroup
   Progress: CanvasGroup
 MenuGlobals: PlayerAbilityImageController, ClanImageController
 SceneManager/CameraAnchor/MenuCamera: Camera, Animator
-ShootingCamera/Gimble/Camera: Camera
-GoalkeeperCamera/Gimble/Camera: Camera
+ShootingCamera/Gimble/Camera: Camera(enabled=false)
+GoalkeeperCamera/Gimble/Camera: Camera(enabled=false)
   KeeperSwipe: LineRenderer, MatchKeeperSwipe
-ReplayCamera/Gimble/Camera: Camera
+ReplayCamera/Gimble/Camera: Camera(enabled=false)
 AudioPlayer: AudioSource, AudioSource, AudioSource, MatchAudioController
 FrameImageLeft: Animator
 FrameImageRight: Animator
