@@ -78,6 +78,7 @@ public class AbilityObjectTimer : MonoBehaviour {
             if(timerObjects[timerIndex] != null) {
                 countingDown[timerIndex] = true;
                 currentTime[timerIndex] = timeToCountdown;
+                lastMatchTime = (seController.sm.match.time + seController.GetLiveTime());
                 timerObjects[timerIndex].alpha = 1f;
                 imageObjects[timerIndex].fillAmount = 1;
                 layerObjects[timerIndex].alpha = 1f;
