@@ -508,7 +508,8 @@ public partial class Clan : MonoBehaviour {
 			InputField searchInput = socialSearch.transform.Find ("InputField").GetComponent<InputField> ();
 			socialSearch.transform.Find ("SearchButton").GetComponentInChildren<Text> ().text = Translation.GetText ("search");
 
-			// A listener is added each time this tab is opened.
+			// Listeners from earlier openings are cleared, then one is added each time this tab is opened.
+			searchButton.GetComponent<Button> ().onClick.RemoveAllListeners ();
 			searchButton.GetComponent<Button> ().onClick.AddListener (delegate {
 
 				// Empty input only shows a toast. Non-empty input hides old results, shows the

@@ -43,12 +43,15 @@ public class Job12FriendsTests
 			Assert.True(Actions.Until(() => w.Count("friendRemoval") == 1, 5));
 			Assert.Empty(w.Gm.gameData.friendsList);
 
+			// The search tab, opened twice, searches once a tap.
+			Assert.True(Actions.Do("click GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/SocialTabs/FriendsSearchTabButton"));
 			Assert.True(Actions.Do("click GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/SocialTabs/FriendsSearchTabButton"));
 			Assert.True(Actions.Do("type " + S + "SocialSearch/InputField " + cName));
 			Assert.True(Actions.Do("click " + S + "SocialSearch/SearchButton"));
 			Assert.True(Actions.Do("click " + S + "BottomPanel/SearchListScrollView/FriendsPanel/FriendsRow(Clone)"));
 			Assert.True(Actions.Do("click PlayerProfilePanel/PlayerProfile-FriendRequestBtn"));
 			Assert.True(Actions.Until(() => w.Count("friendRequest") == 3, 5));
+			Assert.Equal(1, w.Count("searchFriends"));
 			Assert.True(Job12Friend.Shows("ModalGeneralCanvas", Translation.GetText("friend-request-sent")));
 			var invites = Job12Friend.Guest(w.Server, "Guest C")["gameData"]["friendInviteData"];
 			Assert.Equal(own, (int)invites.Single()["SenderCustomerID"]);
