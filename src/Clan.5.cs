@@ -115,9 +115,11 @@ public partial class Clan : MonoBehaviour
         typeText.text = Translation.GetText("open");
         createClanBtn.GetComponentInChildren<Text>().text = Translation.GetText("create") + " " + gm.gameData.settingsData.ClanCreatePrice;
 
-        // These type, badge, kit and country listeners are added without removing earlier ones, so
-        // each redraw adds another call per click; the trophy and create buttons are cleared
-        // first.
+        // Each button's earlier listeners are cleared before adding, so a redraw keeps one call
+        // per click.
+        typeButtonLeftObj.GetComponent<Button>().onClick.RemoveAllListeners();
+        typeButtonRightObj.GetComponent<Button>().onClick.RemoveAllListeners();
+
         typeButtonLeftObj.GetComponent<Button>().onClick.AddListener(() =>
         {
             typeText.text = CycleClanType(OptionButtons.leftButton, true);
@@ -140,6 +142,10 @@ public partial class Clan : MonoBehaviour
         {
             trophiesText.text = CycleClanTrophies(OptionButtons.rightButton, true, false);
         });
+
+        badgeImageObj.GetComponent<Button>().onClick.RemoveAllListeners();
+        homeShirtImageObj.GetComponent<Button>().onClick.RemoveAllListeners();
+        locationBrowseButtonObj.GetComponent<Button>().onClick.RemoveAllListeners();
 
         badgeImageObj.GetComponent<Button>().onClick.AddListener(() =>
         {

@@ -105,6 +105,10 @@ public class Job11ClanTests
 			Actions.Click(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-LeaveClanButton");
 			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID == 0 && GameObject.Find("GameCanvas/ScreenScroller/ClubsScreen/Club-NotInClubScreen") != null, 10), "left");
 			Actions.Wait(0.5f);
+			// The create page, drawn again on leaving: one tap steps the clan type once.
+			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/CreateClubTab");
+			Actions.Click(Create + "Club-TypeButtonRight");
+			Assert.Equal("Text: " + Translation.GetText("invite-only"), Actions.Shown(Create + "Club-TypeSelected").Single());
 			Actions.Click("GameCanvas/ScreenScroller/ClubsScreen/Club-SubTabs/ClanTabs/SearchClubTab");
 			Actions.Type("Clan/searchPanel/InputField", "early");
 			Actions.Click("Clan/searchPanel/SearchButton");
