@@ -47,10 +47,14 @@ public partial class Clan : MonoBehaviour {
     }
 
     /// <summary>
-    /// Runs whether or not the request failed: there is no Error check, so a failed call throws on
-    /// the dictionary lookups and GetFacebookFriends is never reached.
+    /// When the request failed, the picture is skipped and the chain goes on to GetFacebookFriends.
     /// </summary>
     private void UserFacebookPictureCallback(IGraphResult result) {
+        if (result.Error != null) {
+            Util.DebugLog("UserFacebookPictureCallback() - error: " + result.Error);
+            GetFacebookFriends();
+            return;
+        }
         IDictionary<string, object> resultsDict = result.ResultDictionary;        
         string Facebookid = resultsDict["id"].ToString();
         Dictionary<string, object> pictureDict = (Dictionary<string, object>)resultsDict["picture"];
@@ -75,6 +79,12 @@ public partial class Clan : MonoBehaviour {
     /// "[]" to the server.
     /// </summary>
     private void FacebookFriendsCallback(IGraphResult result) {
+        if (result.Error != null) {
+            Util.DebugLog("FacebookFriendsCallback() - error: " + result.Error);
+            GetFacebookLeaderboard(PlayerPrefs.GetString("234asdf2143sadfb3", "[]"));
+            FacebookConnectActions();
+            return;
+        }
         Debug.Log("88--8-8-8-8-8-8 - FacebookFriendsCallback data: ");
         IDictionary<string, object> resultsDict = result.ResultDictionary;
         List<object> friendsList = (List<object>)resultsDict["data"];
