@@ -617,10 +617,9 @@ public class DataPackListController : MonoBehaviour
 	}	
 	public void voteDatapackCallback (UnityEngine.Networking.UnityWebRequest response) 
 	{
-		// The vote response overwrites the cached list string. A later redraw from the cache would
-		// parse vote data instead of a pack list.
-		dataPackList = response.downloadHandler.text;
-		DPDataDownload data=JsonUtility.FromJson<DPDataDownload>(dataPackList);
+		// The vote response is parsed on its own, so the cached list string keeps the pack list.
+		string voteData = response.downloadHandler.text;
+		DPDataDownload data=JsonUtility.FromJson<DPDataDownload>(voteData);
 		gm.gameData.dataPackRating=data.dataPackRating;
 		gm.gameData.dataPackVote=data.dataPackVote;
 		int votes=data.dataPackNumVotes;
