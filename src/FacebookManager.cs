@@ -71,8 +71,8 @@ public class FacebookManager : MonoBehaviour {
 		formData.Add ("postaction", "facebookemail");
 		formData.Add ("facebookuserid", PlayerPrefs.GetString ("234asdf2143sadfb1"));
 		formData.Add ("facebookemail", emailAddress);
-		AjaxRequest ajaxRequest = new AjaxRequest();
-		ajaxRequest.Post(formData, delegate (UnityWebRequest response){});
+		AjaxRequest ajaxRequest = new GameObject("AjaxRequest").AddComponent<AjaxRequest>();
+		ajaxRequest.Post(formData, delegate (UnityWebRequest response){ Destroy(ajaxRequest.gameObject); });
 	}
 
 	public static void Disconnect(FacebookCallback cb)
