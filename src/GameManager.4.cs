@@ -132,6 +132,11 @@ public partial class GameManager : MonoBehaviour {
 			if(numMessages == -1)
 			{
 				numMessages = int.Parse(clubNotificationImage.GetComponentInChildren<Text>().text);
+				// The card sprite means the "1" shown is the request placeholder, not a message count.
+				if(clubNotificationImage.GetComponent<SpriteRenderer>().sprite == BlipColourCard)
+				{
+					numMessages = 0;
+				}
 			}
 			else
 			{
