@@ -200,7 +200,7 @@ public partial class GameManager : MonoBehaviour
                         slotPackStart = true;
                         // These slotPack fields hold only one slot. If more than one slot were
                         // counting down, the one drawn last would win.
-                        slotPackTimer1 = packDateVar + serverTimeDifference;
+                        slotPackTimer1 = packDateVar;
 
                         slotPackLevel = packLevelVar;
 
@@ -556,6 +556,14 @@ public partial class GameManager : MonoBehaviour
                     {
                         i3 = x;
                         break;
+                    }
+                    else if (Array.IndexOf(gameData.tacticsData.lineup, squadPlayerData[x].playerDataID) >= 0)
+                    {
+                        tacCnt++;
+                    }
+                    else
+                    {
+                        mainCnt++;
                     }
                 }
             }
