@@ -154,10 +154,10 @@ public partial class GameManager : MonoBehaviour
 
                 if (tacticsPlayerCount >= 0)
                 {
-                    // Unlike the squad branch, tacticsIndex is not bounds-checked against
-                    // spawnedTacticsCards.Count, so that list must hold at least as many cards as
-                    // there are lineup players in squadList.
-                    if (spawnedTacticsCards[tacticsIndex] != null)
+                    // Like the squad branch, tacticsIndex is bounds-checked against
+                    // spawnedTacticsCards.Count, so lineup players beyond the spawned tactics
+                    // cards are skipped.
+                    if (tacticsIndex < spawnedTacticsCards.Count && spawnedTacticsCards[tacticsIndex] != null)
                     {
                         spawnedTacticsCards[tacticsIndex].transform.Find("CardTemplate-ProgressBar").Find("CardTemplateProgressBarSmall(Clone)").Find("Shimmer").gameObject.SetActive(false);
                     }
@@ -169,7 +169,7 @@ public partial class GameManager : MonoBehaviour
                         // A shimmer means an upgrade is both available and affordable with current
                         // cash. Every shimmer is cleared first, so a player who becomes
                         // unaffordable loses it.
-                        if (gameData.clubData.cash >= levelCost && spawnedTacticsCards[tacticsIndex] != null)
+                        if (gameData.clubData.cash >= levelCost && tacticsIndex < spawnedTacticsCards.Count && spawnedTacticsCards[tacticsIndex] != null)
                         {
                             spawnedTacticsCards[tacticsIndex].transform.Find("CardTemplate-ProgressBar").Find("CardTemplateProgressBarSmall(Clone)").Find("Shimmer").gameObject.SetActive(true);
                         }
