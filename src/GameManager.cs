@@ -1368,7 +1368,7 @@ public partial class GameManager : MonoBehaviour {
 			PlayerPrefs.SetString("ASDFLKJASFD2321-S04zk", customerData["PlatformUserName"].Value);
 			PlayerPrefs.SetString("ASDFLKJASFD2321-S05zk", customerData["Language"].Value);
 			PlayerPrefs.SetString("ASDFLKJASFD2321-S06zk", customerData["Registered"].Value);
-			PlayerPrefs.GetString("234asdf2143sadfb1", customerData["FacebookID"].Value);
+			PlayerPrefs.SetString("234asdf2143sadfb1", customerData["FacebookID"].Value);
 
 			JSONNode sessionid = jsonNode["SessionID"];
 

@@ -285,7 +285,8 @@ namespace GameServer
 					["PlatformUserName"] = a.PlatformUserName,
 					["Language"] = a.Language,
 					["Registered"] = a.Registered.ToString(),
-					["FacebookID"] = "",
+					// No Facebook account: the client stores this and reads 0 as not connected.
+					["FacebookID"] = "0",
 				},
 				// The start's data (InitialDataDownload): the club and the game's settings.
 				["gameData"] = StartGameData(a),
