@@ -148,7 +148,7 @@ public class InfoBox : MonoBehaviour {
 		BOX_CONTAINER.transform.Find ("Title").gameObject.GetComponent<Text>().text = title;
 		BOX_CONTAINER.transform.Find ("Info").gameObject.GetComponent<Text>().text = message;
 
-		// Like the buttons, these listeners accumulate across shows because none are removed.
+		// These listeners accumulate across shows because none are removed.
 		BOX_IMAGE.GetComponent<Button> ().onClick.AddListener (() => {
 			Close(InfoBoxButton.ACTION_CLOSE);
 		});
@@ -158,6 +158,8 @@ public class InfoBox : MonoBehaviour {
 				InfoBoxButton button = buttons [0];
 				var temp = BOX_CONTAINER.transform.Find ("ButtonLeft").gameObject;
 				temp.transform.Find ("ButtonLeftText").gameObject.GetComponent<Text>().text = button.Text;
+				temp.SetActive(true);
+				temp.GetComponent<Button>().onClick.RemoveAllListeners();
 				temp.GetComponent<Button>().onClick.AddListener(() => {
 					Close(button.Action);
 				});
@@ -167,6 +169,7 @@ public class InfoBox : MonoBehaviour {
 				InfoBoxButton button = buttons [1];
 				var temp = BOX_CONTAINER.transform.Find ("ButtonRight").gameObject;
 				temp.transform.Find ("ButtonRightText").gameObject.GetComponent<Text>().text = button.Text;
+				temp.GetComponent<Button>().onClick.RemoveAllListeners();
 				temp.GetComponent<Button>().onClick.AddListener(() => {
 					Close(button.Action);
 				});
@@ -180,6 +183,8 @@ public class InfoBox : MonoBehaviour {
             } else {
                 var temp = BOX_CONTAINER.transform.Find ("ButtonLeft").gameObject;
 				temp.transform.Find ("ButtonLeftText").gameObject.GetComponent<Text>().text = Translation.GetText ("close");
+				temp.SetActive(true);
+				temp.GetComponent<Button>().onClick.RemoveAllListeners();
 				temp.GetComponent<Button>().onClick.AddListener(() => {
 					Close(InfoBoxButton.ACTION_CLOSE);
 				});
@@ -188,6 +193,8 @@ public class InfoBox : MonoBehaviour {
 		}
 
 		if (showCloseButton){
+			BOX_CONTAINER.transform.Find("ButtonCloseX").gameObject.SetActive(true);
+			BOX_CONTAINER.transform.Find("ButtonCloseX").gameObject.GetComponent<Button>().onClick.RemoveAllListeners();
 			// With a single button the X performs that button's action, so closing cannot skip a
 			// required step.
 			if (buttons != null && buttons.Length == 1){
