@@ -131,12 +131,12 @@ public class MatchPenaltiesBars : MonoBehaviour
                     ResetBlobsToGrey();
                 }
             }
-            // No block starts after 20, so from kick 21 on each side adds one entry per kick
-            // beyond the five blobs.
+            // From kick 21 on, each further block of ten kicks is shown from a fresh set of
+            // blobs.
             if (scores.Count > 20)
             {
-                start = 20;
-                if (scores.Count == 21)
+                start = ((scores.Count - 1) / 10) * 10;
+                if (scores.Count % 10 == 1)
                 {
                     ResetBlobsToGrey();
                 }
@@ -194,7 +194,7 @@ public class MatchPenaltiesBars : MonoBehaviour
         }
 
         /// <summary>
-        /// Counts kicks taken per side (even and odd indices), not goals scored.
+        /// Counts goals scored per side (even and odd indices).
         /// </summary>
         private bool TeamHasWonPenalties()
         {
@@ -202,10 +202,13 @@ public class MatchPenaltiesBars : MonoBehaviour
 
             for (int i = 0; i < lastScores.Count; i++)
             {
-                homeAwayScore[i % 2]++;
+                if (lastScores[i])
+                {
+                    homeAwayScore[i % 2]++;
+                }
             }
 
-            if (homeAwayScore[0] == homeAwayScore[1])
+            if (homeAwayScore[0] != homeAwayScore[1])
             {
                 return true;
             }
