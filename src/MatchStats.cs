@@ -244,11 +244,13 @@ public class cMatchStats {
 		if (player != null) {
 			player.type++;
 			if (type == "wtackle") {
-				player.tackle++;
+				player.wtackle++;
 			}
 			if (type == "cpass") {
 				team.pass++;
 				player.pass++;
+				team.cpass++;
+				player.cpass++;
 			} else if (type == "shotot") {
 				team.shot++;
 				player.shot++;
