@@ -211,7 +211,7 @@ public class MatchTacticsController : MonoBehaviour
                 // Maps freshness 0.5..1 to 0..5 blobs, e.g. 0.8 gives (0.8 - 0.2) * 5 = 3; values
                 // under 0.5 go negative and show none.
                 float max = (freshness - (1 - freshness)) * 5;
-                int blobsNumber = Mathf.RoundToInt(max);
+                int blobsNumber = Mathf.Max(0, Mathf.RoundToInt(max));
                 SpriteRenderer[] blobs = new SpriteRenderer[5];
                 for (int j = 0; j < 5; j++)
                 {
