@@ -60,7 +60,7 @@ public class MenuController : MonoBehaviour
             // Start positions are taken from where the tabs are now, so a new change partway
             // through a slide carries on from the current position.
             startPos[i] = tab.gameObject.GetComponent<RectTransform>().localPosition ;
-            endPos[i] = tab.gameObject.GetComponent<RectTransform>().localPosition - new Vector3(amt,0,0) ;
+            endPos[i] = ( slideMoving ? endPos[i] : tab.gameObject.GetComponent<RectTransform>().localPosition ) - new Vector3(amt,0,0) ;
             ++i ;
           }
         }
