@@ -153,7 +153,7 @@ public partial class ModalController : MonoBehaviour {
                 for (int i = 0; i < gm.gameData.tvFixtureData.Length; i++)
                 {
                     //arena level
-                    if (gm.gameData.tvFixtureData[i].ArenaLevel == ArenaLevel)
+                    if (gm.gameData.tvFixtureData[i].ArenaLevel == replayArena)
                     {
 
                         GameObject rowPanel = Instantiate(GetModalPrefab(fixtureRow), scrollViewItem.transform, false);
@@ -363,7 +363,10 @@ public partial class ModalController : MonoBehaviour {
             StartCoroutine(SetupModalScrollArea(scrollViewItem, infoScrollView, 9));
 
             Transform hitBoxParent = infoScrollView.transform.Find("InfoPanel");
-            DestroyOldModalHitBoxes(hitBoxParent);
+            if (scrollViewItem.transform.childCount == 0)
+            {
+                DestroyOldModalHitBoxes(hitBoxParent);
+            }
 
 
             // News and invite rows are built only when the content is empty, so returning to the

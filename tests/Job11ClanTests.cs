@@ -225,7 +225,7 @@ public class Job11ClanTests
 	}
 
 	// Two other clubs' clans invite this club while it is away; back in the game, the news tab shows both invites:
-	// the first is refused and its row goes, the second accepted, and the club is in that clan.
+	// the first is refused and its row goes, the second accepted after a look at another tab, and the club is in that clan.
 	[Fact]
 	public void ClanInvitesFromTheNewsTabAreAcceptedAndRejected()
 	{
@@ -257,6 +257,10 @@ public class Job11ClanTests
 			Assert.DoesNotContain("BodyText: " + invites[0].text, Actions.Shown(News));
 			Assert.Equal(new[] { invites[1].clan }, world.Stored()["clanInviteData"].Select(i => (int)i["ClanID"]));
 
+			// Back on the news tab from the daily logins tab, the row that is still there still takes a tap.
+			Assert.True(Actions.Click("ActivityModal/TabsPanel/DailyLoginsButton"));
+			Assert.True(Actions.Click("ActivityModal/TabsPanel/NewsButton"));
+			Actions.Wait(0.2f);
 			Assert.True(Actions.Click(Row + "AcceptButton"));
 			Assert.True(world.Replied("acceptClanInvite"));
 			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID == invites[1].clan, 5), "joined");
