@@ -248,7 +248,7 @@ public partial class ModalController : MonoBehaviour {
         // Remove before Add because Dictionary.Add throws on a duplicate key.
         clanLeaderboardData.Remove(clanID);
         gm = GameObject.Find("GameManager").GetComponent<GameManager>();
-        clanLeaderboardData.Add(gm.gameData.clanData.clanID, jsonData);
+        clanLeaderboardData.Add(clanID, jsonData);
     }
 
     bool HasClanLeaderboardDataKey(int clanID)
