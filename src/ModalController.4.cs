@@ -124,6 +124,7 @@ public partial class ModalController : MonoBehaviour {
 					//We are not in any clan so show join
 					joinLeaveButtonPannel.transform.Find ("Clan-JoinButton").gameObject.SetActive (true);
                     joinLeaveButtonPannel.transform.Find ("Clan-JoinButton").GetComponentInChildren<Text> ().text = Translation.GetText ("join club");
+					joinLeaveButtonPannel.transform.Find ("Clan-JoinButton").GetComponent<Button> ().onClick.RemoveAllListeners ();
 
 					// Joining needs a club level of at least 2. Below that, the join button is
 					// hidden even though it was switched on just above.

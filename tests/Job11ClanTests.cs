@@ -115,8 +115,12 @@ public class Job11ClanTests
 			Assert.True(Actions.Until(() => Actions.Shown(row).Contains("NameText: Early Birds"), 10), "clan found again");
 			Actions.Click(row);
 			Assert.True(Actions.Until(() => GameObject.Find(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-JoinButton") != null, 10), "clan shown");
+			// A look at the clan's pack tab first: the join button, drawn again, still joins once.
+			Actions.Click(Modal + "LeaderboardClanModal/TabsPanel/PackButton");
+			Actions.Click(Modal + "LeaderboardClanModal/TabsPanel/InfoButton");
 			Actions.Click(Modal + "LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-JoinButton");
 			Assert.True(Actions.Until(() => world.Gm.gameData.clanData.clanID == rivalClan && Actions.Shown("OverlayCanvas/ClubOverlay/ClubHeading").Contains("Club-NameText: Early Birds"), 10), "joined");
+			Assert.Equal(1, world.Count("joinClan"));
 		}
 	}
 
