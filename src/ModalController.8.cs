@@ -86,8 +86,8 @@ public partial class ModalController : MonoBehaviour
             }
 
             // The loop decides friend state one entry at a time. Each non-matching entry shows the
-            // add button and adds one more listener to its hitbox, so several entries that come
-            // before a match stack several identical listeners. On a match the loop breaks with
+            // add button and replaces the listener on its hitbox, so only one add listener stays
+            // no matter how many entries come before a match. On a match the loop breaks with
             // add hidden and remove shown. If nothing matches, the add state from the last entry
             // stays.
             for (int i = 0; i < gm.gameData.friendsList.Length; i++)
@@ -98,8 +98,9 @@ public partial class ModalController : MonoBehaviour
                     friendInviteButton.gameObject.SetActive(true);
                     friendInviteButtonHitbox.gameObject.SetActive(true);
                     friendInviteButton.GetComponentInChildren<Text>().text = Translation.GetText("add-friend");
-                    // AddListener adds to any listeners already there and does not replace them.
-                    // Drawing the same modal instance again stacks click handlers.
+                    // AddListener adds to any listeners already there and does not replace them,
+                    // so the runtime listeners are cleared first to keep a single click handler.
+                    friendInviteButtonHitbox.GetComponent<Button>().onClick.RemoveAllListeners();
                     friendInviteButtonHitbox.GetComponent<Button>().onClick.AddListener( () =>
                     {
                         clan.addFriend(clubData.customerID, friendInviteButton, friendInviteButtonHitbox);
