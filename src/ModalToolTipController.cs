@@ -104,6 +104,10 @@ public class ModalToolTipController : MonoBehaviour
 
         // The template passed in stays untouched; a fresh copy is made under this controller each
         // time, and Hide destroys only that copy.
+        if (currentToolTip)
+        {
+            Destroy(currentToolTip);
+        }
         currentToolTip = Instantiate(toolTip, transform, false);
         currentToolTip.gameObject.SetActive(true);
         currentToolTip.GetComponent<CanvasGroup>().alpha = 1;
