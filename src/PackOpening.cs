@@ -106,6 +106,7 @@ public class PackOpening : MonoBehaviour {
             sceneChanger.ChangeToMenuScene (MenuSceneChanger.SceneSource.PACK_SCENE);
         }
         currentPhase = OpeningPhase.FINISHED;
+        nextPhase = OpeningPhase.INITIAL_SETUP;
     }
 
     public bool PackSceneLoaded(){
