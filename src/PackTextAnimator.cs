@@ -49,8 +49,11 @@ public class PackTextAnimator : MonoBehaviour {
 	
 	public void DisplayText (string text) {
 		doDisplayText = true;
-		// Only the stored string is set here; the Text component's text is left as it is.
+		// The stored string is also copied to the Text component when it was found.
 		textToDisplay = text;
+		if(textObj != null) {
+			textObj.GetComponent<Text>().text = textToDisplay;
+		}
 		timeDisplayed = 0;
 		currentColor = startColor;
 	}
