@@ -154,7 +154,11 @@ public class PitchHoldableButton : MonoBehaviour, IPointerDownHandler, IPointerU
 	
 	public void OnPointerUp(PointerEventData eventData)
 	{
-		StopHoldingButton();
+		// The hold may already have been ended automatically; only release a press still in progress.
+		if(pressed)
+		{
+			StopHoldingButton();
+		}
 	}
 
 
