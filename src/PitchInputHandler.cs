@@ -850,7 +850,7 @@ public class PitchInputHandler : MonoBehaviour
 										// Keeper taps only set a target player while the engine is
 										// in state 160.
 										if (seController.sm.match.engineState == 160
-											&& currentSelectedPlayer != null && playerSelected && currentSelectedPlayer.playerShirtID != 1)
+											&& currentSelectedPlayer != null && playerSelected && currentSelectedPlayer.playerShirtID == 1)
 										{
 											actions.SetTargetPlayerAction(currentSelectedPlayer.playerShirtID, -1);
 										}
@@ -996,6 +996,7 @@ public class PitchInputHandler : MonoBehaviour
 					StartCoroutine(HideDragLineAfterDelay());
 
 					inputPhase = PHASE_NO_INPUT;
+					draggingPlayerInPossession = false;
 				}
 				else
 				{
@@ -1594,6 +1595,7 @@ public class PitchInputHandler : MonoBehaviour
 	public void ResetInputPhase()
 	{
 		inputPhase = PHASE_NO_INPUT;
+		draggingPlayerInPossession = false;
 
 		if (currentSelectedPlayer != null)
 		{
