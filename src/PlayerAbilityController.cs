@@ -56,13 +56,13 @@ public class PlayerAbilityController : MonoBehaviour {
 			string currentStatString = string.Empty;
 			string nextLevelStatString = string.Empty;
 
-			// Type 7 stats are skipped, but rows are still named by i + 1, so a skipped stat
-			// leaves its row slot unfilled.
+			// Type 7 stats are skipped, and rows are named by the count filled so far, so
+			// filled rows stay contiguous.
 			if (currentStats[i].type == 7) {
 				continue;
 			}
 
-			GameObject currentStat = transform.Find("SpecialAbilitiesStat"+(i+1).ToString()).gameObject;
+			GameObject currentStat = transform.Find("SpecialAbilitiesStat"+(statsAvailable+1).ToString()).gameObject;
 
 			if (currentStats[i].type == 5) {
 				
