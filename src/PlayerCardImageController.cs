@@ -221,49 +221,49 @@ public class PlayerCardImageController : MonoBehaviour {
 		int xCoordAtlas = Mathf.FloorToInt(nextTestDPCoordsAvailable.x);
 		int yCoordAtlas = Mathf.FloorToInt(nextTestDPCoordsAvailable.y);
 
-		clubLogoAtlas.SetPixels(
-			xCoordAtlas * maxLogoPixelSize, 
-			yCoordAtlas * maxLogoPixelSize,
+		TestDPAtlas.SetPixels(
+			xCoordAtlas * maxTestDPPixelSize, 
+			yCoordAtlas * maxTestDPPixelSize,
 			workingClubImage.width,
 			workingClubImage.height,
 			pixelMatrix
 		);
 
 
-		clubLogoAtlas.Apply();
-		clubLogoCoords[logoID.ToString()] = nextClubCoordsAvailable;
-		clubLogoSize [logoID.ToString ()] = new Vector2 (workingClubImage.width, workingClubImage.height);
-		if (xCoordAtlas > numberOfLogosMax - 2) {
-			nextClubCoordsAvailable.y ++;
-			nextClubCoordsAvailable.x = 0;
-			if (yCoordAtlas > numberOfLogosMax - 2) {
-				UnityEngine.Debug.Log ("!!!  CLUB LOGO ATLAS IS FULL  !!!"); 
-				nextClubCoordsAvailable.y = 0;
+		TestDPAtlas.Apply();
+		TestDPLogoCoords[logoID.ToString()] = nextTestDPCoordsAvailable;
+		TestDPLogoSize [logoID.ToString ()] = new Vector2 (workingClubImage.width, workingClubImage.height);
+		if (xCoordAtlas > numberOfTestDPImg - 2) {
+			nextTestDPCoordsAvailable.y ++;
+			nextTestDPCoordsAvailable.x = 0;
+			if (yCoordAtlas > numberOfTestDPImg - 2) {
+				UnityEngine.Debug.Log ("!!!  TEST DP ATLAS IS FULL  !!!"); 
+				nextTestDPCoordsAvailable.y = 0;
 			}
 		} else {
-			nextClubCoordsAvailable.x ++;
+			nextTestDPCoordsAvailable.x ++;
 		}
 	}
 
 	/// <summary>
-	/// Looks ids up in the club logo tables, so it returns whatever was last stored there under
+	/// Looks ids up in the test DP tables, so it returns whatever was last stored there under
 	/// that id.
 	/// </summary>
 	public Sprite GetImageFromTestDPAtlas(int logoID) {
 
-		Vector2 imageCoords = clubLogoCoords [logoID.ToString()];
-		Vector2 imageSize = clubLogoSize [logoID.ToString ()];
+		Vector2 imageCoords = TestDPLogoCoords [logoID.ToString()];
+		Vector2 imageSize = TestDPLogoSize [logoID.ToString ()];
 
 		Sprite clubSprite;
-		if (clubSprites.ContainsKey (logoID.ToString ())) {
-			clubSprite = clubSprites[logoID.ToString()];
+		if (TestDPSprites.ContainsKey (logoID.ToString ())) {
+			clubSprite = TestDPSprites[logoID.ToString()];
 		} else {
 			clubSprite = Sprite.Create (
-				clubLogoAtlas, 
-				new Rect (imageCoords * maxLogoPixelSize, imageSize), 
+				TestDPAtlas, 
+				new Rect (imageCoords * maxTestDPPixelSize, imageSize), 
 				new Vector2 (0.5f, 0.5f)
 			);
-			clubSprites[logoID.ToString()] = clubSprite;
+			TestDPSprites[logoID.ToString()] = clubSprite;
 		}
 		clubSprite.name = logoID.ToString ();
 
