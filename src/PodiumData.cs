@@ -87,7 +87,7 @@ public class PodiumData : MonoBehaviour
 							Image friendImg = friendObj.transform.Find ("FriendsMask/FriendsImage").GetComponent<Image> ();
 							// An empty ID becomes "0", so the Int64 parse below takes the
 							// placeholder-photo branch instead of failing on an empty string.
-							if (facebookId.Length == 0)
+							if (facebookId != null && facebookId.Length == 0)
 							{
 								facebookId = "0";
 							}
