@@ -82,8 +82,8 @@ public partial class SeController : MonoBehaviour {
     /// Clears all player ghosts for the duration of the set visibility state.
     /// </summary>
     public void ClearAllGhosts() {
-        // When ghostVisible is false the whole sweep is skipped. HidePlayerGhost clears that flag
-        // after any single ghost, so a later call can skip ghosts that are still shown.
+        // When ghostVisible is false the whole sweep is skipped. HidePlayerGhost only clears that
+        // flag once no ghost is still shown.
         if (this.ghostVisible) {
             for (int playerID = 0; playerID < this.playerGhosts.Length; playerID++) {
                 if (playerGhosts[playerID] != null) {
@@ -103,10 +103,9 @@ public partial class SeController : MonoBehaviour {
     public void HidePlayerGhost(int shirtID) {
         // Check if the ghost is currently visible
         if (playerGhosts[shirtID].activeSelf) {
-            // This lowers the shared flag after hiding just one ghost, even though others may
-            // still be visible.
+            // The shared flag stays raised while any other ghost is still visible.
             playerGhosts[shirtID].SetActive(false);
-            this.ghostVisible = false;
+            this.ghostVisible = this.playerGhosts.Any(ghost => ghost != null && ghost.activeSelf);
         }
     }
 
@@ -411,22 +410,24 @@ public partial class SeController : MonoBehaviour {
 
 
     /// <summary>
-    /// Only team1's rings are touched here, whichever side isHome says is controlled. Child 1 is
+    /// Only the controlled team's rings, picked by isHome, are touched here. Child 1 is
     /// the selectable ring.
     /// </summary>
     public void ShowUsablePlayers(bool allowPlayers, bool allowKeeper) {
 
         // This only turns rings on, so rings that are already showing stay on.
         GameObject ring;
+        var keeperDetails = this.isHome ? this.team1KeeperPlayerDetails : this.team2KeeperPlayerDetails;
+        var playerDetails = this.isHome ? this.team1PlayerPlayerDetails : this.team2PlayerPlayerDetails;
         if (allowKeeper) {
-            ring = this.team1KeeperPlayerDetails.transform.GetChild(1).gameObject;
+            ring = keeperDetails.transform.GetChild(1).gameObject;
             ring.SetActive(true);
         }
 
         if (allowPlayers) {
-            for (int playerIndex = 0; playerIndex < this.team1PlayerPlayerDetails.Length; playerIndex++) {
-                if (this.team1PlayerPlayerDetails[playerIndex] != null) {
-                    ring = this.team1PlayerPlayerDetails[playerIndex].transform.GetChild(1).gameObject;
+            for (int playerIndex = 0; playerIndex < playerDetails.Length; playerIndex++) {
+                if (playerDetails[playerIndex] != null) {
+                    ring = playerDetails[playerIndex].transform.GetChild(1).gameObject;
                     ring.SetActive(true);
                 }
             }
@@ -436,12 +437,14 @@ public partial class SeController : MonoBehaviour {
 
     public void HideUsablePlayers() {
 
-        // Team1's keeper and all its outfield rings are hidden unconditionally.
-        GameObject ring = this.team1KeeperPlayerDetails.transform.GetChild(1).gameObject;
+        // The controlled team's keeper and all its outfield rings are hidden unconditionally.
+        var keeperDetails = this.isHome ? this.team1KeeperPlayerDetails : this.team2KeeperPlayerDetails;
+        var playerDetails = this.isHome ? this.team1PlayerPlayerDetails : this.team2PlayerPlayerDetails;
+        GameObject ring = keeperDetails.transform.GetChild(1).gameObject;
         ring.SetActive(false);
-        for (int playerIndex = 0; playerIndex < this.team1PlayerPlayerDetails.Length; playerIndex++) {
-            if (this.team1PlayerPlayerDetails[playerIndex] != null) {
-                ring = this.team1PlayerPlayerDetails[playerIndex].transform.GetChild(1).gameObject;
+        for (int playerIndex = 0; playerIndex < playerDetails.Length; playerIndex++) {
+            if (playerDetails[playerIndex] != null) {
+                ring = playerDetails[playerIndex].transform.GetChild(1).gameObject;
                 ring.SetActive(false);
             }
         }
