@@ -128,7 +128,7 @@ public partial class SeController : MonoBehaviour
         }
         else
         {
-            return (distance - floorDist) / (ceilingDist - floorDist);
+            return (ceilingDist - distance) / (ceilingDist - floorDist);
         }
     }
 
@@ -441,7 +441,7 @@ public partial class SeController : MonoBehaviour
 
         if (m.teams[GetTeamTypeString(isHome)].players.ContainsKey(m.nextPlayerOnBall))
         {
-            v3d currentPos = m.teams[GetTeamTypeString(isHome)].players[m.nextPlayerOnBall].getPosition(0f);
+            v3d currentPos = m.teams[GetTeamTypeString(isHome)].players[m.nextPlayerOnBall].getPosition(mtime);
             v3d currentBallPos = m.ball.getPosition(mtime);
             float dist = GetPointDistance(currentPos, currentBallPos);
             // The 2-unit threshold is shared by IsInPossession and this check.
