@@ -808,6 +808,7 @@ public partial class SeController : MonoBehaviour
                 // The spawn step runs only after currentObject has been assigned.
                 MakePlayerSpawn(np);
             }
+            q++;
         }
             
         
@@ -880,7 +881,7 @@ public partial class SeController : MonoBehaviour
                 // -1.
                 if (i != 1)
                 {
-                    team1PlayerPlayerDetailsController[i - 2].setAbilityCost(powerData[playerCardId].powerCardCost[0]);
+                    (isHome ? team1PlayerPlayerDetailsController : team2PlayerPlayerDetailsController)[i - 2].setAbilityCost(powerData[playerCardId].powerCardCost[0]);
                 }
             }
         }
