@@ -75,6 +75,10 @@ public class TackleResolution : MonoBehaviour {
 				currentTime += Time.deltaTime;
 			}
 
+			if (seController == null) {
+				seController = GameObject.Find ("PitchHolder").GetComponent<SeController> ();
+			}
+
 			if (!seController.slowTackleState && !tutorialMode) {
 				StopTackling ();
 			} else {
@@ -171,6 +175,9 @@ public class TackleResolution : MonoBehaviour {
 		// Dribbling on the pitch is switched off while the duel is shown. HideTacklingBars
 		// switches it back on.
 		GameObject.Find ("PitchInput").GetComponent<PitchInputHandler> ().allowPitchDribble = false;
+		if (seController == null) {
+			seController = GameObject.Find ("PitchHolder").GetComponent<SeController> ();
+		}
 		seController.ShowOppositionPlayerCard ();
 
 		if (tackleBarOnPitch != null) {
