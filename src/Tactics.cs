@@ -414,7 +414,7 @@ public class Tactics : MonoBehaviour {
                     // This maps freshness to segments as (2f - 1) * 5. For example, f = 0.8 gives
                     // 3 lit segments and f = 1 gives 5.
                     float levels = (freshness-(1f-freshness))*5;
-                    int levelsRounded = Mathf.RoundToInt(levels);
+                    int levelsRounded = Mathf.Max(0, Mathf.RoundToInt(levels));
                     SpriteRenderer[] toSet = new SpriteRenderer[5];
                     for(int f=0; f<5; f++) {
                         toSet[f] = fitnessBars[t].Find("FitnessLevel"+f).GetComponent<SpriteRenderer>();
@@ -525,7 +525,7 @@ public class Tactics : MonoBehaviour {
 
         // If the incoming player is already in a box, the two cards swap boxes. Otherwise the
         // incoming player comes from the squad list and new cards are built.
-        if(playerToSwapOutHolder > 0) { // doing a swap between tactics pitch and subs box
+        if(playerToSwapOutHolder >= 0) { // doing a swap between tactics pitch and subs box
             // SetParent appends the moved card after the target box's own card, so GetChild(0) on
             // the next line still returns the card that was there before.
             tacticsPanel.Find("playerbox" + tacticPlayerHolder.ToString()).GetChild(0).transform.SetParent(tacticsPanel.Find("playerbox" + playerToSwapOutHolder.ToString()), false);
