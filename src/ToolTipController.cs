@@ -89,6 +89,9 @@ public class ToolTipController : MonoBehaviour
 		}
 		// The clone is parented to this controller rather than to the button, so it is placed in
 		// this overlay's space.
+		if (currentToolTip) {
+			Destroy (currentToolTip);
+		}
 		currentToolTip = Instantiate (toolTip, transform, false);
 		currentToolTip.gameObject.SetActive (true);
 		CanvasGroup tooltip_canvas = currentToolTip.GetComponent<CanvasGroup> ();
