@@ -1199,11 +1199,11 @@ public class Tournaments : MonoBehaviour
             {
                 if (fixture.fixtureState == TOURNAMENT_FIXTURE_COMPLETE || fixture.fixtureState == TOURNAMENT_FIXTURE_FAILED_TO_COMPLETE)
                 {
-                    // The away side is counted as losing when the scores are level, which agrees
-                    // with GetFixtureWinner giving a draw to the home side.
+                    // The away side is counted as losing when the scores are level unless it wins
+                    // the shootout.
                     if ((fixture.homeCustomerID == customerId && fixture.homeScore < fixture.awayScore) ||
                         (fixture.homeCustomerID == customerId && fixture.homePens < fixture.awayPens) ||
-                        (fixture.awayCustomerID == customerId && fixture.awayScore <= fixture.homeScore) ||
+                        (fixture.awayCustomerID == customerId && (fixture.awayScore < fixture.homeScore || (fixture.awayScore == fixture.homeScore && fixture.awayPens <= fixture.homePens))) ||
                         (fixture.awayCustomerID == customerId && fixture.awayPens < fixture.homePens))
                     {
                         fbutton.gameObject.SetActive(true);
