@@ -257,6 +257,7 @@ public class UpgradePlayer : MonoBehaviour {
         this.UpgradePhaseComplete();
 
         this.currentPhase = UpgradePhase.INITIAL_SETUP;
+        this.nextPhase = UpgradePhase.INITIAL_SETUP;
         this.PerformUpgradeStep();
 
         this.sceneAnimator.SetTrigger("SceneLoaded");
