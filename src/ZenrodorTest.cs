@@ -19,6 +19,7 @@ public class ZenrodorTest : MonoBehaviour
     Socket socket;
     IPEndPoint endPoint;
     byte[] buffer = new byte[1024];
+    Coroutine heartbeatRoutine;
 
     void Start()
     {
@@ -48,8 +49,8 @@ public class ZenrodorTest : MonoBehaviour
     {
         endPoint = new IPEndPoint(IPAddress.Parse("203.0.113.10"), 1337);
 
-        // A new socket is created each call, and each call also starts another Poll and another
-        // heartbeat loop.
+        // A new socket is created each call, and each call also starts another Poll; the
+        // heartbeat loop is started only once.
         socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
         StartCoroutine(ConnectSocket(endPoint));
@@ -57,7 +58,10 @@ public class ZenrodorTest : MonoBehaviour
         // start polling routine, which will be called every x
         StartCoroutine(Poll());
 
-        StartCoroutine(SendHeartbeatsLoop());
+        if (heartbeatRoutine == null)
+        {
+            heartbeatRoutine = StartCoroutine(SendHeartbeatsLoop());
+        }
     }
 
     /// <summary>
