@@ -1495,7 +1495,7 @@ public class cMatch
                 {
                     seController.doOtherActions("m-et", string.Empty);
                     clock += 60; 	// arena goes to 60 seconds on golden goal
-                    currentPeriod = 1;
+                    // currentPeriod moves to 1 when the period-ended state is processed
                     this.engineStateInfo = engineStateInfo;	// play goes on in this state, which keeps its info
                 }
             }
@@ -1707,9 +1707,8 @@ public class cMatch
             string teamOutOfPlayResetInfo = soccerEngine.otherTeam(teamInPlayResetInfo);
 
             //stop anyone celebrating for us...
-            for (int i = 0; i < teams[teamInPlayResetInfo].players.Count; i++)
+            foreach (cPlayer checkPlayer in teams[teamInPlayResetInfo].players.Values)
             {
-                cPlayer checkPlayer = teams[teamInPlayResetInfo].players[i + 1];
                 if (checkPlayer != null)
                 {
                     soccerEngine.match.seController.MakePlayerCelebrate(checkPlayer, false);
