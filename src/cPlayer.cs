@@ -2100,7 +2100,7 @@ public class cPlayer
                 }
                 if (!soccerEngine.match.isArena)
                 {
-                    if ((int)decisionScores[0].options["action"] != 12)
+                    if (decisionScores.Count == 0 || (int)decisionScores[0].options["action"] != 12)
                         getBackPassScore(decisionScores, highScore);
                 }
             }
@@ -2995,7 +2995,7 @@ public class cPlayer
         v3d ballPos = getPosition(0f);
         v3d ballPos_pSpace = v3d.pitchPos(dir, ballPos, true);
 
-        if (ballPos_pSpace.vx > (pitchDimX - 30.0f) && Mathf.Abs(ballPos.vy) > (pitchDimY - 20.0f))
+        if (ballPos_pSpace.vx > (pitchDimX / 2.0f - 30.0f) && Mathf.Abs(ballPos.vy) > (pitchDimY / 2.0f - 20.0f))
         {   // near the endline to either the far or near corners - check for a cross ball
             JSONObject crossBallAction = crossBall();
             if (crossBallAction != null)
@@ -3582,7 +3582,7 @@ public class cPlayer
             }
             else
             {
-                result = keeperDeflectBall(controlTotal);
+                result = keeperDeflectBall(controlTotal, dir);
             }
 
             // A save recorded as saveMethod 3 zeroes startVelocity, so the next state starts with
