@@ -46,7 +46,7 @@ public class cRun {
         if (oldData == null) {
             ret = new cRun(new v3d(0, 0, 0), new v3d(0, 0, 0));
         } else {
-            oldNumSections = oldData.numSections;
+            oldNumSections = oldData.sections.Count;
         }
         int numSections = run.numSections;
         ret.stop = run.stop;
@@ -242,7 +242,7 @@ public class cRun {
 				// time = time * ratio
 				section.t *= ratio;
 			}
-			run.stop = newTime;
+			run.stop *= ratio;
 		}
 	}
 }
