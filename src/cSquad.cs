@@ -211,13 +211,12 @@ public class cSquad
         List<int> lineUpToChange        = new List<int>();
 
         cTestRes lineUpTest = _testSwaps(lineUp);
-        if (lineUpTest.success)
+        if (lineUpTest.success && lineUp != null)
         {
             subs = getSubsFromSwapData(currentLineUp, lineUp);
             swaps = getOnPitchSwaps(currentLineUp, lineUp);
 
-            // Reads lineUp.Length, so this throws if the line-up check passes while pendingChanges
-            // has no line-up.
+            // Reads lineUp.Length, so this only runs when pendingChanges has a line-up.
             for (int i = 0; i < lineUp.Length; i++)
             {
                 if (lineUp[i] > 0)
