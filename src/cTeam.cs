@@ -1849,7 +1849,7 @@ public class cTeam
             }
             var afterStateInfo = new Dictionary<string, object> {
                 {"type", "freeKick"},
-                {"foulPos", match.engineStateInfo["foulPos"]}
+                {"foulPos", foulPos}
             };
             v3d opps = v3d.clone(foulPos);
             //keeper encroach into the box fix
