@@ -238,14 +238,14 @@ public static class cGameutil {
 		float yRange = 52f;
 		float zRange = 39f;
 		float yVal = UnityEngine.Mathf.Floor((x+yRange)/yRange*4f);
-		yVal += UnityEngine.Mathf.Floor(y+zRange)/zRange*3f*8f;
+		yVal += UnityEngine.Mathf.Floor((y+zRange)/zRange*3f)*8f;
 		return 1<<((int)yVal);
 	}
 	
 	
 	/// <summary>
-	/// Builds a column mask from l0 to l1 and then adds it once per row index as x*i, so row 0 adds
-	/// nothing.
+	/// Builds a column mask from l0 to l1 and then places it in each row from z0 to z1, shifted 8
+	/// bits per row.
 	/// </summary>
 	public static int boxToSector(float x0, float x1, float y0, float y1) {
 		float yRange = 52f;
@@ -253,11 +253,11 @@ public static class cGameutil {
 		float l0 = UnityEngine.Mathf.Floor((x0+yRange)/yRange*4f);
 		float l1 = UnityEngine.Mathf.Floor((x1+yRange)/yRange*4f);
 		int x = (255<<((int)l0)) & (255>>(7-(int)l1));
-		float z0 = UnityEngine.Mathf.Floor(y0+zRange)/zRange*3f;
-		float z1 = UnityEngine.Mathf.Floor(y1+zRange)/zRange*3f;
+		float z0 = UnityEngine.Mathf.Floor((y0+zRange)/zRange*3f);
+		float z1 = UnityEngine.Mathf.Floor((y1+zRange)/zRange*3f);
 		int y = 0;
 		for (int i=(int)z0; i<=z1; i++) {
-			y += x*i;
+			y |= x<<(i*8);
 		}
 		return y;
 	}
