@@ -194,7 +194,7 @@ public class p3d {
 				if (time <= 0 || totalTime + time > stop) {
 
 					// calc new pos at stop time
-					newPos 	= clone.position (stop);
+					newPos 	= clone.position (stop - totalTime);
 					newVel 	= new v3d (0, 0, 0);
 					totalTime 	= stop;
 					newForce 	= new v3d (0, 0, 0);
@@ -1208,7 +1208,7 @@ public class p3d {
 				} else {
 
 					// get hit intersection position on goal bounds
-					v3d hit = v3d.add (p1, v3d.scale (v3d.sub(p2, p1, true), collide.ratio));
+					v3d hit = v3d.add (p1, v3d.scale (v3d.sub(p2, p1, true), collide.ratio), true);
 					int ss 	= 1;
 					if (hit.vx < 0) {
 						ss 	= - 1;
