@@ -69,8 +69,8 @@ public class seGfx {
       , new PointData() { x=x,                                y=(y/2)+(dims.goalarea.y*scale/2) }
       }},
       { "goal1"  , new PointData[] { new PointData() { x=0,                                y=(y/2)-(dims.goal.y*scale/2) }
-      , new PointData() { x=dims.goal.x*scale,                y=(y/2)-(dims.goal.y*scale/2) }
-      , new PointData() { x=dims.goal.x*scale,                y=(y/2)+(dims.goal.y*scale/2) }
+      , new PointData() { x=-(dims.goal.x*scale),             y=(y/2)-(dims.goal.y*scale/2) }
+      , new PointData() { x=-(dims.goal.x*scale),             y=(y/2)+(dims.goal.y*scale/2) }
       , new PointData() { x=0,                                y=(y/2)+(dims.goal.y*scale/2) }
       }},
       { "goal2"  , new PointData[] { new PointData() { x=x,                                y=(y/2)-(dims.goal.y*scale/2) }
@@ -86,7 +86,7 @@ public class seGfx {
       }},
       { "cornerarc2"  , new PointData[] { new PointData() { x=x, y=0, radius=(dims.penwall.r*scale), startAngle=(float)(Math.PI/2), endAngle=(float)(Math.PI)}
       }},
-      { "cornerarc3"  , new PointData[] { new PointData() { x=x, y=y, radius=(dims.penwall.r*scale), startAngle=(float)(Math.PI), endAngle=(float)(Math.PI/2)}
+      { "cornerarc3"  , new PointData[] { new PointData() { x=x, y=y, radius=(dims.penwall.r*scale), startAngle=(float)(Math.PI), endAngle=(float)(3*Math.PI/2)}
       }},
       { "cornerarc4"  , new PointData[] { new PointData() { x=0, y=y, radius=(dims.penwall.r*scale), startAngle=(float)(3.0f*Math.PI/2), endAngle=(float)(0.0f)}
       }}
