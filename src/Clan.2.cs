@@ -404,7 +404,7 @@ public partial class Clan : MonoBehaviour {
 					facebookPoints.text = gm.gameData.friendsList [i].GamePoints.ToString ();
 					// The copy is named "FacebookFriend-<id>". That keeps it apart from the
 					// template in the cleanup and activation loops.
-					GameObject clone2 = (GameObject)Instantiate (clone, panel.transform);
+					GameObject clone2 = Instantiate (clone, panel.transform);
 					clone2.name = "FacebookFriend-" + thisCustomerID;
 
 					// With the skip toggle the avatar is the friend's club badge, and badge 0 is
@@ -577,7 +577,7 @@ public partial class Clan : MonoBehaviour {
 					// never appears as a challenge target. Ranks still follow the list index, so
 					// numbering can skip a slot, but the rank panel is hidden in this mode.
 					if (thisCustomerID != int.Parse (PlayerPrefs.GetString ("ASDFLKJASFD2321-S01zk"))) {
-						GameObject clone2 = (GameObject)Instantiate (clone, panel.transform);
+						GameObject clone2 = Instantiate (clone, panel.transform);
 						clone2.name = "FacebookFriend-" + thisCustomerID;
 						if (gm.FacebookSkipToggle) {
 							if (gm.gameData.friendsList [i].ClanBadgeID != 0) {

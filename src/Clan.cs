@@ -356,7 +356,7 @@ public partial class Clan : MonoBehaviour
             userName.GetComponent<RectTransform>().anchoredPosition = new Vector2(-63f, userName.GetComponent<RectTransform>().anchoredPosition.y);
             clubName.GetComponent<RectTransform>().anchoredPosition = new Vector2(-63f, clubName.GetComponent<RectTransform>().anchoredPosition.y);
 
-            GameObject player = Instantiate(friend, friendsPanel.transform) as GameObject;
+            GameObject player = Instantiate(friend, friendsPanel.transform);
 
             if (facebookImageUrl.ContainsKey(tmpBadgeID))
             {

@@ -50,12 +50,12 @@ public class CreatePlayers : MonoBehaviour {
 
 		SeFixtureInfo g_fixInfo = gm.g_fixInfo;
 
-		team1Keeper = Instantiate (keeperPrefab) as GameObject;
+		team1Keeper = Instantiate (keeperPrefab);
 		team1Keeper.name = "KeeperSprite1";
 		team1Keeper.transform.SetParent(this.transform,false);
 		team1Keeper.transform.Translate(Vector2.left * 2); 
 
-		team2Keeper = Instantiate (keeperPrefab) as GameObject;
+		team2Keeper = Instantiate (keeperPrefab);
 		team2Keeper.name = "KeeperSprite2";
 		team2Keeper.transform.SetParent(this.transform,false);
 		team2Keeper.transform.Translate(Vector2.left * 2); 
@@ -64,7 +64,7 @@ public class CreatePlayers : MonoBehaviour {
 		// Starts at 1 to skip the keeper, so home player i fills slot i-1 and takes the fixture
 		// name of player i.
 		for (int i = 1; i < NUM_PLAYERS; i++) {
-			team1Players[i-1] = Instantiate (playerPrefab1) as GameObject;
+			team1Players[i-1] = Instantiate (playerPrefab1);
 			team1Players[i-1].name = g_fixInfo.fixtureInfo.home.players[i].name;
 			team1Players[i-1].transform.SetParent(this.transform,false);
 			team1Players[i-1].transform.Translate(Vector2.left * (i*1));
@@ -72,13 +72,13 @@ public class CreatePlayers : MonoBehaviour {
 		}
 
 		for (int i = 1; i < NUM_PLAYERS; i++) {
-			team2Players[i-1] = Instantiate (playerPrefab2) as GameObject;
+			team2Players[i-1] = Instantiate (playerPrefab2);
 			team2Players[i-1].name = "PitchPlayer2Sprite" + i;
 			team2Players[i-1].transform.SetParent(this.transform,false);
 			team2Players[i-1].transform.Translate(Vector2.left * (i*1)); 
 		}
 
-		referee = Instantiate (refereePrefab) as GameObject;
+		referee = Instantiate (refereePrefab);
 		referee.name = "RefereeSprite";
 		referee.transform.SetParent(this.transform,false);
 		referee.transform.Translate(Vector2.left); 

@@ -61,7 +61,7 @@ public class DataPackEditorController : MonoBehaviour
 				
 				Transform dpNameFieldTransform = dpeContPanelGmo.transform.Find("DPENameField");
 
-				GameObject dpNameFieldGmo = (dpNameFieldTransform as Transform).gameObject;
+				GameObject dpNameFieldGmo = dpNameFieldTransform.gameObject;
 				InputField dpNameFieldInputField = dpNameFieldGmo.GetComponent<InputField>();
 
 				// This shows the locally stored pack name first. getOwnPackDetails later
@@ -70,7 +70,7 @@ public class DataPackEditorController : MonoBehaviour
 				
 
 				Transform dpeSearchFieldTransform = dpeContPanelGmo.transform.Find("SearchPanel").Find("DPEPlayerSearchField");
-				GameObject dpeSearchFieldGmo = (dpeSearchFieldTransform as Transform).gameObject;
+				GameObject dpeSearchFieldGmo = dpeSearchFieldTransform.gameObject;
 				InputField dpeSearchFieldInputField = dpeSearchFieldGmo.GetComponent<InputField>();
 
 				dpeSearchFieldInputField.onValueChanged.AddListener(delegate 
@@ -166,9 +166,9 @@ public class DataPackEditorController : MonoBehaviour
 				{
 					DataPackData dp = dataPacks[d];
 
-					GameObject rowPanel = UnityEngine.Object.Instantiate(row) as GameObject;
+					GameObject rowPanel = UnityEngine.Object.Instantiate(row);
 
-					GameObject dpNameGmo = (rowPanel.transform.Find("NameText") as Transform).gameObject;
+					GameObject dpNameGmo = rowPanel.transform.Find("NameText").gameObject;
 
 					Text dpName = dpNameGmo.GetComponent<Text>();
 
@@ -332,7 +332,7 @@ public class DataPackEditorController : MonoBehaviour
 		Transform dpSearchfieldTransform = dpeContPanelGmo.transform;
 		
 		Transform dpeSearchFieldTransform = dpeContPanelGmo.transform.Find("SearchPanel").Find("DPEPlayerSearchField");
-		GameObject dpeSearchFieldGmo = (dpeSearchFieldTransform as Transform).gameObject;
+		GameObject dpeSearchFieldGmo = dpeSearchFieldTransform.gameObject;
 		InputField dpeSearchFieldInputField = dpeSearchFieldGmo.GetComponent<InputField>();
 		
 		string dpSearchText=dpeSearchFieldInputField.text.ToLower();
@@ -398,7 +398,7 @@ public class DataPackEditorController : MonoBehaviour
 		
 		Transform dpNameFieldTransform = dpeContPanelGmo.transform.Find("DPENameField");
 		
-		GameObject dpNameFieldGmo = (dpNameFieldTransform as Transform).gameObject;
+		GameObject dpNameFieldGmo = dpNameFieldTransform.gameObject;
 		InputField dpNameFieldInputField = dpNameFieldGmo.GetComponent<InputField>();
 
 		string dpName = dpNameFieldInputField.text;
@@ -493,7 +493,7 @@ public class DataPackEditorController : MonoBehaviour
 		
 		Transform dpNameFieldTransform = dpeContPanelGmo.transform.Find("DPENameField");
 		
-		GameObject dpNameFieldGmo = (dpNameFieldTransform as Transform).gameObject;
+		GameObject dpNameFieldGmo = dpNameFieldTransform.gameObject;
 		InputField dpNameFieldInputField = dpNameFieldGmo.GetComponent<InputField>();
 		
 		string dpName = dpNameFieldInputField.text;
@@ -510,8 +510,8 @@ public class DataPackEditorController : MonoBehaviour
 			Transform firstnameInputTransform = rowGmo.transform.Find("FirstnameInput");
 			Transform surnameInputTransform = rowGmo.transform.Find("SurnameInput");
 			
-			GameObject firstnameInputGmo = (firstnameInputTransform as Transform).gameObject;
-			GameObject surnameInputGmo = (surnameInputTransform as Transform).gameObject;
+			GameObject firstnameInputGmo = firstnameInputTransform.gameObject;
+			GameObject surnameInputGmo = surnameInputTransform.gameObject;
 			
 			InputField firstnameInputInputField = firstnameInputGmo.GetComponent<InputField>();
 			InputField surnameInputInputField = surnameInputGmo.GetComponent<InputField>();
@@ -614,7 +614,7 @@ public class DataPackEditorController : MonoBehaviour
 			int playerID = pc.PlayerData.playerDataID;
 
 			Transform playerNameTransform = pc.transform.Find("CardTemplate-Name");
-			GameObject playerNameGmo = (playerNameTransform as Transform).gameObject;
+			GameObject playerNameGmo = playerNameTransform.gameObject;
 			Text playerNameText = playerNameGmo.GetComponent<Text>();
 			playerNameText.text = gm.getPlayerName(playerID);
 			 
@@ -644,7 +644,7 @@ public class DataPackEditorController : MonoBehaviour
 			int playerID = pc.PlayerData.playerDataID;
 
 			Transform playerNameTransform = pc.transform.Find("CardTemplate-Name");
-			GameObject playerNameGmo = (playerNameTransform as Transform).gameObject;
+			GameObject playerNameGmo = playerNameTransform.gameObject;
 			Text playerNameText = playerNameGmo.GetComponent<Text>();
 			playerNameText.text = gm.getPlayerName(playerID);
 			
@@ -661,7 +661,7 @@ public class DataPackEditorController : MonoBehaviour
 			Transform playerCircleTransform = bxTransform.Find("TacticsPitchPlayerCircle(Clone)");
 			
 			Transform playerNameTransform = playerCircleTransform.Find("Text");
-			GameObject playerNameGmo = (playerNameTransform as Transform).gameObject;
+			GameObject playerNameGmo = playerNameTransform.gameObject;
 			Text playerNameText = playerNameGmo.GetComponent<Text>();
 
 			playerNameText.text = gm.getPlayerName(gm.gameData.tacticsData.lineup[i]);
@@ -686,7 +686,7 @@ public class DataPackEditorController : MonoBehaviour
 			int playerID = pc.PlayerData.playerDataID;
 
 			Transform playerNameTransform = pc.transform.Find("CardTemplate-Name");
-			GameObject playerNameGmo = (playerNameTransform as Transform).gameObject;
+			GameObject playerNameGmo = playerNameTransform.gameObject;
 			Text playerNameText = playerNameGmo.GetComponent<Text>();
 			playerNameText.text = gm.getPlayerName(playerID);
 
@@ -703,7 +703,7 @@ public class DataPackEditorController : MonoBehaviour
 				cardTemplateImageContainerGmo = pc.transform.Find("ImageHolder").Find("CardTemplate-Image");
 			}
 
-			GameObject imageContainerGmo = (cardTemplateImageContainerGmo as Transform).gameObject;
+			GameObject imageContainerGmo = cardTemplateImageContainerGmo.gameObject;
 			
 			gm.getPlayerImage(playerID, imageContainerGmo, true, false);
 		}
@@ -735,7 +735,7 @@ public class DataPackEditorController : MonoBehaviour
 		int playerID = 0;
 		
 		GameObject dpeiImgGmoA = GameObject.Find("DPEIImgURLAction");
-		GameObject dpeiImgTextGmoA = (dpeiImgGmoA.transform.Find("Text") as Transform).gameObject;
+		GameObject dpeiImgTextGmoA = dpeiImgGmoA.transform.Find("Text").gameObject;
 		Text dpeiImgTextA = dpeiImgTextGmoA.GetComponent<Text>();
 		
 		urlA = dpeiImgGmoA.GetComponent<InputField>().text; 
@@ -769,7 +769,7 @@ public class DataPackEditorController : MonoBehaviour
 		int playerID = 0;
 		
 		GameObject dpeiImgGmoN = GameObject.Find("DPEIImgURL");
-		GameObject dpeiImgTextGmoN = (dpeiImgGmoN.transform.Find("Text") as Transform).gameObject;
+		GameObject dpeiImgTextGmoN = dpeiImgGmoN.transform.Find("Text").gameObject;
 		Text dpeiImgTextN = dpeiImgTextGmoN.GetComponent<Text>();
 		
 		urlN = dpeiImgGmoN.GetComponent<InputField>().text;

@@ -387,7 +387,7 @@ public partial class GameManager : MonoBehaviour {
 
     string jsonResponse = response.downloadHandler.text;
     Util.DebugLog("###GetChallengeClaimedCallback: " + response.downloadHandler.text);
-    GameData gameDataObject = (GameData)JsonUtility.FromJson<GameData>(jsonResponse);
+    GameData gameDataObject = JsonUtility.FromJson<GameData>(jsonResponse);
 
     if (gameDataObject.success >= 0) {
       Util.DebugLog("###GetChallengeClaimedCallback: data OK");

@@ -23,7 +23,7 @@ public partial class GameManager : MonoBehaviour
 		// Match flags are reset before anything is drawn.
 		resetMatchFlags();
 		RectTransform		matchCanvas = (RectTransform)GameObject.Find("MatchCanvas").transform;
-		GameObject 			endMatchScreenObj = (GameObject)Instantiate(endMatchScreen, matchCanvas, false);
+		GameObject 			endMatchScreenObj = Instantiate(endMatchScreen, matchCanvas, false);
 		// The screen is stretched to the full canvas size and centred on it.
 		endMatchScreenObj.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(matchCanvas.rect.width, matchCanvas.rect.height);
 		endMatchScreenObj.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);

@@ -648,7 +648,7 @@ public partial class GameManager : MonoBehaviour
             MenuPrefabController prefabController = GameObject.Find("SceneManager").GetComponent<MenuPrefabController>();
             if (prefabController.packReward != null)
             {
-                GameObject packAnimObj = (GameObject)Instantiate(prefabController.packReward);
+                GameObject packAnimObj = Instantiate(prefabController.packReward);
                 packAnimObj.name = "packAnimObj";
                 packAnimObj.transform.SetParent(GameObject.Find("GameCanvas/ScreenScroller/MainScreen/MainContents").transform, false);
                 packAnimObj.transform.Find("PackImageAnimate").GetComponent<PackImageController>().LoadPackImage(gameData.mpData.packLevelWon);
@@ -828,7 +828,7 @@ public partial class GameManager : MonoBehaviour
     GameObject GoalPackAnimation()
     {
         var prefabController = GameObject.Find("SceneManager").GetComponent<MenuPrefabController>();
-        GameObject ballObject = (GameObject)Instantiate(prefabController.ballFlying);
+        GameObject ballObject = Instantiate(prefabController.ballFlying);
         ballObject.transform.SetParent(GameObject.Find("ArenaInfo").transform, false);
         Animator bigBallComp = ballObject.transform.Find("Ball-Animation").GetComponent<Animator>();
         GameObject goalObj = GameObject.Find("ArenaInfo");

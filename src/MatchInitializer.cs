@@ -237,7 +237,7 @@ public class MatchInitializer : MonoBehaviour
             }
 
             // instantiate match (calls all prefabs)
-            matchControllerObj = Instantiate(matchControllerObj) as GameObject;
+            matchControllerObj = Instantiate(matchControllerObj);
             matchControllerObj.name = "PitchHolder";
             matchController = matchControllerObj.GetComponent<SeController>();
 

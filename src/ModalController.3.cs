@@ -74,10 +74,10 @@ public partial class ModalController : MonoBehaviour {
             {
                 if (gm.gameData.tvFixtureData[counter].ArenaLevel == ArenaLevel)
                 {                    
-                    GameObject clone = Instantiate(GetModalPrefab(fixtureRow), content.transform, false) as GameObject;
+                    GameObject clone = Instantiate(GetModalPrefab(fixtureRow), content.transform, false);
                     // Hitboxes are parented to fixturesPanel rather than to content, so they are
                     // cleaned up separately by name and by DestroyOldModalHitBoxes.
-                    GameObject cloneHitbox = Instantiate(GetModalPrefab(fixtureRowHitbox), fixturesPanel.transform, false) as GameObject;
+                    GameObject cloneHitbox = Instantiate(GetModalPrefab(fixtureRowHitbox), fixturesPanel.transform, false);
                     // The 1-based suffix must stay within 1 to 20 so that the clean-up loop at the
                     // top of this method finds these rows again.
                     clone.name = "TVModalFixture" + fixtureStringCounter;
@@ -213,7 +213,7 @@ public partial class ModalController : MonoBehaviour {
                     GameObject homePlayersPanel = clone.transform.Find("HomePlayers").gameObject;
                     for (int i = 0; i < 5; i++)  //5 players listed
                     {
-                        GameObject playerClone = Instantiate(GetModalPrefab(playerRow), homePlayersPanel.transform, false) as GameObject;                        
+                        GameObject playerClone = Instantiate(GetModalPrefab(playerRow), homePlayersPanel.transform, false);                        
                         playerClone.transform.Find("PlayerName").GetComponent<Text>().text = gm.getPlayerName(Convert.ToInt32(playerIDs[i]));
                     }
                     //away players
@@ -222,7 +222,7 @@ public partial class ModalController : MonoBehaviour {
 
                     for (int i = 0; i < 5; i++)  //5 players listed
                     {
-                        GameObject playerClone = Instantiate(GetModalPrefab(playerRow), awayPlayersPanel.transform, false) as GameObject;
+                        GameObject playerClone = Instantiate(GetModalPrefab(playerRow), awayPlayersPanel.transform, false);
                         // Away names are right-aligned to mirror the home column.
                         playerClone.transform.Find("PlayerName").GetComponent<Text>().alignment = TextAnchor.MiddleRight;
                         playerClone.transform.Find("PlayerName").GetComponent<Text>().text = gm.getPlayerName(Convert.ToInt32(playerIDs[i]));

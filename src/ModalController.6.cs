@@ -251,8 +251,8 @@ public partial class ModalController : MonoBehaviour {
 
                 if (ArenaLevel == i)
                 {
-                    GameObject clone = (GameObject)GameObject.Instantiate(arenaRow, rowHolder, false);
-                    GameObject mirrorclone = (GameObject)GameObject.Instantiate(rowPanel, ArenasPanel, false);
+                    GameObject clone = GameObject.Instantiate(arenaRow, rowHolder, false);
+                    GameObject mirrorclone = GameObject.Instantiate(rowPanel, ArenasPanel, false);
 
                     // CloneHolder keeps only the newest mirror row, and any earlier one is
                     // destroyed, so repeated arrow presses don't pile up rows in ArenasPanel.
@@ -310,7 +310,7 @@ public partial class ModalController : MonoBehaviour {
 
                     // The unlocks panel is placed directly under the arena row by moving it down
                     // by the row's own height.
-                    GameObject cloneUnlocked = (GameObject)GameObject.Instantiate(unlockPanel, rowHolder, false);
+                    GameObject cloneUnlocked = GameObject.Instantiate(unlockPanel, rowHolder, false);
                     cloneUnlocked.name = "ArenaDisplayUnlocks" + i;
                     RectTransform arenaHeight = clone.transform.GetComponent<RectTransform>();
                     cloneUnlocked.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -arenaHeight.rect.height);
@@ -340,7 +340,7 @@ public partial class ModalController : MonoBehaviour {
                         if (gm.gameData.allPlayerData[j].arenaLevel == i && gm.gameData.allPlayerData[j].retired != "Y")
                         {
                             playerCount += 1;
-                            GameObject playerCard = (GameObject)Instantiate(playerCardObj, cloneCardsPanel, false);
+                            GameObject playerCard = Instantiate(playerCardObj, cloneCardsPanel, false);
                             playerCard.GetComponent<PlayerCard>().PlayerData = gm.gameData.allPlayerData[j];
                             playerCard.GetComponent<PlayerCard>().FillPlayerCard(PlayerCardType.SmallCardTemplate, false);
                             playerCard.SetActive(true);

@@ -458,17 +458,17 @@ public class PackOpening : MonoBehaviour {
         GameObject cardObject = null;
         switch (cardData.type) {
             case CardType.CASH: 
-                cardObject = Instantiate(cashCardObjectPrefab, nextCardAnchor, false) as GameObject;
+                cardObject = Instantiate(cashCardObjectPrefab, nextCardAnchor, false);
                 RectTransform rt = cardObject.transform.GetComponent<RectTransform>();
                 SetCardBackAppearance(cardObject);
                 break;
             case CardType.COINS: 
-                cardObject = Instantiate(creditsCardObjectPrefab, nextCardAnchor, false) as GameObject;
+                cardObject = Instantiate(creditsCardObjectPrefab, nextCardAnchor, false);
                 rt = cardObject.transform.GetComponent<RectTransform>();
                 SetCardBackAppearance(cardObject);
                 break;
             case CardType.MANAGER_CARD:
-                cardObject = Instantiate(managerCardObjectPrefab, nextCardAnchor, false) as GameObject;
+                cardObject = Instantiate(managerCardObjectPrefab, nextCardAnchor, false);
                 rt = cardObject.transform.GetComponent<RectTransform>();
                 for(int i=0; i<gameData.clubData.managerCardData.Length; i++){
                     // amount is compared to managerCardID. If no entry matches, the card is left
@@ -496,7 +496,7 @@ public class PackOpening : MonoBehaviour {
                 }
                 break;
             case CardType.XP: 
-                cardObject = Instantiate(playerCardObjectPrefab, nextCardAnchor, false) as GameObject;
+                cardObject = Instantiate(playerCardObjectPrefab, nextCardAnchor, false);
                 rt = cardObject.transform.GetComponent<RectTransform>();
                 cardObject.GetComponent<PlayerCard>().PlayerData = cardData.player;
                 cardObject.GetComponent<PlayerCard>().FillPlayerCard(PlayerCardType.PackPlayer, false);
@@ -530,7 +530,7 @@ public class PackOpening : MonoBehaviour {
                 
                 break;
             case CardType.NEW_PLAYER: 
-                cardObject = Instantiate(playerCardObjectPrefab, nextCardAnchor, false) as GameObject;
+                cardObject = Instantiate(playerCardObjectPrefab, nextCardAnchor, false);
                 rt = cardObject.transform.GetComponent<RectTransform>();
                 cardObject.GetComponent<PlayerCard>().PlayerData = cardData.player;
                 cardObject.GetComponent<PlayerCard>().FillPlayerCard(PlayerCardType.PackPlayer, false);
@@ -851,7 +851,7 @@ public class PackOpening : MonoBehaviour {
         Transform anchor = cardDataCanvas.Find ("ProgressBarAnchor");
         // The bar is created once and reused for every later card.
         if (progressBar == null) {
-            progressBar = Instantiate(cardProgressBarPrefab, anchor, false) as GameObject;
+            progressBar = Instantiate(cardProgressBarPrefab, anchor, false);
         }
         Transform progressBarTransform = progressBar.transform;
         Transform progressBarImage = progressBarTransform.Find ("CardTemplate-LevelOutterImage");

@@ -260,7 +260,7 @@ public class PitchCardController : MonoBehaviour {
 
 	public void UseSub(int playerClicked)
 	{
-		SeController engineController = GameObject.Find("PitchHolder").GetComponent<SeController>() as SeController;
+		SeController engineController = GameObject.Find("PitchHolder").GetComponent<SeController>();
 
 		ClearSub();
 	}

@@ -90,7 +90,7 @@ public class PitchEffects : MonoBehaviour {
 	{
 		if(parentObject != null)
 		{
-			GameObject newEffect = Instantiate(chosenEffect) as GameObject;
+			GameObject newEffect = Instantiate(chosenEffect);
 
 			newEffect.transform.SetParent(parentObject.transform, false);
 
@@ -112,7 +112,7 @@ public class PitchEffects : MonoBehaviour {
 
 	public void AddEffectAtLocation(Transform sourceTransform, GameObject chosenEffect, float duration, bool useScale = true)
 	{
-		GameObject newEffect = Instantiate(chosenEffect) as GameObject;
+		GameObject newEffect = Instantiate(chosenEffect);
 		
 		newEffect.transform.position = sourceTransform.position;
 
@@ -148,7 +148,7 @@ public class PitchEffects : MonoBehaviour {
 	//Unit is on the pitch - so default scale
 	public void AddEffectAtPitchPoint(Vector3 location, GameObject chosenEffect, float duration, bool useScale = true)
 	{
-		GameObject newEffect = Instantiate(chosenEffect) as GameObject;
+		GameObject newEffect = Instantiate(chosenEffect);
 		
 		newEffect.transform.position = location;
 		
@@ -186,7 +186,7 @@ public class PitchEffects : MonoBehaviour {
 	/// </summary>
 	public void AddEffectToWorld(GameObject chosenEffect, float duration)
 	{
-		GameObject newEffect = Instantiate(chosenEffect) as GameObject;
+		GameObject newEffect = Instantiate(chosenEffect);
 
 		
 

@@ -110,17 +110,17 @@ public class PlayerModelGenerator : MonoBehaviour {
 	GameObject SetupPrefab(float height) {
 		GameObject modelSetup;
 		if (height == 1.0f) {
-			modelSetup = Instantiate(shortPrefab) as GameObject;
+			modelSetup = Instantiate(shortPrefab);
 		} else if (height == 2.0f) {
-			modelSetup = Instantiate(mediumPrefab) as GameObject;
+			modelSetup = Instantiate(mediumPrefab);
 		} else if (height == 3.0f) {
-			modelSetup = Instantiate(tallPrefab) as GameObject;
+			modelSetup = Instantiate(tallPrefab);
 		} else if (height == 4.0f) {
-			modelSetup = Instantiate(mediumShortPrefab) as GameObject;
+			modelSetup = Instantiate(mediumShortPrefab);
 		} else if (height == 5.0f) {
-			modelSetup = Instantiate(mediumTallPrefab) as GameObject;
+			modelSetup = Instantiate(mediumTallPrefab);
 		} else {
-			modelSetup = Instantiate(mediumPrefab) as GameObject;
+			modelSetup = Instantiate(mediumPrefab);
 		}
 		return modelSetup;
 	}

@@ -81,7 +81,7 @@ public class PodiumData : MonoBehaviour
 						// added to currentFriendIds.
 						if (currentFriendIds.Count < 1)
 						{
-							GameObject friendObj = (GameObject)Instantiate (ArenaSceneController.instance.friendsButton);
+							GameObject friendObj = Instantiate (ArenaSceneController.instance.friendsButton);
 							friendObj.transform.SetParent (transform.Find ("Info/FriendsHolder"), false);
 							string facebookId = gm.gameData.friendsList [j].FacebookID;
 							Image friendImg = friendObj.transform.Find ("FriendsMask/FriendsImage").GetComponent<Image> ();

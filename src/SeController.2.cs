@@ -585,7 +585,7 @@ public partial class SeController : MonoBehaviour
     private void ShowCountdownPopup(int number)
     {
         DestroyExistingPopup();
-        currentPopup = Instantiate(countDownPopup) as GameObject;
+        currentPopup = Instantiate(countDownPopup);
         currentPopup.transform.SetParent(GameObject.Find("MatchCanvas").transform, false);
         Animator a = currentPopup.GetComponent<Animator>();
         a.enabled = true;
@@ -595,7 +595,7 @@ public partial class SeController : MonoBehaviour
     public void doGoalActions(bool isHomeGoal)
     {
         DestroyExistingPopup();
-        currentPopup = Instantiate(goalPopup) as GameObject;
+        currentPopup = Instantiate(goalPopup);
         currentPopup.transform.SetParent(GameObject.Find("MatchCanvas").transform, false);
         Animator a = currentPopup.GetComponent<Animator>();
         a.enabled = true;
@@ -682,7 +682,7 @@ public partial class SeController : MonoBehaviour
         // either way.
         if (shotMade && !shotMessageShown)
         {
-            currentPopup = Instantiate(savedPopup) as GameObject;
+            currentPopup = Instantiate(savedPopup);
             currentPopup.transform.SetParent(GameObject.Find("MatchCanvas").transform, false);
             Animator a = currentPopup.GetComponent<Animator>();
             a.enabled = true;
@@ -727,7 +727,7 @@ public partial class SeController : MonoBehaviour
 
         if (shotMade && !shotMessageShown)
         {
-            currentPopup = Instantiate(missedPopup) as GameObject;
+            currentPopup = Instantiate(missedPopup);
             currentPopup.transform.SetParent(GameObject.Find("MatchCanvas").transform, false);
             Animator a = currentPopup.GetComponent<Animator>();
             a.enabled = true;
@@ -743,7 +743,7 @@ public partial class SeController : MonoBehaviour
 
         if (shotMade && !shotMessageShown)
         {
-            currentPopup = Instantiate(hitPostPopup) as GameObject;
+            currentPopup = Instantiate(hitPostPopup);
             currentPopup.transform.SetParent(GameObject.Find("MatchCanvas").transform, false);
             Animator a = currentPopup.GetComponent<Animator>();
             a.enabled = true;
@@ -760,7 +760,7 @@ public partial class SeController : MonoBehaviour
         if (!shotMade)
         {
             DestroyExistingPopup();
-            currentPopup = Instantiate(timeoutPopup) as GameObject;
+            currentPopup = Instantiate(timeoutPopup);
             currentPopup.transform.SetParent(GameObject.Find("MatchCanvas").transform, false);
             Animator a = currentPopup.GetComponent<Animator>();
             a.enabled = true;
@@ -809,7 +809,7 @@ public partial class SeController : MonoBehaviour
     {
         string message = Translation.GetText("m-3gw");
 
-        currentPopup = Instantiate(popUpGameText) as GameObject;
+        currentPopup = Instantiate(popUpGameText);
         currentPopup.transform.SetParent(GameObject.Find("MatchCanvas").transform, false);
         UnityEngine.UI.Text popUpText = currentPopup.GetComponentInChildren<UnityEngine.UI.Text>();
 
@@ -856,7 +856,7 @@ public partial class SeController : MonoBehaviour
             }
             else
             {
-                currentPopup = Instantiate(popUpGameText) as GameObject;
+                currentPopup = Instantiate(popUpGameText);
                 currentPopup.transform.SetParent(GameObject.Find("MatchCanvas").transform, false);
                 UnityEngine.UI.Text popUpText = currentPopup.GetComponentInChildren<UnityEngine.UI.Text>();
 

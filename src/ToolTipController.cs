@@ -48,7 +48,7 @@ public class ToolTipController : MonoBehaviour
 	/// <param name="parent">Parent.</param>
 	public GameObject CreateToolTip(string text, Transform parent){
 		// Create the text tool tip (set the parent object to the dyanmicButtons panel) because we need it to not be scrollable
-		GameObject ttGo = (GameObject) Instantiate(transform.Find("TextToolTip").gameObject, parent, false);
+		GameObject ttGo = Instantiate(transform.Find("TextToolTip").gameObject, parent, false);
 		ttGo.SetActive (false);
 		ttGo.name = "NewToolTip";
 		ttGo.transform.Find ("TTPanel").GetComponentInChildren<Text> ().text = text;
@@ -62,7 +62,7 @@ public class ToolTipController : MonoBehaviour
 	/// <param name="parent">Parent.</param>
 	/// Creates an emptyToolTip gameobject. Does not give it any text content.
 	public GameObject CreateToolTip(Transform parent, int width){
-		GameObject ttGo = (GameObject) Instantiate(transform.Find("TextToolTip").gameObject, parent, false);
+		GameObject ttGo = Instantiate(transform.Find("TextToolTip").gameObject, parent, false);
 		ttGo.SetActive (false);
 		ttGo.name = "NewToolTip";
 		RectTransform ttTransSize = ttGo.GetComponent <RectTransform> ();

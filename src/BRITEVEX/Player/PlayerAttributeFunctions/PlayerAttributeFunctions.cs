@@ -379,7 +379,7 @@ namespace BRITEVEX.Player.PlayerAttributeFunctions
             }
         }
 		public static int getAttribute(Transform attribute) {
-			var obj = (((Transform)attribute.Find("PlayerModal-Attr")).GetComponentInChildren<Text>());
+			var obj = (attribute.Find("PlayerModal-Attr").GetComponentInChildren<Text>());
 			// Throws if the label does not hold a plain integer, for example when it is empty.
 			return int.Parse(obj.text);
 		}
@@ -388,29 +388,29 @@ namespace BRITEVEX.Player.PlayerAttributeFunctions
 			// For a boost of 0 or less the label is not written, so it keeps whatever text it had
 			// before.
 			if (value > 0) {
-				var obj = (((Transform)attribute.Find("PlayerModal-AttrManagerBoost")).GetComponentInChildren<Text> ());
+				var obj = (attribute.Find("PlayerModal-AttrManagerBoost").GetComponentInChildren<Text> ());
 				obj.text = "+" + value.ToString () + "%";
 			}
 		}
         public static void setAttribute(Transform attribute, int value)
         {
-            var obj = (((Transform) attribute.Find("PlayerModal-Attr")).GetComponentInChildren<Text>());
+            var obj = (attribute.Find("PlayerModal-Attr").GetComponentInChildren<Text>());
             obj.text = value.ToString();
         }
 
         public static void setAttributeColour(Transform attribute, int value)
         {
             var colour = getAttributeDisplayColour(value);
-			((Transform)attribute.Find("PlayerModal-Attr")).GetComponent<SpriteRenderer>().color=getAttributeDisplayColour(value);
+			attribute.Find("PlayerModal-Attr").GetComponent<SpriteRenderer>().color=getAttributeDisplayColour(value);
         }
 
         public static void setAttributeIncreaseValue(Transform attribute, int increase)
         {
-			((Transform) attribute.Find("PlayerModal-AttrChange")).GetComponent<Text>().text = "+" + increase.ToString();
+			attribute.Find("PlayerModal-AttrChange").GetComponent<Text>().text = "+" + increase.ToString();
         }
 
 		public static void setAttributeFitnessValue(Transform attribute, int increase) {
-			((Transform) attribute.Find("PlayerModal-AttrFitness")).GetComponent<Text>().text = "-" + increase.ToString()+"%";
+			attribute.Find("PlayerModal-AttrFitness").GetComponent<Text>().text = "-" + increase.ToString()+"%";
 		}
 
 
