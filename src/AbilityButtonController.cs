@@ -252,7 +252,7 @@ public class AbilityButtonController : MonoBehaviour {
 			ConfigPowerCardData[] cardData = gameManager.configData.configPowerCards;
 			// The ability ID indexes the power card config array directly, so every ID must be
 			// within that array.
-			abilityText.text = cardData[(int)abilityState.abilityID].abilityName;
+			abilityText.text = cardData[abilityState.abilityID].abilityName;
 
 			buttonState = abilityState;
 			abilityUsageBubble.text = abilityState.uses.ToString();

@@ -184,7 +184,7 @@ public partial class Clan : MonoBehaviour {
 			float progressPercent = 1F;
 			// The share of the current level filled. With 5 of 20 goals this is 0.25. A zero
 			// increaseLevel entry would divide by zero.
-			progressPercent = (float)goalProgressSinceStart / (float)gm.configData.configLeaguePackData.increaseLevel[current];
+			progressPercent = (float)goalProgressSinceStart / gm.configData.configLeaguePackData.increaseLevel[current];
 			// A full or overfull level is drawn at 96% and not 100%, so the bar never looks
 			// finished before the pack is complete.
 			progressPercent = progressPercent >= 1F ? .96F : progressPercent;

@@ -70,7 +70,7 @@ public partial class Clan : MonoBehaviour
         RectTransform donateTransform2 = go.transform.Find("DonationTemplateProgressBarLarge").Find("CardTemplate-LevelOutterImage").Find("ProgressBarInner").GetComponent<RectTransform>();
         float totalWidth = donateTransform.GetComponent<RectTransform>().rect.width;
         float percentDone = 1f;
-        percentDone = (float)playerdata.donateProgress / (float)playerdata.donateTarget;
+        percentDone = (float)playerdata.donateProgress / playerdata.donateTarget;
         // A full bar is drawn at 96% rather than 100%, so progress of 50/50 fills 0.96 of the
         // width. A zero target makes the division give infinity or NaN; infinity is clamped here
         // too, NaN is not.

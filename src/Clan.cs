@@ -688,7 +688,7 @@ public partial class Clan : MonoBehaviour
         // Progress is capped at 0.96 rather than 1 once the donation goal is met or exceeded, so a
         // full bar never spans the whole container. For example, 120 / 100 draws at 0.96 of the
         // width, while 50 / 100 draws at half.
-        progressValue = (float)xpAlreadyDonatedTotal / (float)xpMax;
+        progressValue = xpAlreadyDonatedTotal / (float)xpMax;
         progressValue = (progressValue >= 1.0f) ? 0.96f : progressValue;
 
 

@@ -12,7 +12,7 @@ public class DailyLogin
 	GameObject modal;
 	bool dailyLoginClaimed = false;
 
-	int dailyLoginDay = (int) 1;
+	int dailyLoginDay = 1;
 
 	#region constructir and main methods
 

@@ -686,7 +686,7 @@ public partial class GameManager : MonoBehaviour
 		Util.DebugLog("GetCreditsCallBack");
 		JSONNode jsonContent = JSON.Parse(response.downloadHandler.text);
         // A missing "credits" field parses as 0 and sets the balance to 0.
-        int newCreditsTotal = (int)jsonContent["credits"].AsInt;
+        int newCreditsTotal = jsonContent["credits"].AsInt;
 		int previousCreditsTotal = gameData.clubData.credits;
 		gameData.clubData.credits = newCreditsTotal;
 

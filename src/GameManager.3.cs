@@ -625,7 +625,7 @@ public partial class GameManager : MonoBehaviour {
     float height = gpProgressGrid.GetComponent<RectTransform>().rect.height - 1.0f;//getting 1f diff
     // The inner bar width scales with the goal count, e.g. a grid 201 wide with 5 goals gives
     // (201-1)*5/20 = 50.
-    width *= ((float)goalPackLevel) / (20f);
+    width *= goalPackLevel / (20f);
     gpProgressInner.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
     img.rectTransform.sizeDelta = new Vector2(width, height);
 
@@ -646,7 +646,7 @@ public partial class GameManager : MonoBehaviour {
 			if (_gpProgressInner != null)
 			{
 					
-          float newValue = ((float)goalPackLevel)/((float)goalPackLevel);
+          float newValue = ((float)goalPackLevel)/goalPackLevel;
 				if (startTransistion)
 				{  
 					// The fill moves from the stored start value over about two seconds, since e

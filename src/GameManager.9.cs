@@ -35,7 +35,7 @@ public partial class GameManager : MonoBehaviour
         {
             // A player found in the lineup is refreshed on the tactics card; anyone else is
             // refreshed on the squad card.
-            int tacticsPlayerCount = Array.IndexOf(gameData.tacticsData.lineup, (int)gameData.playerData[gameDataID].playerDataID);
+            int tacticsPlayerCount = Array.IndexOf(gameData.tacticsData.lineup, gameData.playerData[gameDataID].playerDataID);
 
             //Tactics Player Card
             if (tacticsPlayerCount >= 0)
@@ -150,7 +150,7 @@ public partial class GameManager : MonoBehaviour
             for (int gameDataPlayerIndex = 0; gameDataPlayerIndex < squadList.Length; gameDataPlayerIndex++)
             {
                 // Determine if player is a member of tactics squad
-                int tacticsPlayerCount = Array.IndexOf(gameData.tacticsData.lineup, (int)squadList[gameDataPlayerIndex].playerDataID);
+                int tacticsPlayerCount = Array.IndexOf(gameData.tacticsData.lineup, squadList[gameDataPlayerIndex].playerDataID);
 
                 if (tacticsPlayerCount >= 0)
                 {
@@ -898,7 +898,7 @@ public partial class GameManager : MonoBehaviour
         }
         else
         {
-            cashFlyingObject.transform.position = new Vector3((int)(Screen.width / 2), (int)(Screen.height / 2), 0);
+            cashFlyingObject.transform.position = new Vector3(Screen.width / 2, Screen.height / 2, 0);
         }
 
     }
@@ -917,7 +917,7 @@ public partial class GameManager : MonoBehaviour
         }
         else
         {
-            trophyFlyingObject.transform.position = new Vector3((int)(Screen.width / 2), (int)(Screen.height / 2), 0);
+            trophyFlyingObject.transform.position = new Vector3(Screen.width / 2, Screen.height / 2, 0);
         }
 
 
@@ -947,7 +947,7 @@ public partial class GameManager : MonoBehaviour
         }
         else
         {
-            CoinsFlying.transform.position = new Vector3((int)(Screen.width / 2), (int)(Screen.height / 2), 0);
+            CoinsFlying.transform.position = new Vector3(Screen.width / 2, Screen.height / 2, 0);
         }
 
         // If both a RewardsPanel toast and a CreditsTextToast exist, both are shown and the coins

@@ -47,7 +47,7 @@ public class LevelProgressBar : MonoBehaviour {
 
         // A target of 0 gives infinity or NaN; the clamp below caps only values over 1, so
         // progress beyond the target still draws a full bar.
-        float percentage = (float)levelProgress / (float)levelProgressTarget;
+        float percentage = (float)levelProgress / levelProgressTarget;
         percentage = percentage < 1 ? percentage : 1;
 
         return levelProgressMaxWidth * percentage;

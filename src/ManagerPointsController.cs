@@ -149,7 +149,7 @@ public class ManagerPointsController : MonoBehaviour
 		}
 
 		//move the inner bar for anims
-		scaledValueEnd = (float)managerPointsAnimEnd / (float)pointsNextLevel;
+		scaledValueEnd = (float)managerPointsAnimEnd / pointsNextLevel;
 
 
         managerPointsText.text = Mathf.Round(Mathf.Lerp(managerPointsStart, managerPointsAnimEnd, t)).ToString() + pointsAppend;

@@ -144,7 +144,7 @@ public class MatchPenaltiesBars : MonoBehaviour
 
             for (int i = start; i < scores.Count; i++)
             {
-                if ((int)(i % 2) == 0)
+                if (i % 2 == 0)
                 {
                     // if even number it's the first team penalty ie home.
 

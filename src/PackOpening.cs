@@ -910,7 +910,7 @@ public class PackOpening : MonoBehaviour {
             progressBarImage.gameObject.SetActive (true);
             levelProgressText.gameObject.SetActive (true);
             ProgressBarController controller = progressBarImage.GetComponent<ProgressBarController> ();
-            int target = (int)PlayerFunctions.GetLevelProgressTarget (cardPlayer.level, cardPlayer.rating);
+            int target = PlayerFunctions.GetLevelProgressTarget (cardPlayer.level, cardPlayer.rating);
             // XP cards appear in reverse order of levelProgressPlayers, so counting down from the
             // total lines each card up with its own entry. With 3 XP players, the first XP card
             // shown uses entry 2.

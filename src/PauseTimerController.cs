@@ -36,10 +36,10 @@ public class PauseTimerController : MonoBehaviour {
 				// example, 1.15 seconds shows as 2.
 				circleText.text = Mathf.Round(currentTime + 0.40f).ToString();
 				if(home) {
-					CircleImage.fillAmount = ((float)currentTime / (float)totalTime);
+					CircleImage.fillAmount = (currentTime / totalTime);
 				}
 				else {
-					CircleImage.fillAmount = ((float)currentTime / (float)totalTime);
+					CircleImage.fillAmount = (currentTime / totalTime);
 				}
 
 				if(tacticsTimer) {

@@ -71,7 +71,7 @@ public class PlayerDetailsController : MonoBehaviour
         if (rt != null)
         {
             // The width is the raw fitness value, so 100 fitness gives a 100-unit bar.
-            rt.sizeDelta = new Vector2((float)fitness, rt.rect.height);
+            rt.sizeDelta = new Vector2(fitness, rt.rect.height);
             // Clamping to at least 1 keeps the colour index below the last entry: at 0 the upper
             // index would be 3 and out of range.
             if (fitness < 1)
@@ -80,7 +80,7 @@ public class PlayerDetailsController : MonoBehaviour
             }
             // Blends green to orange to red as fitness drops, e.g. fitness 25 gives 0.75 * 2 =
             // 1.5, halfway between orange and red.
-            float percentage = 1f - ((float)fitness / 100f);
+            float percentage = 1f - (fitness / 100f);
             float c1Value = percentage * (fitnessColour.Length - 1);
             Color c1 = fitnessColour[(int)c1Value];
             Color c2 = fitnessColour[(int)(c1Value + 1)];

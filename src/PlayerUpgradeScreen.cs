@@ -228,7 +228,7 @@ public class PlayerUpgradeScreen : MonoBehaviour
 		// Only the first abilityCount entries of playerData.abilities are shown; it also bounds
 		// abilitiesOuter, which holds two panels, so a card type with more abilities would index
 		// past it.
-		abilityCount = PlayerFunctions.GetNumberOfPlayerAbilities((int)PlayerFunctions.GetPlayerCardType(playerData.rating, "N"));
+		abilityCount = PlayerFunctions.GetNumberOfPlayerAbilities(PlayerFunctions.GetPlayerCardType(playerData.rating, "N"));
 		for (int i = 0; i < abilityCount; i++) 
 		{
 			int abId = playerData.abilities[i];
@@ -477,7 +477,7 @@ public class PlayerUpgradeScreen : MonoBehaviour
 			transform.Find("Upgrade-Level").GetComponent<Text>().text = Translation.GetText("card-level-num").Replace("{1}", playerData.level.ToString());
 			transform.Find("Upgrade-Level").GetComponent<Text>().color = Util.HexToColour("01FF03");
 
-			int playerRating = (int)PlayerFunctions.GetPlayerCardType(playerData.rating, "N");
+			int playerRating = PlayerFunctions.GetPlayerCardType(playerData.rating, "N");
 
 			// play particle effects matching the card type
 			if(playerRating == (int)PlayerCardType.Standard) // card type bronze
@@ -569,7 +569,7 @@ public class PlayerUpgradeScreen : MonoBehaviour
 		// change value text from original to updated
 		int i = attrProgress;
 		// Interpolated and rounded each frame, e.g. 60 to 64 at t 0.5 shows 62.
-		attributeAllTrans[i].Find("PlayerModal-Attr").GetComponentInChildren<Text>().text =  Mathf.Round(Mathf.Lerp((float)attributeChangesOldVal[i], (float)attributeChangesNewVal[i], t)).ToString();
+		attributeAllTrans[i].Find("PlayerModal-Attr").GetComponentInChildren<Text>().text =  Mathf.Round(Mathf.Lerp(attributeChangesOldVal[i], attributeChangesNewVal[i], t)).ToString();
 		
 		int attrDiff = attributeChangesNewVal[i] - attributeChangesOldVal[i];
 		// The change is always shown with a plus sign.

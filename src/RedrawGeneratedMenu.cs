@@ -14,7 +14,7 @@ public class RedrawGeneratedMenu : MonoBehaviour
 		if (gameObject != null)
 		{
 			// The Music setting is 0 or 1, so the volume is either 0 or 0.5.
-			gameObject.GetComponent<AudioSource>().volume = (float)PlayerPrefs.GetInt("Music") * 0.5f;
+			gameObject.GetComponent<AudioSource>().volume = PlayerPrefs.GetInt("Music") * 0.5f;
 		}
 		component.ResetOverlayFrame(false);
 		// Both this and the finished-match branch can run in one Start if both flags are set.

@@ -418,7 +418,7 @@ public partial class SeController
 		// A clock of 9999 means no time is shown, so the text keeps its last value.
 		if (match.clock != 9999f)
 		{
-			TimeSpan timeSpan = TimeSpan.FromSeconds((double)match.clock);
+			TimeSpan timeSpan = TimeSpan.FromSeconds(match.clock);
 			// With the D1 minute format, 75 seconds shows as 1:15.
 			timeText.text = string.Format("{0:D1}:{1:D2}", timeSpan.Minutes, timeSpan.Seconds);
 		}
@@ -634,18 +634,18 @@ public partial class SeController
 		float baseVolume = 0.2f;
 		float volumeRange = 1f - baseVolume;
 		int goalX = 52;
-		float distToGoal = v3d.dist(ballPos, new v3d((float)goalX, 0f, 0f));
+		float distToGoal = v3d.dist(ballPos, new v3d(goalX, 0f, 0f));
 		float distToOtherGoal = v3d.dist(ballPos, new v3d((float)(-(float)goalX), 0f, 0f));
 		float target = baseVolume;
-		if (distToGoal < (float)crowdRange)
+		if (distToGoal < crowdRange)
 		{
 			// Volume rises linearly within 25 units of a goal at x = ±52. Example: with the ball 5
 			// units away, 0.2 + (20/25) * 0.8 = 0.84, before sfxVolume is applied.
-			target += (((float)crowdRange - distToGoal) / (float)crowdRange) * volumeRange;
+			target += ((crowdRange - distToGoal) / crowdRange) * volumeRange;
 		}
-		else if (distToOtherGoal < (float)crowdRange)
+		else if (distToOtherGoal < crowdRange)
 		{
-			target += (((float)crowdRange - distToOtherGoal) / (float)crowdRange) * volumeRange;
+			target += ((crowdRange - distToOtherGoal) / crowdRange) * volumeRange;
 		}
 		backgroundAudioSource.volume = target * sfxVolume;
 		missSoundLastPlayed += dt;

@@ -306,7 +306,7 @@ public partial class SeController : MonoBehaviour
 
         // This divides the stored length by cameraCos, so it must run only once per scene load.
         // For example, a length of 10 with cameraCos 0.8 becomes 12.5.
-        length /= (float) cameraCos;
+        length /= cameraCos;
         ballRot = Quaternion.identity;
 
         // The game manager's startMatch is called before any camera, ball or player is created, so
