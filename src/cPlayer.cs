@@ -319,7 +319,7 @@ public class cPlayer
         startTime = soccerEngine.match.time;
 
         // formationPosition 1 gives posType 0, which takes the keeper attribute set.
-        posType = (int)playerSetup.formationPosition - 1;
+        posType = playerSetup.formationPosition - 1;
 
         // Any index not filled below stays at 0.2.
         for (int ctr = 0; ctr < 29; ctr++)
@@ -327,55 +327,55 @@ public class cPlayer
         // base
         freshness = 1.0f;
 
-        fAttributes[0] = skillSkew((float)playerSetup.aggression);
-        fAttributes[1] = skillSkew((float)playerSetup.composure);
-        fAttributes[2] = skillSkew((float)playerSetup.concentration);
-        fAttributes[3] = skillSkew((float)playerSetup.determination);
-        fAttributes[4] = skillSkew((float)playerSetup.pace);
-        fAttributes[5] = skillSkew((float)playerSetup.strength);
-        fAttributes[6] = skillSkew((float)playerSetup.aerialAbility);
-        fAttributes[7] = skillSkew((float)playerSetup.flair);
-        fAttributes[8] = skillSkew((float)playerSetup.leadership);
-        fAttributes[9] = skillSkew((float)playerSetup.longThrows);
+        fAttributes[0] = skillSkew(playerSetup.aggression);
+        fAttributes[1] = skillSkew(playerSetup.composure);
+        fAttributes[2] = skillSkew(playerSetup.concentration);
+        fAttributes[3] = skillSkew(playerSetup.determination);
+        fAttributes[4] = skillSkew(playerSetup.pace);
+        fAttributes[5] = skillSkew(playerSetup.strength);
+        fAttributes[6] = skillSkew(playerSetup.aerialAbility);
+        fAttributes[7] = skillSkew(playerSetup.flair);
+        fAttributes[8] = skillSkew(playerSetup.leadership);
+        fAttributes[9] = skillSkew(playerSetup.longThrows);
 
         if (posType > 0)
         {
-            fAttributes[10] = skillSkew((float)playerSetup.marking);
-            fAttributes[11] = skillSkew((float)playerSetup.tackling);
-            fAttributes[12] = skillSkew((float)playerSetup.positioning);
+            fAttributes[10] = skillSkew(playerSetup.marking);
+            fAttributes[11] = skillSkew(playerSetup.tackling);
+            fAttributes[12] = skillSkew(playerSetup.positioning);
 
-            fAttributes[13] = skillSkew((float)playerSetup.creativity);
-            fAttributes[14] = skillSkew((float)playerSetup.movement);
+            fAttributes[13] = skillSkew(playerSetup.creativity);
+            fAttributes[14] = skillSkew(playerSetup.movement);
             // shooting
-            fAttributes[15] = skillSkew((float)playerSetup.finishing);
-            fAttributes[16] = skillSkew((float)playerSetup.dribbling);
-            fAttributes[17] = skillSkew((float)playerSetup.longshots);
+            fAttributes[15] = skillSkew(playerSetup.finishing);
+            fAttributes[16] = skillSkew(playerSetup.dribbling);
+            fAttributes[17] = skillSkew(playerSetup.longshots);
             // technique
-            fAttributes[18] = skillSkew((float)playerSetup.crossing);
-            fAttributes[19] = skillSkew((float)playerSetup.control);
-            fAttributes[20] = skillSkew((float)playerSetup.longPassing);
-            fAttributes[21] = skillSkew((float)playerSetup.passing);
+            fAttributes[18] = skillSkew(playerSetup.crossing);
+            fAttributes[19] = skillSkew(playerSetup.control);
+            fAttributes[20] = skillSkew(playerSetup.longPassing);
+            fAttributes[21] = skillSkew(playerSetup.passing);
             // set pieces
-            fAttributes[22] = skillSkew((float)playerSetup.corners);
-            fAttributes[23] = skillSkew((float)playerSetup.freekicks);
-            fAttributes[24] = skillSkew((float)playerSetup.penalties);
+            fAttributes[22] = skillSkew(playerSetup.corners);
+            fAttributes[23] = skillSkew(playerSetup.freekicks);
+            fAttributes[24] = skillSkew(playerSetup.penalties);
             // health
-            fAttributes[25] = skillSkew((float)playerSetup.stamina);
+            fAttributes[25] = skillSkew(playerSetup.stamina);
             // extra
-            fAttributes[26] = skillSkew((float)playerSetup.volleying);
-            fAttributes[27] = skillSkew((float)playerSetup.workrate);
+            fAttributes[26] = skillSkew(playerSetup.volleying);
+            fAttributes[27] = skillSkew(playerSetup.workrate);
         }
         else
         {
             // For keepers, indices 10–16 hold keeper skills, so the same index means different
             // things by role.
-            fAttributes[10] = skillSkew((float)playerSetup.commandOfArea);
-            fAttributes[11] = skillSkew((float)playerSetup.distribution);
-            fAttributes[12] = skillSkew((float)playerSetup.handling);
-            fAttributes[13] = skillSkew((float)playerSetup.oneOnOnes);
-            fAttributes[14] = skillSkew((float)playerSetup.shotStopping);
-            fAttributes[15] = skillSkew((float)playerSetup.positioning);
-            fAttributes[16] = skillSkew((float)playerSetup.savingPenalties);
+            fAttributes[10] = skillSkew(playerSetup.commandOfArea);
+            fAttributes[11] = skillSkew(playerSetup.distribution);
+            fAttributes[12] = skillSkew(playerSetup.handling);
+            fAttributes[13] = skillSkew(playerSetup.oneOnOnes);
+            fAttributes[14] = skillSkew(playerSetup.shotStopping);
+            fAttributes[15] = skillSkew(playerSetup.positioning);
+            fAttributes[16] = skillSkew(playerSetup.savingPenalties);
         }
 
         for (int ctr = 0; ctr < 29; ctr++)
@@ -6129,7 +6129,7 @@ public class cPlayer
 
         float addUp = finishCnt * currentAttributes[15] + headerCnt * currentAttributes[6] + longShotCnt * currentAttributes[17] + penaltyCnt * currentAttributes[24] + freeKickCnt * currentAttributes[23] + keeperCloseCnt * currentAttributes[1];
         // The divisor is at least 1, because finish, penalty or free-kick count is always set.
-        addUp /= (float)(headerCnt + longShotCnt + penaltyCnt + keeperCloseCnt + finishCnt + freeKickCnt);
+        addUp /= (headerCnt + longShotCnt + penaltyCnt + keeperCloseCnt + finishCnt + freeKickCnt);
         // Open-play skew falls from 1.5 to 0 with skill. Finishing 0.8 and long shots 0.6 average
         // 0.7, giving 1.5 − 1.5 × 0.7 = 0.45.
         float skew = skewMax - (skewMax - skewMin) * addUp;

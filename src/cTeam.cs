@@ -283,7 +283,7 @@ public class cTeam
     public int getGoalDifference()
     {
         cMatch match = this.soccerEngine.match;
-        return (int)match.matchStats.teams[this.homeAway].score - (int)match.matchStats.teams[this.soccerEngine.otherTeam(this.homeAway)].score;
+        return match.matchStats.teams[this.homeAway].score - match.matchStats.teams[this.soccerEngine.otherTeam(this.homeAway)].score;
     }
 
     public void setGoalDirection(int goalDirection)
@@ -1208,7 +1208,7 @@ public class cTeam
         match.nextStateTime = match.time + result.t;
         match.nextTeamInPlay = result.teamInPlay;
         match.action = result.action;
-        match.nextPlayerOnBall = (int)result.playerOnBall;
+        match.nextPlayerOnBall = result.playerOnBall;
     }
 
     /// <summary>
@@ -2906,7 +2906,7 @@ public class cTeam
         float xMax = 25;
         float xMin = 5;
 
-        offensiveness += ((float)mentality - 3f) * 0.2f;
+        offensiveness += (mentality - 3f) * 0.2f;
         offensiveness += biasMod;
 
         if (teamInPlay == string.Empty)

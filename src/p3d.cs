@@ -551,7 +551,7 @@ public class p3d {
 			
 		} 
 
-		projectile.addStop ((float)data.stop);
+		projectile.addStop (data.stop);
 
 		return projectile;
 

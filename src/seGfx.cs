@@ -82,13 +82,13 @@ public class seGfx {
       }},
       { "D2"  , new PointData[] { new PointData() { x=x-(dims.penaltyspot.x*scale),   y=y/2, radius=(dims.penwall.r*scale), startAngle=(float)(3*Math.PI-alpha), endAngle=(float)(Math.PI+alpha)}
       }},
-      { "cornerarc1"  , new PointData[] { new PointData() { x=0, y=0, radius=(dims.penwall.r*scale), startAngle=(float)0, endAngle=(float)(Math.PI/2)}
+      { "cornerarc1"  , new PointData[] { new PointData() { x=0, y=0, radius=(dims.penwall.r*scale), startAngle=0, endAngle=(float)(Math.PI/2)}
       }},
       { "cornerarc2"  , new PointData[] { new PointData() { x=x, y=0, radius=(dims.penwall.r*scale), startAngle=(float)(Math.PI/2), endAngle=(float)(Math.PI)}
       }},
       { "cornerarc3"  , new PointData[] { new PointData() { x=x, y=y, radius=(dims.penwall.r*scale), startAngle=(float)(Math.PI), endAngle=(float)(3*Math.PI/2)}
       }},
-      { "cornerarc4"  , new PointData[] { new PointData() { x=0, y=y, radius=(dims.penwall.r*scale), startAngle=(float)(3.0f*Math.PI/2), endAngle=(float)(0.0f)}
+      { "cornerarc4"  , new PointData[] { new PointData() { x=0, y=y, radius=(dims.penwall.r*scale), startAngle=(float)(3.0f*Math.PI/2), endAngle=0.0f}
       }}
 
     };
