@@ -197,12 +197,10 @@ public class cBall
     if (player != null)
     {
       // A held ball moves with its holder, so the holder's velocity is returned unchanged.
-      v3d playerVel = player.getVelocity(interval);
-      return playerVel;
+      return player.getVelocity(interval);
     }
 
-    v3d velocity = movement.velocity(interval);
-    return velocity;
+    return movement.velocity(interval);
   }
   #endregion
 

@@ -2231,9 +2231,7 @@ public class cMatch
         velX = unsquishByte() + unifier / 16 / 16f;
         velY = unsquishByte() + (unifier & 15) / 16f;
 
-        v3d vect2d = new v3d(velX - 128, velY - 128, 0);
-
-        return vect2d;
+        return new v3d(velX - 128, velY - 128, 0);
     }
 
     public v3d unsquishV3d()

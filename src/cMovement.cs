@@ -290,9 +290,7 @@ public class cMovement
 		// Identical points give dist 0, and zero speed divides by zero.
 		float t = dist / speed;
 
-		cRun r = new cRun (vFrom, dif, t, null);
-
-		return r;
+		return new cRun (vFrom, dif, t, null);
 	}
 
 	public static cRun standStill(v3d pos, float t) {
@@ -300,8 +298,7 @@ public class cMovement
 		if (t == 0) {
 			t = 0.1f;
 		}
-		cRun r = new cRun(pos, new v3d(0, 0, 0), t, null);
-		return r;
+		return new cRun(pos, new v3d(0, 0, 0), t, null);
 	}
 
 	public cRun leaveOrEnterPitch(v3d pos, string type, int goalDirection, float speed, bool enter) {

@@ -387,8 +387,7 @@ public class cPlayer
     /// </summary>
     public float skillSkew(float attr)
     {
-        float attrSkewed = Mathf.Pow(attr * 0.05f, 1.5f);
-        return attrSkewed;
+        return Mathf.Pow(attr * 0.05f, 1.5f);
     }
 
     /// <summary>
@@ -1393,9 +1392,7 @@ public class cPlayer
 
         float accelMod = currentAttributes[5] * (1.0f - totalModScale);
 
-        float accelFinal = (paceAccel + accelMod) * cards[0].scale * cards[9].scale;
-
-        return accelFinal;
+        return (paceAccel + accelMod) * cards[0].scale * cards[9].scale;
     }
 
     public float maxSpeed()
@@ -1886,9 +1883,7 @@ public class cPlayer
         v3d theirGoal = new v3d(dimX * dir, 0.0f, 0.0f);
         v3d ballPos = soccerEngine.match.ball.getPosition(0.0f);
 
-        v3d vToTheirGoal = v3d.sub(theirGoal, ballPos, true);
-
-        return vToTheirGoal;
+        return v3d.sub(theirGoal, ballPos, true);
     }
 
     /// <summary>
@@ -2960,8 +2955,7 @@ public class cPlayer
                 bump *= ((pitchDimX - checkPos) / 20.0f);
             bestVec.vx += bump;
 
-            JSONObject passAction = new JSONObject() { { "action", 11 }, { "passPos", v3d.pitchPos(dir, bestVec, false) }, { "radius", bestAccuracy }, { "subAction", 17 } };
-            return passAction;
+            return new JSONObject() { { "action", 11 }, { "passPos", v3d.pitchPos(dir, bestVec, false) }, { "radius", bestAccuracy }, { "subAction", 17 } };
         }
         return null;
     }
@@ -3352,8 +3346,7 @@ public class cPlayer
             info.Add("players", thePlayers);
         }
 
-        JSONObject infoRetObj = new JSONObject() { { "engineState", state }, { "engineStateInfo", info } };
-        return infoRetObj;
+        return new JSONObject() { { "engineState", state }, { "engineStateInfo", info } };
     }
 
     /// <summary>
@@ -3756,9 +3749,7 @@ public class cPlayer
         // Speed over the next 0.1 s by finite difference.
         v3d dif = v3d.sub(getPosition(time), getPosition(time + 0.1f), false);
         dif = v3d.scale(dif, 10.0f, false);
-        float speed = v3d.length(dif);
-
-        return speed;
+        return v3d.length(dif);
     }
 
     /// <summary>

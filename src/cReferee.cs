@@ -87,8 +87,6 @@ public class cReferee
             res = 1;
         }
 
-        cFoulResult ret = new cFoulResult(res, cardState, danger, refState);
-
-        return ret;
+        return new cFoulResult(res, cardState, danger, refState);
     }
 }

@@ -574,8 +574,7 @@ public class cSquad
 
     public cInstChange getChangesFromInstructionData(cInstructions currentInst, cInstructions reqInst)
     {
-        cInstChange res = new cInstChange();
-        return res;
+        return new cInstChange();
     }
     /// <summary>
     /// Returns {players coming on, players going off}, using slot indices where the line-up value
@@ -860,13 +859,10 @@ public class cSquad
     }
     public cTestRes _doInst(cInstructions instData, float time)
     {
-        cTestRes res = _testInst(instData);
-
-        return res;
+        return _testInst(instData);
     }
     public cTestRes _doSwaps(int[] swapData, float time)
     {
-        cTestRes res = _testSwaps(swapData);
-        return res;
+        return _testSwaps(swapData);
     }
 }

@@ -711,8 +711,7 @@ public class cTeam
 
         //get independent players
         List<int> ignorePlayers = this.getIndependent();
-        cClosestPlayer first = this.firstToPoint(vPoint, ignorePlayers);
-        return first;
+        return this.firstToPoint(vPoint, ignorePlayers);
     }
 
     /// <summary>
@@ -1613,9 +1612,7 @@ public class cTeam
             kickerPos = v3d.add(ballPos, posDiff, true);
         }
 
-        v3d[] retVal = new v3d[] { kickerPos, ballPos };
-
-        return retVal;
+        return new v3d[] { kickerPos, ballPos };
     }
 
     /// <summary>
@@ -2516,8 +2513,7 @@ public class cTeam
         {
             preChosen = this.teamPos[key].playerNum;
         }
-        int cornerTaker = this.getAvailableDeadBallTaker(preChosen, cornerPos, ignoreNum);
-        return cornerTaker;
+        return this.getAvailableDeadBallTaker(preChosen, cornerPos, ignoreNum);
     }
 
     public string getCornerYHighLow(v3d crossPos, float farCornerY)
@@ -2959,9 +2955,7 @@ public class cTeam
         }
         float windVBottom = distFromCentre + wingerTrapFudge;
         float windVTop = distFromCentre + pitchWidth - wingerTrapFudge;
-        v2d[] ret = this.formationCompress(this.formationMetres, box, bigBoy, windVBottom, windVTop, attack, teamInPlay, offensiveness);
-
-        return ret;
+        return this.formationCompress(this.formationMetres, box, bigBoy, windVBottom, windVTop, attack, teamInPlay, offensiveness);
     }
 
     /// <summary>
@@ -3371,8 +3365,7 @@ public class cTeam
 
     public bool getChargePos(cPlayer player, v3d newPos)
     {
-        bool retVal = false;
-        return retVal;
+        return false;
     }
 
     public void checkCharge()

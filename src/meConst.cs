@@ -213,8 +213,7 @@ public static class cGameutil {
 		if (val > max) val = max;
 		else if (val < min) val = min;
 		float dif1 = val - rangeFrom;
-		float dif2 = dif1 / (rangeTo - rangeFrom);
-		return dif2;
+		return dif1 / (rangeTo - rangeFrom);
 	}
 	
 	/// <summary>
@@ -226,8 +225,7 @@ public static class cGameutil {
 		int i = 0;
 		int iMax = arr.Length - 4;
 		while (t > arr[i+2] && i < iMax) i+=2;
-		float val = arr[i+1] + (arr[i+3] - arr[i+1]) * (t - arr[i]) / (arr[i+2] - arr[i]);
-		return val;
+		return arr[i+1] + (arr[i+3] - arr[i+1]) * (t - arr[i]) / (arr[i+2] - arr[i]);
 	}
 	
 	/// <summary>

@@ -65,8 +65,7 @@ public class p3d {
 	}
 
 	public cCurveSection createCurveSection (float t, v3d pos, v3d vel, v3d force) {
-		cCurveSection section = new cCurveSection (t, pos, vel, force);
-		return section;
+		return new cCurveSection (t, pos, vel, force);
 	}
 
 	/// <summary>
@@ -697,8 +696,7 @@ public class p3d {
 		// Only the launch section gets spin from force; later sections get a spin axis
 		// perpendicular to the velocity around vertical.
 		if (sectionIdx != 0) {
-			v3d diff = v3d.cross(new v3d (0, 0, 1), velocity (t), true);
-			return diff;
+			return v3d.cross(new v3d (0, 0, 1), velocity (t), true);
 		}
 
 		cCurveSection section 	= curveSections [sectionIdx];
@@ -718,9 +716,7 @@ public class p3d {
 
 		v3d C 	= v3d.cross (F, v, true);
 
-		v3d angvel = v3d.scale(C, 0.5f);
-
-		return angvel;
+		return v3d.scale(C, 0.5f);
 	}
 
 	/// <summary>
@@ -868,8 +864,7 @@ public class p3d {
 	//-------------------------------------------------------
 
 	public float p3d_getVelocityXY () {
-		float speed = v3d.getLengthXY(vInitVelocity);
-		return speed;
+		return v3d.getLengthXY(vInitVelocity);
 	}
 
 	//-------------------------------------------------------

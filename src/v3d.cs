@@ -315,15 +315,13 @@ public class v3d {
     public static float xyDirectionTo(v3d vec, v3d vVec) {
         v3d zV = new v3d(0, 0, 1);
         v3d vc = cross(vec, vVec, true);
-        float dot = v3d.dot(vc, zV);
-        return dot;
+        return v3d.dot(vc, zV);
     }
 
     public static float xzDirectionTo(v3d vec, v3d vVec) {
         v3d yV = new v3d(0, 1, 0);
         v3d vc = cross(vec, vVec, true);
-        float dot = v3d.dot(vc, yV);
-        return dot;
+        return v3d.dot(vc, yV);
     }
 
     public static float xyDistanceTo(v3d vec, v3d vPoint) {
@@ -433,8 +431,7 @@ public class v3d {
     public static float angleToAccel(v3d vVel, float d, float targetAngle) {
         float len = v3d.length(vVel); 
         float t = d/len;
-        float a = -(2*d*Mathf.Tan(targetAngle))/(t*t);
-        return a;
+        return -(2*d*Mathf.Tan(targetAngle))/(t*t);
     }
 
     /// <summary>
