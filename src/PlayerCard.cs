@@ -530,7 +530,6 @@ public class PlayerCard : Player {
                 cardDarkerCol = "D3B798";
                 break;
         }
-        Color colour = Util.HexToColour(cardTypedId);
-        return colour;
+        return Util.HexToColour(cardTypedId);
     }
 }

@@ -128,12 +128,10 @@ public class PlayerModelGenerator : MonoBehaviour {
 	Material SetupKit(int kitColour) {
 		// The material is loaded by name, e.g. kit 12 loads "12_kit" from a Resources folder; an
 		// unknown colour returns null.
-		Material kitMat = Resources.Load<Material>(kitColour+"_kit");
-		return kitMat;
+		return Resources.Load<Material>(kitColour+"_kit");
 	}
 	public Material SetupGloves(int kitColour) {
-		Material gloveMat = Resources.Load<Material>(kitColour+"_gloves");
-		return gloveMat;
+		return Resources.Load<Material>(kitColour+"_gloves");
 	}
 	/// <summary>
 	/// Maps each kit colour to one of six sock materials, e.g. kit 9 loads "3_socks". Unlisted
@@ -166,8 +164,7 @@ public class PlayerModelGenerator : MonoBehaviour {
 			sockIndex = 1;
 			break;
 		}
-		Material sockMat = Resources.Load<Material>(sockIndex+"_socks");
-		return sockMat;
+		return Resources.Load<Material>(sockIndex+"_socks");
 	}
 	/// <summary>
 	/// Only heights 1 to 3 choose a mesh row; heights 4 and 5 and other values use row 0, so

@@ -167,8 +167,7 @@ public partial class SeController : MonoBehaviour
         float xPos = (v.vy / realPitchWidth) * width;
         float yPos = (v.vx / realPitchLength) * length + playerOffsetY;
         float zPos = this.zPos - zOffset;
-        Vector3 pos = new Vector3(xPos, yPos, zPos);
-        return pos;
+        return new Vector3(xPos, yPos, zPos);
     }
 
     public v3d worldToPitch(Vector3 pos)
@@ -177,8 +176,7 @@ public partial class SeController : MonoBehaviour
         // the v3d (y first, then x).
         float x = (pos.x * realPitchWidth) / width;
         float y = ((pos.y - playerOffsetY) * realPitchLength) / length;
-        v3d v = new v3d(y, x, 0f);
-        return v;
+        return new v3d(y, x, 0f);
     }
 
     public v3d MouseToPitch(Vector3 pos)
@@ -187,8 +185,7 @@ public partial class SeController : MonoBehaviour
         // Unlike worldToPitch, this ignores playerOffsetY. It shifts by a fixed 8.7 pitch units
         // and then applies pitchScaleY.
         float y = ((pos.y * realPitchLength) / length - 8.7f) * pitchScaleY;
-        v3d v = new v3d(y, x, 0f);
-        return v;
+        return new v3d(y, x, 0f);
     }
 
     public RectTransform cpb { get; private set; }
