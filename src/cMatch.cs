@@ -2270,11 +2270,10 @@ public class cMatch
         run.stop = unsquishFloat();
 
         run.sections = new List<cRunSection>();
-        int nSections = nSec;
 
         v3d prevPos = unsquishV2d();       // initial position
 
-        for (int i = 0; i < nSections; ++i)
+        for (int i = 0; i < nSec; ++i)
         {
             float t = unsquishFloat();
             if (i > 0)
@@ -2569,9 +2568,7 @@ public class cMatch
             case ES_BALL_HITS_POST:
                 return true;
             default:
-                int pes = prevEngineState;
-
-                if (pes == ES_SAVED)
+                if (prevEngineState == ES_SAVED)
                 {
                     return true;
                 }

@@ -1875,8 +1875,7 @@ public class cPlayer
     {
         cMatch match = soccerEngine.match;
 
-        cTeam thisTeam = team;
-        int dir = thisTeam.goalDirection;
+        int dir = team.goalDirection;
 
         float dimX = 52.0f;
 
@@ -2687,8 +2686,7 @@ public class cPlayer
 
         // create local variables
         cMatch match = soccerEngine.match;
-        cTeam thisTeam = team;
-        cTeam otherTeam = thisTeam.getOtherTeam();
+        cTeam otherTeam = team.getOtherTeam();
 
         v3d ballPos = getPosition(0.0f);
         float bestScore = 0.0f;
@@ -2722,7 +2720,7 @@ public class cPlayer
         if (oppTeamAttackers.Count > 0)
             return;
 
-        List<cPlayer> players = thisTeam.GetPlayersInCircle(ballPos, dist, null);
+        List<cPlayer> players = team.GetPlayersInCircle(ballPos, dist, null);
 
         for (int ctr = 0, count = players.Count; ctr < count; ctr++)
         {
@@ -4762,8 +4760,7 @@ public class cPlayer
             }
         }
         
-        float intTime = duration;
-        v3d[] posList = projectile.genPoints(ball, intTime, timeStep, false);
+        v3d[] posList = projectile.genPoints(ball, duration, timeStep, false);
         cCollisionInfo collInfo = p3d.collidePoints(posList, ball, ball.posListLength, soccerEngine, true, timeStep, 0);
 
         if (collInfo != null)
@@ -4825,8 +4822,7 @@ public class cPlayer
 
         float ballSpeed = v3d.length(ball.getVelocity(duration));
       
-        float intTime = duration;
-        v3d[] posList = projectile.genPoints(ball, intTime, timeStep, false);
+        v3d[] posList = projectile.genPoints(ball, duration, timeStep, false);
         cCollisionInfo collInfo = p3d.collidePoints(posList, ball, ball.posListLength, soccerEngine, true, timeStep, 0);
 
         if (collInfo != null)
@@ -5481,12 +5477,11 @@ public class cPlayer
             // The result lasts 3 s or his run, whichever is longer.
             freeKickTime = Mathf.Max(freeKickTime, player.move(ballP, 1, soccerEngine.movement.jogSpeed, 0f, 0f));
 
-            int eState = state;
             JSONObject eInfo = new JSONObject();
             eInfo.Add("type", "foul");
             eInfo.Add("t", match.time);
             eInfo.Add("foulPos", foulPoint);
-            result.engineState = eState;
+            result.engineState = state;
             result.engineStateInfo = eInfo;
 
             cFormationOptions formOptions = new cFormationOptions();
@@ -5779,8 +5774,7 @@ public class cPlayer
             }
         }
 
-        float intTime = time;
-        v3d[] posList = projectile.genPoints(ball, intTime, timeStep, false);
+        v3d[] posList = projectile.genPoints(ball, time, timeStep, false);
         cCollisionInfo collInfo = p3d.collidePoints(posList, ball, ball.posListLength, soccerEngine, true, timeStep, 0f);
 
         if (collInfo != null)

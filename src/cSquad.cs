@@ -280,9 +280,8 @@ public class cSquad
     {
         List<int> players = new List<int>();
 
-        int lineUpLength =totalPlayers;
         int playerOnPitch = 0;
-        for (int i = 0; i <= lineUpLength; i++)
+        for (int i = 0; i <= totalPlayers; i++)
         {
             playerOnPitch = currentLineUp[i];
 

@@ -2519,9 +2519,8 @@ public class cTeam
     public string getCornerYHighLow(v3d crossPos, float farCornerY)
     {
         string highLow = "low";
-        v3d vPitchLeft = crossPos;
 
-        if (vPitchLeft.vy > farCornerY / 2)
+        if (crossPos.vy > farCornerY / 2)
         {
             highLow = "high";
         }
