@@ -569,8 +569,7 @@ public partial class Clan : MonoBehaviour {
 		createClubScreen.transform.Find("Club-LocationBrowseButton").GetComponentInChildren<Text>().text = Translation.GetText("browse");//"Browse";
 
 
-		GameObject searchClubScreen 	= searchPanel;
-		GameObject placeHolder = searchClubScreen.transform.Find("InputField").transform.Find("Placeholder").gameObject;
+		GameObject placeHolder = searchPanel.transform.Find("InputField").transform.Find("Placeholder").gameObject;
 
 		placeHolder.GetComponent<Text>().text = Translation.GetText("enter-name");//"Enter name";
 	}

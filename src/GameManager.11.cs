@@ -250,10 +250,9 @@ public partial class GameManager : MonoBehaviour
 		// coins
 		int balance = gameData.clubData.credits;
 		int newCredits = achievement.CreditsReward;
-		GameObject eventSource = rowPanel;
 		Util.updateIntTextAnimationCoins(balance - newCredits, balance, 2, GameObject.Find("TopBarCoinsText"));
 
-		Transform rewardsPanel = eventSource.transform.Find("RewardsPanel"); 
+		Transform rewardsPanel = rowPanel.transform.Find("RewardsPanel"); 
 		if (rewardsPanel)
 		{
 			GameObject rewardsObject = rewardsPanel.Find("CreditsTextToast").gameObject;
