@@ -327,7 +327,7 @@ public partial class Clan : MonoBehaviour {
         messageBar.transform.Find("Club-DonateButton").GetComponentInChildren<Text>().text = Translation.GetText("request-players");
 
         // The scroll down button moves the screen scroller to screen index 1.
-        messageBar.transform.Find("Club-ScrollDown").GetComponent<Button>().onClick.AddListener(() => { screenController.MoveToScreen(1); });
+        messageBar.transform.Find("Club-ScrollDown").GetComponent<Button>().onClick.AddListener(() => { screenController.MoveToScreen(ScreenController.Screen.Club); });
 
         // Draw Clan League Pack Panel
         DrawClanLeaguePack(clubOverlay, -1);

@@ -412,7 +412,7 @@ public partial class Clan : MonoBehaviour
 
         // The camera only moves while the club screen (screen 1) is active and showing the message
         // list.
-        if (scrollToBottom && this.screenController.currentScreen == 1 && Clan.inAClan && Clan.onMessageScreen)
+        if (scrollToBottom && this.screenController.currentScreen == ScreenController.Screen.Club && Clan.inAClan && Clan.onMessageScreen)
         {
             Camera.main.transform.parent.localPosition =
             new Vector3(Camera.main.transform.parent.localPosition.x, adjustedClubMaxY, Camera.main.transform.parent.localPosition.z);

@@ -192,7 +192,7 @@ public partial class GameManager : MonoBehaviour
         //redraw the transfer list
         drawTransferList(gameData.transferData);
 
-        if (GameObject.Find("ScreenScroller").GetComponent<ScreenController>().currentScreen == -2)
+        if (GameObject.Find("ScreenScroller").GetComponent<ScreenController>().currentScreen == ScreenController.Screen.Shop)
         {
             //turn the cards around only if the player is currently in transfer screen so we can wait full 5 seconds
             TurnShopPlayerCards();
@@ -298,7 +298,7 @@ public partial class GameManager : MonoBehaviour
     public void switchKitSelector()
     {
         ModalController.Instance().closeAllModals();
-        GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(-1);
+        GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(ScreenController.Screen.Squad);
         ModalController.Instance().ShowChooseKitModal();
 
     }

@@ -55,7 +55,7 @@ public partial class GameManager : MonoBehaviour
         //Tournaments screen
         GameObject.Find("GameCanvas/ScreenScroller/MainScreen/Panel/TournamentsButton").GetComponent<Button>().onClick.AddListener(delegate
         { 
-            GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(2);
+            GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(ScreenController.Screen.Challenge);
         }); 
 
         //Pack slots - reset the text in case of language change
@@ -607,7 +607,7 @@ public partial class GameManager : MonoBehaviour
             // 2 is the tournament screen, the same one the tournaments button uses.
             Tournaments.instance.InitTournamentTreeScreen(true, !matchJustFinished);
             //Bring player to Tournament Screen
-            GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(2);
+            GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(ScreenController.Screen.Challenge);
         }
         
         /* keep a reference to the click blocker so it is looked up in one place only */

@@ -240,7 +240,7 @@ public partial class GameManager : MonoBehaviour {
     }else {
       this.clan.ChangeClanTab(4);
     }
-    GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(1);
+    GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(ScreenController.Screen.Club);
   }
 
   public bool HasEverConnectedFacebook() {

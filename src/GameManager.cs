@@ -520,7 +520,7 @@ public partial class GameManager : MonoBehaviour {
 		foreach (string link in shopLinks) {
 			Button button = topBarLayer1.Find(link).GetComponent<Button>();
 			button.onClick.RemoveAllListeners();
-			button.onClick.AddListener(delegate { GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(-2); });
+			button.onClick.AddListener(delegate { GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(ScreenController.Screen.Shop); });
 		}
 	}
 
@@ -942,7 +942,7 @@ public partial class GameManager : MonoBehaviour {
 		} else if (gameData.mpData.isTournament) {
 
 			// open the tournament screen
-			GameObject.Find ("ScreenScroller").GetComponent<ScreenController> ().MoveToScreen (2);
+			GameObject.Find ("ScreenScroller").GetComponent<ScreenController> ().MoveToScreen (ScreenController.Screen.Challenge);
 		}
 
 		// No tutorial wins at stage 0 means a brand-new player, who gets the initial pack; at a

@@ -1113,8 +1113,8 @@ public partial class ModalController : MonoBehaviour {
 				Clan club = clubGo.GetComponent<Clan> ();
 				club.HostFriendlyGame (selectedFriendlyArena, message, betAmount);
 				closeModal ();
-				if (GameObject.Find ("ScreenScroller").GetComponent<ScreenController> ().currentScreen != 1) {
-					GameObject.Find ("ScreenScroller").GetComponent<ScreenController> ().MoveToScreen (1);
+				if (GameObject.Find ("ScreenScroller").GetComponent<ScreenController> ().currentScreen != ScreenController.Screen.Club) {
+					GameObject.Find ("ScreenScroller").GetComponent<ScreenController> ().MoveToScreen (ScreenController.Screen.Club);
 				}
 			}
 

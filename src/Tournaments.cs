@@ -882,7 +882,7 @@ public class Tournaments : MonoBehaviour
     {
         if (switchScreen)
         {
-            GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(2);
+            GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(ScreenController.Screen.Challenge);
         }
 
         coinAnimationTrigger = true;
@@ -942,7 +942,7 @@ public class Tournaments : MonoBehaviour
 
                 gm.redrawSquadScreen(false);
 
-                GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(-1);
+                GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(ScreenController.Screen.Squad);
             }
         }
         else
@@ -1918,9 +1918,9 @@ public class Tournaments : MonoBehaviour
             GameObject.Find("TouchInput").GetComponent<MobileInput>().SetVerticalSwipeState(enableSwipe);
 
             //If Swiping Shut. Snap Back to Menu Screen
-            if (GameObject.Find("ScreenScroller").GetComponent<ScreenController>().currentScreen == 2)
+            if (GameObject.Find("ScreenScroller").GetComponent<ScreenController>().currentScreen == ScreenController.Screen.Challenge)
             {
-                GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(2);
+                GameObject.Find("ScreenScroller").GetComponent<ScreenController>().MoveToScreen(ScreenController.Screen.Challenge);
             }
         }
     }
