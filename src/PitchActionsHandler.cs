@@ -99,7 +99,7 @@ public class PitchActionsHandler : MonoBehaviour
 
 
     /// <summary>
-    /// The pass code is sent as the literal 1, which equals ACTION_PASS. Here the ability flag is
+    /// The pass code is sent as ACTION_PASS. Here the ability flag is
     /// the requestAbility argument, not the pending request.
     /// </summary>
     public void AddPass(Vector2 endPoint, int player, int team, int abilityID, Vector2 spin, int power = 0, int requestAbility = -1)
@@ -122,7 +122,7 @@ public class PitchActionsHandler : MonoBehaviour
 		}
 		
 		// Send Pass message
-		multiplayer.SendActionMessage(1,player,power,pitchPos.vx,pitchPos.vy,0,requestAbility,spin.x,spin.y);
+		multiplayer.SendActionMessage(ACTION_PASS,player,power,pitchPos.vx,pitchPos.vy,0,requestAbility,spin.x,spin.y);
 	}
 
     /// <summary>
@@ -150,7 +150,7 @@ public class PitchActionsHandler : MonoBehaviour
         }
 
         // Send Pass message
-        multiplayer.SendActionMessage(1, player, power, pitchPos.vx, pitchPos.vy, passReceiver, -1, 0, 0);
+        multiplayer.SendActionMessage(ACTION_PASS, player, power, pitchPos.vx, pitchPos.vy, passReceiver, -1, 0, 0);
     }
 
     public void AddQuickPass(int player, int team, int abilityID, int power = 0, int requestAbility = 0)
