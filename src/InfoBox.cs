@@ -224,8 +224,8 @@ public class InfoBox : MonoBehaviour {
 			var EventTrigger = eventTrigger.AddComponent<EventTrigger>();
 			var closeEvent = new EventTrigger.Entry();
 			closeEvent.eventID = EventTriggerType.PointerDown;
-			// Outside touch uses action 0, which is ACTION_CLOSE.
-			closeEvent.callback.AddListener((eventData) => { Close(0); });
+			// Outside touch uses ACTION_CLOSE.
+			closeEvent.callback.AddListener((eventData) => { Close(InfoBoxButton.ACTION_CLOSE); });
 			EventTrigger.triggers.Add(closeEvent);
 		}
 	}

@@ -129,7 +129,7 @@ public class KongregateManager : MonoBehaviour
         // A user ID of 0 denotes a guest; the game is never initialised for guests and a
         // non-closeable login prompt is shown instead.
         if(UserId > 0) {
-            InfoBox.Close(0);
+            InfoBox.Close(InfoBoxButton.ACTION_CLOSE);
 
             // Only initialise the game once we know our user ID
             gm.InitialiseGame();
