@@ -1591,9 +1591,9 @@ public class Tournaments : MonoBehaviour
         {
             if (fixture.round == round)
             {
-                // 0 and 3 are the not-started and playing states; a finished fixture is never
+                // Only the not-started and playing states count; a finished fixture is never
                 // returned as the player's current fixture.
-                if (fixture.fixtureState == 0 || fixture.fixtureState == 3)
+                if (fixture.fixtureState == TOURNAMENT_FIXTURE_NOT_STARTED || fixture.fixtureState == TOURNAMENT_FIXTURE_PLAYING)
                 {
                     int otherClubId = fixture.homeCustomerID;
 
