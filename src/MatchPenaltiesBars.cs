@@ -218,7 +218,7 @@ public class MatchPenaltiesBars : MonoBehaviour
 
         private void ResetBlobsToGrey()
         {
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < TOTAL_BLOBS; i++)
             {
                 homeBlobs[i].color = blobGreyColour;
                 awayBlobs[i].color = blobGreyColour;
