@@ -25,7 +25,7 @@ public class CrowdUVAnimator : MonoBehaviour {
 	private float pingPonger = 0f;
 	private const float TOTAL_FRAMES = 4f;
 	private float uvMax = 0.5f;
-	private Material[] generatedMaterials = new Material[4];
+	private Material[] generatedMaterials = new Material[TOTAL_CROWD_OBJECTS];
 	private float currentUVVal = 0f;
 	private bool paused;
 
