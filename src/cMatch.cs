@@ -2045,7 +2045,7 @@ public class cMatch
         p3d trajectory = keeper.calcFreeBall(velocity);
         ball.kick(trajectory, false, false);
 
-        cPlayResult result = keeper.interceptFreeBallNew(trajectory, 0.0333333f, string.Empty, true, null, false);
+        cPlayResult result = keeper.interceptFreeBallNew(trajectory, meConst.gTimeStep, string.Empty, true, null, false);
 
         teams["home"].formationToBallPos(ballPosition, teamInPlay, null);
         teams["away"].formationToBallPos(ballPosition, teamInPlay, null);

@@ -2846,14 +2846,14 @@ public class cPlayer
 
             p3d newProj = calcKickFromAngle(angle, ballPos, recPos);
 
-            JSONObject getInt = thePlayer.interceptPointGenSingle(newProj, 0.0333333f);
+            JSONObject getInt = thePlayer.interceptPointGenSingle(newProj, meConst.gTimeStep);
             if ((bool)getInt["hit"])
             {
                 v3d[] posList = (v3d[])getInt["ballPoints"];
                 List<int> idxList = (List<int>)getInt["idxList"];
                 int last = idxList.Count - 1;
 
-                cInterception interceptTest = otherTeam.checkInterception(posList, idxList, 0.0333333f, last, 0.05f, null);
+                cInterception interceptTest = otherTeam.checkInterception(posList, idxList, meConst.gTimeStep, last, 0.05f, null);
                 if (interceptTest.index < 0)
                 {
                     if (distToTargetPlayer < work)
@@ -3419,7 +3419,7 @@ public class cPlayer
         float time = move(v3d.pitchPos(dir, ballPos, false), 1, speed);
 
         // check if the keeper will run into some posts or something before he catches the ball
-        float timeStep = 0.0333333f;
+        float timeStep = meConst.gTimeStep;
         v3d[] retPos = new v3d[600];
         retPos[0] = ball.getPosition(0.0f);
         int idx = 1;
@@ -3436,7 +3436,7 @@ public class cPlayer
             }
         }
 
-        cCollisionInfo retCollInfo = p3d.collidePoints(retPos, ball, idx, soccerEngine, false, 0.0333333f, 0.0f);
+        cCollisionInfo retCollInfo = p3d.collidePoints(retPos, ball, idx, soccerEngine, false, meConst.gTimeStep, 0.0f);
         if (retCollInfo != null)
         {
             removeRun();
@@ -3948,7 +3948,7 @@ public class cPlayer
         // decide who ends up with it.
         match.ball.kick(projectile);
 
-        float timeStep = 0.0333333f;
+        float timeStep = meConst.gTimeStep;
         v3d[] posArray = projectile.genPoints(ball, 6, timeStep, false);
         cCollisionInfo collInfo = p3d.collidePoints(posArray, ball, ball.posListLength, soccerEngine, true, timeStep, 0f);
         // On target means the first collision is boundary code 2.
@@ -5008,7 +5008,7 @@ public class cPlayer
     {
         cMatch match = soccerEngine.match;
         cBall ball = match.ball;
-        float timeStep = 0.0333333f;
+        float timeStep = meConst.gTimeStep;
 
         v3d[] posList = projectile.genPoints(ball, time, timeStep, false);
 
@@ -5137,7 +5137,7 @@ public class cPlayer
     /// reaches the ball, the result comes from a collision or, past the trace limit, a fixed 3 s
     /// fallback.
     /// </summary>
-    public cPlayResult interceptFreeBallNew(p3d projectile, float timeStep = 0.0333333f, string pruneUp = "", bool challenge = true, List<cPlayer> ignore = null, bool throwin = false)
+    public cPlayResult interceptFreeBallNew(p3d projectile, float timeStep = meConst.gTimeStep, string pruneUp = "", bool challenge = true, List<cPlayer> ignore = null, bool throwin = false)
     {
         float ATTACKER_SKEW = 1.0f;
         float DEFENDER_SKEW = 0.25f;
