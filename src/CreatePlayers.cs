@@ -37,9 +37,9 @@ public class CreatePlayers : MonoBehaviour {
 	float pitchWidth;
 	float pitchHeight;
 
-	float realPitchWidth = 78;
+	float realPitchWidth = cSoccerEngine.pitchWidth;
 
-	float realPitchLength = 104;
+	float realPitchLength = cSoccerEngine.pitchLength;
 	
 
 	

@@ -2157,7 +2157,7 @@ public class cPlayer
     public v3d findBestDribble()
     {
         cMatch match = soccerEngine.match;
-        float pitchX = 104.0f;
+        float pitchX = cSoccerEngine.pitchLength;
         float pitchZ = 104.0f;
         float dimX = pitchX / 2;
         float dimZ = pitchZ / 2;
@@ -2279,7 +2279,7 @@ public class cPlayer
     public v3d findBestControl()
     {
         cMatch match = soccerEngine.match;
-        float pitchX = 104.0f;
+        float pitchX = cSoccerEngine.pitchLength;
         float dim = pitchX / 2.0f;
         int dir = team.goalDirection;
         v3d position = v3d.pitchPos(dir, getPosition(0f), false);
@@ -2981,8 +2981,8 @@ public class cPlayer
 
         int dir = team.goalDirection;
 
-        float pitchDimX = 104.0f;
-        float pitchDimY = 78.0f;
+        float pitchDimX = cSoccerEngine.pitchLength;
+        float pitchDimY = cSoccerEngine.pitchWidth;
 
         v3d ballPos = getPosition(0f);
         v3d ballPos_pSpace = v3d.pitchPos(dir, ballPos, true);
@@ -4231,8 +4231,8 @@ public class cPlayer
         cMatch match = soccerEngine.match;
         cTeam oppTeam = team.getOtherTeam();
 
-        float pitchX = 104.0f;
-        float pitchY = 78.0f;
+        float pitchX = cSoccerEngine.pitchLength;
+        float pitchY = cSoccerEngine.pitchWidth;
         float fullX = pitchX / 2.0f;
         float fullY = pitchY / 2.0f;
 

@@ -1621,7 +1621,7 @@ public class cTeam
     /// </summary>
     public Dictionary<string, object> getGoalKickBallAndKickerPos()
     {
-        float pitchLen = 104; //should not use constants for general functions!!!
+        float pitchLen = cSoccerEngine.pitchLength; //should not use constants for general functions!!!
         cMatchSetup.cDimensions dims = soccerEngine.matchSetup.dimensions;
         float y = ((v3d)soccerEngine.match.engineStateInfo["pPos"]).vy;
         Dictionary<string, object> response = new Dictionary<string, object>{
@@ -2331,7 +2331,7 @@ public class cTeam
     /// </summary>
     public float buildWall(v3d vKickPos, int numPlayersInWall,List<int> wallPlayers)
     {
-        float pitchLen = 104; //hard coded pitch size
+        float pitchLen = cSoccerEngine.pitchLength; //hard coded pitch size
         float halfPitchLen = pitchLen / 2 + 0.5f;
         cMatchSetup.cDimensions dims = soccerEngine.matchSetup.dimensions;
         cPlaces places = soccerEngine.places;
@@ -2463,8 +2463,8 @@ public class cTeam
     /// </summary>
     public int getAvailableDeadBallTaker(int requestedPlayerNum, v3d kickPos, int ignoreNum)
     {
-        float pitchLength = 104; //hard coded pitch size - should use pitch properties to get size
-        float pitchWidth = 78;
+        float pitchLength = cSoccerEngine.pitchLength; //hard coded pitch size - should use pitch properties to get size
+        float pitchWidth = cSoccerEngine.pitchWidth;
         float closestDist = float.PositiveInfinity;
         int bestNum = 0;
         int teamPos;
@@ -2885,8 +2885,8 @@ public class cTeam
     {
 
         cMatch match = this.soccerEngine.match;
-        float pitchLength = 104;
-        float pitchWidth = 78;
+        float pitchLength = cSoccerEngine.pitchLength;
+        float pitchWidth = cSoccerEngine.pitchWidth;
         float halfLength = pitchLength / 2;
         float halfHeight = pitchWidth / 2;
         cMatchSetup.cDimensions dims = this.soccerEngine.matchSetup.dimensions;
@@ -3162,8 +3162,8 @@ public class cTeam
         }
         cMatch match = this.soccerEngine.match;
         int dirIndex = this.goalDirection;
-        float pitchLength = 104;
-        float pitchWidth = 78; //metres in coods
+        float pitchLength = cSoccerEngine.pitchLength;
+        float pitchWidth = cSoccerEngine.pitchWidth; //metres in coods
         float halfLength = pitchLength / 2;
         float halfWidth = pitchWidth / 2;
         cMatchSetup.cDimensions dims = this.soccerEngine.matchSetup.dimensions;
@@ -3421,8 +3421,8 @@ public class cTeam
     public v2d[] formationToOwnHalf(v2d[] formation)
     {
         cMatch match = this.soccerEngine.match;
-        float pitchLength = 104;
-        float pitchWidth = 78;
+        float pitchLength = cSoccerEngine.pitchLength;
+        float pitchWidth = cSoccerEngine.pitchWidth;
         cMatchSetup.cDimensions dims = this.soccerEngine.matchSetup.dimensions;
         float box = dims.penaltyarea.x + 4;
         float halfLength = pitchLength / 2;
@@ -3475,8 +3475,8 @@ public class cTeam
         cSquad.cInstructions inst = tactics.inst;
         int mentality = inst.mentality;
 
-        float width = 104;
-        float height = 78;
+        float width = cSoccerEngine.pitchLength;
+        float height = cSoccerEngine.pitchWidth;
         float widthHalf = width / 2;
         float heightHalf = height / 2;
         float dx = toX - fromX;
