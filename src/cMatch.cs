@@ -447,7 +447,7 @@ public class cMatch
 
         if (prevTeamInPlay == state.teamInPlay)
         {
-            if ((state.playerOnBall == state.nextPlayerOnBall) && (state.nextEngineState == 1))
+            if ((state.playerOnBall == state.nextPlayerOnBall) && (state.nextEngineState == ES_BALL_IN_FLIGHT))
             {
                 prevPlayerOnBall = t;
             }
@@ -840,7 +840,7 @@ public class cMatch
             return null;
         }
 
-        if (((engineState == 160) || (engineState == ES_KICK_OFF_PREPARE) || (engineState == 161)) && !seController.inPlayback)
+        if (((engineState == engineStates.KEEPER_KICK_PAUSE) || (engineState == ES_KICK_OFF_PREPARE) || (engineState == engineStates.KEEPER_KICK_WAIT)) && !seController.inPlayback)
         {	// only client sees pause button
             if (!seController.tacticsPausable)
             { // first time that a pausable state is displayed
@@ -1332,7 +1332,7 @@ public class cMatch
                 }
             }
 
-            if ((engineState != ES_AFTER_END_OF_HALF) && (engineState != ES_GAME_OVER) && (engineState < ES_KICK_OFF_PREPARE) && (engineState != 160))
+            if ((engineState != ES_AFTER_END_OF_HALF) && (engineState != ES_GAME_OVER) && (engineState < ES_KICK_OFF_PREPARE) && (engineState != engineStates.KEEPER_KICK_PAUSE))
             {
                 float timerPlayer = state.nextStateTime - state.time;
                 if ((ball.startPosition.vx * teams[teamInPlay].goalDirection) > 0f)
@@ -1519,9 +1519,9 @@ public class cMatch
 
     public bool subAllowed(int engineState)
     {
-        return ((engineState == ES_KICK_OFF_PREPARE) || (engineState == 102) ||
-                 (engineState == ES_THROW_IN_READY) || (engineState == ES_GOAL_KICK_READY) || (engineState == 108) ||
-                 (engineState == ES_CORNER_READY) || (engineState == 205) || (engineState == 106));
+        return ((engineState == ES_KICK_OFF_PREPARE) || (engineState == engineStates.THROW_IN_PREPARE) ||
+                 (engineState == ES_THROW_IN_READY) || (engineState == ES_GOAL_KICK_READY) || (engineState == engineStates.GOAL_KICK_RETURN) ||
+                 (engineState == ES_CORNER_READY) || (engineState == engineStates.FREE_KICK_PLAYER_SELECT) || (engineState == engineStates.PENALTY_PREPARE));
     }
 
     public void setHighlightMode(int mode)
