@@ -267,8 +267,8 @@ public class cTeam
         // above.
         switch (match.nextEngineState)
         {
-            case 231:
-            case 232:
+            case engineStates.RED_CARD:
+            case engineStates.SENDING_OFF:
                 if ((string)stateInfo["team"] == this.homeAway)
                 {
                     teamPos = this.squad.currentLineUp[(int)stateInfo["playerNum"]];
@@ -301,32 +301,32 @@ public class cTeam
         this.inst = this.squad.getCurrentInst();
         switch (this.soccerEngine.match.engineState)
         {
-            case 160:
-            case 162:
-            case 12:
+            case engineStates.KEEPER_KICK_PAUSE:
+            case engineStates.KEEPER_KICK_RUN_UP:
+            case engineStates.KEEPER_KICK:
                 this.processKeeperKick();
                 break;
-            case 122:
-            case 101:
+            case engineStates.KICK_OFF:
+            case engineStates.KICK_OFF_PREPARE:
                 this.processKickOff();
                 break;
-            case 13:
-            case 1:
-            case 62:
+            case engineStates.INTERCEPT:
+            case engineStates.PLAYER_IN_CONTROL:
+            case engineStates.KEEPER_MAKING_SAVE:
                 this.processPlayerInControl();
                 break;
-            case 165:
-            case 120:
-            case 105:
-            case 205:
-            case 206:
+            case engineStates.FREE_KICK_RUN_UP:
+            case engineStates.FREE_KICK:
+            case engineStates.FREE_KICK_PREPARE:
+            case engineStates.FREE_KICK_PLAYER_SELECT:
+            case engineStates.FREE_KICK_BALL_RETURN:
                 this.processFreeKick();
                 break;
-            case 163:
-            case 164:
-            case 121:
-            case 106:
-            case 112:
+            case engineStates.PENALTY_RUN_DOWN:
+            case engineStates.PENALTY_RUN_UP:
+            case engineStates.PENALTY:
+            case engineStates.PENALTY_PREPARE:
+            case engineStates.PENALTY_BALL_RETURN:
                 this.processPenalty();
                 break;
         }
@@ -1105,7 +1105,7 @@ public class cTeam
             else
             {
                 onBall = this.players[match.playerOnBall];
-                if (match.engineState == 62)
+                if (match.engineState == engineStates.KEEPER_MAKING_SAVE)
                 {
                     result = onBall.processKeeperMakingSave(false, 0);
                 }
@@ -1127,7 +1127,7 @@ public class cTeam
 
             // Formations follow the ball only in open-play states 1 and 13, using the ball
             // position at the time of the next decision.
-            if ((match.engineState == 1) || (match.engineState == 13))
+            if ((match.engineState == engineStates.PLAYER_IN_CONTROL) || (match.engineState == engineStates.INTERCEPT))
             {
                 float time = result.t;
 
@@ -1852,7 +1852,7 @@ public class cTeam
             //keeper encroach into the box fix
             opps.vx = (foulPos.vx * goalDirection + halfPitchLength) * .5f * goalDirection;
 
-            if (match.engineState == 120)
+            if (match.engineState == engineStates.FREE_KICK)
             {
                 retPlayerOnBall = match.playerOnBall;
                 var p = this.players[retPlayerOnBall];
@@ -1877,7 +1877,7 @@ public class cTeam
                 setMatchState(cli);
                 return;
             }
-            else if (match.engineState == 205)
+            else if (match.engineState == engineStates.FREE_KICK_PLAYER_SELECT)
             {
                 // currently we must get the mid to make sure the other team doesn't score from a direct kick - they are freed during this phase
                 int ohPos = 4;
@@ -1929,7 +1929,7 @@ public class cTeam
                 retPlayerOnBall = deadballInfo.playerNum;
             }
 
-            else if (match.engineState == 206)
+            else if (match.engineState == engineStates.FREE_KICK_BALL_RETURN)
             {
                 string fkType = (string)info["fkType"];
                 cDeadballPlayerNum deadballInfo = this.deadballReturn(foulPos, opps, fkType);
@@ -1963,7 +1963,7 @@ public class cTeam
                 var takerPlayer = this.players[retPlayerOnBall];
                 afterStateInfo = info;
 
-                if (match.engineState == 105)
+                if (match.engineState == engineStates.FREE_KICK_PREPARE)
                 {
                     match.ball.player = null;
                     match.ball.kick(new p3d(new v3d(foulPos.vx, foulPos.vy, 0), new v3d(0, 0, 0)));
@@ -1998,7 +1998,7 @@ public class cTeam
                     time = freekickFormations(fkType2, foulPos, opps, time);
                     retState = 165;
                 }
-                else if (match.engineState == 165)
+                else if (match.engineState == engineStates.FREE_KICK_RUN_UP)
                 {
                     time = takerPlayer.move(foulPos, 1, mov.randSpeed("jog"), 0, 0, 1);
 
@@ -2146,7 +2146,7 @@ public class cTeam
 
             var outPenaltyArray = this.getPenaltyBallAndKickerPos(taker);
             kickerPos = outPenaltyArray[1];
-            if (match.engineState == 121)
+            if (match.engineState == engineStates.PENALTY)
             {
                 var specialParams = new Dictionary<string, object> {
                     { "specialType", cSoccerEngine.specialShotTypes.PEN }
@@ -2159,7 +2159,7 @@ public class cTeam
                 match.teams[this.soccerEngine.otherTeam(match.nextTeamInPlay)].formationToBallPos(match.ball.getPosition(cli.t), this.homeAway);
                 return;
             }
-            else if (match.engineState == 106)
+            else if (match.engineState == engineStates.PENALTY_PREPARE)
             {
                 cDeadballPlayerNum deadballInfo = this.deadballPlayerSelect(taker, kickerPos, kickerPos);
                 time = deadballInfo.time;
@@ -2172,7 +2172,7 @@ public class cTeam
                 retState = 112;
             }
             //deadball return from wall
-            else if (match.engineState == 112)
+            else if (match.engineState == engineStates.PENALTY_BALL_RETURN)
             {
                 cDeadballPlayerNum deadballInfo = this.deadballReturn(kickerPos, kickerPos);
                 if (deadballInfo.state == 0)
@@ -2187,7 +2187,7 @@ public class cTeam
                 npob = deadballInfo.playerNum;
                 afterStateInfo = match.engineStateInfo;
             }
-            else if (match.engineState == 163)
+            else if (match.engineState == engineStates.PENALTY_RUN_DOWN)
             {
                 match.ball.player = null;
                 match.ball.move(kickerPos);
@@ -2197,7 +2197,7 @@ public class cTeam
                 time = 2.0f + 3 * soccerEngine.rand.Float() * getUrgency();
                 retState = 164;
             }
-            else if (match.engineState == 164)
+            else if (match.engineState == engineStates.PENALTY_RUN_UP)
             {
                 kickerPos = (v3d)afterStateInfo["kickPos"];
                 taker.startVelocity = new v3d(0, 0, 0);
@@ -2562,7 +2562,7 @@ public class cTeam
         if (match.teamInPlay == this.homeAway)
         {
             //just made the save
-            if (match.engineState == 160)
+            if (match.engineState == engineStates.KEEPER_KICK_PAUSE)
             {
                 var pool = new List<cDecisionScore>();
                 var counts = new float[1];
@@ -2620,7 +2620,7 @@ public class cTeam
                 match.nextPlayerOnBall = keeper.playerNum;
                 match.nextEngineStateInfo = info;
             }
-            else if (match.engineState == 162)
+            else if (match.engineState == engineStates.KEEPER_KICK_RUN_UP)
             {//keeper has walked up a bit, start preparing for making the kick
                 match.ball.playerZPos1 = 0.5f;
                 goalKickPos = (v3d)callInfo["targetPos"];
@@ -2640,7 +2640,7 @@ public class cTeam
                 match.nextPlayerOnBall = keeper.playerNum;
                 match.nextEngineStateInfo = callInfo;
             }
-            else if (match.engineState == 12)
+            else if (match.engineState == engineStates.KEEPER_KICK)
             { // now tune up and make the pass
                 cPlayer receiver = (cPlayer)callInfo["receiver"];
                 if (receiver == null)
@@ -2681,7 +2681,7 @@ public class cTeam
         };
 
         //engineState = 101
-        if (match.engineState == 101)
+        if (match.engineState == engineStates.KICK_OFF_PREPARE)
         {
             int phase = -1;
             
@@ -2733,7 +2733,7 @@ public class cTeam
             }
         }
         //engineState = 122
-        else if (match.engineState == 122)
+        else if (match.engineState == engineStates.KICK_OFF)
         {
             if (match.teamInPlay == this.homeAway) //second time in kickOff state
             {
