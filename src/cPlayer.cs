@@ -3334,7 +3334,7 @@ public class cPlayer
         // After state 62 or 3 the previous players list is carried over.
         if (match.engineStateInfo != null &&
             match.engineStateInfo.ContainsKey("players") &&
-            (match.engineState == 62 || match.engineState == 3))
+            (match.engineState == engineStates.KEEPER_MAKING_SAVE || match.engineState == engineStates.HITTING_POST))
         {
             info.Add("players", match.engineStateInfo["players"]);
         }
@@ -3766,7 +3766,7 @@ public class cPlayer
         {
             rot = getRotationToFaceGoal(flip);
         }
-        else if (match.engineState == 101)
+        else if (match.engineState == engineStates.KICK_OFF_PREPARE)
         {
             rot = getRotationToFaceBall(time, flip);
         }
