@@ -849,7 +849,7 @@ public class PitchInputHandler : MonoBehaviour
 									{
 										// Keeper taps only set a target player while the engine is
 										// in state 160.
-										if (seController.sm.match.engineState == 160
+										if (seController.sm.match.engineState == engineStates.KEEPER_KICK_PAUSE
 											&& currentSelectedPlayer != null && playerSelected && currentSelectedPlayer.playerShirtID == 1)
 										{
 											actions.SetTargetPlayerAction(currentSelectedPlayer.playerShirtID, -1);
@@ -1965,7 +1965,7 @@ public class PitchInputHandler : MonoBehaviour
 			{
 				freeBall = seController.sm.match.nextPlayerOnBall != seController.sm.match.playerOnBall;
 
-				if (seController.sm.match.engineState == 14 || seController.sm.match.nextEngineState == 14)
+				if (seController.sm.match.engineState == engineStates.ARENA_WALL || seController.sm.match.nextEngineState == engineStates.ARENA_WALL)
 				{
 					freeBall = true;
 				}

@@ -371,7 +371,7 @@ public partial class SeController : MonoBehaviour
             {
                 runPlayback();
             }
-            else if ((match.engineState == 2 && (match.nextEngineState == 160 || match.nextEngineState == 52)
+            else if ((match.engineState == engineStates.GOAL && (match.nextEngineState == engineStates.KEEPER_KICK_PAUSE || match.nextEngineState == MatchEngine.matchEngineState.halfTimeWait)
                         && (playbackGoalTime < match.time - (replayDuration)) && !replayOverlayShown
                         && !penaltiesStarted && !GameManager.instance.gameData.mpData.isInteractiveTutorial))
             {
@@ -384,8 +384,8 @@ public partial class SeController : MonoBehaviour
                     replayOverlayShown = true;
                 }
             }
-            else if ((match.engineState == 160 || match.engineState == 52 || match.engineState == 210)
-                        && match.prevEngineState == 2 && (playbackGoalTime < match.time - (replayDuration))
+            else if ((match.engineState == engineStates.KEEPER_KICK_PAUSE || match.engineState == MatchEngine.matchEngineState.halfTimeWait || match.engineState == MatchEngine.matchEngineState.fulltime)
+                        && match.prevEngineState == engineStates.GOAL && (playbackGoalTime < match.time - (replayDuration))
                         && !penaltiesStarted && !GameManager.instance.gameData.mpData.isInteractiveTutorial)
             {
                 // Plays a window of replayDuration that starts replayRewind seconds back. For
@@ -470,7 +470,7 @@ public partial class SeController : MonoBehaviour
 
         UpdateCrowdVolume();
 
-        if (match.engineState == 122)
+        if (match.engineState == engineStates.KICK_OFF)
         {
             matchEnded = false;
         }

@@ -341,7 +341,7 @@ public partial class SeController : MonoBehaviour
 
     public bool IsKickoffReturn()
     {
-        if (sm.match.engineState == 224)
+        if (sm.match.engineState == engineStates.KICKOFF_RETURN)
         {
             return true;
         }
@@ -1047,7 +1047,7 @@ public partial class SeController : MonoBehaviour
             Transform replayGimble = GameObject.Find("ReplayCamera/Gimble").transform;
 
             // In engine state 2 the replay camera stops turning and following the ball.
-            if (match.engineState != 2)
+            if (match.engineState != engineStates.GOAL)
             {
                 //WORK OUT YAW
                 Vector3 toGoal = GameObject.Find("3DPitch/GoalTargetFar").transform.forward;
@@ -1105,7 +1105,7 @@ public partial class SeController : MonoBehaviour
                 match.pitchEffects.RemoveBallEffect();
                 replayTrailStopped = true;
             }
-            if (match.nextEngineState == 2)
+            if (match.nextEngineState == engineStates.GOAL)
             {
                 lockedShooter = true;
             }
@@ -1116,7 +1116,7 @@ public partial class SeController : MonoBehaviour
             }
 
             // replayGoalHappened keeps the delayed keeper reaction to a single start per replay.
-            if (match.engineState == 2 && (!replayGoalHappened))
+            if (match.engineState == engineStates.GOAL && (!replayGoalHappened))
             {
                 replayGoalHappened = true;
                 //Can't delay this effect effectively in the pitch effects class because the effect needs to continue once a shot is played (directs-replays) so I had to put this in here instead
