@@ -475,8 +475,8 @@ public class MatchInitializer : MonoBehaviour
     {
         // otherPersonsTaunt is true when isHome matches the user's own side, so a taunt from the
         // user's side closes the user's taunt panel.
-        var isUserTributeTeam = gameManager.gameData.mpData.GetUserClubData().isHomeTeam == 1;
-        var otherPersonsTaunt = isUserTributeTeam == isHome;
+        var isUserHomeTeam = gameManager.gameData.mpData.GetUserClubData().isHomeTeam == 1;
+        var otherPersonsTaunt = isUserHomeTeam == isHome;
 
         if (otherPersonsTaunt)
         {
