@@ -279,8 +279,8 @@ public partial class ModalController : MonoBehaviour {
 				GameObject packRankPanel = packHeaderRow.transform.Find ("RankPanel").gameObject;
 				Text cpRankText = packRankPanel.transform.Find ("RankText").GetComponent<Text> ();
 				Text cpNameText = packHeaderRow.transform.Find ("NameText").GetComponent<Text> ();
-				Text ppuinsPointsText = packHeaderRow.transform.Find ("Panel").Find ("PointsText").GetComponent<Text> ();
-				Text ppuinsRoleText = packHeaderRow.transform.Find ("ClanRoleText").GetComponent<Text>();
+				Text headerPointsText = packHeaderRow.transform.Find ("Panel").Find ("PointsText").GetComponent<Text> ();
+				Text headerRoleText = packHeaderRow.transform.Find ("ClanRoleText").GetComponent<Text>();
 				Color cpColor = packHeaderRow.GetComponent<SpriteRenderer>().color;
 
 				// The players are copied out of the JSON array so they can be sorted without
@@ -322,17 +322,17 @@ public partial class ModalController : MonoBehaviour {
 					cpRankText.text = rank + ".";
 					cpNameText.text = (datum ["Name"] == null) ? datum ["PlatformUsername"] : datum ["Name"];
 					if (datum ["GoalCount"].AsInt == -1) {
-						ppuinsPointsText.text = "-";
+						headerPointsText.text = "-";
 					} else {
-						ppuinsPointsText.text = datum ["GoalCount"];
+						headerPointsText.text = datum ["GoalCount"];
 					}
 
 					if (clanRole == 2) {
-						ppuinsRoleText.text = Translation.GetText ("manager");
+						headerRoleText.text = Translation.GetText ("manager");
 					} else if (clanRole == 1) {
-						ppuinsRoleText.text = Translation.GetText ("assistant-manager");
+						headerRoleText.text = Translation.GetText ("assistant-manager");
 					} else {
-						ppuinsRoleText.text = Translation.GetText ("coach");
+						headerRoleText.text = Translation.GetText ("coach");
 					}
 
 					//row contents
