@@ -31,7 +31,7 @@ public class seGfx {
     // the box edge.
     double alpha = Math.Acos(delta/dims.penwall.r);
 
-    Dictionary<string,PointData[]> xmkData = new Dictionary<string, PointData[]>() {
+    Dictionary<string,PointData[]> markings = new Dictionary<string, PointData[]>() {
       { "touchline"  , new PointData[] { new PointData() { x=0, y=0 }
       , new PointData()  { x=x, y=0 }
       , new PointData()  { x=x, y=y }
