@@ -183,8 +183,8 @@ public partial class GameManager : MonoBehaviour
             GameObject canvas2 = GameObject.Find("OverlayCanvas");
             GameObject topBarObject = canvas2.transform.Find("TopBar2(Clone)").gameObject;
             GameObject topBarlayer = topBarObject.transform.Find("TopBarLayer2").gameObject;
-            GameObject espObject = topBarlayer.transform.Find("TopBarCashText").gameObject;
-            espObject.GetComponent<Text>().text = Util.NumberFormatter(gameData.clubData.cash);
+            GameObject cashTextObject = topBarlayer.transform.Find("TopBarCashText").gameObject;
+            cashTextObject.GetComponent<Text>().text = Util.NumberFormatter(gameData.clubData.cash);
             GameObject creditObject = topBarlayer.transform.Find("TopBarCoinsText").gameObject;
             creditObject.GetComponent<Text>().text = Util.NumberFormatter(gameData.clubData.credits);
 
