@@ -29,13 +29,13 @@ public class UpgradeSceneManager : MonoBehaviour
             runOnce = false;
 			if (GameManager.instance.isUltraThinDevice) {
 				GetComponentInChildren<Camera>().fieldOfView = 67.0f;
-				CanvasScaler dscanvas = GameObject.Find("FaderCanvas").GetComponent<CanvasScaler>();
+				CanvasScaler faderCanvasScaler = GameObject.Find("FaderCanvas").GetComponent<CanvasScaler>();
 				// Rescales the reference height by thinRatio on both canvases so their interface
 				// fits the taller screen; with 667 as the base, a thinRatio of 0.8 gives about
 				// 834.
-				dscanvas.referenceResolution = new Vector2(dscanvas.referenceResolution.x, 667f / GameManager.instance.thinRatio);
-				CanvasScaler fdcanvas = GameObject.Find("Databoxes").GetComponent<CanvasScaler>();
-				fdcanvas.referenceResolution = new Vector2(fdcanvas.referenceResolution.x, 667f / GameManager.instance.thinRatio);
+				faderCanvasScaler.referenceResolution = new Vector2(faderCanvasScaler.referenceResolution.x, 667f / GameManager.instance.thinRatio);
+				CanvasScaler databoxesCanvasScaler = GameObject.Find("Databoxes").GetComponent<CanvasScaler>();
+				databoxesCanvasScaler.referenceResolution = new Vector2(databoxesCanvasScaler.referenceResolution.x, 667f / GameManager.instance.thinRatio);
 			}
         }
 
