@@ -17,11 +17,11 @@ public static partial class StaticData {
 	}
 	public static UnityEngine.Sprite GetSprite(int id, int width, int height) {
 		UnityEngine.Texture2D tex = GetTexture (id, width, height);
-		PlayerCardImageController ram = UnityEngine.GameObject.Find ("MenuGlobals").GetComponent<PlayerCardImageController> ();
-		if (!ram.isPlayerCached (id)) {
-			ram.AddImageToPlayerAtlas (tex, id);
+		PlayerCardImageController cardImageController = UnityEngine.GameObject.Find ("MenuGlobals").GetComponent<PlayerCardImageController> ();
+		if (!cardImageController.isPlayerCached (id)) {
+			cardImageController.AddImageToPlayerAtlas (tex, id);
 		} 
-		UnityEngine.Sprite ret = ram.GetImageFromPlayerAtlas (id);
+		UnityEngine.Sprite ret = cardImageController.GetImageFromPlayerAtlas (id);
 		return ret;
 	}
 	/// <summary>
