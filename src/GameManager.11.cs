@@ -213,8 +213,8 @@ public partial class GameManager : MonoBehaviour
 			rewardsPanel.Find("GreenButton").gameObject.SetActive(false);
 			rewardsPanel.Find("tick").gameObject.SetActive(true);
 
-			Transform hitboax = hitbox.transform.Find("GreenButton");
-			hitboax.gameObject.SetActive(false);
+			Transform hitboxGreenButton = hitbox.transform.Find("GreenButton");
+			hitboxGreenButton.gameObject.SetActive(false);
 
 			rowPanel.GetComponent<Animator>().SetTrigger("startbounce");
 
