@@ -29,9 +29,9 @@ public class cRun {
 		if (vInitAcceleration == null) vInitAcceleration = new v3d(0, 0, 0);
         // The acceleration is stored by reference, not copied, so the caller must not change it
         // afterwards.
-        v3d vMakeCopyAcc = vInitAcceleration;
+        v3d acceleration = vInitAcceleration;
 		this.sections = new List<cRunSection>();
-		this.sections.Add(new cRunSection(0, vInitPosition, vInitVelocity, vMakeCopyAcc));
+		this.sections.Add(new cRunSection(0, vInitPosition, vInitVelocity, acceleration));
         this.stop = stopTime;
 		this.numSections = 1;
 	}
