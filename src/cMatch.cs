@@ -990,7 +990,7 @@ public class cMatch
     public string getFreeKickType(v3d pos, cPlayer iAttrSelector, int kickDirection)
     {
         Dictionary<string, float> aiDefines = cMatchSetup.aiDefines;
-        float pitchWidth = 52f;
+        float halfPitchLength = 52f;
         v3d relativePos = v3d.pitchPos(kickDirection, pos, true);
         if (relativePos.vy < 0)
         {
@@ -1007,12 +1007,12 @@ public class cMatch
             double prob = 0.5;
             double dist = directKickFKMinDist + ((directKickFKMaxDist - directKickFKMinDist) * prob);
 
-            if (relativePos.vx > (pitchWidth - dist))
+            if (relativePos.vx > (halfPitchLength - dist))
             {
                 kickType = "direct";
             }
         }
-        else if (relativePos.vx > (pitchWidth - aiDefines["crossFKDistX"]))
+        else if (relativePos.vx > (halfPitchLength - aiDefines["crossFKDistX"]))
         {
             kickType = "wide";
         }

@@ -817,7 +817,7 @@ public class cTeam
 
         cPlayer bestPlayer = null;
         float bestDist = 0;
-        float pitchLength = 52;
+        float halfPitchLength = 52;
 
         int dirIndex = this.goalDirection;
         v3d kickerPos = v3d.pitchPos(dirIndex, kicker.getPosition(0));
@@ -833,7 +833,7 @@ public class cTeam
 
         // The y distance is shrunk to two thirds, so wide kickers count as closer to goal than
         // their straight-line distance.
-        v3d goalPos = new v3d(pitchLength - kickerPos.vx, kickerPos.vy * 0.66f, 0);
+        v3d goalPos = new v3d(halfPitchLength - kickerPos.vx, kickerPos.vy * 0.66f, 0);
 
         float distFromGoal = v3d.length(goalPos);
         if (distFromGoal < 17)
@@ -860,7 +860,7 @@ public class cTeam
 
             // Receivers within 17 m of the centre line and within 14 m of the kicker's own goal
             // line are skipped.
-            if ((Mathf.Abs(vp.vy) < 17) && (pitchLength + vp.vx < 14))
+            if ((Mathf.Abs(vp.vy) < 17) && (halfPitchLength + vp.vx < 14))
             {
                 continue;
             }
@@ -889,7 +889,7 @@ public class cTeam
             //pitch is 104m * 68m
             //flanks are y- 17.2 to 27.2 and y 17.2 to 27.2 (10m wide)
 
-            if (kickerPos.vx > -pitchLength + 15 && kickerPos.vx < pitchLength - 20)
+            if (kickerPos.vx > -halfPitchLength + 15 && kickerPos.vx < halfPitchLength - 20)
             {
                 float yPos = vp.vy;
                 float seeWeight = 0;
@@ -990,7 +990,7 @@ public class cTeam
 
         List<Dictionary<string, object>> retVal = new List<Dictionary<string, object>>();
 
-        float pitchLength = 52;
+        float halfPitchLength = 52;
         int dirIndex = this.goalDirection;
         v3d kickerPos = v3d.pitchPos(dirIndex, kicker.getPosition(0));
 
@@ -1021,9 +1021,9 @@ public class cTeam
             float runLength = 12;
             // Near the far goal the run ahead gets shorter. A receiver at x = 40 gives 12 * (52 -
             // 40) / 30 = 4.8 m instead of 12 m.
-            if (receiver.vx + 30 > pitchLength)
+            if (receiver.vx + 30 > halfPitchLength)
             {
-                runLength *= (pitchLength - receiver.vx)/30;
+                runLength *= (halfPitchLength - receiver.vx)/30;
             }
             receiver.vx += runLength;
 
@@ -1041,7 +1041,7 @@ public class cTeam
 
             //pitch is 104m * 68m
             //flanks are y- 17.2 to 27.2 and y 17.2 to 27.2 (10m wide)
-            if (kickerPos.vx > -pitchLength + 15 && kickerPos.vx < pitchLength - 20)
+            if (kickerPos.vx > -halfPitchLength + 15 && kickerPos.vx < halfPitchLength - 20)
             {
                 float yPos = receiver.vy;
                 float seeWeight = 0;
