@@ -267,10 +267,10 @@ public partial class GameManager : MonoBehaviour {
 			return;
 		}
 		
-		GameObject fpHalfLeface = GameObject.Find("FreePackImage1");
-		GameObject fpSleeveManUp = GameObject.Find("FreePackImage2");
-		Color halfLeaceColor = fpHalfLeface.GetComponent<SpriteRenderer>().color;
-		Color sleeveManUpColor = fpSleeveManUp.GetComponent<SpriteRenderer>().color;
+		GameObject freePackImage1 = GameObject.Find("FreePackImage1");
+		GameObject freePackImage2 = GameObject.Find("FreePackImage2");
+		Color freePackImage1Color = freePackImage1.GetComponent<SpriteRenderer>().color;
+		Color freePackImage2Color = freePackImage2.GetComponent<SpriteRenderer>().color;
 		
 		// freePackTimer1 decides whether the free pack is available. freePackTimer2 only sets the
 		// tint of the second image, where 0.5 grey means not ready.
@@ -278,12 +278,12 @@ public partial class GameManager : MonoBehaviour {
 		{
 			//set state to available 
 			freePackState = PackState.PackAvailable;
-			fpHalfLeface.GetComponent<SpriteRenderer>().color = new Color(1f,1f,1f);
+			freePackImage1.GetComponent<SpriteRenderer>().color = new Color(1f,1f,1f);
 			if(freePackTimer2 < date_now) {
-				fpSleeveManUp.GetComponent<SpriteRenderer>().color = new Color(1f,1f,1f);
+				freePackImage2.GetComponent<SpriteRenderer>().color = new Color(1f,1f,1f);
 			}
 			else {
-				fpSleeveManUp.GetComponent<SpriteRenderer>().color = new Color(0.5f,0.5f,0.5f);
+				freePackImage2.GetComponent<SpriteRenderer>().color = new Color(0.5f,0.5f,0.5f);
 			}
 			FreePackTimerMinuteOutter.SetActive(false);
 			FreePackTimerSecondsOutter.SetActive(false);
@@ -297,8 +297,8 @@ public partial class GameManager : MonoBehaviour {
 		{
 			//set state to wait for next pack
 			freePackState = PackState.WaitForNextPack;
-			fpHalfLeface.GetComponent<SpriteRenderer>().color = new Color(0.5f,0.5f,0.5f);
-			fpSleeveManUp.GetComponent<SpriteRenderer>().color = new Color(0.5f,0.5f,0.5f);
+			freePackImage1.GetComponent<SpriteRenderer>().color = new Color(0.5f,0.5f,0.5f);
+			freePackImage2.GetComponent<SpriteRenderer>().color = new Color(0.5f,0.5f,0.5f);
 			fpOpen.SetActive(false);
 			fpNextIn.SetActive(true);
 			
