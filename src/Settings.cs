@@ -14,9 +14,9 @@ public class Settings : MonoBehaviour
 
 	public GameObject creditsPanel;
 
-	private bool runonlyonce;
+	private bool gmLookedUp;
 
-	private bool runonlyonce2;
+	private bool clanLookedUp;
 
 	public const int ABILITY_BUTTON_RIGHT = 0;
 
@@ -33,15 +33,15 @@ public class Settings : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		if (gm == null && !runonlyonce)
+		if (gm == null && !gmLookedUp)
 		{
 			gm = GameManager.instance;
-			runonlyonce = true;
+			gmLookedUp = true;
 		}
-		if (clan == null & !runonlyonce2)
+		if (clan == null & !clanLookedUp)
 		{
 			clan = Clan.instance;
-			runonlyonce2 = true;
+			clanLookedUp = true;
 		}
 	}
 
