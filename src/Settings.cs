@@ -47,11 +47,11 @@ public class Settings : MonoBehaviour
 
 	public void ChangeNameRequest(string text, int creditAmount)
 	{
-		string b = string.Empty;
-		b = GameObject.Find("Name").GetComponent<Text>().text;
+		string shownName = string.Empty;
+		shownName = GameObject.Find("Name").GetComponent<Text>().text;
 		// The name shown on screen counts as the current one; submitting it unchanged closes the
 		// dialog without a request or charge.
-		if (text == b)
+		if (text == shownName)
 		{
 			ModalController.Instance().closeModal();
 			return;
@@ -59,18 +59,18 @@ public class Settings : MonoBehaviour
 		// Names under 3 characters are rejected on the client before any credit check.
 		if (text.Length < 3)
 		{
-			GameManager component = GameObject.Find("GameManager").GetComponent<GameManager>();
-			component.ShowToast(Translation.GetText("settings-minimum-letters"), false);
+			GameManager gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
+			gameManager.ShowToast(Translation.GetText("settings-minimum-letters"), false);
 		}
 		else if (gm.gameData.clubData.credits >= creditAmount)
 		{
-			AjaxRequest component2 = base.gameObject.GetComponent<AjaxRequest>();
+			AjaxRequest ajaxRequest = base.gameObject.GetComponent<AjaxRequest>();
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
 			dictionary.Add("postaction", "changeClubName");
 			dictionary.Add("clubName", text);
 			dictionary.Add("creditAmountChangeName", creditAmount.ToString());
 			Dictionary<string, string> parameters = dictionary;
-			component2.Post(parameters, ChangeNameCallBack);
+			ajaxRequest.Post(parameters, ChangeNameCallBack);
 		}
 		else
 		{
@@ -81,14 +81,14 @@ public class Settings : MonoBehaviour
 	public void ChangeNameCallBack(UnityWebRequest response)
 	{
 		SimpleJSON.JSONNode jSONNode = SimpleJSON.JSON.Parse(response.downloadHandler.text);
-		GameManager component = GameObject.Find("GameManager").GetComponent<GameManager>();
+		GameManager gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
 		// Missing fields in the reply leave the name empty and the counters at 0, since the
 		// response is not checked for success.
-		component.gameData.clubData.clubName = jSONNode["ClubName"];
-		component.gameData.clubData.changeNameCounter = jSONNode["ChangeNameCounter"].AsInt;
-		component.gameData.clubData.credits = jSONNode["credits"].AsInt;
-		component.UpdateCreditsBalanceFeedback(component.gameData.clubData.credits, 0, null);
-		GameObject.Find("Name").GetComponent<Text>().text = component.gameData.clubData.clubName;
+		gameManager.gameData.clubData.clubName = jSONNode["ClubName"];
+		gameManager.gameData.clubData.changeNameCounter = jSONNode["ChangeNameCounter"].AsInt;
+		gameManager.gameData.clubData.credits = jSONNode["credits"].AsInt;
+		gameManager.UpdateCreditsBalanceFeedback(gameManager.gameData.clubData.credits, 0, null);
+		GameObject.Find("Name").GetComponent<Text>().text = gameManager.gameData.clubData.clubName;
 		ModalController.Instance().closeModal();
 	}
 
