@@ -266,11 +266,11 @@ public class Settings : MonoBehaviour
 
 	public void FacebookConnectToggle(Button facebookBtn)
 	{
-		GameObject gameObject = GameObject.Find("ClubsScreen");
-		GameObject gameObject2 = gameObject.transform.Find("Club-Tabs").gameObject;
-		GameObject gameObject3 = gameObject.transform.Find("Club-SubTabs").gameObject;
-		GameObject gameObject4 = gameObject3.transform.Find("ClanTabs").gameObject;
-		GameObject gameObject5 = gameObject3.transform.Find("SocialTabs").gameObject;
+		GameObject clubsScreen = GameObject.Find("ClubsScreen");
+		GameObject clubTabs = clubsScreen.transform.Find("Club-Tabs").gameObject;
+		GameObject clubSubTabs = clubsScreen.transform.Find("Club-SubTabs").gameObject;
+		GameObject clanTabs = clubSubTabs.transform.Find("ClanTabs").gameObject;
+		GameObject socialTabs = clubSubTabs.transform.Find("SocialTabs").gameObject;
 		// A stored non-zero number means connected; a non-numeric value makes long.Parse throw.
 		if (PlayerPrefs.HasKey("234asdf2143sadfb1") && long.Parse(PlayerPrefs.GetString("234asdf2143sadfb1")) != 0)
 		{
@@ -300,7 +300,7 @@ public class Settings : MonoBehaviour
 			ModalController.Instance().closeAllModals();
 			gm.FacebookSkipToggle = false;
 			clan.viewFriendlyPickerIntent = false;
-			gameObject5.SetActive(false);
+			socialTabs.SetActive(false);
 			GameManager.instance.SwitchToClanSocialTab();
 			// The social page is drawn according to whether the player belongs to a clan, where
 			// clan id 0 means none.
@@ -312,7 +312,7 @@ public class Settings : MonoBehaviour
 			ModalController.Instance().closeAllModals();
 			gm.FacebookSkipToggle = false;
 			clan.viewFriendlyPickerIntent = false;
-			gameObject5.SetActive(false);
+			socialTabs.SetActive(false);
 			GameManager.instance.SwitchToClanSocialTab();
 			clan.DrawSocialPage(gm.gameData.clanData.clanID != 0);
 		}
