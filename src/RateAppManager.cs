@@ -197,8 +197,8 @@ public class RateAppManager : MonoBehaviour
 				{
 					// Ratings of 1 to 3 never open a store; the player only sees a thank-you
 					// toast.
-					GameManager component2 = GameObject.Find("GameManager").GetComponent<GameManager>();
-					component2.ShowToast(Translation.GetText("taunt-thanks"), false);
+					GameManager gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
+					gameManager.ShowToast(Translation.GetText("taunt-thanks"), false);
 				}
 			}
 			catch (Exception ex)
