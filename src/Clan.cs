@@ -315,11 +315,11 @@ public partial class Clan : MonoBehaviour
         Text levelText = friend.transform.Find("LevelText").GetComponent<Text>();
         Text pointsText = friend.transform.Find("PointsText").GetComponent<Text>();
 
-        JSONNode tmp = JSON.Parse(response.downloadHandler.text);
-        JSONNode tmp2 = tmp["searchData"];
+        JSONNode reply = JSON.Parse(response.downloadHandler.text);
+        JSONNode searchData = reply["searchData"];
         // Count is read before the null test, so the null test only matters if Count itself
         // tolerates a missing node.
-        if ((tmp2.Count == 0) || (tmp2 == null))
+        if ((searchData.Count == 0) || (searchData == null))
         {
             gm.ShowToast(Translation.GetText("search-no-results"), false);
             friendRow.SetActive(false);
@@ -339,18 +339,18 @@ public partial class Clan : MonoBehaviour
             }
         }
 
-		for (int i = 0; i < tmp2.Count; i++){
-			string tmpClanName = tmp2[i]["ClanName"];
-			int custId = tmp2[i]["CustomerID"].AsInt;
-            string tmpBadgeID = tmp2[i]["FacebookID"];
+		for (int i = 0; i < searchData.Count; i++){
+			string tmpClanName = searchData[i]["ClanName"];
+			int custId = searchData[i]["CustomerID"].AsInt;
+            string tmpBadgeID = searchData[i]["FacebookID"];
             int rankNumber = i + 1;
 
 
             rank.text = rankNumber.ToString() + ".";
-            userName.text = (tmp2[i]["Name"] == null) ? tmp2[i]["PlatformUsername"] : tmp2[i]["Name"];
-            clubName.text = tmp2[i]["ClanName"] == null ? "No club" : tmpClanName;
-            levelText.text = tmp2[i]["Level"];
-            pointsText.text = tmp2[i]["GamePoints"];
+            userName.text = (searchData[i]["Name"] == null) ? searchData[i]["PlatformUsername"] : searchData[i]["Name"];
+            clubName.text = searchData[i]["ClanName"] == null ? "No club" : tmpClanName;
+            levelText.text = searchData[i]["Level"];
+            pointsText.text = searchData[i]["GamePoints"];
 
             //adjust name and league text distances
             userName.GetComponent<RectTransform>().anchoredPosition = new Vector2(-63f, userName.GetComponent<RectTransform>().anchoredPosition.y);
