@@ -1934,10 +1934,10 @@ public class Tournaments : MonoBehaviour
 
 
         //Close any new notifications (found under the bar, as a second call finds them already closed)
-        GameObject tNot = GameObject.Find("OverlayCanvas/NavigationBarSlide/NavImageLayer").transform.Find("ShopImage/ShopNotificationImage").gameObject;
-        tNot.SetActive(false);
-        GameObject tNot2 = GameObject.Find("OverlayCanvas/NavigationBarSlide/NavImageLayer").transform.Find("ClubImage/JoinNotificationImage").gameObject;
-        tNot2.SetActive(false);
+        GameObject shopNotification = GameObject.Find("OverlayCanvas/NavigationBarSlide/NavImageLayer").transform.Find("ShopImage/ShopNotificationImage").gameObject;
+        shopNotification.SetActive(false);
+        GameObject clubJoinNotification = GameObject.Find("OverlayCanvas/NavigationBarSlide/NavImageLayer").transform.Find("ClubImage/JoinNotificationImage").gameObject;
+        clubJoinNotification.SetActive(false);
 
         gm.ToggleNavBarSlideEnabled(enable);
         if (enable)
