@@ -786,7 +786,7 @@ public class PackOpening : MonoBehaviour {
         }
 
         int sortingOrder = 0;
-        bool show2 = false;
+        bool showFace = false;
 
         if (show) {
             // Sorting order 20 lifts the back shadows above the face while the back is shown.
@@ -794,7 +794,7 @@ public class PackOpening : MonoBehaviour {
             fireworks.Stop ();
 
         } else {
-            show2 = true;
+            showFace = true;
         }
 
         SpriteRenderer[] shadowBg = bgTransfrom.Find ("Shadows").GetComponentsInChildren<SpriteRenderer> ();
@@ -802,26 +802,26 @@ public class PackOpening : MonoBehaviour {
             shadowBg[i].sortingOrder = sortingOrder;
         }
         if (imagePosTransfrom != null) {
-            nameTransfrom.gameObject.SetActive (show2);
-            imageTransfrom.gameObject.SetActive (show2);
-            playerTypeTransform.gameObject.SetActive (show2);
-            imageCardsTransform.gameObject.SetActive (show2);
-            imagePositionTransform.gameObject.SetActive (show2);
-            levelTransform.gameObject.SetActive (show2);
-            descriptionTransform.gameObject.SetActive (show2);
+            nameTransfrom.gameObject.SetActive (showFace);
+            imageTransfrom.gameObject.SetActive (showFace);
+            playerTypeTransform.gameObject.SetActive (showFace);
+            imageCardsTransform.gameObject.SetActive (showFace);
+            imagePositionTransform.gameObject.SetActive (showFace);
+            levelTransform.gameObject.SetActive (showFace);
+            descriptionTransform.gameObject.SetActive (showFace);
         } else if (nameTransfrom != null) {
-            nameTransfrom.gameObject.SetActive (show2);
-            levelTransform.gameObject.SetActive (show2);
-            imageTransfrom.gameObject.SetActive (show2);
-            posTransform.gameObject.SetActive (show2);
-            progBarTransform.gameObject.SetActive (show2);
+            nameTransfrom.gameObject.SetActive (showFace);
+            levelTransform.gameObject.SetActive (showFace);
+            imageTransfrom.gameObject.SetActive (showFace);
+            posTransform.gameObject.SetActive (showFace);
+            progBarTransform.gameObject.SetActive (showFace);
             if (abilityTransfrom != null) {
-                abilityTransfrom.gameObject.SetActive (show2);
+                abilityTransfrom.gameObject.SetActive (showFace);
             }
             if (newCardText != null) {
-                newCardText.gameObject.SetActive (show2);
+                newCardText.gameObject.SetActive (showFace);
             }
-            cardOnShow.Find ("CardTemplate-Background/Shadows/CardBackImage").gameObject.SetActive (!show2);
+            cardOnShow.Find ("CardTemplate-Background/Shadows/CardBackImage").gameObject.SetActive (!showFace);
         }
     }
 
