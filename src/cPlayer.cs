@@ -3875,8 +3875,8 @@ public class cPlayer
         v3d ballPos = ball.getPosition(0f);
         v3d ballVel = ball.getVelocity(0.0f);
 
-        JSONObject info00 = new JSONObject() { { "type", "shot" } };
-        JSONObject info7 = new JSONObject() { { "type", "shot" } };
+        JSONObject resultStateInfo = new JSONObject() { { "type", "shot" } };
+        JSONObject shotStateInfo = new JSONObject() { { "type", "shot" } };
 
         cPlaces places = soccerEngine.places;
         cMatchSetup.cDimensions dimensions = soccerEngine.matchSetup.dimensions;
@@ -3925,9 +3925,9 @@ public class cPlayer
         float fspeed = aim.speed;
         shotType = aim.shotType;
 
-        info7["aimPos"] = aim.aimPos;
-        info7["shotType"] = shotType;
-        match.engineStateInfo = info7;
+        shotStateInfo["aimPos"] = aim.aimPos;
+        shotStateInfo["shotType"] = shotType;
+        match.engineStateInfo = shotStateInfo;
 
         // calc angle
         v3d pitch = v3d.sub(pos, ballPos, true);
@@ -4017,14 +4017,14 @@ public class cPlayer
                 checkEngine = 62;
 
                 var pInfoArr = new cPlayerID[] { new cPlayerID(match.playerOnBall, match.teamInPlay), new cPlayerID(match.prevPlayerOnBall, match.prevTeamInPlay) };
-                info00.Add("players", pInfoArr);
+                resultStateInfo.Add("players", pInfoArr);
             }
             else
             {
                 checkEngine = 13;
-                info00["type"] = "tackle";
-                info00["interceptVel"] = new v3d(0.0f, 0.0f, 0.0f);
-                info00["interceptDist"] = 10;
+                resultStateInfo["type"] = "tackle";
+                resultStateInfo["interceptVel"] = new v3d(0.0f, 0.0f, 0.0f);
+                resultStateInfo["interceptDist"] = 10;
             }
         }
         else
@@ -4101,7 +4101,7 @@ public class cPlayer
                             if ((keeperFactor) > soccerEngine.rand.Float())
                             {
                                 diveTarget.vy = diveTarget.vy * -1.0f;
-                                info00["wrongWay"] = true;
+                                resultStateInfo["wrongWay"] = true;
                             }
                             // The target y is then shifted by 1 + 3 × (1 − savingPenalties); 0.5
                             // gives 2.5 m.
@@ -4149,8 +4149,8 @@ public class cPlayer
                             teamID = opponent.homeAway;
                             checkEngine = 62;
                             var pInfoArr = new cPlayerID[] { new cPlayerID(match.playerOnBall, match.teamInPlay), new cPlayerID(match.prevPlayerOnBall, match.prevTeamInPlay) };
-                            info00.Add("players", pInfoArr);
-                            info00.Add("saveMethod", 3);
+                            resultStateInfo.Add("players", pInfoArr);
+                            resultStateInfo.Add("saveMethod", 3);
                         }
                     }
                 }
@@ -4158,8 +4158,8 @@ public class cPlayer
 
             // Without a recorded diving save, the shot ends at its collision or runs on as a loose
             // ball.
-            if (!info00.ContainsKey("saveMethod") ||
-                (info00.ContainsKey("saveMethod") && (int)info00["saveMethod"] != 3))
+            if (!resultStateInfo.ContainsKey("saveMethod") ||
+                (resultStateInfo.ContainsKey("saveMethod") && (int)resultStateInfo["saveMethod"] != 3))
             {
                 if (collInfo != null)
                 {
@@ -4174,7 +4174,7 @@ public class cPlayer
                         countAsShot = false;
                     }
 
-                    info00 = (JSONObject)checkBlocksInfoObj["engineStateInfo"];
+                    resultStateInfo = (JSONObject)checkBlocksInfoObj["engineStateInfo"];
                 }
                 else
                 {
@@ -4189,12 +4189,12 @@ public class cPlayer
         }
 
 
-        info00.Add("shotOnTarget", onTarget);
-        info00.Add("countAsShot", countAsShot);
+        resultStateInfo.Add("shotOnTarget", onTarget);
+        resultStateInfo.Add("countAsShot", countAsShot);
 
         result.t = blockTime;
         result.engineState = checkEngine;
-        result.engineStateInfo = info00;
+        result.engineStateInfo = resultStateInfo;
         result.teamInPlay = teamID;
         result.action = 6;
         result.playerOnBall = shooter;
