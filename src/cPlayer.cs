@@ -4348,16 +4348,16 @@ public class cPlayer
         List<int> ignore = oppTeam.getIndependent(false);
 
         // A sliding tackle uses a 3 m reach.
-        cPlayResult testInt = oppTeam.sliderCheckInterception(posList, idxList, timeStep, idxList.Count - 1, 3f);
+        cPlayResult slideTackleResult = oppTeam.sliderCheckInterception(posList, idxList, timeStep, idxList.Count - 1, 3f);
 
         // use idxList to check interception
         cInterception interceptTest = oppTeam.checkInterception(posList, idxList, timeStep, idxList.Count - 1, 0.05f, ignore);
-        if (testInt != null)
+        if (slideTackleResult != null)
         {
             // The slider wins when there is no normal interception or when his time is no later.
-            if (interceptTest.index == -1 || testInt.t<= idxList[interceptTest.index] * timeStep)
+            if (interceptTest.index == -1 || slideTackleResult.t<= idxList[interceptTest.index] * timeStep)
             {
-                return testInt;
+                return slideTackleResult;
             }
         }
         // if collision, set up tackle event
