@@ -156,21 +156,21 @@ public class InfoBox : MonoBehaviour {
 		if (buttons != null) {
 			if (buttons.Length > 0) {
 				InfoBoxButton button = buttons [0];
-				var temp = BOX_CONTAINER.transform.Find ("ButtonLeft").gameObject;
-				temp.transform.Find ("ButtonLeftText").gameObject.GetComponent<Text>().text = button.Text;
-				temp.SetActive(true);
-				temp.GetComponent<Button>().onClick.RemoveAllListeners();
-				temp.GetComponent<Button>().onClick.AddListener(() => {
+				var leftButton = BOX_CONTAINER.transform.Find ("ButtonLeft").gameObject;
+				leftButton.transform.Find ("ButtonLeftText").gameObject.GetComponent<Text>().text = button.Text;
+				leftButton.SetActive(true);
+				leftButton.GetComponent<Button>().onClick.RemoveAllListeners();
+				leftButton.GetComponent<Button>().onClick.AddListener(() => {
 					Close(button.Action);
 				});
 
 			}
 			if (buttons.Length > 1) {
 				InfoBoxButton button = buttons [1];
-				var temp = BOX_CONTAINER.transform.Find ("ButtonRight").gameObject;
-				temp.transform.Find ("ButtonRightText").gameObject.GetComponent<Text>().text = button.Text;
-				temp.GetComponent<Button>().onClick.RemoveAllListeners();
-				temp.GetComponent<Button>().onClick.AddListener(() => {
+				var rightButton = BOX_CONTAINER.transform.Find ("ButtonRight").gameObject;
+				rightButton.transform.Find ("ButtonRightText").gameObject.GetComponent<Text>().text = button.Text;
+				rightButton.GetComponent<Button>().onClick.RemoveAllListeners();
+				rightButton.GetComponent<Button>().onClick.AddListener(() => {
 					Close(button.Action);
 				});
 			}
@@ -181,11 +181,11 @@ public class InfoBox : MonoBehaviour {
                 BOX_CONTAINER.transform.Find("ButtonLeft").gameObject.SetActive(false);
 
             } else {
-                var temp = BOX_CONTAINER.transform.Find ("ButtonLeft").gameObject;
-				temp.transform.Find ("ButtonLeftText").gameObject.GetComponent<Text>().text = Translation.GetText ("close");
-				temp.SetActive(true);
-				temp.GetComponent<Button>().onClick.RemoveAllListeners();
-				temp.GetComponent<Button>().onClick.AddListener(() => {
+                var leftButton = BOX_CONTAINER.transform.Find ("ButtonLeft").gameObject;
+				leftButton.transform.Find ("ButtonLeftText").gameObject.GetComponent<Text>().text = Translation.GetText ("close");
+				leftButton.SetActive(true);
+				leftButton.GetComponent<Button>().onClick.RemoveAllListeners();
+				leftButton.GetComponent<Button>().onClick.AddListener(() => {
 					Close(InfoBoxButton.ACTION_CLOSE);
 				});
 			}
