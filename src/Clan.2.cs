@@ -393,11 +393,11 @@ public partial class Clan : MonoBehaviour {
 					string thisClanName = gm.gameData.friendsList [i].ClanName;
 					int thisCustomerID = gm.gameData.friendsList [i].CustomerID;
 					string thisFacebookId = gm.gameData.friendsList [i].FacebookID;
-					int tempInt = i + 1;
+					int rank = i + 1;
 					// Texts are written onto the template before it is copied. Each Instantiate
 					// copies the current values, so this order must be kept: set the fields first,
 					// then clone.
-					rankText.text = tempInt.ToString () + ".";
+					rankText.text = rank.ToString () + ".";
 					facebookName.text = (gm.gameData.friendsList [i].Name == null) ? gm.gameData.friendsList [i].PlatformUsername : gm.gameData.friendsList [i].Name;
 					facebookClan.text = (gm.gameData.friendsList [i].ClanName == null) ? "No club" : gm.gameData.friendsList [i].ClanName;
 					facebookLevel.text = gm.gameData.friendsList [i].Level.ToString ();
@@ -433,7 +433,7 @@ public partial class Clan : MonoBehaviour {
 
 					// Ranks 1 to 3 get the highlighted cell sprite, and every rank gets a
 					// transparent rank panel background.
-					switch (tempInt) {
+					switch (rank) {
 					case 1:
 						clone2.GetComponent<Image> ().sprite = gm.TableCellClub;
 						clone2.transform.Find ("RankPanel").GetComponent<Image> ().color = Color.clear;
@@ -567,8 +567,8 @@ public partial class Clan : MonoBehaviour {
 					string thisClanName = gm.gameData.friendsList [i].ClanName;
 					int thisCustomerID = gm.gameData.friendsList [i].CustomerID;
 					string thisFacebookId = gm.gameData.friendsList [i].FacebookID;
-					int tempInt = i + 1;
-					rankText.text = tempInt.ToString () + ".";
+					int rank = i + 1;
+					rankText.text = rank.ToString () + ".";
 					facebookName.text = (gm.gameData.friendsList [i].Name == null) ? gm.gameData.friendsList [i].PlatformUsername : gm.gameData.friendsList [i].Name;
 					facebookClan.text = (gm.gameData.friendsList [i].ClanName == null) ? "No club" : gm.gameData.friendsList [i].ClanName;
 					facebookLevel.text = gm.gameData.friendsList [i].Level.ToString ();
@@ -606,7 +606,7 @@ public partial class Clan : MonoBehaviour {
 
 						});
 
-						switch (tempInt) {
+						switch (rank) {
 						case 1:
 							clone2.GetComponent<Image> ().sprite = gm.TableCellClub;
 							clone2.transform.Find ("RankPanel").GetComponent<Image> ().color = Color.clear;
