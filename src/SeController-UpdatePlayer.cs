@@ -446,10 +446,10 @@ public partial class SeController
 		// prevClock must be updated after every edge test above. Otherwise the threshold events
 		// would fire again or never.
 		prevClock = match.clock;
-		int score = match.matchStats.teams["home"].score;
-		int score2 = match.matchStats.teams["away"].score;
-		homeScoreText.text = score.ToString();
-		awayScoreText.text = score2.ToString();
+		int homeScore = match.matchStats.teams["home"].score;
+		int awayScore = match.matchStats.teams["away"].score;
+		homeScoreText.text = homeScore.ToString();
+		awayScoreText.text = awayScore.ToString();
 	}
 	//----------------------------------------------
 
