@@ -608,10 +608,10 @@ public partial class SeController : MonoBehaviour
             // their slot empty.
             if (i < NUM_PLAYERS)
             {
-                var cop2 = gm.g_fixInfo.fixtureInfo.home.players[i + 1];
-                if (cop2 != null)
+                var fixturePlayer = gm.g_fixInfo.fixtureInfo.home.players[i + 1];
+                if (fixturePlayer != null)
                 {
-                    team1Players[i-1] = pg.GeneratePlayer(cop2,teamOneKitIndex);
+                    team1Players[i-1] = pg.GeneratePlayer(fixturePlayer,teamOneKitIndex);
                     IKControl ikControl = team1Players[i - 1].transform.GetChild(0).gameObject.AddComponent<IKControl>();
                     ikControl.ikActive = true;
                     ikControl.idleHead = true;
@@ -675,10 +675,10 @@ public partial class SeController : MonoBehaviour
             
             if (i < NUM_PLAYERS)
             {
-                var cop2 = gm.g_fixInfo.fixtureInfo.away.players[i + 1];
-                if (cop2 != null)
+                var fixturePlayer = gm.g_fixInfo.fixtureInfo.away.players[i + 1];
+                if (fixturePlayer != null)
                 {
-                    team2Players[i - 1] = pg.GeneratePlayer(cop2, teamTwoKitIndex);
+                    team2Players[i - 1] = pg.GeneratePlayer(fixturePlayer, teamTwoKitIndex);
                     IKControl ikControl = team2Players[i - 1].transform.GetChild(0).gameObject.AddComponent<IKControl>();
                     ikControl.ikActive = true;
                     ikControl.idleHead = true;
