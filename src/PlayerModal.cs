@@ -51,27 +51,27 @@ public class PlayerModal : Player {
 		GameManager gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
 		gameManager.getPlayerImage(PlayerData.playerDataID, gameObject.transform.Find("CardTemplate-Image").gameObject, true, true);
 
-		Transform headerTransTest = transform.Find("CardTemplate-InfoBar");
+		Transform infoBar = transform.Find("CardTemplate-InfoBar");
 		string playerInfoDesc = "";		
 		// A description of 0 means none stored; the play style is then derived from the position.
 		if(PlayerData.positionDescription == 0) { 
 			int currentDescription = PlayerAttributes.Instance().getPlayerDescriptionFromPosition(PlayerData.positionID);
-			headerTransTest.Find("CardTemplate-PositionOutter").Find("CardTemplate-PlayStyle").GetComponent<Text>().text = PlayerFunctions.GetPlayerDescriptionName(currentDescription);
+			infoBar.Find("CardTemplate-PositionOutter").Find("CardTemplate-PlayStyle").GetComponent<Text>().text = PlayerFunctions.GetPlayerDescriptionName(currentDescription);
 			playerInfoDesc = PlayerFunctions.GetPlayerDescriptionInfo(currentDescription);
 		} else {
-			headerTransTest.Find("CardTemplate-PositionOutter").Find("CardTemplate-PlayStyle").GetComponent<Text>().text = PlayerFunctions.GetPlayerDescriptionName(PlayerData.positionDescription);
+			infoBar.Find("CardTemplate-PositionOutter").Find("CardTemplate-PlayStyle").GetComponent<Text>().text = PlayerFunctions.GetPlayerDescriptionName(PlayerData.positionDescription);
 			playerInfoDesc = PlayerFunctions.GetPlayerDescriptionInfo(PlayerData.positionDescription);
 		}		
-		headerTransTest.Find("CardTemplate-PosDesc").GetComponent<Text>().text = playerInfoDesc;
+		infoBar.Find("CardTemplate-PosDesc").GetComponent<Text>().text = playerInfoDesc;
 	
 		// Market players show no level.
 		if(localPlayerModalType == PlayerModalType.MarketPlayer) {
-			headerTransTest.Find("CardTemplate-LevelOutter").Find("CardTemplate-Level").GetComponent<Text>().text = "";
+			infoBar.Find("CardTemplate-LevelOutter").Find("CardTemplate-Level").GetComponent<Text>().text = "";
 		} else {
 			transStr = Translation.GetText("card-level-num");
 			// "{1}" in the translated text is replaced with the level.
 			transStr = transStr.Replace("{1}",PlayerData.level.ToString());
-			headerTransTest.Find("CardTemplate-LevelOutter").Find("CardTemplate-Level").GetComponent<Text>().text = transStr;
+			infoBar.Find("CardTemplate-LevelOutter").Find("CardTemplate-Level").GetComponent<Text>().text = transStr;
 		}			
 	}
 	
