@@ -136,7 +136,7 @@ public class p3d {
 		float surfFriction = friction / mass;
 
 		float airFric 		= airFriction / mass;
-		float tempAirFic 	= airFric;
+		float currentFriction 	= airFric;
 
 		v3d point 			= null;
 		v3d hitPoint		= null;
@@ -380,16 +380,16 @@ public class p3d {
 				if (minRatio < 1.0f) {
 
 					if (clone.vInitVelocity.vz == 0 && clone.vInitPosition.vz == 0) {
-						tempAirFic = surfFriction;
+						currentFriction = surfFriction;
 					}
 
 					float nvel 		= v3d.getLengthXY (clone.vInitVelocity);
 					float dd 		= v3d.getLengthXY (v3d.sub (clone.vInitPosition, hitPoint, true));
-					float intersect = 1.0f - dd * tempAirFic / nvel;
+					float intersect = 1.0f - dd * currentFriction / nvel;
 					
 					if ( intersect > 0.00001f) {
 						float rate 		= -Mathf.Log(intersect);
-						time 			= rate / tempAirFic;
+						time 			= rate / currentFriction;
 						
 						// calc new velocity
 						newVel 	= clone.velocity (time);
@@ -440,7 +440,7 @@ public class p3d {
 				{
 					newVel.vz = 0;
 					newPos.vz = 0;
-					tempAirFic = surfFriction;
+					currentFriction = surfFriction;
 
 
 					if (stop == 0 || stop < totalTime) {
