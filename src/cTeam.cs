@@ -1881,20 +1881,20 @@ public class cTeam
             {
                 // currently we must get the mid to make sure the other team doesn't score from a direct kick - they are freed during this phase
                 int ohPos = 4;
-                int directFreeman = 0;
+                int directKickTaker = 0;
                 if (ohPos == 0 || !this.teamPos.ContainsKey(ohPos))
                 {
                     int[] closestArray = this.getClosestPlayers(foulPos, new List<int> { 1 });
-                    directFreeman = closestArray[0];
+                    directKickTaker = closestArray[0];
                 }
                 else
                 {
-                    directFreeman = this.teamPos[ohPos].playerNum;
+                    directKickTaker = this.teamPos[ohPos].playerNum;
                 }
-                string fkType = match.getFreeKickType(foulPos, this.players[directFreeman], goalDirection);
+                string fkType = match.getFreeKickType(foulPos, this.players[directKickTaker], goalDirection);
                 if (fkType == "direct")
                 {
-                    takerNum = directFreeman;
+                    takerNum = directKickTaker;
                     opps = new v3d(45 * goalDirection, 0, 0);
                 }
                 else if (fkType == "wide")
