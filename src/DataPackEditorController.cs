@@ -17,9 +17,9 @@ public class DataPackEditorController : MonoBehaviour
 {
 	private GameObject list;
 	public GameObject row;
-	private GameObject dpecp;
+	private GameObject editConfirmPanel;
 	private GameObject dpeicp;
-	private GameObject dpen;
+	private GameObject nameTakenText;
 	private float dpenActTime=0;
 	private bool dpenActive=false;
 	private float dpenActMaxTime=5f;
@@ -80,7 +80,7 @@ public class DataPackEditorController : MonoBehaviour
 
 				dpeiImage = GameObject.Find("DPEIImage");
 
-				dpecp = GameObject.Find("DataPackEditConfPanel");
+				editConfirmPanel = GameObject.Find("DataPackEditConfPanel");
 
 				GameObject dpeConfBtn = GameObject.Find("DPEConfBtn");
 
@@ -113,7 +113,7 @@ public class DataPackEditorController : MonoBehaviour
 				// The confirm panel is found while it is still active and only then hidden.
 				// GameObject.Find skips inactive objects, so hiding it first would make the lookup
 				// fail.
-				dpecp.SetActive(false);
+				editConfirmPanel.SetActive(false);
 
 				DataPackData[] dataPacks = gm.gameData.dataPackData;
 
@@ -271,10 +271,10 @@ public class DataPackEditorController : MonoBehaviour
 				});
 
 				// The "name taken" text is optional. Every use below checks it for null.
-				this.dpen = GameObject.Find("DPENameTakenText");
-				if ( this.dpen != null )
+				this.nameTakenText = GameObject.Find("DPENameTakenText");
+				if ( this.nameTakenText != null )
 				{
-					this.dpen.SetActive(false);
+					this.nameTakenText.SetActive(false);
 				}
 			}
 		}
@@ -432,9 +432,9 @@ public class DataPackEditorController : MonoBehaviour
 			this.dpenActTime=0;
 			this.dpenActive=true;
 
-			if ( this.dpen != null )
+			if ( this.nameTakenText != null )
 			{
-				this.dpen.SetActive(true);
+				this.nameTakenText.SetActive(true);
 			}
 		}
 	}
@@ -444,9 +444,9 @@ public class DataPackEditorController : MonoBehaviour
 		if ( dpenActive )
 		{
 			this.dpenActTime+=Time.deltaTime;
-			if ( this.dpen!=null && this.dpenActTime>dpenActMaxTime )
+			if ( this.nameTakenText!=null && this.dpenActTime>dpenActMaxTime )
 			{
-				this.dpen.SetActive(false);
+				this.nameTakenText.SetActive(false);
 				this.dpenActive=false;
 			}
 		}
@@ -454,12 +454,12 @@ public class DataPackEditorController : MonoBehaviour
 	
 	public void showSaveConf() 
 	{
-		dpecp.SetActive(true);
+		editConfirmPanel.SetActive(true);
 	}
 	
 	public void hideSaveConf() 
 	{
-		dpecp.SetActive(false);
+		editConfirmPanel.SetActive(false);
 	}
 
 	/// <summary>
@@ -475,8 +475,8 @@ public class DataPackEditorController : MonoBehaviour
 
 		// Found again before hiding, because it is reached from the confirm button while the panel
 		// is showing.
-		dpecp = GameObject.Find("DataPackEditConfPanel");
-		dpecp.SetActive(false);
+		editConfirmPanel = GameObject.Find("DataPackEditConfPanel");
+		editConfirmPanel.SetActive(false);
 
 		Transform bottomPanel = this.transform.Find("BottomPanel");
 		if ( bottomPanel )
