@@ -252,10 +252,10 @@ public class DataPackEditorController : MonoBehaviour
 
 				GameObject c = GameObject.Find("DatapackEditModal(Clone)");
 
-				GameObject dpem = c.transform.Find("TopPanel").Find("ModalTopPanel").Find("TitleText").gameObject;
-				Text dpemText = dpem.GetComponent<Text>();
+				GameObject titleTextObject = c.transform.Find("TopPanel").Find("ModalTopPanel").Find("TitleText").gameObject;
+				Text titleText = titleTextObject.GetComponent<Text>();
 
-				dpemText.text = Translation.GetText("pack-edit");
+				titleText.text = Translation.GetText("pack-edit");
 
 				// The server request runs last, so its callback can fill in the name field that is
 				// set up above.
@@ -552,9 +552,9 @@ public class DataPackEditorController : MonoBehaviour
 		if ( !bEnables["DPEIConfBtn"])
 			return;
 
-		DataPackEditImgPanelController dpeipc = dpEIPanel.GetComponent<DataPackEditImgPanelController>();
+		DataPackEditImgPanelController imagePanelController = dpEIPanel.GetComponent<DataPackEditImgPanelController>();
 		
-		setDPD(dpeipc.dpc);
+		setDPD(imagePanelController.dpc);
 		
 		hideImgEdit();
 		
@@ -572,7 +572,7 @@ public class DataPackEditorController : MonoBehaviour
 		JSONNode jsonNode = JSON.Parse(response.downloadHandler.text);
 		JSONNode json = jsonNode["pack"];
 		
-		DPDataDownload dpdd = JsonUtility.FromJson<DPDataDownload>(response.downloadHandler.text);
+		DPDataDownload packDownload = JsonUtility.FromJson<DPDataDownload>(response.downloadHandler.text);
 
 		Dictionary<int,DataPackData> dbDataLookup = new Dictionary<int,DataPackData>();
 		
@@ -585,7 +585,7 @@ public class DataPackEditorController : MonoBehaviour
 			gm = gameManagerGmo.GetComponent<GameManager>();
 		}
 		
-		gm.setPlayerDataPack(dpdd.pack, dpdd.dataPackID, dpdd.Name, dpdd. dataPackVote, dpdd.dataPackRating, 1, 0);
+		gm.setPlayerDataPack(packDownload.pack, packDownload.dataPackID, packDownload.Name, packDownload. dataPackVote, packDownload.dataPackRating, 1, 0);
 
 		GameObject dataPackSelectModalGmo = GameObject.Find("DatapackSelectModal(Clone)");
 		GameObject.Destroy(dataPackSelectModalGmo);
@@ -598,18 +598,18 @@ public class DataPackEditorController : MonoBehaviour
 		
 		for ( int s=0; s<spawnedPlayerCards.Count; s++ ) 
 		{
-			GameObject pgmo = spawnedPlayerCards[s];
+			GameObject spawnedCard = spawnedPlayerCards[s];
 			bool active = true;
 			
 			// Inactive cards are switched on just long enough to update their name text, then
 			// switched off again, so visibility stays as it was.
-			if ( !pgmo.activeInHierarchy )
+			if ( !spawnedCard.activeInHierarchy )
 			{
-				pgmo.SetActive(true);
+				spawnedCard.SetActive(true);
 				active=false;
 			}
 
-			PlayerCard pc = pgmo.GetComponentInChildren<PlayerCard>();
+			PlayerCard pc = spawnedCard.GetComponentInChildren<PlayerCard>();
 			
 			int playerID = pc.PlayerData.playerDataID;
 
@@ -621,7 +621,7 @@ public class DataPackEditorController : MonoBehaviour
 
 			if ( !active ) 
 			{
-				pgmo.SetActive(false);
+				spawnedCard.SetActive(false);
 			}
 		}
 		
@@ -630,16 +630,16 @@ public class DataPackEditorController : MonoBehaviour
 		
 		for ( int s=0; s<spawnedPlayerCards.Count; s++ ) 
 		{
-			GameObject pgmo = spawnedPlayerCards[s];
+			GameObject spawnedCard = spawnedPlayerCards[s];
 			bool active = true;
 			
-			if ( !pgmo.activeInHierarchy )
+			if ( !spawnedCard.activeInHierarchy )
 			{
-				pgmo.SetActive(true);
+				spawnedCard.SetActive(true);
 				active=false;
 			}
 			
-			PlayerCard pc = pgmo.GetComponentInChildren<PlayerCard>();
+			PlayerCard pc = spawnedCard.GetComponentInChildren<PlayerCard>();
 			
 			int playerID = pc.PlayerData.playerDataID;
 
@@ -650,7 +650,7 @@ public class DataPackEditorController : MonoBehaviour
 			
 			if ( !active ) 
 			{
-				pgmo.SetActive(false);
+				spawnedCard.SetActive(false);
 			}
 		}
 
@@ -836,17 +836,17 @@ public class DataPackEditorController : MonoBehaviour
 		
 		//DPEIImgURLAction - set
 		GameObject dpeiIMGMO = GameObject.Find("DPEIImgURLAction");
-		InputField ifiA = dpeiIMGMO.GetComponent<InputField>();
-		ifiA.text = gm.getPlayerUrl(playerID, true); 
+		InputField actionImageUrlInput = dpeiIMGMO.GetComponent<InputField>();
+		actionImageUrlInput.text = gm.getPlayerUrl(playerID, true); 
 		
 		gm.getPlayerImageFromURL(urlA, actionGmo, false, false, true);
 			
 		//onEdit - DPEICheckBtnAction.enable, DPEIConfBtn.disable
-		ifiA.onValueChanged.AddListener(delegate 
+		actionImageUrlInput.onValueChanged.AddListener(delegate 
 		                                {
 			// Links of 3 characters or fewer disable the check button. Longer links re-enable it
 			// and always disable confirm, so confirm needs a fresh check.
-			if ( ifiA.text.Length > 3 ) 
+			if ( actionImageUrlInput.text.Length > 3 ) 
 			{
 				editImgFieldChanged();
 			}
@@ -857,7 +857,7 @@ public class DataPackEditorController : MonoBehaviour
 		});
 
 		//Select row
-		DataPackEditImgPanelController dpec = dpEIPanel.GetComponent<DataPackEditImgPanelController>();
+		DataPackEditImgPanelController imagePanelController = dpEIPanel.GetComponent<DataPackEditImgPanelController>();
 
 		for ( int i = 0; i<rows.Count; i++ )
 		{
@@ -869,7 +869,7 @@ public class DataPackEditorController : MonoBehaviour
 			{
 				// This assigns a reference, not a copy, so the panel and the row share one
 				// DataPackData object.
-				dpec.dpc = rpc.dpc;
+				imagePanelController.dpc = rpc.dpc;
 				break;
 			}
 		}
