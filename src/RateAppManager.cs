@@ -126,8 +126,7 @@ public class RateAppManager : MonoBehaviour
 		array[3] = FourthStarWhite;
 		array[4] = FifthStarWhite;
 		WhiteStars = array;
-		Button[] whiteStars = WhiteStars;
-		foreach (Button button in whiteStars)
+		foreach (Button button in WhiteStars)
 		{
 			// White stars are moved after the gold ones in the sibling order so they draw on top
 			// when both are active.

@@ -47,8 +47,7 @@ public class Settings : MonoBehaviour
 
 	public void ChangeNameRequest(string text, int creditAmount)
 	{
-		string shownName = string.Empty;
-		shownName = GameObject.Find("Name").GetComponent<Text>().text;
+		string shownName = GameObject.Find("Name").GetComponent<Text>().text;
 		// The name shown on screen counts as the current one; submitting it unchanged closes the
 		// dialog without a request or charge.
 		if (text == shownName)
@@ -69,8 +68,7 @@ public class Settings : MonoBehaviour
 			dictionary.Add("postaction", "changeClubName");
 			dictionary.Add("clubName", text);
 			dictionary.Add("creditAmountChangeName", creditAmount.ToString());
-			Dictionary<string, string> parameters = dictionary;
-			ajaxRequest.Post(parameters, ChangeNameCallBack);
+			ajaxRequest.Post(dictionary, ChangeNameCallBack);
 		}
 		else
 		{
@@ -98,8 +96,7 @@ public class Settings : MonoBehaviour
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
 		dictionary.Add("postaction", "claimRedeemCode");
 		dictionary.Add("rdc", text);
-		Dictionary<string, string> parameters = dictionary;
-		component.Post(parameters, redeemPackCallBack);
+		component.Post(dictionary, redeemPackCallBack);
 	}
 
 	public void redeemPackCallBack(UnityWebRequest response)
@@ -160,7 +157,7 @@ public class Settings : MonoBehaviour
 			text = Translation.GetText("settings-on");
 		}
 		// Volume is 0.5 when on and 0 when off, matching what the menu sets at scene start.
-		GameObject.Find("MainScreen").transform.Find("Audio Source").GetComponent<AudioSource>().volume = (float)PlayerPrefs.GetInt("Music") * 0.5f;
+		GameObject.Find("MainScreen").transform.Find("Audio Source").GetComponent<AudioSource>().volume = PlayerPrefs.GetInt("Music") * 0.5f;
 		musicBtn.transform.Find("MusicEnabledText").GetComponentInChildren<Text>().text = text;
 		musicBtn.GetComponent<SpriteRenderer>().color = color;
 	}
@@ -283,9 +280,8 @@ public class Settings : MonoBehaviour
 				{
 					Dictionary<string, string> dictionary = new Dictionary<string, string>();
 					dictionary.Add("postaction", "disconnectFacebook");
-					Dictionary<string, string> parameters = dictionary;
 					AjaxRequest component = base.gameObject.GetComponent<AjaxRequest>();
-					component.Post(parameters, delegate(UnityWebRequest response)
+					component.Post(dictionary, delegate(UnityWebRequest response)
 					{
 						facebookBtn.transform.Find("FacebookConnectedText").GetComponent<Text>().text = Translation.GetText("settings-disconnected");
 						facebookBtn.GetComponent<SpriteRenderer>().color = new Color(1f, 0f, 0f);
