@@ -21,8 +21,7 @@ public static partial class StaticData {
 		if (!cardImageController.isPlayerCached (id)) {
 			cardImageController.AddImageToPlayerAtlas (tex, id);
 		} 
-		UnityEngine.Sprite ret = cardImageController.GetImageFromPlayerAtlas (id);
-		return ret;
+		return cardImageController.GetImageFromPlayerAtlas (id);
 	}
 	/// <summary>
 	/// Decodes every call, even when the sprite is already in the atlas; the width and height are
