@@ -1495,7 +1495,7 @@ public class cMatch
                 {
                     seController.doOtherActions("m-et", string.Empty);
                     clock += 60; 	// arena goes to 60 seconds on golden goal
-                    // currentPeriod moves to 1 when the period-ended state is processed
+                    currentPeriod = 1;
                     this.engineStateInfo = engineStateInfo;	// play goes on in this state, which keeps its info
                 }
             }

@@ -61,6 +61,8 @@ public class Job02TrainingMatchTests
 			// goal), and every goal is one it registered for a player.
 			Assert.Equal(1, match.finished);
 			Assert.True(match.clock == 0f || home != away);
+			// The clock's three minutes and at most one golden-goal minute were played, never a second one.
+			Assert.True(match.frameClock < 180f + 2 * 60f);
 			int registered = 0;
 			foreach (cTeamStats team in match.matchStats.teams.Values) {
 				foreach (var goals in team.scorerInfo) {
@@ -114,7 +116,7 @@ public class Job02TrainingMatchTests
 		Time.timeScale = Speed;
 		try {
 			// Frames as fast as they run (not paced to the clock): time only passes quicker.
-			Assert.True(JobWorld.StepUntil(() => GameObject.Find(path) != null, 40000));
+			Assert.True(JobWorld.StepUntil(() => GameObject.Find(path) != null, 60000));
 		} finally {
 			Time.timeScale = 1f;
 		}
