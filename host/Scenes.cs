@@ -293,7 +293,7 @@ DivisionModal/Currentleaguepanel
   Image
 ShopHeading1Text
 ";
-	// Not on MenuGlobals: PlayerCardImageController, whose Start whitens a 26624 x 26624 atlas pixel by pixel, minutes of work.
+	// Not on MenuGlobals: PlayerCardImageController, whose Start whitens two 4096 x 4096 atlases pixel by pixel, half a gigabyte of colours here.
 
 	// The attributes on the back of the squad's and the pack's player cards (PlayerCard), which both prefabs hold.
 	const string CardBackAttributes = @"

@@ -107,7 +107,7 @@ public class Bot
                 PlayerAbility playerAbility = abilities[randomAbility];
                 if (playerAbility.GetCurrentState().abilityCost <= currentPower)
                 {
-                    playerAbility = null;
+                    playerAbility.UseAbility(null, true);
                 }
                 botAbilityCooldown = ABILITY_COOLDOWN;
             }

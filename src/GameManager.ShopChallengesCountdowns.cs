@@ -342,7 +342,7 @@ public partial class GameManager : MonoBehaviour {
             minTournamentLevel = type.ArenaLevel;
         }
     }
-    return 1;
+    return minTournamentLevel;
   }
 
   void DrawChallengeScreen () {
@@ -741,17 +741,17 @@ public partial class GameManager : MonoBehaviour {
       {
         divisionCounter =  diff.Days.ToString("0") + " " + Translation.GetText("string-time-Day") + " " + diff.Hours.ToString("0") + " " + Translation.GetText("string-time-H");
       }
-      else if (diff.Hours > 1)
+      else if (diff.Hours >= 1)
       {
         divisionCounter =  diff.Hours.ToString("0") + " " + Translation.GetText("string-time-H") + " " + diff.Minutes.ToString("0") + " " + Translation.GetText("string-time-Min");
       }
-      else if (diff.Minutes > 1)
+      else if (diff.Minutes >= 1)
       {
         divisionCounter = diff.Minutes.ToString("0") + " " + Translation.GetText("string-time-Min") + " " + diff.Seconds.ToString("0") + " " + Translation.GetText("string-time-sec");
       }
       else
       {
-        // Below two minutes only seconds are shown, without a space before the unit.
+        // Below one minute only seconds are shown, without a space before the unit.
         divisionCounter = diff.Seconds.ToString("0") + Translation.GetText("string-time-sec");
       }
 		} 
@@ -764,9 +764,9 @@ public partial class GameManager : MonoBehaviour {
         GameObject.Find ("DivisionModal/Currentleaguepanel/TimeRemaining").GetComponent<Text>().text = divisionCounter;
 
         // The league image is switched on only when the time text is visible and the image is not.
-        if(!GameObject.Find("DivisionModal/Currentleaguepanel/Image").GetActive() && GameObject.Find("DivisionModal/Currentleaguepanel/TimeRemaining").GetActive())
+        if(!GameObject.Find("DivisionModal/Currentleaguepanel").transform.Find("Image").gameObject.GetActive() && GameObject.Find("DivisionModal/Currentleaguepanel/TimeRemaining").GetActive())
         {
-          GameObject.Find ("DivisionModal/Currentleaguepanel/Image").SetActive(true);
+          GameObject.Find ("DivisionModal/Currentleaguepanel").transform.Find("Image").gameObject.SetActive(true);
         }
       }
   }

@@ -1362,8 +1362,8 @@ public class PitchInputHandler : MonoBehaviour
 
 			if (InputAllowed(allowSwipeToShoot))
 			{
-				// A drag past the 51.5 pitch line shoots straight away. It is queued instead of
-				// fired when the ball is still moving to the selected player.
+				// A drag past the 51.5 pitch line shoots straight away. The ball is held here, so
+				// bShotValid is false and the shot is never queued as a delayed one.
 				if (mousePitchPos.vx > 51.5f)
 				{
 					bool bShotValid = freeBall && playerNextOnBallSelected;

@@ -19,17 +19,17 @@ public class PlayerCardImageController : MonoBehaviour {
 
 
 	/// <summary>
-	/// The atlas is numberOfPlayersMax cells on each side, each cell maxPixelSize pixels; with 104
-	/// and 256 that is 26624 pixels per side.
+	/// The atlas is numberOfPlayersMax cells on each side, each cell maxPixelSize pixels; with 16
+	/// and 256 that is 4096 pixels per side.
 	/// </summary>
-	public int numberOfPlayersMax = 104;
+	public int numberOfPlayersMax = 16;
 	public int maxPixelSize = 256;
 	private Vector2 nextPlayerCoordsAvailable = new Vector2(0, 0);
 	private IDictionary<string, Vector2> playerImageCoords = new Dictionary<string, Vector2>();
 	private IDictionary<string, Vector2> playerImageSize = new Dictionary<string, Vector2>();
 	private IDictionary<string, Sprite> playerSprites = new Dictionary<string, Sprite>();
 
-	public int numberOfLogosMax = 1;
+	public int numberOfLogosMax = 16;
 	public int maxLogoPixelSize = 256;
 	private Vector2 nextClubCoordsAvailable = new Vector2(0, 0);
 	private IDictionary<string, Vector2> clubLogoCoords = new Dictionary<string, Vector2>();
@@ -46,7 +46,7 @@ public class PlayerCardImageController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Every pixel is set to white one call at a time, so the loop runs side squared times:
-		// 26624 squared is about 709 million calls here.
+		// 4096 squared is about 17 million calls here.
 		playerImageAtlas = new Texture2D (numberOfPlayersMax * maxPixelSize, numberOfPlayersMax * maxPixelSize);
 		for (int x = 0; x < numberOfPlayersMax * maxPixelSize; x++) {
 			for (int y = 0; y < numberOfPlayersMax * maxPixelSize; y++) {
@@ -98,7 +98,7 @@ public class PlayerCardImageController : MonoBehaviour {
 		// the copied pixels, not the whole cell.
 		playerImageCoords[playerID.ToString()] = nextPlayerCoordsAvailable;
 		playerImageSize [playerID.ToString ()] = new Vector2 (workingImage.width, workingImage.height);
-		// With 104 cells per row the wrap happens after column 103, the last column index.
+		// With 16 cells per row the wrap happens after column 15, the last column index.
 		if (xCoordAtlas > numberOfPlayersMax - 2) {
 			nextPlayerCoordsAvailable.y ++;
 			nextPlayerCoordsAvailable.x = 0;
@@ -168,8 +168,6 @@ public class PlayerCardImageController : MonoBehaviour {
 		clubLogoAtlas.Apply();
 		clubLogoCoords[logoID.ToString()] = nextClubCoordsAvailable;
 		clubLogoSize [logoID.ToString ()] = new Vector2 (workingClubImage.width, workingClubImage.height);
-		// With numberOfLogosMax at 1 the test is true on every call, so each logo moves the cursor
-		// to the next row and it wraps to row 0 straight away.
 		if (xCoordAtlas > numberOfLogosMax - 2) {
 			nextClubCoordsAvailable.y ++;
 			nextClubCoordsAvailable.x = 0;

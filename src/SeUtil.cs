@@ -290,9 +290,9 @@ public class SeUtil {
             break;
           case (int)AttributeType.Movement :
             if (gk) {
-              player.movement = currentAttr;
-            } else {
               player.shotStopping = currentAttr;
+            } else {
+              player.movement = currentAttr;
             }
             break;
           case (int)AttributeType.Positioning :

@@ -80,11 +80,14 @@ public class Settings : MonoBehaviour
 	{
 		SimpleJSON.JSONNode jSONNode = SimpleJSON.JSON.Parse(response.downloadHandler.text);
 		GameManager gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
-		// Missing fields in the reply leave the name empty and the counters at 0, since the
-		// response is not checked for success.
-		gameManager.gameData.clubData.clubName = jSONNode["ClubName"];
-		gameManager.gameData.clubData.changeNameCounter = jSONNode["ChangeNameCounter"].AsInt;
-		gameManager.gameData.clubData.credits = jSONNode["credits"].AsInt;
+		// A reply without the club's fields (a refused change or an error) leaves the name and the
+		// counters as they were.
+		if (jSONNode["ClubName"] != null)
+		{
+			gameManager.gameData.clubData.clubName = jSONNode["ClubName"];
+			gameManager.gameData.clubData.changeNameCounter = jSONNode["ChangeNameCounter"].AsInt;
+			gameManager.gameData.clubData.credits = jSONNode["credits"].AsInt;
+		}
 		gameManager.UpdateCreditsBalanceFeedback(gameManager.gameData.clubData.credits, 0, null);
 		GameObject.Find("Name").GetComponent<Text>().text = gameManager.gameData.clubData.clubName;
 		ModalController.Instance().closeModal();

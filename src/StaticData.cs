@@ -16,16 +16,15 @@ public static partial class StaticData {
 		return ret;
 	}
 	public static UnityEngine.Sprite GetSprite(int id, int width, int height) {
-		UnityEngine.Texture2D tex = GetTexture (id, width, height);
 		PlayerCardImageController cardImageController = UnityEngine.GameObject.Find ("MenuGlobals").GetComponent<PlayerCardImageController> ();
 		if (!cardImageController.isPlayerCached (id)) {
-			cardImageController.AddImageToPlayerAtlas (tex, id);
+			cardImageController.AddImageToPlayerAtlas (GetTexture (id, width, height), id);
 		} 
 		return cardImageController.GetImageFromPlayerAtlas (id);
 	}
 	/// <summary>
-	/// Decodes every call, even when the sprite is already in the atlas; the width and height are
-	/// only starting sizes, since LoadImage resizes the texture to the decoded image.
+	/// Decodes every call, so callers call it only for an id not yet in the atlas; the width and
+	/// height are only starting sizes, since LoadImage resizes the texture to the decoded image.
 	/// </summary>
 	public static UnityEngine.Texture2D GetTexture(int id, int width, int height) {
 		byte[] bytes = System.Convert.FromBase64String (GetImageData(id));

@@ -1,6 +1,8 @@
+using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // J1: the start as the host runs it: splash, menu scene, guest sign-in and the game data sync, the menu up with
@@ -11,6 +13,8 @@ public class Job01StartTests
 	public void TheStartSignsInAsAGuestShowsTheNewClubAndARestartAuthenticatesToIt()
 	{
 		using (var world = new JobWorld()) {
+			// The club's league ends in an hour and a half: eight days after its start.
+			world.Server.Seed["newClub"]["clubData"]["leagueStartDate"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 8 * 86400 + 5400;
 			Assert.True(world.Start());
 			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));
 
@@ -29,6 +33,10 @@ public class Job01StartTests
 			// The menu shows the club's name.
 			Assert.Contains("Name: Club " + data.clubData.customerID, Actions.Shown("GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Info"));
 			int club = data.clubData.clubID;
+			// The division button counts the hour and the minutes down.
+			Text divisionTimer = GameObject.Find("GameCanvas/ScreenScroller/MainScreen/Vid-FacebookButtons/DivisionsButton/DivisionsTimer").GetComponent<Text>();
+			Assert.True(Actions.Until(() => divisionTimer.text != "", 3));
+			Assert.StartsWith("1 " + Translation.GetText("string-time-H") + " ", divisionTimer.text);
 
 			Assert.True(world.Start(freshDevice: false));
 			Assert.True(Actions.Until(Scenes.MenuIsUp, 15));

@@ -56,7 +56,11 @@ public class Job02TrainingMatchTests
 			cMatch match = GameObject.Find("PitchHolder").GetComponent<SeController>().sm.match;
 			int home = match.matchStats.teams["home"].score;
 			int away = match.matchStats.teams["away"].score;
-			output.WriteLine("training game: " + home + "-" + away);
+			output.WriteLine("training game: " + home + "-" + away + ", bot abilities " + match.abilityStates.FindAll(s => s.homeAway == "away").Count);
+			// The bot played its players' abilities when its power allowed.
+			Assert.Contains(match.abilityStates, s => s.homeAway == "away");
+			// The keeper's shot stopping came into the engine from its attribute slot (the outfield players have none).
+			Assert.Contains(match.teams["home"].playerCache.Values, p => p.playerSetup.shotStopping > 0);
 			// The engine's rules ended it: the clock ran out or a goal decided it (a golden goal, or the fifth
 			// goal), and every goal is one it registered for a player.
 			Assert.Equal(1, match.finished);

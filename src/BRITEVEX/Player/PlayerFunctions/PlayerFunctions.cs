@@ -53,13 +53,13 @@ namespace BRITEVEX.Player.PlayerFunctions
         public static void UpdatePlayerImageDP(string url, GameObject playerImageObject, int playerDataID, int width = 256, int height = 256)
         {
             PlayerCardImageController imageController = GameObject.Find("MenuGlobals").GetComponent<PlayerCardImageController>();
-            Texture2D playerTexture = StaticData.GetTexture(playerDataID, width, height);
-            TextureFormat anyTextureFormat = playerTexture.format;
 
             // This adds the texture to the atlas only when the id is missing, so a repeat call
             // reuses the existing atlas entry instead of adding a duplicate.
             if (!imageController.isPlayerCached(playerDataID))
             {
+                Texture2D playerTexture = StaticData.GetTexture(playerDataID, width, height);
+                TextureFormat anyTextureFormat = playerTexture.format;
                 imageController.AddImageToPlayerAtlas(playerTexture, playerDataID);
             }
             Sprite tempSprite = imageController.GetImageFromPlayerAtlas(playerDataID);
